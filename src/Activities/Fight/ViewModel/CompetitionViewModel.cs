@@ -1,0 +1,51 @@
+using GaldeDex.Activities.Generic;
+using GaldeDex.Activities.Generic.MVVM;
+using GaldeDex.Activities.Generic.ViewModel;
+using GaldeDex.Activities.ViewModel;
+using GaldeDex.DataObjects.Model;
+
+namespace GaldeDex.Activities.Fight.ViewModel
+{
+    /// <summary>
+    /// Sub-document for the competition view; every override here is empty, so its state comes only
+    /// from the base class and the DataContext.
+    /// </summary>
+    public sealed class CompetitionViewModel : SubDocumentViewModel, ISubDocumentViewModel<FightActivityViewModel>
+    {
+        public CompetitionViewModel()
+        {
+            Init();
+        }
+
+        private void Init()
+        {
+        }
+
+        /// <summary>
+        /// Hard cast: throws InvalidCastException if DataContext is set but is not a
+        /// FightActivityViewModel; returns null when DataContext is null.
+        /// </summary>
+        public FightActivityViewModel ParentViewModel
+        {
+            get { return (FightActivityViewModel)DataContext; }
+        }
+
+        public override void ClearCollections()
+        {
+        }
+
+        protected override void InternalInitialize()
+        {
+        }
+
+        public override void OnDestroy()
+        {
+            base.OnDestroy();
+        }
+
+        public override void Refresh()
+        {
+            return;
+        }
+    }
+}

@@ -1,0 +1,127 @@
+namespace GaldeDex.Activities.FightTeam.Model
+{
+	public sealed partial class CompetitionAttributeModel : GaldeDex.Model.NotifyModifiedModel, GaldeDex.DataObjects.Model.IAttributeModel<CompetitionAttributeModel>, GaldeDex.Data.IDataTransferObject, System.ComponentModel.INotifyPropertyChanged, GaldeDex.Model.INotifyModified, GaldeDex.Model.IDetachable, GaldeDex.Model.IAssignable<CompetitionAttributeModel>, System.ComponentModel.IDataErrorInfo
+	{
+		/// <summary>
+		/// Runs once per type. Property names come from lambdas, so renaming a property keeps these
+		/// strings in step. One DTO factory is shared by every instance.
+		/// </summary>
+		static CompetitionAttributeModel()
+		{
+			CourtCountPropertyNameInternal = ExpressionUtils.GetPropertyName<CompetitionAttributeModel>(x => x.CourtCount);
+			DayCountPropertyNameInternal = ExpressionUtils.GetPropertyName<CompetitionAttributeModel>(x => x.DayCount);
+			InvertColorsPropertyNameInternal = ExpressionUtils.GetPropertyName<CompetitionAttributeModel>(x => x.InvertColors);
+			_dtoFactory = new GaldeDex.Data.DataTransferObjectFactory(typeof(CompetitionAttributeModel));
+		}
+
+		public CompetitionAttributeModel()
+		{
+			Init();
+		}
+
+		~CompetitionAttributeModel()
+		{
+		}
+
+		[System.Runtime.Serialization.DataMember]
+		[GaldeDex.Data.DataField("courts")]
+		public int CourtCount
+		{
+			get;
+			set;
+		}
+
+		[System.Runtime.Serialization.DataMember]
+		[GaldeDex.Data.DataField("days")]
+		public int DayCount
+		{
+			get;
+			set;
+		}
+
+		/// <summary>
+		/// Nullable, so an unset break stays distinct from a break of zero.
+		/// </summary>
+		[GaldeDex.Data.DataField("fight_break")]
+		[System.Runtime.Serialization.DataMember]
+		public int? FightBreak
+		{
+			get;
+			set;
+		}
+
+		[System.Runtime.Serialization.DataMember]
+		[GaldeDex.Data.DataField("invert_colors")]
+		public bool InvertColors
+		{
+			get;
+			set;
+		}
+
+		[GaldeDex.Data.DataField("numbering_type")]
+		[System.Runtime.Serialization.DataMember]
+		public GaldeDex.DataObjects.NumberingType NumberingType
+		{
+			get;
+			set;
+		}
+
+		[GaldeDex.Data.DataField("round_break")]
+		[System.Runtime.Serialization.DataMember]
+		public int? RoundBreak
+		{
+			get;
+			set;
+		}
+
+		[System.Runtime.Serialization.DataMember]
+		[GaldeDex.Data.DataField("rounds")]
+		public int? RoundCount
+		{
+			get;
+			set;
+		}
+
+		[GaldeDex.Data.DataField("round_duration")]
+		[System.Runtime.Serialization.DataMember]
+		public int? RoundDuration
+		{
+			get;
+			set;
+		}
+
+		[System.Runtime.Serialization.DataMember]
+		[GaldeDex.Data.DataField("thirdplace")]
+		public bool ThirdPlace
+		{
+			get;
+			set;
+		}
+
+		/// <summary>
+		/// Private setter means only this class can change the detached state.
+		/// </summary>
+		public bool IsDetached
+		{
+			get;
+			private set;
+		}
+
+		/// <summary>
+		/// Instance getters hand out the static names, so callers can refer to the property by name
+		/// without a string literal.
+		/// </summary>
+		public string CourtCountPropertyName { get { return CourtCountPropertyNameInternal; } }
+		private static readonly string CourtCountPropertyNameInternal;
+
+		public string DayCountPropertyName { get { return DayCountPropertyNameInternal; } }
+		private static readonly string DayCountPropertyNameInternal;
+
+		public string InvertColorsPropertyName { get { return InvertColorsPropertyNameInternal; } }
+		private static readonly string InvertColorsPropertyNameInternal;
+
+		private bool det;
+
+		static GaldeDex.Data.IDataTransferObjectFactory _dtoFactory;
+	}
+}

@@ -1,0 +1,34 @@
+using System;
+
+namespace GaldeDex.Activities.Generic.MVVM
+{
+    /// <summary>
+    /// A page inside an activity, with a lifecycle of Initialize, OnActivate, Refresh and
+    /// OnDestroy.
+    /// </summary>
+    public interface ISubDocumentViewModel : DevExpress.Mvvm.ISupportParentViewModel, System.ComponentModel.INotifyPropertyChanged
+    {
+        event EventHandler Modified;
+
+        bool CanSearch();
+        /// <summary>
+        /// Empties bound collections so a later Refresh can reload them.
+        /// </summary>
+        void ClearCollections();
+        void Initialize();
+        void OnActivate();
+        void OnDestroy();
+        void Refresh();
+        void Search();
+    }
+
+    /// <summary>
+    /// Typed form that fixes the parent activity type.
+    /// </summary>
+    public interface ISubDocumentViewModel<T> : ISubDocumentViewModel
+        where T : IActivityDocumentContent
+    {
+        T ParentViewModel { get; }
+    }
+
+}

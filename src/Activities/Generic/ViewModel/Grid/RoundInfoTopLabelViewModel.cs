@@ -1,0 +1,50 @@
+using GaldeDex.DataObjects.Model;
+using System.ComponentModel;
+using GaldeDex.DataObjects.DAL;
+
+namespace GaldeDex.Activities.Generic.ViewModel.Grid
+{
+    public class RoundInfoTopLabelViewModel : LabelViewModel
+    {
+        #region Ctor
+
+        public RoundInfoTopLabelViewModel()
+        {
+            Init();
+        }
+
+        private void Init()
+        {
+            
+        }
+
+        #endregion
+
+        private void Fight_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            UpdateRoundInfo();
+
+
+        }
+
+        protected override void OnFightChanged(IFightModel oldFight)
+        {
+            base.OnFightChanged(oldFight);
+        }
+
+        /// <summary>
+        /// Any failure while building the round text, including a Fight that is not an IFightModel,
+        /// leaves the previous Text unchanged.
+        /// </summary>
+        private void UpdateRoundInfo()
+        {
+            try
+            {
+                Text = ((IFightModel)Fight).GetRoundInfo(Round);
+            }
+            catch
+            {
+            }
+        }
+    }
+}

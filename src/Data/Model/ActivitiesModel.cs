@@ -1,0 +1,32 @@
+using System.Collections.Generic;
+using System.Xml.Serialization;
+using System.Collections.Concurrent;
+
+namespace GaldeDex.Data.Model
+{
+    internal sealed class ActivitiesModel
+    {
+        internal ActivitiesModel()
+        {
+        }
+        
+
+        private List<ISportItem> sports;
+
+
+        internal List<ISportItem> Sports
+        {
+            get { return this.sports; }
+            private set { this.sports = value; }
+        }
+
+
+        /// <summary>
+        /// The loaded list is not stored, so Sports stays null after this call.
+        /// </summary>
+        internal void LoadFromFile(string filePath)
+        {
+            var obj = GaldeDex.Helpers.FileHelper.Load<List<ActivityItem>>(filePath);
+        }
+    }
+}

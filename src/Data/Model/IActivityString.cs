@@ -1,0 +1,16 @@
+using GaldeDex.Properties;
+
+namespace GaldeDex.Data.Model
+{
+    /// <summary>
+    /// Parsed activity string together with the activity entry it matched.
+    /// </summary>
+    public interface IActivityString
+    {
+        IActivityItem ActivityItem { get; }
+        ulong ID { get; }
+        bool IsKnownActivityString { get; }
+        bool IsTeam { get; }
+        string Value { get; }
+    }
+}

@@ -1,0 +1,523 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Data.SQLite;
+using System.Diagnostics;
+using System.Linq;
+using GaldeDex.Data.Functions;
+using VgrSoft.Logging;
+
+namespace GaldeDex.Data
+{
+    /// <summary>
+    /// Предоставляет инструменты и методы для работы с базами данных SQLite.
+    /// </summary>
+    public class SQLiteDB
+    {
+        #region Константы
+
+        internal const string Version = "1.2";
+
+        #endregion
+
+        #region Внутренние классы
+
+        internal class MetadataInfo
+        {
+            internal long AttrId;
+            internal string AttrName;
+            internal string AttrType;
+            internal DbType AttrDbType;
+            internal string AttrDesc;
+            internal string AttrTable;
+            internal object AttrDefaultValue;
+            internal string OwnerTable;
+        }
+
+        #endregion
+
+        #region Конструкторы
+
+        /// <summary>
+        /// Registers the collation once per process so queries below can use COLLATE
+        /// CaseInsensitiveCollation on any connection.
+        /// </summary>
+        static SQLiteDB()
+        {
+            SQLiteFunction.RegisterFunction(typeof(SQLiteCaseInsensitiveCollation));
+        }
+
+        internal SQLiteDB(string connectionString)
+        {
+            this._conn = new SQLiteConnection(connectionString);
+        }
+
+        #endregion
+
+        #region Поля
+
+        private readonly SQLiteConnection _conn;
+        private int _executedQueries;
+        private int _inTransaction;
+
+        /// <summary>
+        /// Table and field names are looked up case-insensitively, so "Sportsman" and "sportsman"
+        /// share one entry.
+        /// </summary>
+        private readonly Dictionary<string, long> _tableIDs = new Dictionary<string, long>(StringComparer.InvariantCultureIgnoreCase);
+        private readonly Dictionary<string, Dictionary<string, MetadataInfo>> _tablesMetadata = new Dictionary<string, Dictionary<string, MetadataInfo>>(StringComparer.InvariantCultureIgnoreCase);
+
+        /// <summary>
+        /// Maps a declared field type to another type name; DATETIME has no entry here although it
+        /// has a DbType below.
+        /// </summary>
+        private readonly Dictionary<string, string> _metadataTypesTables = new Dictionary<string, string>(StringComparer.InvariantCultureIgnoreCase) {
+            {"INTEGER", "INT64"},
+            {"REAL", "DOUBLE"},
+            {"TEXT", "STRING"},
+            {"DATE", "DATE"},
+        };
+
+        private readonly Dictionary<string, DbType> _metadataTypesDbTypes = new Dictionary<string, DbType>(StringComparer.InvariantCultureIgnoreCase) {
+            {"INTEGER", DbType.Int64},
+            {"REAL", DbType.Double},
+            {"TEXT", DbType.String},
+            {"DATE", DbType.Date},
+            {"DATETIME", DbType.DateTime}
+        };
+
+        /// <summary>
+        /// Fallback value per DbType; dates default to DateTimeExtensions.UnixTime rather than
+        /// null.
+        /// </summary>
+        private readonly Dictionary<DbType, object> _metadataTypesDefaultValues = new Dictionary<DbType, object>() {
+            { DbType.Int64, 0L },
+            { DbType.Double, 0.0 },
+            { DbType.String, "" },
+            { DbType.Date, DateTimeExtensions.UnixTime },
+            { DbType.DateTime,  DateTimeExtensions.UnixTime }
+        };
+
+        #endregion
+
+        #region Свойства
+
+        internal System.Data.Common.DbConnection Connection {
+            get { return this._conn; }
+        }
+        internal bool IsOpened {
+            get { return this.Connection.State == ConnectionState.Open; }
+        }
+
+        internal Dictionary<string, long> TableIDs {
+            get { return this._tableIDs; }
+        }
+
+        internal Dictionary<string, Dictionary<string, MetadataInfo>> TablesMetadata {
+            get { return this._tablesMetadata; }
+        }
+
+        internal long LastInsertRowId {
+            get { return this._conn.LastInsertRowId; }
+        }
+
+        internal bool InTransaction {
+            get { return this._inTransaction > 0; }
+        }
+
+        #endregion
+
+        #region Методы
+
+        internal SQLiteDBTransaction BeginTransaction() {
+            return new SQLiteDBTransaction(this);
+        }
+
+        internal SQLiteDataAdapter CreateAdapter() {
+            return new SQLiteDataAdapter();
+        }
+
+        internal SQLiteDataAdapter CreateAdapter(SQLiteCommand command) {
+            return new SQLiteDataAdapter(command);
+        }
+
+        /// <summary>
+        /// One command object serves as select, insert, update and delete, so setting its text
+        /// changes all four at once.
+        /// </summary>
+        internal SQLiteDataAdapter CreateAdapterWithCommands() {
+            var adapter = new SQLiteDataAdapter();
+            var cmd = this.CreateCommand();
+            adapter.DeleteCommand = adapter.InsertCommand =
+            adapter.SelectCommand = adapter.UpdateCommand = cmd;
+            return adapter;
+        }
+
+        internal SQLiteCommand CreateCommand() {
+            var command = this._conn.CreateCommand();
+            // Zero timeout lets long schema updates and imports run without being cut off.
+            command.CommandTimeout = 0;
+            return command;
+        }
+
+        internal SQLiteCommand CreateCommand(string sql, params SQLiteParameter[] parameters) {
+            var cmd = this.CreateCommand();
+            cmd.CommandText = sql;
+            if(parameters != null && parameters.Length > 0)
+                cmd.Parameters.AddRange(parameters);
+            return cmd;
+        }
+
+        /// <summary>
+        /// Each field name becomes both a column and a parameter name, so callers must pass
+        /// parameters named exactly as the fields.
+        /// </summary>
+        internal SQLiteCommand CreateCommandInsert(string tableName, IEnumerable<string> fields, params SQLiteParameter[] parameters) {
+            var cmd = this.CreateCommand();
+            cmd.CommandText =
+                "INSERT INTO `" + tableName + "` ([" + string.Join("], [", fields.ToArray()) + "]) " +
+                "VALUES (@" + string.Join(", @", fields.ToArray()) + ")";
+            if(parameters != null)
+                cmd.Parameters.AddRange(parameters);
+            return cmd;
+        }
+
+        internal SQLiteCommand CreateCommandSelect(string tableName, IEnumerable<string> fields, string where, params SQLiteParameter[] parameters) {
+            var cmd = this.CreateCommand();
+            cmd.CommandText = "SELECT [" + string.Join("], [", fields.ToArray()) + "] FROM `" + tableName + "`";
+            if(!string.IsNullOrWhiteSpace(where))
+                cmd.CommandText += " WHERE " + where;
+            if(parameters != null)
+                cmd.Parameters.AddRange(parameters);
+            return cmd;
+        }
+
+        internal SQLiteCommand CreateCommandUpdate(string tableName, IEnumerable<string> fields, string where, params SQLiteParameter[] parameters) {
+            var cmd = this.CreateCommand();
+            cmd.CommandText = "UPDATE `" + tableName + "` SET ";
+            // Trailing separator is chosen by comparing to fields.Last(); a field name that
+            // appears twice gets a space early and breaks the list.
+            foreach(var field in fields)
+                cmd.CommandText += "[" + field + "] = @" + field + (field == fields.Last() ? " " : ", ");
+            if(!string.IsNullOrWhiteSpace(where))
+                cmd.CommandText += "WHERE " + where;
+            if(parameters != null)
+                cmd.Parameters.AddRange(parameters);
+            return cmd;
+        }
+
+        internal SQLiteCommand CreateCommandDelete(string tableName, string where, params SQLiteParameter[] parameters) {
+            var cmd = this.CreateCommand();
+            cmd.CommandText = "DELETE FROM `" + tableName + "` ";
+            if(!string.IsNullOrWhiteSpace(where))
+                cmd.CommandText += "WHERE " + where;
+            if(parameters != null)
+                cmd.Parameters.AddRange(parameters);
+            return cmd;
+        }
+
+        /// <summary>
+        /// Returns null when the table or field is absent from the metadata loaded by
+        /// RefreshMetadata.
+        /// </summary>
+        internal DBAttribute CreateDBAttribute(string tableName, string attributeName) {
+            Dictionary<string, MetadataInfo> metaData;
+            MetadataInfo mi;
+            return this._tablesMetadata.TryGetValue(tableName, out metaData) && metaData.TryGetValue(attributeName, out mi)
+                ? new DBAttribute(this, mi.AttrId, mi.AttrName, mi.AttrTable, mi.AttrType, mi.AttrDesc, mi.OwnerTable)
+                : null;
+        }
+
+        /// <summary>
+        /// Throws KeyNotFoundException for a type not in the map; the parameter is bound to the
+        /// source column of the same name.
+        /// </summary>
+        internal SQLiteParameter CreateParameter(string fieldName, string fieldDef) {
+            var type = this._metadataTypesDbTypes[fieldDef];
+            return new SQLiteParameter(fieldName, type, fieldName);
+        }
+
+        /// <summary>
+        /// Outside a transaction the connection is closed after every statement, even when the
+        /// statement throws.
+        /// </summary>
+        internal int ExecuteNonQuery(SQLiteCommand command) {
+            this._executedQueries++;
+            Debug.WriteLine(string.Format("Queries executed: {0}", this._executedQueries));
+            Debug.WriteLine(command.CommandText);
+            try {
+                return command.ExecuteNonQuery();
+            }
+            finally {
+                if(this.InTransaction == false)
+                    this.Connection.Close();
+            }
+        }
+
+        internal int ExecuteNonQuery(string sql, params SQLiteParameter[] parameters) {
+            using(var command = this.CreateCommand(sql, parameters))
+                return this.ExecuteNonQuery(command);
+        }
+
+        /// <summary>
+        /// Returns the number of rows read; read may be null to count rows only. The connection is
+        /// left as it was.
+        /// </summary>
+        internal int ExecuteReader(SQLiteCommand command, Action<SQLiteDataReader> read) {
+            return this.ExecuteReader(command, read, CommandBehavior.Default);
+        }
+
+        internal int ExecuteReader(SQLiteCommand command, Action<SQLiteDataReader> read, CommandBehavior behavior) {
+            this._executedQueries++;
+            Debug.WriteLine(string.Format("Queries executed: {0}", this._executedQueries));
+            Debug.WriteLine("Reader: " + command.CommandText);
+            int i = 0;
+            using(var reader = command.ExecuteReader(behavior)) {
+                if(read != null)
+                    while(reader.Read()) {
+                        read(reader);
+                        i++;
+                    }
+                else
+                    while(reader.Read())
+                        i++;
+            }
+            return i;
+        }
+
+        internal int ExecuteReader(string sql, Action<SQLiteDataReader> read, params SQLiteParameter[] parameters) {
+            return this.ExecuteReader(sql, read, CommandBehavior.Default, parameters);
+        }
+
+        internal int ExecuteReader(string sql, Action<SQLiteDataReader> read, CommandBehavior behavior, params SQLiteParameter[] parameters) {
+            using(var command = this.CreateCommand(sql, parameters))
+                return this.ExecuteReader(command, read, behavior);
+        }
+
+        /// <summary>
+        /// Unlike ExecuteNonQuery, this never closes the connection afterwards.
+        /// </summary>
+        internal object ExecuteScalar(SQLiteCommand command) {
+            this._executedQueries++;
+            Debug.WriteLine(string.Format("Queries executed: {0}", this._executedQueries));
+            Debug.WriteLine("Scalar: " + command.CommandText);
+            return command.ExecuteScalar();
+        }
+
+        internal object ExecuteScalar(string sql, params SQLiteParameter[] parameters) {
+            using(var command = this.CreateCommand(sql, parameters))
+                return this.ExecuteScalar(command);
+        }
+
+        internal void Fill(SQLiteDataAdapter adapter, DataTable table) {
+            this._executedQueries++;
+            Debug.WriteLine(string.Format("Queries executed: {0}", this._executedQueries));
+            Debug.WriteLine("Filling: " + adapter.SelectCommand.CommandText);
+            adapter.Fill(table);
+        }
+
+        internal bool IsTableExist(string tableName) {
+            bool isExist = false;
+            // COUNT(*) yields one row, so the callback runs once; a name match gives 1, no match
+            // gives 0.
+            this.ExecuteReader("SELECT COUNT(*) FROM [sqlite_master] WHERE [name] = @name AND [type] = 'table' LIMIT 1",
+                (reader) => isExist = reader.GetInt32(0) == 1,
+                CommandBehavior.SingleRow,
+                new[] { new SQLiteParameter("@name", DbType.String, tableName) });
+            return isExist;
+        }
+
+        /// <summary>
+        /// Closes only if the connection was closed before QuietOpen and no transaction holds it
+        /// open.
+        /// </summary>
+        internal void QuietClose(ConnectionState originalState) {
+            if(originalState == ConnectionState.Closed && this.InTransaction == false)
+                this.Connection.Close();
+        }
+
+        /// <summary>
+        /// Records the prior state for QuietClose, then reopens a broken or closed connection.
+        /// </summary>
+        internal void QuietOpen(out ConnectionState originalState) {
+            originalState = this.Connection.State;
+            this.CheckConnectionState();
+        }
+
+        /// <summary>
+        /// Rows with a null tbl_id are skipped; a duplicate name (in any case) makes Add throw.
+        /// </summary>
+        internal void RefreshTables() {
+            this._tableIDs.Clear();
+
+            var tables = this.Select("SELECT [tbl_id], [tbl_name] FROM [_INFO_TABLE]");
+            foreach(DataRow dr in tables.Rows) {
+                string name = (string)dr["tbl_name"];
+                if(dr.IsNull("tbl_id") == false) {
+                    long id = (long)dr["tbl_id"];
+                    this._tableIDs.Add(name, id);
+                    Debug.WriteLine(string.Format("AddTable: {0}, {1}", id, name));
+                }
+            }
+        }
+
+        /// <summary>
+        /// Does nothing when _INFO_TABLE is missing, so metadata stays as it was rather than being
+        /// cleared.
+        /// </summary>
+        internal void RefreshMetadata() {
+            if(this.IsTableExist("_INFO_TABLE") == false)
+                return;
+
+            this._tablesMetadata.Clear();
+
+            // Sorting by table then field keeps rows of one field adjacent for the owner lookup
+            // below.
+            var attributes = this.Select("SELECT a.* FROM [_INFO_ATTRIBUTE] a ORDER BY [attr_table] COLLATE CaseInsensitiveCollation, [attr_name] COLLATE CaseInsensitiveCollation");
+            foreach(DataRow dr in attributes.Rows) {
+                string table = (string)dr["attr_table"];
+                string name = (string)dr["attr_name"];
+                MetadataInfo mi;
+                // Owner comes from the first row with an even attr_flags for this field; First
+                // throws if no such row exists. Quotes are doubled for the DataTable filter.
+                string owner = attributes.Select("attr_flags % 2 = 0 AND attr_table = '" + table.Replace("'", "''") + "' AND attr_name = '" + name.Replace("'", "''") + "'").First()["attr_owner"] as string;
+                if(this._tablesMetadata.ContainsKey(table) == false)
+                    this._tablesMetadata.Add(table, new Dictionary<string, MetadataInfo>(StringComparer.InvariantCultureIgnoreCase));
+                if(this._tablesMetadata[table].ContainsKey(name) == false) {
+                    mi = new MetadataInfo();
+                    this._tablesMetadata[table].Add(name, mi);
+                } else
+                    mi = this._tablesMetadata[table][name];
+                // A row with an id fills the entry; a row without one only records inheritance or
+                // a warning.
+                if(dr.IsNull("attr_id") == false) {
+                    mi.AttrId = (long)dr["attr_id"];
+                    mi.AttrName = name;
+                    mi.AttrType = (string)dr["attr_type"];
+                    try {
+                        mi.AttrDbType = this._metadataTypesDbTypes[mi.AttrType];
+                    } catch(KeyNotFoundException err) {
+                        LogClient.Error(err);
+                        throw new Exception("Неизвестный тип поля " + mi.AttrType + " поля " + name + " таблицы " + table);
+                    }
+                    mi.AttrDesc = (string)dr["attr_desc"];
+                    mi.AttrTable = table;
+                    mi.AttrDefaultValue = dr["attr_dft_value"];
+                    // OwnerTable stays null when the field belongs to its own table.
+                    mi.OwnerTable = table == owner ? null : owner;
+                } else {
+                    if(table != owner) {
+                        mi.OwnerTable = owner;
+                        LogClient.Warn(string.Format("Поле {0}.{1} является унаследованным от таблицы {2}", table, name, owner));
+                    }
+                    else LogClient.Warn(string.Format("Поле {0}.{1} является новым", table, name));
+                }
+            }
+        }
+        internal void Release() {
+            SQLiteConnection.ClearPool(this._conn);
+        }
+
+        internal DataTable Select(string sql, params SQLiteParameter[] parameters) {
+            using(var command = this.CreateCommand(sql, parameters))
+                return this.Select(command);
+        }
+
+        internal DataTable Select(SQLiteCommand command) {
+            using(var adapter = this.CreateAdapter(command)) {
+                var table = new DataTable();
+                this.Fill(adapter, table);
+                return table;
+            }
+        }
+
+        /// <summary>
+        /// The adapter is returned through out for a later Update; with createCommands false it has
+        /// only a select command.
+        /// </summary>
+        internal DataTable SelectForUpdate(string sql, out SQLiteDataAdapter adapter, bool createCommands, params SQLiteParameter[] parameters) {
+            var table = new DataTable();
+            var command = this.CreateCommand(sql, parameters);
+            adapter = this.CreateAdapter(command);
+            this.Fill(adapter, table);
+
+            if(createCommands == false)
+                return table;
+
+            // The command builder derives insert, update and delete from the select, so the select
+            // must read from one table with a key.
+            var cb = new SQLiteCommandBuilder(adapter);
+            adapter.InsertCommand = cb.GetInsertCommand();
+            adapter.UpdateCommand = cb.GetUpdateCommand();
+            adapter.DeleteCommand = cb.GetDeleteCommand();
+            return table;
+        }
+
+        internal int Update(SQLiteDataAdapter adapter, DataTable table) {
+            // Returns 0 without touching the database when the adapter has no commands.
+            if(adapter.DeleteCommand == null && adapter.InsertCommand == null && adapter.SelectCommand == null && adapter.UpdateCommand == null)
+                return 0;
+            return adapter.Update(table);
+        }
+
+        #region Приватные
+
+        private void CheckConnectionState() {
+            switch(this._conn.State) {
+                // A broken connection must be closed before it can be opened again.
+                case ConnectionState.Broken:
+                    this._conn.Close();
+                    this._conn.Open();
+                    break;
+
+                case ConnectionState.Closed:
+                    this._conn.Open();
+                    break;
+            }
+        }
+
+        private void ReadTableInfo(SQLiteDataReader reader) {
+            // Registers every table but _INFO_TABLE itself; the default value text is stored as an
+            // SQL expression, not evaluated here.
+            if(reader["name"].ToString() != "_INFO_TABLE")
+                this.ExecuteNonQuery(@"INSERT INTO [_INFO_TABLE] (
+                    [tbl_last_modified],
+                    [tbl_access_rights],
+                    [tbl_sync_id],
+                    [tbl_user_id],
+                    [tbl_name],
+                    [tbl_fld_name],
+                    [is_sync_disabled],
+                    [tbl_fld_desc],
+                    [tbl_fld_type],
+                    [tbl_fld_dft_value]
+                  ) VALUES (
+                    @tbl_last_modified,
+                    @tbl_access_rights,
+                    @tbl_sync_id,
+                    @tbl_user_id,
+                    @tbl_name,
+                    @tbl_fld_name,
+                    @is_sync_disabled,
+                    @tbl_fld_desc,
+                    @tbl_fld_type,
+                    @tbl_fld_dft_value
+                  )",
+                new SQLiteParameter("@tbl_last_modified", DateTime.Now),
+                new SQLiteParameter("@tbl_access_rights", 420),
+                new SQLiteParameter("@tbl_sync_id", 0),
+                new SQLiteParameter("@tbl_user_id", 0),
+                new SQLiteParameter("@is_sync_disabled", 0),
+                new SQLiteParameter("@tbl_name", reader["name"].ToString()),
+                new SQLiteParameter("@tbl_fld_name", reader["name"].ToString()),
+                new SQLiteParameter("@tbl_fld_desc", "*"),
+                new SQLiteParameter("@tbl_fld_type", "text"),
+                new SQLiteParameter("@tbl_fld_dft_value", "(lower(hex(randomblob(16))))")
+            );
+        }
+
+        #endregion
+
+        #endregion
+    }
+}

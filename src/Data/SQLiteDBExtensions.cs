@@ -1,0 +1,207 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Data.SQLite;
+using System.Linq;
+using System.Windows;
+
+namespace GaldeDex.Data {
+    internal static class SQLiteDBExtensions {
+
+        /// <summary>
+        /// First syncs _INFO_TABLE with _INFO_ATTRIBUTE: adds missing pairs, renames uid to
+        /// rowguid, resets uid_last, drops pairs no longer described.
+        /// </summary>
+        internal static void CheckAllTables(this SQLiteDB db) {
+            db.ExecuteScalar(@"INSERT INTO [_INFO_TABLE] ([tbl_name], [tbl_fld_name])
+		                        SELECT [attr_table], [attr_name] FROM [_INFO_ATTRIBUTE]  WHERE ([attr_table] || '.' || [attr_name]) NOT IN (SELECT [tbl_name] || '.' || [tbl_fld_name] FROM [_INFO_TABLE]);
+	                        UPDATE [_INFO_TABLE] SET [tbl_fld_name] = 'rowguid', [tbl_fld_dft_value] = randomblob(16) WHERE [tbl_fld_name] = 'uid';
+	                        UPDATE [_INFO_TABLE] SET [tbl_fld_dft_value] = 0 WHERE [tbl_fld_name] = 'uid_last';
+	                        DELETE FROM [_INFO_TABLE]  WHERE [tbl_name] || '.' || [tbl_fld_name] NOT IN (
+		                        SELECT [attr_table] || '.' || [attr_name] FROM [_INFO_ATTRIBUTE]
+	                        );");
+
+            // Trigger keeps _INFO_TABLE in step for attributes inserted later; IF NOT EXISTS makes
+            // repeat calls harmless.
+            db.ExecuteScalar(@"CREATE TRIGGER IF NOT EXISTS OnCreateTable AFTER INSERT ON [_INFO_ATTRIBUTE] FOR EACH ROW BEGIN
+	                                    INSERT INTO [_INFO_TABLE] ([tbl_name], [tbl_fld_name]) VALUES (NEW.[attr_table], NEW.[attr_name]);
+	                                    UPDATE [_INFO_TABLE] SET [tbl_fld_name] = 'rowguid', [tbl_fld_dft_value] = randomblob(16) WHERE NEW.[attr_table] = [tbl_name] AND [tbl_fld_name] = 'uid';
+	                                    UPDATE [_INFO_TABLE] SET [tbl_fld_dft_value] = 0 WHERE NEW.[attr_table] = [tbl_name] AND [tbl_fld_name] = 'uid_last';
+                            END;");
+        }
+
+        /// <summary>
+        /// Throws when the insert affects other than one row; otherwise returns the new row id.
+        /// </summary>
+        internal static long CreateActivity(this SQLiteDB db, long competitionId, object title, UInt64 type, int orderby) {
+            if(db.CreateCommand(@"INSERT INTO [Activity] ([competitionId], [title], [type], [orderby]) VALUES (@competitionId, @title, @type, @orderby)",
+                new SQLiteParameter("@competitionId", competitionId),
+                new SQLiteParameter("@title", title),
+                new SQLiteParameter("@type", type),
+                new SQLiteParameter("@orderby", orderby))
+                .ExecuteNonQuery() != 1)
+                throw new Exception();
+            return db.LastInsertRowId;
+        }
+
+        /// <summary>
+        /// Applies each pending version in ascending order, then raises the stored version so a
+        /// failed step is not recorded as done.
+        /// </summary>
+        internal static void CheckVersion(this SQLiteDB db) {
+            foreach(var v in db.GetUpdates()) {
+                switch(v.ToString()) {
+                    case "1.3.3":
+                        db.Update_133_ScrCfg();
+                        break;
+
+                    case "1.3.4":
+                        db.Update_134_PalletsWeight();
+                        break;
+
+                    case "1.3.7":
+                        db.Update_137_TeamSportsmen();
+                        break;
+
+                    case "1.3.9":
+                        db.Update_139_SportsmanWeight();
+                        break;
+
+                    case "1.3.15":
+                        db.Update_1315_SportsmanBirthday();
+                        break;
+                }
+
+                // The comparison is on text, so "1.3.15" sorts below "1.3.9"; the WHERE only ever
+                // raises the value.
+                db.CreateCommand(@"UPDATE [meta].[Db] SET [Version] = @version WHERE [Version] < @version", new SQLiteParameter("@version", v.ToString())).ExecuteNonQuery();
+            }
+        }
+
+        /// <summary>
+        /// Commits only if action finishes; any exception rolls back and is rethrown unchanged.
+        /// </summary>
+        internal static void ExecuteInTransaction(this SQLiteDB db, Action<SQLiteDBTransaction> action) {
+            var trans = db.BeginTransaction();
+            try {
+                action(trans);
+                trans.Commit();
+            } catch {
+                trans.Rollback();
+                throw;
+            }
+        }
+
+        internal static DataTable GetActivity(this SQLiteDB db, long id) {
+            return db.Select(@"SELECT [id], [competitionId], [competitionId] AS [context], [type], [title], [orderby] FROM [Activity] WHERE [id] = @id", new SQLiteParameter("@id", id));
+        }
+
+        internal static DataTable GetActivities(this SQLiteDB db, long competitionId) {
+            return db.Select(@"SELECT [id], [competitionId], [competitionId] AS [context], [type], [title], [orderby] FROM [Activity] WHERE [competitionId] = @competitionId", new SQLiteParameter("@competitionId", competitionId));
+        }
+
+        /// <summary>
+        /// Returns null when the Competition table has no rows.
+        /// </summary>
+        internal static long? GetCompetitionId(this SQLiteDB db) {
+            return (long?)db.ExecuteScalar("SELECT [id] FROM [Competition] LIMIT 1");
+        }
+
+        internal static Version GetDbVersion(this SQLiteDB db) {
+            return new Version((string)db.ExecuteScalar("SELECT [Version] FROM [meta].[Db]"));
+        }
+
+        /// <summary>
+        /// Versions are compared and ordered as text in SQL, then parsed; a value Version cannot
+        /// parse throws.
+        /// </summary>
+        internal static IEnumerable<Version> GetUpdates(this SQLiteDB db) {
+            var versions = new List<Version>();
+            db.ExecuteReader("SELECT [Version] FROM [meta].[Db] WHERE [Version] > @version ORDER BY [Version]", (reader) => versions.Add(new Version(reader.GetString(0))), new SQLiteParameter("@version", db.GetDbVersion().ToString()));
+            return versions;
+        }
+
+        internal static SQLiteCommand CreateCommandInsertForTable(this SQLiteDB db, string tableName, IEnumerable<string> skippedFields) {
+            var fieldDefs = db.TablesMetadata[tableName].ToDictionary(m => m.Key, m => m.Value.AttrType);
+            var fields = new List<string>();
+            var parameters = new List<SQLiteParameter>();
+            foreach(var fieldDef in fieldDefs) {
+                // Skipped names are compared with case-sensitive ==, unlike the metadata lookup.
+                if(skippedFields.Any(f => f == fieldDef.Key))
+                    continue;
+                fields.Add(fieldDef.Key);
+                parameters.Add(db.CreateParameter(fieldDef.Key, fieldDef.Value));
+            }
+            return db.CreateCommandInsert(tableName, fields, parameters.ToArray());
+        }
+
+        internal static SQLiteCommand CreateCommandUpdateForTable(this SQLiteDB db, string tableName, IEnumerable<string> skippedFields, string where, params string[] parameterFields) {
+            var fieldDefs = db.TablesMetadata[tableName].ToDictionary(m => m.Key, m => m.Value.AttrType);
+            var fields = new List<string>();
+            var parameters = new List<SQLiteParameter>();
+            foreach(var fieldDef in fieldDefs) {
+                if(skippedFields.Any(f => f == fieldDef.Key))
+                    continue;
+                fields.Add(fieldDef.Key);
+                parameters.Add(db.CreateParameter(fieldDef.Key, fieldDef.Value));
+            }
+            // Extra fields are added only as parameters for the where clause; First throws if a
+            // name is not in the table.
+            foreach(var parameterField in parameterFields) {
+                var fieldDef = fieldDefs.First(f => f.Key == parameterField);
+                parameters.Add(db.CreateParameter(fieldDef.Key, fieldDef.Value));
+            }
+            return db.CreateCommandUpdate(tableName, fields, where, parameters.ToArray());
+        }
+
+        internal static DataTable SelectSportsmanForActivity(this SQLiteDB db, long activity_id) {
+            return db.Select(@"SELECT * FROM [v_sportsman_by_activity] WHERE [activity_id] = @activity_id", new SQLiteParameter("@activity_id", activity_id));
+        }
+
+        internal static DataTable SelectTeamForActivity(this SQLiteDB db, long activity_id) {
+            return db.Select(@"SELECT t.*, t.[number] AS [num] FROM [v_team_by_activity] t WHERE [activity_id] = @activity_id", new SQLiteParameter("@activity_id", activity_id));
+        }
+
+        internal static DataTable SelectTrainersFromSportsmanForActivity(this SQLiteDB db, long activity_id) {
+            return db.SelectDistinctFromSportsmanForActivity(activity_id, "trainer");
+        }
+
+        internal static DataTable SelectTeamDisciplinesForActivity(this SQLiteDB db, long activity_id) {
+            return db.Select(@"SELECT * FROM [v_team_discipline_by_activity] WHERE [activity_id] = @activity_id", new SQLiteParameter("@activity_id", activity_id));
+        }
+
+        internal static DataTable SelectFightForActivity(this SQLiteDB db, long activity_id) {
+            return db.Select(@"SELECT * FROM [v_fight_by_activity] WHERE [activity_id] = @activity_id", new SQLiteParameter("@activity_id", activity_id));
+        }
+
+        internal static DataTable SelectAttemptForActivity(this SQLiteDB db, long activity_id) {
+            return db.Select(@"SELECT * FROM [v_attempt_by_activity] WHERE [activity_id] = @activity_id", new SQLiteParameter("@activity_id", activity_id));
+        }
+
+        internal static DataTable SelectDistinctFromSportsmanForActivity(this SQLiteDB db, long activity_id, string fieldName) {
+            // Backticks are doubled so the name stays one quoted identifier; null becomes an empty
+            // name.
+            var field = (fieldName ?? string.Empty).Replace("`", "``");
+            return db.Select(@"SELECT `" + field + "` FROM [v_sportsman_by_activity] WHERE [activity_id] = @activity_id GROUP BY `" + field + "`", new SQLiteParameter("@activity_id", activity_id));
+        }
+
+        /// <summary>
+        /// Returns 0 when the activity has no athletes; a null top number makes GetInt32 throw.
+        /// </summary>
+        internal static int GetMaxSportsmanNumber(this SQLiteDB db, long activity_id) {
+            int max = 0;
+            db.ExecuteReader(@"SELECT [number] FROM [Sportsman] WHERE [activity_id] = @activity_id ORDER BY [number] DESC LIMIT 1", (reader) =>
+                max = reader.GetInt32(0), new SQLiteParameter("@activity_id", activity_id));
+            return max;
+        }
+
+        internal static SQLiteCommand CreateSelectSportsmanCommand(this SQLiteDB db) {
+            return db.CreateCommand(@"SELECT s.* 
+                    FROM Sportsman s 
+                        LEFT JOIN Team t ON t.sportsman_id = s.id
+                    WHERE s.activity_id=@activity_id
+                        AND COALESCE(s.team_role,'') != 'partners'
+                        AND COALESCE(t.team_status,'') != 'is_partners'", new SQLiteParameter("@activity_id"));
+        }
+    }
+}

@@ -1,0 +1,100 @@
+namespace GaldeDex.DataObjects.Json.Put
+{
+    using System.Collections.Generic;
+
+    using Newtonsoft.Json;
+
+    using GaldeDex.DataObjects.Model;
+
+    /// <summary>
+    /// OptOut serializes every public property unless it is marked to be ignored, so any new public
+    /// member ends up in the upload JSON.
+    /// </summary>
+    [JsonObject(MemberSerialization.OptOut)]
+    public class TeamObject : PutObject
+    {
+        public TeamObject()
+        {
+            this.Init();
+        }
+
+        private void Init()
+        {
+        }
+
+        [JsonProperty("num")]
+        public string Num { get; set; }
+
+        [JsonProperty("name")]
+        public string Name { get; set; }
+
+        /// <summary>
+        /// Признак команды
+        /// </summary>
+        [JsonProperty("is_team")]
+        public bool IsTeam { get; set; }
+
+        [JsonProperty("is_active")]
+        public bool IsActive { get; set; }
+
+        /// <summary>
+        /// The JSON key is "athletes", not the property name, so the server contract depends on the
+        /// attribute, not on renaming the property.
+        /// </summary>
+        [JsonProperty("athletes")]
+        public List<SportsmanObject> Sportsmans { get; set; }
+
+        /// <summary>
+        /// Набор видов для конкретной команды
+        /// </summary>
+        [JsonProperty("disciplines")]
+        public List<TeamDisciplineObject> TeamDisciplines { get; set; }
+        
+        /// <summary>
+        /// Copies only the scalar fields from the model; the athlete and discipline lists are not
+        /// touched here.
+        /// </summary>
+        internal void Assign(ITeamModel model)
+        {
+            // The number is sent as a string formatted with the program's shared culture, so it
+            // matches other number text in the upload.
+            this.Num = model.Num.ToString(OtherConstatnts.CurrentCulture);
+            this.Name = model.Name;
+            this.IsTeam = model.IsTeam;
+            this.IsActive = true;
+            this.IsActive = false;
+        }
+
+        private void AddSportsman(ISportsmanModel item)
+        {
+            // Every athlete added through this method carries the same TypeData value.
+            const int SportsmanTypeData = 2;
+            var sportsmanObject = new SportsmanObject();
+            sportsmanObject.ID = item.ID;
+            sportsmanObject.Num = item.Num.ToString(OtherConstatnts.CurrentCulture);
+            sportsmanObject.FirstName = item.FirstName;
+            sportsmanObject.MiddleName = item.MiddleName;
+            sportsmanObject.LastName = item.LastName;
+            sportsmanObject.TypeData = SportsmanTypeData;
+            this.Sportsmans.Add(sportsmanObject);
+        }
+
+        private void AddTeamDiscipline(ITeamDisciplineModel item)
+        {
+            var teamDisciplineObject = new TeamDisciplineObject();
+            teamDisciplineObject.ID = item.ID;
+            teamDisciplineObject.MatchTime = item.MatchTime;
+            teamDisciplineObject.NumberNominations = item.NumberNominations;
+            teamDisciplineObject.HasHogu = item.HasHogu;
+            teamDisciplineObject.HasVerticalWoodenPlank = item.HasVerticalWoodenPlank;
+            teamDisciplineObject.HasHorizontalWoodenPlank = item.HasHorizontalWoodenPlank;
+            teamDisciplineObject.HasBreakingSponge = item.HasBreakingSponge;
+            teamDisciplineObject.HasBreakingCanOrGlass = item.HasBreakingCanOrGlass;
+            teamDisciplineObject.HasChinUp = item.HasChinUp;
+            teamDisciplineObject.HasSitUp = item.HasSitUp;
+            teamDisciplineObject.HasPushUp = item.HasPushUp;
+            teamDisciplineObject.HasRunning = item.HasRunning;
+            this.TeamDisciplines.Add(teamDisciplineObject);
+        }
+    }
+}

@@ -1,0 +1,33 @@
+using System;
+using System.ComponentModel;
+using GaldeDex.Data;
+using GaldeDex.Model;
+
+namespace GaldeDex.DataObjects.Model
+{
+    /// <summary>
+    /// Contract for the competition record; its dates are nullable, so a competition may have no
+    /// start or end set.
+    /// </summary>
+    public interface ICompetitionModel : INotifyPropertyChanged, IDataTransferObject,
+        INotifyModified, ICloneable<ICompetitionModel>, IAssignable<ICompetitionModel>
+    {
+        long? Id { get; set; }
+        long? ExtId { get; set; }
+        string Name { get; set; }
+        string Location { get; set; }
+        DateTime? DateFrom { get; set; }
+        DateTime? DateTo { get; set; }
+        string MainJudge { get; set; }
+        string MainSecretary { get; set; }
+
+        #region Property names
+
+        /// <summary>
+        /// Property name string for change notification on Name.
+        /// </summary>
+        string NamePropertyName { get; }
+
+        #endregion
+    }
+}

@@ -1,0 +1,42 @@
+using System;
+using System.ComponentModel;
+using GaldeDex.Data;
+using GaldeDex.Model;
+
+namespace GaldeDex.DataObjects.Model
+{
+    /// <summary>
+    /// Contract for a discipline; it is comparable, so discipline lists can be sorted.
+    /// </summary>
+    public interface IDisciplineModel : INotifyPropertyChanged, IDataTransferObject, IDataRuntimeObject,
+        INotifyModified, ICloneable<IDisciplineModel>, IAssignable<IDisciplineModel>, IComparable, IDetachable
+    {
+        long? ExtId { get; set; }
+        long? ActivityId { get; set; }
+        /// <summary>
+        /// Sex is kept both as a raw string and as SexModel.
+        /// </summary>
+        string Sex { get; set; }
+        long? AgeCat { get; set; }
+        /// <summary>
+        /// Range bounds are nullable, so a discipline may have no lower or upper limit.
+        /// </summary>
+        int? ValueFrom { get; set; }
+        int? ValueTo { get; set; }
+        string Name { get; set; }
+        string Desc { get; set; }
+        string Title { get; set; }
+        IAgeModel AgeModel { get; set; }
+        ISexModel SexModel { get; set; }
+
+        #region Property names
+
+        /// <summary>
+        /// Property name strings for change notification on the properties they name.
+        /// </summary>
+        string DescPropertyName { get; }
+        string TitlePropertyName { get; }
+
+        #endregion
+    }
+}

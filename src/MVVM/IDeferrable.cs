@@ -1,0 +1,12 @@
+namespace GaldeDex.MVVM
+{
+    /// <summary>
+    /// Defers work between paired calls; each BeginDefer should be matched by one EndDefer.
+    /// </summary>
+    public interface IDeferrable
+    {
+        void BeginDefer();
+
+        void EndDefer();
+    }
+}

@@ -1,0 +1,284 @@
+using System;
+using System.Collections.Generic;
+using DevExpress.Mvvm;
+using Newtonsoft.Json;
+using GaldeDex.MVVM;
+
+namespace GaldeDex.Model
+{
+    /// <summary>
+    /// Session model
+    /// </summary>
+    internal sealed class SessionModel : BindableBase, ISession
+    {
+        /// <summary>
+        /// Property names are resolved once per type from lambdas, so a rename of Data, Expires,
+        /// IsExpiredOrEmpty or User keeps these strings in step at compile time.
+        /// </summary>
+        static readonly string DataPropertyNameInternal = ExpressionUtils.GetPropertyName<SessionModel>(x => x.Data);
+        static readonly string ExpiresPropertyNameInternal = ExpressionUtils.GetPropertyName<SessionModel>(x => x.Expires);
+        static readonly string IsExpiredOrEmptyPropertyNameInternal = ExpressionUtils.GetPropertyName<SessionModel>(x => x.IsExpiredOrEmpty);
+        static readonly string UserPropertyNameInternal = ExpressionUtils.GetPropertyName<SessionModel>(x => x.User);
+
+        internal SessionModel()
+        {
+            // Every new instance clears the shared session cache, so creating a second model
+            // discards the data of the first.
+            Init();
+        }
+
+        void Init()
+        {
+            SessionCache.Clear();
+        }
+
+        /// <summary>
+        /// JSON として保存するデータ項目
+        /// </summary>
+        public object Data
+        {
+            get { return SessionCache.Data[0]; }
+            set
+            {
+                // Slot zero of the shared cache holds the session data; the previous value is kept
+                // so the change handler receives it.
+                var oldData = SessionCache.Data[0];
+                SessionCache.Data[0] = value;
+                this.OnDataChanged(oldData);
+            }
+        }
+
+        /// <summary>
+        /// セッションの有効期限
+        /// </summary>
+        public string Expires { get { return SessionCache.Expires; } }
+
+        /// <summary>セッションが期限切れまたは空かどうか</summary>
+        public bool IsExpiredOrEmpty { get { return SessionCache.IsExpiredOrEmpty; } }
+
+        /// <summary>
+        /// ユーザー
+        /// </summary>
+        public string User { get { return SessionCache.User; } }
+
+        public string DataPropertyName
+        {
+            get
+            {
+                return DataPropertyNameInternal;
+            }
+        }
+
+        /// <summary>
+        /// Only Expires and User are announced here; Data and IsExpiredOrEmpty raise no change
+        /// notification from this model, so bindings to them are not refreshed by a set or a Clear.
+        /// </summary>
+        void OnDataChanged(object oldData)
+        {
+            RaisePropertyChanged(ExpiresPropertyNameInternal);
+            RaisePropertyChanged(UserPropertyNameInternal);
+        }
+
+        public void Clear()
+        {
+            // The old value is read before the cache is cleared, so it is what gets passed on to
+            // the change handler.
+            var oldData = Data;
+            SessionCache.Clear();
+            OnDataChanged(oldData);
+        }
+
+        bool ISession.GetBoolean(string section, string name, bool defaultValue)
+        {
+            // A missing or null entry falls back to the caller's default; false and zero stored in
+            // the cache are returned as they are.
+            var val = SessionCache.GetValue<bool?>(section, name);
+            return val ?? defaultValue;
+        }
+
+        int ISession.GetInt32(string section, string name, int defaultValue)
+        {
+            var val = SessionCache.GetValue<int?>(section, name);
+            return val ?? defaultValue;
+        }
+
+        string ISession.GetString(string section, string name, string defaultValue)
+        {
+            return SessionCache.GetValue(section, name) ?? defaultValue;
+        }
+
+        string[] ISession.GetStringArray(string section, string name, string[] defaultValue)
+        {
+            string val = SessionCache.GetValue(section, name);
+            // Entries are split on semicolons with empty parts kept, so "a;;b" gives three items
+            // and an empty stored string gives one empty item rather than the default.
+            return val != null ? val.Split(new char[] { ';' }) : defaultValue;
+        }
+    }
+
+    /// <summary>修正が可能なモデルの基本クラス</summary>
+    public abstract class NotifyModifiedModel : BindableBase, INotifyModified
+    {
+        private EventHandler modified;
+        private bool isModified;
+        private bool supressModified;
+        private bool isInitialized;
+
+        /// <summary>修正された</summary>
+        public event EventHandler Modified
+        {
+            add
+            {
+                // The handler list is kept by hand so the base class can test it for null and
+                // raise it without going through a field-like event.
+                this.modified = (EventHandler)Delegate.Combine(this.modified, value);
+            }
+            remove
+            {
+                this.modified = (EventHandler)Delegate.Remove(this.modified, value);
+            }
+        }
+
+        /// <summary>初期化された</summary>
+        public bool IsInitialized
+        {
+            get
+            {
+                return this.isInitialized;
+            }
+            private set
+            {
+                if (this.isInitialized != value)
+                {
+                    this.isInitialized = value;
+                    this.RaisePropertyChanged(() => IsInitialized);
+                }
+            }
+        }
+
+        /// <summary>修正された</summary>
+        public bool IsModified
+        {
+            get
+            {
+                return this.isModified;
+            }
+            protected set
+            {
+                if (this.isModified != value)
+                {
+                    this.isModified = value;
+                    this.RaisePropertyChanged(() => IsModified);
+                }
+            }
+        }
+
+        /// <summary>修正イベントを送信しない</summary>
+        public bool SupressModified
+        {
+            get
+            {
+                return this.supressModified;
+            }
+            set
+            {
+                if (this.supressModified != value)
+                {
+                    this.supressModified = value;
+                    this.RaisePropertyChanged(() => SupressModified);
+                }
+            }
+        }
+
+        /// <summary>初期化する</summary>
+        public void Initialize()
+        {
+            // Initialization runs at most once per instance; later calls return without invoking
+            // the derived setup again.
+            if (this.IsInitialized)
+                return;
+
+            this.InternalInitialize();
+            // The flag is set only after the derived setup returns, so an exception there leaves
+            // the model uninitialized and the next call tries again.
+            this.IsInitialized = true;
+        }
+
+        /// <summary>データが修正された</summary>
+        protected void OnModified()
+        {
+            // The modified flag is raised even while events are suppressed, so suppression hides
+            // only the Modified event, not the state.
+            if (!IsModified)
+                IsModified = true;
+
+            if (!SupressModified && this.modified != null)
+                this.RaiseModified();
+        }
+
+        /// <summary>データが修正された</summary>
+        private void RaiseModified()
+        {
+            if (this.modified != null)
+                this.modified(this, System.EventArgs.Empty);
+        }
+
+        /// <summary>修正をリセットする</summary>
+        public void ResetModified()
+        {
+            // Only the flag is cleared; no Modified event is raised on reset.
+            if (IsModified)
+                IsModified = false;
+        }
+
+        #region Initialize Functions
+
+        /// <summary>内部処理のための初期化</summary>
+        protected abstract void InternalInitialize();
+
+        #endregion
+    }
+
+    /// <summary>
+    /// Bindable menu entry whose values live in the property storage of the base class, so each
+    /// setter raises a change notification only when the value differs.
+    /// </summary>
+    internal class MenuItemModel : BindableBase, IMenuItem
+    {
+        public string Header
+        {
+            get { return GetProperty(() => Header); }
+            set { SetProperty(() => Header, value); }
+        }
+
+        public bool IsCheckable
+        {
+            get { return GetProperty(() => IsCheckable); }
+            set { SetProperty(() => IsCheckable, value); }
+        }
+
+        public bool IsChecked
+        {
+            get { return GetProperty(() => IsChecked); }
+            set { SetProperty(() => IsChecked, value); }
+        }
+
+        public System.Windows.Input.ICommand ItemCommand
+        {
+            get { return GetProperty(() => ItemCommand); }
+            set { SetProperty(() => ItemCommand, value); }
+        }
+
+        public object Tag
+        {
+            get { return GetProperty(() => Tag); }
+            set { SetProperty(() => Tag, value); }
+        }
+
+        public System.Collections.ObjectModel.ObservableCollection<IMenuItem> Children
+        {
+            get { return GetProperty(() => Children); }
+            set { SetProperty(() => Children, value); }
+        }
+    }
+}

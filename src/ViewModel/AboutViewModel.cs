@@ -1,0 +1,89 @@
+using System;
+using System.Collections.ObjectModel;
+using System.Windows;
+using GaldeDex.MVVM;
+using GaldeDex.MVVM.Command;
+using GaldeDex.Model;
+using GaldeDex.Properties;
+
+namespace GaldeDex.ViewModel
+{
+    /// <summary>
+    /// About page; lists assembly details and the operating system version as one line per item.
+    /// </summary>
+    public sealed class AboutViewModel : DocumentContentViewModel
+    {
+        #region Constructor
+
+        public AboutViewModel()
+        {
+            Init();
+        }
+
+        #endregion Constructor
+
+        #region Private
+
+        #region Methods
+
+        private void Init()
+        {
+            // Each entry reads "Label: value"; Format and Join give the same shape here.
+            var textList = new[]
+                               {
+                                   string.Format(@"Title: {0}", AssemblyTitle),
+                                   string.Join(": ", new[] {"Description", AssemblyDescription}),
+                                   string.Format(@"Product: {0}", AssemblyProduct),
+                                   string.Join(": ", new[] {"Copyright", AssemblyCopyright}),
+                                   string.Join(": ", new[] {"Company", AssemblyCompany}),
+                                   string.Join(": ", new[] {"Version", AssemblyVersion}),
+                                   string.Format(@"Operating System: {0}", GetComputerOSVersion())
+                               };
+
+            // A failure while adding items is swallowed, leaving the lines added so far.
+            try
+            {
+                foreach (var text in textList)
+                {
+                    // InfoItems is created in InternalInitialize; if Init runs before that, the
+                    // add fails and the catch leaves the list empty.
+                    InfoItems.Add(new OptionNoteModel {Text = text});
+                }
+            }
+            catch (Exception)
+            {
+            }
+        }
+
+        #endregion Methods
+
+        #endregion Private
+
+        #region Public properties
+
+        public ObservableCollection<IOptionModel> InfoItems { get; set; }
+
+        public string Title1 { get; set; }
+
+        public string Title2 { get; set; }
+
+        public string Title3 { get; set; }
+
+        #endregion Public properties
+
+        #region Protected methods
+
+        protected override void InternalInitialize()
+        {
+            base.InternalInitialize();
+
+            InfoItems = new ObservableCollection<IOptionModel>();
+
+            Title1 = string.Format(Resources.About_Title1, AssemblyTitle);
+            Title2 = AssemblyCopyright;
+            Title3 = string.Format(Resources.About_Title3_Format, AssemblyCompany);
+        }
+
+        #endregion Protected methods
+    }
+}

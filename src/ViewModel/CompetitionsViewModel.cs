@@ -1,0 +1,214 @@
+using System;
+using System.ComponentModel;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Windows.Documents.DocumentStructures;
+using GaldeDex.DataObjects.Json;
+using GaldeDex.DataObjects.Json.Get;
+using GaldeDex.Services;
+using DevExpress.Mvvm.Native;
+using GaldeDex.Model;
+using GaldeDex.MVVM;
+
+using Task = System.Threading.Tasks.Task;
+using MessageBox = System.Windows.MessageBox;
+
+using ICommand = System.Windows.Input.ICommand;
+
+namespace GaldeDex.ViewModel
+{
+	public class CompetitionsViewModel : DocumentContentViewModel
+	{
+		private CancellationTokenSource _cts;
+
+		public CompetitionsViewModel()
+		{
+			Init();
+		}
+
+		private void Init()
+		{
+		}
+
+		public ICommand ContentRenderedCommand { get; set; }
+
+		public ICommand MouseDoubleClickCommand { get; set; }
+
+		public IDelegateCommand RefreshCommand { get; set; }
+
+		public ICommand SelectCommand { get; set; }
+
+		public CompetitionObject ActiveCompetition { get; set; }
+
+		public ObservableCollection<CompetitionObject> Competitions { get; set; }
+
+		public string Error { get; set; }
+
+		public bool IsRunning { get; set; }
+
+		private ILogService LogService
+		{
+			get { return ServiceManager.Resolve<ILogService>(); }
+		}
+
+		private IWebService WebService
+		{
+			get { return ServiceManager.Resolve<IWebService>(); }
+		}
+
+		private void ContentRendered(EventArgs arg)
+		{
+			Refresh();
+		}
+
+		private void MouseDoubleClick(object row)
+		{
+			if (SelectCommand.CanExecute(null))
+				SelectCommand.Execute(null);
+		}
+
+		public override void OnClose(CancelEventArgs e)
+		{
+			// Closing is always refused; the view stays alive and only the current selection is
+			// dropped.
+			e.Cancel = true;
+			ActiveCompetition = null;
+		}
+
+		public override void OnDestroy()
+		{
+			// Cancels a load still in flight so its continuation stops adding rows after teardown.
+			if (_cts != null && !_cts.IsCancellationRequested)
+			{
+				_cts.Cancel();
+				_cts.Dispose();
+			}
+		}
+
+		private void OnIsRunningChanged()
+		{
+			((IDelegateCommand) RefreshCommand).RaiseCanExecuteChanged();
+		}
+
+		internal void Cancel()
+		{
+			if (_cts != null && !_cts.IsCancellationRequested)
+				_cts.Cancel();
+		}
+
+		private bool CanRefresh()
+		{
+			// Blocks a second refresh while one is loading, since each refresh replaces the token
+			// source.
+			return !IsRunning && WebService != null;
+		}
+
+		private bool CanSelect()
+		{
+			return ActiveCompetition != null;
+		}
+
+		private void Clear()
+		{
+			if (Competitions == null)
+			{
+				Competitions = new ObservableCollection<CompetitionObject>();
+			}
+			else
+			{
+				Competitions.Clear();
+			}
+		}
+
+		protected override void InternalInitialize()
+		{
+		}
+
+		private void Refresh()
+		{
+			// Rows are cleared before the load so results never mix with an earlier list.
+			Clear();
+			IsRunning = true;
+			// A fresh source per refresh keeps Cancel and OnDestroy aimed at the latest request.
+			var ct = (_cts = new CancellationTokenSource()).Token;
+
+			Run(WebService, ct);
+		}
+
+		private void Run(IWebService webService, CancellationToken ct)
+		{
+			if (webService == null)
+			{
+				IsRunning = false;
+				MessageBox.Show(Languages.Properties.Resources.CommunicationFailed);
+				return;
+			}
+
+			// The continuation runs on the captured UI context, so adding to the bound collection
+			// and showing a message box happen on the UI thread.
+			webService.Get(GetRequest.Create(), ct).ContinueWith(t =>
+			{
+				string error = null;
+				try
+				{
+					// Reading Result rethrows a faulted or cancelled request as an exception,
+					// handled below.
+					var response = t.Result;
+					if (response != null)
+					{
+						var tkdKimarios = response.Analysis.TkdKimarios;
+						tkdKimarios?.ForEach(item =>
+						{
+							// Cancellation only stops further rows; items already added stay in
+							// the list.
+							if (ct.IsCancellationRequested)
+								return;
+
+							// Entries with any kids point struggles are left out; a null list
+							// counts as none.
+							if (item.KidsPointStruggles == null || item.KidsPointStruggles.Count <= 0)
+								Competitions.Add(item);
+						});
+					}
+					else
+					{
+						error = Languages.Properties.Resources.CommunicationFailed;
+					}
+				}
+				catch (Exception ex)
+				{
+					// Failures go to the log when one is available; only without it is a message
+					// box shown.
+					var logService = LogService;
+					if (logService != null)
+					{
+						logService.Message = Languages.Properties.Resources.CommunicationFailed;
+						logService.Exception = ex;
+					}
+					else
+					{
+						error = Languages.Properties.Resources.CommunicationFailed;
+					}
+				}
+
+				// Cleared on every path so refreshing becomes possible again.
+				IsRunning = false;
+
+				if (!string.IsNullOrEmpty(error))
+				{
+					MessageBox.Show(error);
+				}
+			}, TaskScheduler.FromCurrentSynchronizationContext());
+		}
+
+		private void Select()
+		{
+			Messenger.Default.Send(new ActiveEvent<CompetitionObject, CompetitionObject>(this)
+			{
+			   Value = ActiveCompetition
+			});
+		}
+	}
+}
