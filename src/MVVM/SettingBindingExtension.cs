@@ -26,7 +26,7 @@ namespace GaldeDex.MVVM
         /// </summary>
         private void Initialize()
         {
-            this.Source = Properties.GaldeDex.Default;
+            this.Source = Properties.Settings.Default;
             this.Mode = BindingMode.TwoWay;
         }
     }

@@ -1,5 +1,4 @@
 using System;
-using LantaZo.Logging;
 
 namespace GaldeDex.Services
 {

@@ -1,0 +1,101 @@
+// Stand-in for the DevExpress MVVM library: DelegateCommand, written from GaldeDex's callers.
+using System;
+using System.Windows.Input;
+
+namespace DevExpress.Mvvm
+{
+    public interface IDelegateCommand : ICommand
+    {
+        void RaiseCanExecuteChanged();
+    }
+
+    /// <summary>
+    /// Runs an action; CanExecuteChanged fires on RaiseCanExecuteChanged and, unless
+    /// useCommandManager is false, whenever WPF's CommandManager requeries.
+    /// </summary>
+    public class DelegateCommand<T> : IDelegateCommand
+    {
+        private readonly Action<T> execute;
+        private readonly Func<T, bool> canExecute;
+        private readonly bool useCommandManager;
+        private EventHandler canExecuteChanged;
+
+        public DelegateCommand(Action<T> executeMethod)
+            : this(executeMethod, null, null) { }
+
+        public DelegateCommand(Action<T> executeMethod, Func<T, bool> canExecuteMethod, bool? useCommandManager = null)
+        {
+            execute = executeMethod ?? throw new ArgumentNullException(nameof(executeMethod));
+            canExecute = canExecuteMethod;
+            this.useCommandManager = useCommandManager ?? true;
+        }
+
+        public event EventHandler CanExecuteChanged
+        {
+            add
+            {
+                canExecuteChanged += value;
+                if (useCommandManager) Requery(value, true);
+            }
+            remove
+            {
+                canExecuteChanged -= value;
+                if (useCommandManager) Requery(value, false);
+            }
+        }
+
+        // Kept apart so that where WPF is absent (tests on Linux) only the requery link is lost.
+        private static void Requery(EventHandler handler, bool add)
+        {
+            try { RequeryCore(handler, add); }
+            catch (System.IO.FileNotFoundException) { }
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static void RequeryCore(EventHandler handler, bool add)
+        {
+            if (add) CommandManager.RequerySuggested += handler;
+            else CommandManager.RequerySuggested -= handler;
+        }
+
+        public bool CanExecute(T parameter) => canExecute == null || canExecute(parameter);
+
+        public void Execute(T parameter)
+        {
+            if (CanExecute(parameter)) execute(parameter);
+        }
+
+        bool ICommand.CanExecute(object parameter) => CanExecute(Convert(parameter));
+
+        void ICommand.Execute(object parameter) => Execute(Convert(parameter));
+
+        public void RaiseCanExecuteChanged()
+        {
+            canExecuteChanged?.Invoke(this, EventArgs.Empty);
+        }
+
+        private static T Convert(object parameter)
+        {
+            if (parameter == null) return default(T);
+            if (parameter is T typed) return typed;
+            Type target = Nullable.GetUnderlyingType(typeof(T)) ?? typeof(T);
+            return (T)System.Convert.ChangeType(parameter, target, System.Globalization.CultureInfo.InvariantCulture);
+        }
+    }
+
+    public class DelegateCommand : DelegateCommand<object>
+    {
+        public DelegateCommand(Action executeMethod)
+            : this(executeMethod, null, null) { }
+
+        public DelegateCommand(Action executeMethod, Func<bool> canExecuteMethod, bool? useCommandManager = null)
+            : base(_ => executeMethod(), canExecuteMethod == null ? (Func<object, bool>)null : _ => canExecuteMethod(), useCommandManager)
+        {
+            if (executeMethod == null) throw new ArgumentNullException(nameof(executeMethod));
+        }
+
+        public bool CanExecute() => CanExecute(null);
+
+        public void Execute() => Execute(null);
+    }
+}

@@ -1,0 +1,186 @@
+// Stand-in for the DevExpress MVVM library: the WPF services (message box, file dialogs, windows), written from GaldeDex's callers.
+using System;
+using System.ComponentModel;
+using System.Windows;
+using System.Windows.Markup;
+using DevExpress.Mvvm.UI.Interactivity;
+using DevExpress.Mvvm.UI.Native;
+
+namespace DevExpress.Mvvm.UI
+{
+    /// <summary>
+    /// A service placed in a view's Interaction.Behaviors. It registers itself, under its Name
+    /// (x:Name), in the service container of the view's DataContext when that is ISupportServices.
+    /// </summary>
+    [RuntimeNameProperty("Name")]
+    public abstract class ServiceBase : Behavior<FrameworkElement>
+    {
+        public static readonly DependencyProperty NameProperty =
+            DependencyProperty.Register("Name", typeof(string), typeof(ServiceBase), new PropertyMetadata(null, (d, e) => ((ServiceBase)d).Reregister()));
+
+        private ISupportServices registeredWith;
+
+        public string Name
+        {
+            get { return (string)GetValue(NameProperty); }
+            set { SetValue(NameProperty, value); }
+        }
+
+        /// <summary>The window of the view this service is attached to, if any.</summary>
+        protected Window OwnerWindow => AssociatedObject == null ? null : Window.GetWindow(AssociatedObject);
+
+        protected override void OnAttached()
+        {
+            base.OnAttached();
+            AssociatedObject.DataContextChanged += OnDataContextChanged;
+            Reregister();
+        }
+
+        protected override void OnDetaching()
+        {
+            AssociatedObject.DataContextChanged -= OnDataContextChanged;
+            registeredWith?.ServiceContainer.UnregisterService(this);
+            registeredWith = null;
+            base.OnDetaching();
+        }
+
+        private void OnDataContextChanged(object sender, DependencyPropertyChangedEventArgs e) => Reregister();
+
+        private void Reregister()
+        {
+            registeredWith?.ServiceContainer.UnregisterService(this);
+            registeredWith = AssociatedObject?.DataContext as ISupportServices;
+            registeredWith?.ServiceContainer.RegisterService(Name, this);
+        }
+    }
+
+    public class MessageBoxService : ServiceBase, IMessageBoxService
+    {
+        public MessageResult Show(string messageBoxText, string caption, MessageButton button, MessageIcon icon, MessageResult defaultResult)
+        {
+            var b = button == MessageButton.OKCancel ? MessageBoxButton.OKCancel
+                : button == MessageButton.YesNo ? MessageBoxButton.YesNo
+                : button == MessageButton.YesNoCancel ? MessageBoxButton.YesNoCancel : MessageBoxButton.OK;
+            var i = icon == MessageIcon.Error ? MessageBoxImage.Error
+                : icon == MessageIcon.Question ? MessageBoxImage.Question
+                : icon == MessageIcon.Warning ? MessageBoxImage.Warning
+                : icon == MessageIcon.Information ? MessageBoxImage.Information : MessageBoxImage.None;
+            var d = defaultResult == MessageResult.OK ? MessageBoxResult.OK
+                : defaultResult == MessageResult.Cancel ? MessageBoxResult.Cancel
+                : defaultResult == MessageResult.Yes ? MessageBoxResult.Yes
+                : defaultResult == MessageResult.No ? MessageBoxResult.No : MessageBoxResult.None;
+            Window owner = OwnerWindow;
+            MessageBoxResult r = owner != null
+                ? MessageBox.Show(owner, messageBoxText, caption ?? string.Empty, b, i, d)
+                : MessageBox.Show(messageBoxText, caption ?? string.Empty, b, i, d);
+            switch (r)
+            {
+                case MessageBoxResult.OK: return MessageResult.OK;
+                case MessageBoxResult.Cancel: return MessageResult.Cancel;
+                case MessageBoxResult.Yes: return MessageResult.Yes;
+                case MessageBoxResult.No: return MessageResult.No;
+                default: return MessageResult.None;
+            }
+        }
+    }
+
+    public abstract class FileDialogServiceBase : ServiceBase, IFileDialogServiceBase
+    {
+        public string Filter { get; set; }
+        public string Title { get; set; }
+        public string InitialDirectory { get; set; }
+        public string FileName { get; private set; }
+
+        protected bool Run(Microsoft.Win32.FileDialog dialog, Action<CancelEventArgs> fileOK)
+        {
+            if (!string.IsNullOrEmpty(Filter)) dialog.Filter = Filter;
+            if (!string.IsNullOrEmpty(Title)) dialog.Title = Title;
+            if (!string.IsNullOrEmpty(InitialDirectory)) dialog.InitialDirectory = InitialDirectory;
+            if (fileOK != null) dialog.FileOk += (s, e) => fileOK(e);
+            Window owner = OwnerWindow;
+            bool ok = (owner != null ? dialog.ShowDialog(owner) : dialog.ShowDialog()) == true;
+            if (ok) FileName = dialog.FileName;
+            return ok;
+        }
+    }
+
+    public class OpenFileDialogService : FileDialogServiceBase, IOpenFileDialogService
+    {
+        public bool ShowDialog(Action<CancelEventArgs> fileOK) => Run(new Microsoft.Win32.OpenFileDialog(), fileOK);
+    }
+
+    public class SaveFileDialogService : FileDialogServiceBase, ISaveFileDialogService
+    {
+        public bool ShowDialog(Action<CancelEventArgs> fileOK) => Run(new Microsoft.Win32.SaveFileDialog(), fileOK);
+    }
+
+    public class FolderBrowserDialogService : ServiceBase, IFolderBrowserDialogService
+    {
+        public string StartPath { get; set; }
+        public string ResultPath { get; private set; }
+
+        public bool ShowDialog()
+        {
+            var dialog = new Microsoft.Win32.OpenFolderDialog();
+            if (!string.IsNullOrEmpty(StartPath)) dialog.InitialDirectory = StartPath;
+            Window owner = OwnerWindow;
+            bool ok = (owner != null ? dialog.ShowDialog(owner) : dialog.ShowDialog()) == true;
+            if (ok) ResultPath = dialog.FolderName;
+            return ok;
+        }
+    }
+
+    /// <summary>
+    /// Shows each view model in a new window owned by the view's window. The window's content and
+    /// DataContext are the view model (a DataTemplate for its type draws it); an IDocumentContent
+    /// gives the title and is asked on closing (OnClose) and told when closed (OnDestroy).
+    /// </summary>
+    public class WindowService : ServiceBase, IWindowService
+    {
+        protected virtual IWindowSurrogate CreateWindow(object view)
+        {
+            return new SurrogateWindow();
+        }
+
+        public void Show(object viewModel, object parameter, object parentViewModel)
+        {
+            if (parameter != null && viewModel is ISupportParameter p) p.Parameter = parameter;
+            if (parentViewModel != null && viewModel is ISupportParentViewModel pvm) pvm.ParentViewModel = parentViewModel;
+            IWindowSurrogate surrogate = CreateWindow(viewModel);
+            Window window = surrogate.RealWindow;
+            window.Content = viewModel;
+            window.DataContext = viewModel;
+            Window owner = OwnerWindow;
+            if (owner != null && owner != window) window.Owner = owner;
+            if (viewModel is IDocumentContent document)
+            {
+                if (document.Title != null) window.Title = document.Title.ToString();
+                surrogate.Closing += (s, e) => document.OnClose(e);
+                surrogate.Closed += (s, e) => document.OnDestroy();
+            }
+            surrogate.Show();
+        }
+    }
+}
+
+namespace DevExpress.Mvvm.UI.Native
+{
+    /// <summary>A window as WindowService handles it.</summary>
+    public interface IWindowSurrogate
+    {
+        Window RealWindow { get; }
+        void Show();
+        bool? ShowDialog();
+        void Close();
+        bool Activate();
+        void Hide();
+        event CancelEventHandler Closing;
+        event EventHandler Closed;
+    }
+
+    /// <summary>The plain window WindowService creates by default.</summary>
+    public class SurrogateWindow : Window, IWindowSurrogate
+    {
+        public Window RealWindow => this;
+    }
+}

@@ -1,0 +1,101 @@
+// Stand-in for FastReport's Report: a report renderer is not rebuilt; it keeps the template path, the registered data and the parameters, and Prepare/Show do nothing visible.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using FastReport.Preview;
+
+namespace FastReport
+{
+    /// <summary>A report: template path, data sources by name and parameter values by name.</summary>
+    public class Report : IDisposable
+    {
+        private readonly Dictionary<string, object> _data = new Dictionary<string, object>();
+        private readonly Dictionary<string, object> _parameters = new Dictionary<string, object>();
+
+        /// <summary>Path of the loaded template (.frx).</summary>
+        public string FileName { get; set; }
+
+        public PreviewControl Preview { get; set; }
+
+        public bool IsDisposed { get; private set; }
+
+        /// <summary>Loads a template: keeps its path; a missing file throws FileNotFoundException.</summary>
+        public void Load(string fileName)
+        {
+            if (fileName == null)
+                throw new ArgumentNullException(nameof(fileName));
+            if (!File.Exists(fileName))
+                throw new FileNotFoundException("Report file not found.", fileName);
+            FileName = fileName;
+        }
+
+        /// <summary>Nothing is rendered; reports success.</summary>
+        public bool Prepare()
+        {
+            return true;
+        }
+
+        /// <summary>No window is shown.</summary>
+        public void Show()
+        {
+        }
+
+        public void RegisterData(DataTable data, string name)
+        {
+            Keep(data, name);
+        }
+
+        public void RegisterData(DataSet data, string name)
+        {
+            Keep(data, name);
+        }
+
+        public void RegisterData(IEnumerable data, string name)
+        {
+            Keep(data, name);
+        }
+
+        public void RegisterData(IEnumerable data, string name, int maxNestingLevel)
+        {
+            Keep(data, name);
+        }
+
+        /// <summary>The data registered under name, or null.</summary>
+        public object GetDataSource(string name)
+        {
+            object data;
+            return name != null && _data.TryGetValue(name, out data) ? data : null;
+        }
+
+        /// <summary>The value of the named parameter, or null when it is not set.</summary>
+        public object GetParameterValue(string complexName)
+        {
+            object value;
+            return complexName != null && _parameters.TryGetValue(complexName, out value) ? value : null;
+        }
+
+        public void SetParameterValue(string complexName, object value)
+        {
+            if (complexName == null)
+                throw new ArgumentNullException(nameof(complexName));
+            _parameters[complexName] = value;
+        }
+
+        public void Dispose()
+        {
+            _data.Clear();
+            _parameters.Clear();
+            Preview = null;
+            IsDisposed = true;
+        }
+
+        private void Keep(object data, string name)
+        {
+            if (name == null)
+                throw new ArgumentNullException(nameof(name));
+            _data[name] = data;
+        }
+    }
+}
