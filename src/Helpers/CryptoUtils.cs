@@ -18,7 +18,7 @@ namespace GaldeDex.Helpers
 				using (var stream = new MemoryStream())
 				{
 					using (var zip = new Ionic.Zlib.GZipStream(stream, Ionic.Zlib.CompressionMode.Compress, true))
-						zip.Write(Resources.App.Default.EncryptionKey, 0, Resources.App.Default.EncryptionKey.Length);
+						zip.Write(Properties.Settings.Default.EncryptionKey, 0, Properties.Settings.Default.EncryptionKey.Length);
 					buffer = stream.ToArray();
 				}
 				using (var rsa = new RSACryptoServiceProvider(4096))

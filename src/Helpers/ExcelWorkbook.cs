@@ -5,7 +5,6 @@ using System.IO;
 using System;
 using System.Linq;
 using NPOI.SS.Util;
-using FastReport.Format;
 
 namespace GaldeDex.Helpers
 {
@@ -46,13 +45,12 @@ namespace GaldeDex.Helpers
 
         /// <summary>
         /// Returns cell text by type. It gives null for missing, blank or error cells. For a
-        /// formula it returns the cached result type name, not the value. Numbers and dates use the
-        /// current culture.
+        /// formula it returns the cached result. Numbers and dates use the current culture.
         /// </summary>
         private string GetCellValue(ICell cell)
         {
 
-            switch (cell?.CellType)
+            switch (cell?.CellType == CellType.Formula ? cell.CachedFormulaResultType : cell?.CellType)
             {
                 case CellType.String:
                     return cell.StringCellValue?.Trim();
@@ -60,8 +58,6 @@ namespace GaldeDex.Helpers
                     return DateUtil.IsCellDateFormatted(cell) ? cell.DateCellValue.ToString() : cell.NumericCellValue.ToString();
                 case CellType.Boolean:
                     return cell.BooleanCellValue.ToString();
-                case CellType.Formula:
-                    return cell.CachedFormulaResultType.ToString();
                 default:
                     return null;
             }
@@ -88,7 +84,7 @@ namespace GaldeDex.Helpers
 
                 if (row == rowFirst)
                 {
-                    _sheet.Columns = Enumerable.Range(cellFirst, cellLast).Select(col => GetCellValue(r.GetCell(col))).ToList();
+                    _sheet.Columns = Enumerable.Range(cellFirst, cellLast - cellFirst).Select(col => GetCellValue(r.GetCell(col))).ToList();
                     continue;
                 }
 
@@ -112,8 +108,7 @@ namespace GaldeDex.Helpers
             {
                 var wb = new XSSFWorkbook(stream);
 
-                // Starts at index 1, so the first sheet is never loaded.
-                for (int idxSheet = 1; idxSheet < wb.NumberOfSheets; idxSheet++)
+                for (int idxSheet = 0; idxSheet < wb.NumberOfSheets; idxSheet++)
                 {
                     Sheets.Add(ReadSheet(wb.GetSheetAt(idxSheet)));
                 }

@@ -1,6 +1,5 @@
 using System.Windows.Media;
 using System.Windows;
-using LantaZo.Logging;
 using System.Windows.Media.Imaging;
 using System.Collections.Generic;
 using GaldeDex.Data;
@@ -8,6 +7,7 @@ using GaldeDex.Model;
 using System.Collections;
 using GaldeDex.DataObjects.Model;
 using System.Windows.Controls;
+using System.Drawing.Imaging;
 
 namespace GaldeDex.Helpers
 {

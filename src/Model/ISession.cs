@@ -14,6 +14,8 @@ namespace GaldeDex.Model
         /// </summary>
         bool IsExpiredOrEmpty { get; }
         string User { get; }
+        string UserID { get; }
+        string UserName { get; }
 
         #region Property names
 
@@ -29,5 +31,12 @@ namespace GaldeDex.Model
         int GetInt32(string section, string name, int defaultValue);
         string GetString(string section, string name, string defaultValue);
         string[] GetStringArray(string section, string name, string[] defaultValue);
+
+        /// <summary>
+        /// Competition files open at the last start; the last one added is reopened first.
+        /// </summary>
+        void AddOpenedCompetitionFilePath(string filePath);
+        void RemoveOpenedCompetitionFilePath(string filePath);
+        string GetOpenedCompetitionFilePath();
     }
 }

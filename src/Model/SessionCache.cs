@@ -20,6 +20,8 @@ namespace GaldeDex.Model
 
         internal static string User { get { return (string)Json?["user"]; } }
 
+        internal static string UserID { get { return (string)Json?["user_id"]; } }
+
         internal static bool IsExpiredOrEmpty
         {
             get

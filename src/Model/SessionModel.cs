@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using DevExpress.Mvvm;
 using Newtonsoft.Json;
 using GaldeDex.MVVM;
+using GaldeDex.Properties;
 
 namespace GaldeDex.Model
 {
@@ -61,6 +63,10 @@ namespace GaldeDex.Model
         /// </summary>
         public string User { get { return SessionCache.User; } }
 
+        public string UserID { get { return SessionCache.UserID; } }
+
+        public string UserName { get { return SessionCache.User; } }
+
         public string DataPropertyName
         {
             get
@@ -113,6 +119,30 @@ namespace GaldeDex.Model
             // Entries are split on semicolons with empty parts kept, so "a;;b" gives three items
             // and an empty stored string gives one empty item rather than the default.
             return val != null ? val.Split(new char[] { ';' }) : defaultValue;
+        }
+
+        /// <summary>
+        /// The opened files are kept in the user settings, so they outlive the session.
+        /// </summary>
+        public void AddOpenedCompetitionFilePath(string filePath)
+        {
+            var files = Settings.Default.OpenedFiles ?? new StringCollection();
+            files.Remove(filePath);
+            files.Add(filePath);
+            Settings.Default.OpenedFiles = files;
+            Settings.Default.Save();
+        }
+
+        public void RemoveOpenedCompetitionFilePath(string filePath)
+        {
+            Settings.Default.OpenedFiles?.Remove(filePath);
+            Settings.Default.Save();
+        }
+
+        public string GetOpenedCompetitionFilePath()
+        {
+            var files = Settings.Default.OpenedFiles;
+            return files == null || files.Count == 0 ? null : files[files.Count - 1];
         }
     }
 

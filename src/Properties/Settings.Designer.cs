@@ -668,5 +668,13 @@ namespace GaldeDex.Properties {
                 return ((bool)(this["ShowLegend"]));
             }
         }
+        
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        public byte[] EncryptionKey {
+            get {
+                return ((byte[])(this["EncryptionKey"]));
+            }
+        }
     }
 }
