@@ -48,16 +48,15 @@ namespace GaldeDex.Helpers
         }
 
         /// <summary>
-        /// Returns 1 when 1/shorter length exceeds (100 - maxMatching)/100 and a character is
-        /// shared. With maxMatching 80, length 4 gives 1 and length 5 gives 0. Returns 0 for null
-        /// or empty input.
+        /// Returns 1 when the share of sInputMatching's characters found in sInputStandart, over
+        /// the shorter length, exceeds (100 - maxMatching)/100. Returns 0 for null or empty input.
         /// </summary>
         public static int IndistinctMatching(int maxMatching, string sInputMatching, string sInputStandart)
         {
             try
             {
                 return string.IsNullOrEmpty(sInputMatching) || string.IsNullOrEmpty(sInputStandart) ? default :
-                    ((Matching(sInputMatching, sInputStandart, 1).LngSubRows /
+                    ((Matching(sInputMatching, sInputStandart, 1).LngCountLike /
                     (sInputMatching.Length < sInputStandart.Length ? (float)sInputMatching.Length : (float)sInputStandart.Length)) -
                     (100 - maxMatching) / (float)100) > 0 ? 1 : 0;
             }
