@@ -10,9 +10,9 @@ namespace GaldeDex.Helpers
 {
     /// <summary>
     /// Loads the workbook eagerly in the constructor. The first present row of each sheet supplies
-    /// the column names.
+    /// the column names. Enumerating it gives its sheets, so a report can take it as data.
     /// </summary>
-    public class ExcelWorkbook
+    public class ExcelWorkbook : System.Collections.IEnumerable
     {
         private string _fileName;
         private List<Sheet> _sheets;
@@ -42,6 +42,8 @@ namespace GaldeDex.Helpers
             FileName = filePath;
             Read();
         }
+
+        public System.Collections.IEnumerator GetEnumerator() => Sheets.GetEnumerator();
 
         /// <summary>
         /// Returns cell text by type. It gives null for missing, blank or error cells. For a

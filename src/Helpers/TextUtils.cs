@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Windows.Controls;
 using System.Windows;
 using GaldeDex.DataObjects.Model;
@@ -274,5 +275,34 @@ namespace GaldeDex.Helpers
 
 
         static readonly Point _emptyPoint = new Point(0, 0);
+
+        internal static MatchCollection RegexMatches(this string text, string pattern)
+        {
+            return Regex.Matches(text, pattern);
+        }
+
+        internal static string RegexReplace(this string text, string pattern, string replacement)
+        {
+            return Regex.Replace(text, pattern, replacement);
+        }
+
+        internal static bool IsPositiveNumber(this string text)
+        {
+            int value;
+            return int.TryParse(text, out value) && value > 0;
+        }
+
+        /// <summary>
+        /// Replaces each "{Property}" in the format with that property of the model; a name the
+        /// model lacks is left as written.
+        /// </summary>
+        internal static string TryFormat(this object model, string format)
+        {
+            return Regex.Replace(format, @"{(\w+)}", m =>
+            {
+                var property = model?.GetType().GetProperty(m.Groups[1].Value);
+                return property == null ? m.Value : $"{property.GetValue(model)}";
+            });
+        }
     }
 }

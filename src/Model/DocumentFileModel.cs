@@ -6,7 +6,6 @@ using System.IO;
 using System.Text;
 using Ionic.Zip;
 using GaldeDex;
-using GaldeDex.Resources;
 using DevExpress.Mvvm;
 
 namespace GaldeDex.Model
@@ -120,8 +119,8 @@ namespace GaldeDex.Model
 			DataBaseName = defaultDataBaseName;
 			FileName = OriginalName;
 			FilePath = OriginalName;
-			// Opens the lock file in the shared temp folder; File.OpenWrite throws if that folder
-			// does not exist yet.
+			// Opens the lock file in the shared temp folder, which is made if it does not exist yet.
+			Directory.CreateDirectory(InternalDir);
 			LockFile = File.OpenWrite(Path.Combine(InternalDir, defaultLockFileName));
 			OriginalAppVersion = String.Empty;
 			IsInitialized = false;
