@@ -1,6 +1,7 @@
 using FastReport;
 using FastReport.Preview;
 using FastReport.Utils;
+using DevExpress.Mvvm;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -10,9 +11,9 @@ using System.IO;
 using System.Windows.Forms;
 using GaldeDex.Activities.Generic.MVVM;
 using GaldeDex.Data;
+using GaldeDex.DataObjects.Model;
 using GaldeDex.Model;
 using GaldeDex.MVVM;
-using ViewBuilder;
 using static GaldeDex.Model.MenuItemModel;
 
 namespace GaldeDex.Helpers
@@ -46,17 +47,17 @@ namespace GaldeDex.Helpers
         }
 
         /// <summary>
-        /// Treats the first row of the sheet as column headers and every later row as data; a sheet
-        /// with no rows yields a named table with no columns.
+        /// Takes the sheet's column headers as columns and its rows as data; a sheet with no
+        /// columns yields a named table with no columns.
         /// </summary>
         private static DataTable ToDataTable(ExcelWorkbook.Sheet s)
         {
             try
             {
                 var result = new DataTable(s.Name);
-                if (s.Items.Count < 1) return result;
-                var rows = s.Items.Count;
-                var firstRow = s.Items[0];
+                if (s.Columns.Count < 1) return result;
+                var rows = s.Rows.Count;
+                var firstRow = s.Columns;
                 var cols = firstRow.Count;
                 for (var ci = 0; ci < cols; ci++)
                 {
@@ -64,11 +65,9 @@ namespace GaldeDex.Helpers
                     // column name and DataTable assigns a default name.
                     result.Columns.Add(Convert.ToString(firstRow[ci]));
                 }
-                for (var ri = 1; ri < rows; ri++)
+                for (var ri = 0; ri < rows; ri++)
                 {
-                    // Each data row must have no more cells than the header row has columns, or
-                    // Rows.Add throws.
-                    result.Rows.Add(s.Items[ri].ToArray());
+                    result.Rows.Add(s.Rows[ri].GetValues(s.Columns));
                 }
                 return result;
 
@@ -232,15 +231,15 @@ namespace GaldeDex.Helpers
             try
             {
                 App
-                .This
-                .MainView
+                .Current
+                .MainWindow
                 .Dispatcher
                 .BeginInvoke(new Action(() =>
                 {
                     // Reassigns the captured db parameter to a freshly opened connection that is
                     // disposed when the callback ends, so the action uses this connection rather
                     // than the one passed in.
-                    using (db = App.OpenDatabase())
+                    using (db = new SQLiteDB(db.Connection.ConnectionString))
                     using (var report = LoadReport(filePath))
                     {
                         action(report);
@@ -322,13 +321,11 @@ namespace GaldeDex.Helpers
                             , 5);
                         }
                         break;
-                    // This case expects "SportsmenWorkBook" and registers
-                    // "Grid/SportsmenWorkBook", while RegisterCommonData uses "SportsmanWorkBook".
-                    case "SportsmenWorkBook":
+                    case "SportsmanWorkBook":
                         {
                             report.RegisterData(
                             report.GetParameterValue("Items") as ExcelWorkbook,
-                            "Grid/SportsmenWorkBook"
+                            "Grid/SportsmanWorkBook"
                             , 5);
                         }
                         break;
@@ -384,7 +381,7 @@ namespace GaldeDex.Helpers
         {
             try
             {
-                return MessageView.Show("", "д", MessageViewButtonSet.OK, MessageViewIcon.Information);
+                return ServiceContainer.Default.GetService<IMessageBoxService>().ShowMessage("д", "", MessageButton.YesNo, MessageIcon.Question) == MessageResult.Yes;
             }
             catch (Exception ex)
             {
@@ -452,17 +449,17 @@ namespace GaldeDex.Helpers
                         default:
                             {
                                 App
-                               .This
-                               .MainView
+                               .Current
+                               .MainWindow
                                .Dispatcher
                                .BeginInvoke(new Action(() =>
                                {
-                                   using (db = App.OpenDatabase())
+                                   using (db = new SQLiteDB(db.Connection.ConnectionString))
                                    using (var report = LoadReport(filePath))
                                    {
-                                       report.RegisterData(report.GetParameterValue("Fights") as IEnumerable<V2.FightModelType>, "Data/Fights");
-                                       report.RegisterData(report.GetParameterValue("Teams") as IEnumerable<V2.TeamModelType>, "Data/Teams");
-                                       report.RegisterData(report.GetParameterValue("Sportsmen") as IEnumerable<V2.SportsmanModelType>, "Data/Sportsmen");
+                                       report.RegisterData(report.GetParameterValue("Fights") as IEnumerable<IFightModel>, "Data/Fights");
+                                       report.RegisterData(report.GetParameterValue("Teams") as IEnumerable<ITeamModel>, "Data/Teams");
+                                       report.RegisterData(report.GetParameterValue("Sportsmen") as IEnumerable<ISportsmanModel>, "Data/Sportsmen");
                                        report.RegisterData(report.GetParameterValue("TeamWorkBook") as ExcelWorkbook, "Data/TeamWorkBook");
                                        report.RegisterData(report.GetParameterValue("SportsmanWorkBook") as ExcelWorkbook, "Data/SportsmanWorkBook");
                                        report.RegisterData(report.GetParameterValue("FightWorkBook") as ExcelWorkbook, "Data/FightWorkBook");
@@ -600,28 +597,28 @@ namespace GaldeDex.Helpers
             try
             {
                 {
-                    var item = new MenuItemModel(MenuItemModel.SingleReportTypeName) { Title = title, DataContext = reportFilePath };
+                    var item = new MenuItemModel(MenuItemModel.SingleReportTypeName) { Header = title, Tag = reportFilePath };
                     item.Grouping = GetGroupingBy();
-                    item.IsEnabled = adc.db.UserRoles.IsReports;
-                    item.ClickCommand = new Command<MenuItemModel>(async (m) =>
+                    item.IsEnabled = adc.Document.DB.UserRoles.IsReports;
+                    item.ItemCommand = new DelegateCommand<MenuItemModel>(async (m) =>
                     {
                         if (m.IsEnabled == true)
                         {
                             // Awaiting first makes the rest of the handler run as a continuation
                             // instead of inside the click call.
-                            await AwaitUtils.AwaitNoop();
-                            var activityId = adc.GetActivityId();
+                            await System.Threading.Tasks.Task.Yield();
+                            var activityId = adc.Activity?.Id;
                             var last_worker = the.repository.GetWorker();
                             // The format uses placeholders 1, 2 and 3; placeholder 0 (the date
                             // format) is passed but unused.
                             await AppLogging.InsertLog(string.Format("Пользователь \"{1}\" выбрал \"{3}\" в отчётах по текущей активности \"{2}\".", Msg.Date_Format, last_worker?.full_name, activityId
-                                , m.Title
+                                , m.Header
                                 ));
                             await adc.ui(() =>
                             {
                                 try
                                 {
-                                    var user_role = adc.db.UserRoles.Role;
+                                    var user_role = adc.Document.DB.UserRoles.Role;
                                     // Users and users without a role need a selected activity;
                                     // administrators pass regardless.
                                     if (((activityId != null)
@@ -634,7 +631,7 @@ namespace GaldeDex.Helpers
                                         // activityId.Value throws when an administrator has no
                                         // activity selected; that exception is shown by the catch
                                         // below.
-                                        ReportUtils.Run(adc.db, (string)m.DataContext, m.Grouping, activityId.Value, isAllowDesign);
+                                        ReportUtils.Run(adc.Document.DB, (string)m.Tag, m.Grouping, activityId.Value, isAllowDesign);
                                     }
                                     else
                                     {
@@ -643,12 +640,12 @@ namespace GaldeDex.Helpers
                                             ((user_role == null) || (user_role == UserRoleModel.RoleType.Administrator)
                                             ? "\n\nТак же вы можете стать администратором клиентского приложения, указав свой пароль администратора в " +
                                             "настройках раздела \"Сервер и лицензия\" приложения и перезапустити текущее приложение." : null);
-                                        MessageView.Show("Отчёт по текущей активности", msg, MessageViewButtonSet.OK, MessageViewIcon.Error);
+                                        adc.MessageBoxService.ShowMessage(msg, "Отчёт по текущей активности", MessageButton.OK, MessageIcon.Error);
                                     }
                                 }
                                 catch (Exception ex)
                                 {
-                                    MessageView.Show("Ошибка. Отчёт по текущей активности", ex.Message, MessageViewButtonSet.OK, MessageViewIcon.Error);
+                                    adc.MessageBoxService.ShowMessage(ex.Message, "Ошибка. Отчёт по текущей активности", MessageButton.OK, MessageIcon.Error);
                                 }
                             });
                         }

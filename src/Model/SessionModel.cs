@@ -275,6 +275,40 @@ namespace GaldeDex.Model
     /// </summary>
     internal class MenuItemModel : BindableBase, IMenuItem
     {
+        /// <summary>Kind of an entry that runs one report.</summary>
+        internal const string SingleReportTypeName = "SingleReport";
+
+        /// <summary>Report groupings: the kind of data a report is run with.</summary>
+        internal static class MenuItemGrouping
+        {
+            internal const string Fights = "Fights";
+            internal const string Teams = "Teams";
+            internal const string Sportsmen = "Sportsmen";
+        }
+
+        public MenuItemModel()
+        {
+        }
+
+        public MenuItemModel(string typeName)
+        {
+            TypeName = typeName;
+        }
+
+        public string TypeName { get; }
+
+        public string Grouping
+        {
+            get { return GetProperty(() => Grouping); }
+            set { SetProperty(() => Grouping, value); }
+        }
+
+        public bool IsEnabled
+        {
+            get { return GetProperty(() => IsEnabled); }
+            set { SetProperty(() => IsEnabled, value); }
+        }
+
         public string Header
         {
             get { return GetProperty(() => Header); }
