@@ -9,6 +9,7 @@ using System.Data;
 using System.Data.SQLite;
 using System.IO;
 using System.Windows.Forms;
+using VgrSoft.Logging;
 using GaldeDex.Activities.Generic.MVVM;
 using GaldeDex.Data;
 using GaldeDex.DataObjects.Model;
@@ -547,9 +548,9 @@ namespace GaldeDex.Helpers
                 // subfolder is added; otherwise it becomes "\\<version>".
                 var userDataPath =
                 @"\Reports" + @"\" + GetGroupingBy()
-                + (App.ReportsVersion == "latest" ? null : @"\" + App.ReportsVersion);
+                + (Properties.Settings.Default.ReportsVersion == "latest" ? null : @"\" + Properties.Settings.Default.ReportsVersion);
 
-                if (App.ReportsDevMode)
+                if (Properties.Settings.Default.DebugMode)
                 {
                     var rootPath = @"C:\Dev\GaldeDex\Reports" + @"\" + GetGroupingBy()
                 + @"\2022\Generic";
@@ -569,9 +570,9 @@ namespace GaldeDex.Helpers
                 }
 
                 {
-                    var AppName = The.Shell.AppName;
-                    var rootPath = Path.Combine(App.DataDirectory, AppName + @"\Reports" + @"\" + GetGroupingBy()
-                + (App.ReportsVersion == "latest" ? null : @"\" + App.ReportsVersion));
+                    var AppName = typeof(ReportUtils).Assembly.GetName().Name;
+                    var rootPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), AppName + @"\Reports" + @"\" + GetGroupingBy()
+                + (Properties.Settings.Default.ReportsVersion == "latest" ? null : @"\" + Properties.Settings.Default.ReportsVersion));
                     if (Directory.Exists(rootPath))
                     {
                         foreach (var loadItem in adc.BuildMenuItemsForPath(rootPath, default(MenuItemModel), GetGroupingBy))
@@ -608,13 +609,13 @@ namespace GaldeDex.Helpers
                             // instead of inside the click call.
                             await System.Threading.Tasks.Task.Yield();
                             var activityId = adc.Activity?.Id;
-                            var last_worker = the.repository.GetWorker();
+                            var last_worker = adc.SessionService?.Session;
                             // The format uses placeholders 1, 2 and 3; placeholder 0 (the date
                             // format) is passed but unused.
-                            await AppLogging.InsertLog(string.Format("Пользователь \"{1}\" выбрал \"{3}\" в отчётах по текущей активности \"{2}\".", Msg.Date_Format, last_worker?.full_name, activityId
+                            Logger.GetInstance().Info(string.Format("Пользователь \"{1}\" выбрал \"{3}\" в отчётах по текущей активности \"{2}\".", Properties.Settings.Default.GridDateFormat, last_worker?.UserName, activityId
                                 , m.Header
                                 ));
-                            await adc.ui(() =>
+                            await App.Current.Dispatcher.InvokeAsync(() =>
                             {
                                 try
                                 {
@@ -692,6 +693,15 @@ namespace GaldeDex.Helpers
             {
                 throw;
             }
+        }
+
+        /// <summary>
+        /// The stand-in preview builds no tool bar of its own, so the named control is made here
+        /// for the caller to set up.
+        /// </summary>
+        private static T FindAndObserveControl<T>(this PreviewControl preview, string name) where T : Control, new()
+        {
+            return new T { Name = name };
         }
     }
 }

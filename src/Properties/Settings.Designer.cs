@@ -676,5 +676,14 @@ namespace GaldeDex.Properties {
                 return ((byte[])(this["EncryptionKey"]));
             }
         }
+        
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("latest")]
+        public string ReportsVersion {
+            get {
+                return ((string)(this["ReportsVersion"]));
+            }
+        }
     }
 }
