@@ -7,6 +7,7 @@ using System.Text;
 using Ionic.Zip;
 using GaldeDex;
 using DevExpress.Mvvm;
+using GaldeDex.Data;
 
 namespace GaldeDex.Model
 {
@@ -151,9 +152,9 @@ namespace GaldeDex.Model
 					zip[dataBaseName].Extract(internalDir, ExtractExistingFileAction.OverwriteSilently);
 
 					String sql2 = @"select FileName, FilePath from Info";
-					using (DatabaseAccess da = new DatabaseAccess(dataBaseName, internalDir))
+					using (SQLiteDB da = new SQLiteDB("Data Source=" + Path.Combine(internalDir, dataBaseName)))
 					{
-						String version = da.GetString2(sql1);
+						String version = Convert.ToString(da.ExecuteScalar(sql1));
 						Version v = Version.Parse(version);
 
 						// Only version "1.0" is read; any other parsable version leaves FileName
@@ -161,14 +162,11 @@ namespace GaldeDex.Model
 						switch (version)
 						{
 							case "1.0":
-								da.GetResults(new SQLiteArgs(sql2, reader =>
+								da.ExecuteReader(sql2, reader =>
 								{
-									while (reader.Read())
-									{
-										FileName = reader.GetString(0);
-										FilePath = reader.GetString(1);
-									}
-								}));
+									FileName = reader.GetString(0);
+									FilePath = reader.GetString(1);
+								});
 								break;
 							default:
 								break;
@@ -378,9 +376,9 @@ namespace GaldeDex.Model
 				if( ResultFile.Exists == true ) ResultFile.Attributes = FileAttributes.Normal;
 		
 				Version version;
-				using (DatabaseAccess da = new DatabaseAccess(DataBaseName, InternalDir))
+				using (SQLiteDB da = new SQLiteDB("Data Source=" + Path.Combine(InternalDir, DataBaseName)))
 				{
-					version = Version.Parse(da.GetString2("select version from Meta where version_id = ( select max( cast( version_id as INTEGER ) ) from Meta )"));
+					version = Version.Parse(Convert.ToString(da.ExecuteScalar("select version from Meta where version_id = ( select max( cast( version_id as INTEGER ) ) from Meta )")));
 				}
 				List<String> fields = _supportedFields[version];
 
@@ -401,7 +399,7 @@ namespace GaldeDex.Model
 					String shortFileName = Path.GetFileName( FilePath );
 					String shortName = Path.GetFileName( InternalName );
 					String sql1 = String.Format( "update Info set FilePath = '{0}', FileName = '{1}', InternalName = '{2}'", EscapeSql( FilePath ), EscapeSql( shortFileName ), EscapeSql( shortName ) );
-					using( DatabaseAccess db = new DatabaseAccess( DataBaseName, InternalDir ) )
+					using( SQLiteDB db = new SQLiteDB( "Data Source=" + Path.Combine( InternalDir, DataBaseName ) ) )
 					{
 						db.ExecuteNonQuery( sql1 );
 					}
@@ -427,7 +425,7 @@ namespace GaldeDex.Model
                 OriginalDate.ToString( "s" ),
                 EscapeSql( OriginalName ),
                 EscapeSql( OriginalInternalName ), Id.ToString( "N" ) );
-				using( DatabaseAccess db = new DatabaseAccess( DataBaseName, InternalDir ) )
+				using( SQLiteDB db = new SQLiteDB( "Data Source=" + Path.Combine( InternalDir, DataBaseName ) ) )
 				{
 					db.ExecuteNonQuery( sql2 );
 				}
