@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
+using System.Runtime.Serialization;
 using DevExpress.Mvvm;
 using Newtonsoft.Json;
 using GaldeDex.MVVM;
@@ -231,10 +233,146 @@ namespace GaldeDex.Model
                 IsModified = false;
         }
 
+        /// <summary>データが修正された (変更されたプロパティ名は記録しない)</summary>
+        protected void OnModified(string propertyName)
+        {
+            OnModified();
+        }
+
+        /// <summary>修正フラグを設定する (Modified イベントは送信しない)</summary>
+        protected void SetModified(bool value)
+        {
+            IsModified = value;
+        }
+
+        /// <summary>修正フラグを立てる</summary>
+        protected void SetIsModified()
+        {
+            SetModified(true);
+        }
+
+        /// <summary>プロパティの変更を通知する</summary>
+        protected void OnPropertyChanged(string propertyName)
+        {
+            RaisePropertyChanged(propertyName);
+        }
+
+        /// <summary>
+        /// プロパティの変更を通知し、値が変わった場合は修正とする。初期化前と切り離し後の変更は修正に数えない。
+        /// </summary>
+        protected void RaisePropertyChanged<T>(string propertyName, T oldValue, T newValue)
+        {
+            RaisePropertyChanged(propertyName);
+            if (IsInitialized && !Equals(oldValue, newValue) && !((this as IDetachable)?.IsDetached ?? false))
+                OnModified();
+        }
+
+        #region Assigned models
+
+        private readonly List<object> assignedModels = new List<object>();
+
+        /// <summary>関連付けたモデルの修正をこのモデルの修正として受け取る</summary>
+        protected void NotifyAssignedModelAddEvents<T>(T model) where T : class
+        {
+            if (model == null || assignedModels.Contains(model))
+                return;
+            assignedModels.Add(model);
+            if (model is INotifyModified notify)
+                notify.Modified += AssignedModel_Modified;
+        }
+
+        /// <summary>関連付けを解除したモデルのイベントを外す</summary>
+        protected void NotifyAssignedModelClearEvents<T>(T model) where T : class
+        {
+            if (model == null || !assignedModels.Remove(model))
+                return;
+            if (model is INotifyModified notify)
+                notify.Modified -= AssignedModel_Modified;
+        }
+
+        /// <summary>このモデルか関連付けたモデルのプロパティが変わった (解除済みのモデルからの通知は無視する)</summary>
+        protected void NotifyAssignedModelPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+        {
+            if (sender == this || assignedModels.Contains(sender))
+                OnModified();
+        }
+
+        /// <summary>関連付けが変わった</summary>
+        protected void NotifyAssignedModelModified()
+        {
+            OnModified();
+        }
+
+        private void AssignedModel_Modified(object sender, EventArgs e)
+        {
+            OnModified();
+        }
+
+        #endregion
+
+        #region Attach / Detach
+
+        /// <summary>プロパティの変更を追跡している</summary>
+        public bool IsAttached { get; protected set; }
+
+        protected bool IsInitSuccess { get; set; }
+
+        protected bool IsInitComplete { get; set; }
+
+        /// <summary>プロパティの変更の追跡を始める</summary>
+        protected void InitPropertyEventHandler()
+        {
+            IsAttached = true;
+        }
+
+        /// <summary>切り離しの前に追跡と関連付けたモデルのイベントを外す</summary>
+        protected void beforeDetach()
+        {
+            IsAttached = false;
+            foreach (var model in assignedModels.ToArray())
+                NotifyAssignedModelClearEvents(model);
+        }
+
+        #endregion
+
+        #region Assign / Clone
+
+        /// <summary>同じ名前の [DataMember] プロパティの値を model からコピーする</summary>
+        protected void AssignInternal(object model)
+        {
+            if (model == null)
+                return;
+            foreach (var pi in GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance))
+            {
+                if (!pi.CanWrite || !pi.IsDefined(typeof(DataMemberAttribute), true))
+                    continue;
+                var source = model.GetType().GetProperty(pi.Name, BindingFlags.Public | BindingFlags.Instance);
+                if (source != null && source.CanRead && pi.PropertyType.IsAssignableFrom(source.PropertyType))
+                    pi.SetValue(this, source.GetValue(model));
+            }
+        }
+
+        /// <summary>target にこのモデルの値をコピーして返す</summary>
+        protected T CloneInternal<T>(T target) where T : NotifyModifiedModel
+        {
+            target.AssignInternal(this);
+            return target;
+        }
+
+        /// <summary>同じ型の新しいインスタンスにこのモデルの値をコピーして返す</summary>
+        protected dynamic CloneInternal()
+        {
+            return CloneInternal((NotifyModifiedModel)Activator.CreateInstance(GetType()));
+        }
+
+        #endregion
+
         #region Initialize Functions
 
         /// <summary>内部処理のための初期化</summary>
-        protected abstract void InternalInitialize();
+        protected virtual void InternalInitialize()
+        {
+        }
 
         #endregion
     }

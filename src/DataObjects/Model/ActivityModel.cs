@@ -341,6 +341,14 @@ namespace GaldeDex.DataObjects.Model
             get { return NamePropertyNameInternal; }
         }
 
+        /// <summary>
+        /// The activities of the same competition; null without a competition.
+        /// </summary>
+        private ICollection<IActivityModel> Activitys
+        {
+            get { return Competition != null ? Competition.Activitys : null; }
+        }
+
         #endregion
 
         /// <summary>

@@ -1,6 +1,8 @@
 namespace GaldeDex.DataObjects.Model
 {
 	using System;
+	using System.Collections.Generic;
+	using System.Collections.ObjectModel;
 	using System.Diagnostics;
 	using System.Data;
 	using System.ComponentModel;
@@ -84,6 +86,12 @@ namespace GaldeDex.DataObjects.Model
 		[DataMember]
 		public String MainSecretary
 			{ get; set; }
+
+		public UInt64 Type
+			{ get; set; }
+
+		public ICollection<IActivityModel> Activitys
+			{ get; } = new ObservableCollection<IActivityModel>( );
 
 		public String NamePropertyName
 		{

@@ -134,6 +134,19 @@ namespace GaldeDex.DataObjects.Model
             set;
         }
 
+        public bool HasThirdPlace
+        {
+            get { return _hasThirdPlace; }
+            set
+            {
+                if (_hasThirdPlace == value)
+                    return;
+                _hasThirdPlace = value;
+                OnPropertyChanged("HasThirdPlace");
+            }
+        }
+        private bool _hasThirdPlace;
+
         public bool IsDetached
         {
             get;
@@ -238,8 +251,8 @@ namespace GaldeDex.DataObjects.Model
             // The guard makes Detach idempotent, so the linked models are unregistered only once.
             if (IsDetached == false)
             {
-                UnregisterModel(SexModel);
-                UnregisterModel(AgeModel);
+                NotifyAssignedModelClearEvents(SexModel);
+                NotifyAssignedModelClearEvents(AgeModel);
                 // Set only after both models are unregistered. Only this method sets the flag.
                 IsDetached = true;
             }

@@ -1147,7 +1147,7 @@ namespace GaldeDex.DataObjects.Model
 			{
 				if (((TeamModel)teamModel).Region != null)
 				{
-					result = result + ", " + ((TeamModel)teamModel).Region.Name;
+					result = result + ", " + ((TeamModel)teamModel).Region;
 				}
 			}
 

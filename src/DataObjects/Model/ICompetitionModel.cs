@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using GaldeDex.Data;
 using GaldeDex.Model;
@@ -20,6 +21,11 @@ namespace GaldeDex.DataObjects.Model
         DateTime? DateTo { get; set; }
         string MainJudge { get; set; }
         string MainSecretary { get; set; }
+        /// <summary>
+        /// Activity type shared by every activity of the competition.
+        /// </summary>
+        ulong Type { get; set; }
+        ICollection<IActivityModel> Activitys { get; }
 
         #region Property names
 

@@ -27,6 +27,10 @@ namespace GaldeDex.DataObjects.Model
         string Desc { get; set; }
         string Title { get; set; }
         IAgeModel AgeModel { get; set; }
+        /// <summary>
+        /// A third-place fight is held in this discipline.
+        /// </summary>
+        bool HasThirdPlace { get; }
         ISexModel SexModel { get; set; }
 
         #region Property names

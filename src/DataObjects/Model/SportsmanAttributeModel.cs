@@ -1,11 +1,7 @@
 using System.Windows;
 using System.ComponentModel;
 using GaldeDex.Model;
-using GaldeDex.Common;
-using GaldeDex.Common.Helper;
 using GaldeDex.Data;
-using GaldeDex.Data.ADO;
-using GaldeDex.Data.DbModel;
 
 namespace GaldeDex.DataObjects.Model
 {
@@ -74,9 +70,8 @@ namespace GaldeDex.DataObjects.Model
         {
             #region implementation
             IsDetached = true;
-            // Clearing the event drops every subscriber at once, so nothing is notified of
-            // property changes after detaching.
-            PropertyChanged = null;
+            // The base stops tracking; subscribers keep their own PropertyChanged handlers.
+            beforeDetach();
             #endregion
         }
         #endregion

@@ -325,7 +325,7 @@ namespace GaldeDex.DataObjects.Model
 
         void IAssignable<ISportsmanModel>.Assign(ISportsmanModel model)
         {
-            this.Assign(model);
+            this.AssignInternal(model);
         }
 
         object System.ICloneable.Clone()
@@ -338,7 +338,7 @@ namespace GaldeDex.DataObjects.Model
             // Assign copies the field values, and the state flags are then copied one by one.
             // IsInitComplete is always set to true on the clone instead of being copied.
             SportsmanModel newModel = new SportsmanModel();
-            newModel.Assign(this);
+            newModel.AssignInternal(this);
             newModel.IsAttached = this.IsAttached;
             newModel.IsInitSuccess = this.IsInitSuccess;
             newModel.IsInitComplete = true;

@@ -40,7 +40,7 @@ namespace GaldeDex.DataObjects.Model
 
         void IAssignable<TeamAttributeModel>.Assign(TeamAttributeModel item)
         {
-            this.Assign(item);
+            this.AssignInternal(item);
         }
 
         /// <summary>

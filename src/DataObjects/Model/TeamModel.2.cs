@@ -95,6 +95,14 @@ namespace GaldeDex.DataObjects.Model {
 			set;
 		}
 
+		/// <summary>
+		/// Region shown after the team name in fight captions; not stored.
+		/// </summary>
+		public string Region {
+			get;
+			set;
+		}
+
 		public bool IsDetached {
 			get; 
 			private set;
@@ -149,7 +157,7 @@ namespace GaldeDex.DataObjects.Model {
 			this.IsDetached	= model.IsDetached;
 
 			// Carries the source's modified state over so the copy reports the same state.
-			this.SetModified(model.IsModified());
+			this.SetModified(model.IsModified);
 		}
 
 		object ICloneable.Clone() {

@@ -8,6 +8,7 @@ using System.Linq.Expressions;
 using System.Runtime.Serialization;
 using System.Text;
 using GaldeDex.Data;
+using DevExpress.Mvvm.Native;
 using GaldeDex.Helpers;
 using GaldeDex.Model;
 

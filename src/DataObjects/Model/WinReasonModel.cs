@@ -7,7 +7,7 @@ using System.Runtime.Serialization;
 using System.Xml.Serialization;
 using GaldeDex.Data;
 using GaldeDex.Model;
-using GaldeDex.Resources;
+using GaldeDex.Properties;
 
 namespace GaldeDex.DataObjects.Model
 {
@@ -70,7 +70,7 @@ namespace GaldeDex.DataObjects.Model
                 // The localized generic label appears only while both Name and Id are null. A
                 // stored item with an Id but no name returns null here, not the label.
                 if ((Name == null) && (Id == null))
-                    return LocaleResources.Get("WINNING_REASON");
+                    return MyResources.ResourceManager.WinReason;
                 return Name;
             }
             set
@@ -259,7 +259,7 @@ namespace GaldeDex.DataObjects.Model
         #region IAssignable<IWinReasonModel>
         void IAssignable<IWinReasonModel>.Assign(IWinReasonModel model)
         {
-            ((IAssignable<IDictionaryItemModel>)this).Assign(model);
+            AssignInternal(model);
         }
         #endregion
 

@@ -4,7 +4,6 @@ using System.Linq;
 using DevExpress.Mvvm;
 using Newtonsoft.Json;
 using GaldeDex.DataObjects.Json.Get;
-using LantaZo.Logging;
 using GaldeDex.DataObjects.Model;
 using System.Diagnostics;
 using System.Runtime.CompilerServices;
@@ -147,7 +146,7 @@ namespace GaldeDex.DataObjects.Json.Get
             {
                 // The property name comes from a lambda rather than a literal, so renaming Level
                 // keeps this check working.
-                if (Expression.PropertyName<CompetitionObject>(p => p.Level) == e.PropertyName)
+                if (ExpressionUtils.GetPropertyName<CompetitionObject>(p => p.Level) == e.PropertyName)
                     OnLevelChanged();
             };
         }
@@ -240,17 +239,12 @@ namespace GaldeDex.DataObjects.Json.Get
         }
 
         /// <summary>
-        /// With one level, its description is translated whole. With two, the combined text is
-        /// split on spaces and each word is translated separately. For example, descriptions "A B"
-        /// and "C" give "A B - C", then the words "A", "B", "-", "C", which are rejoined with
-        /// single spaces.
+        /// The level's description is translated whole.
         /// </summary>
         private string GetDescription()
         {
-            // Only Level[0] and Level[1] are read; any further entries are ignored.
-            var levelArgs = Level.Length == 1
-                ? new[] { Level[0].GetDescription() }
-                : string.Format("{0} - {1}", Level[0].GetDescription(), Level[1].GetDescription()).Split(' ');
+            // Level holds one value, so its description is translated whole.
+            var levelArgs = new[] { Level.GetDescription() };
             var levelArgsLen = levelArgs.Length;
             return 1 == levelArgsLen
                 ? levelArgs[0].ToStringT()

@@ -17,6 +17,12 @@ namespace GaldeDex.DataObjects.Json.Put
         {
             Init();
         }
+
+        internal AgeObject(IAgeModel model)
+            : this()
+        {
+            Assign(model);
+        }
         #endregion
 
         #region AgeFrom

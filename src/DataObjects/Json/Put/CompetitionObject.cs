@@ -94,6 +94,21 @@ namespace GaldeDex.DataObjects.Json.Put
         }
         #endregion
 
+        #region Lists the activities fill (CollectData)
+        [JsonProperty]
+        public List<int?> sex { get; set; }
+        [JsonProperty]
+        public List<AgeObject> ages { get; set; }
+        [JsonProperty]
+        public List<int?> winReason { get; set; }
+        [JsonProperty]
+        public List<int?> sportQualifType { get; set; }
+        [JsonProperty]
+        public List<int?> techQualifType { get; set; }
+        [JsonProperty]
+        public bool teamCompetition { get; set; }
+        #endregion
+
         #region private methods
         private void Init()
         {

@@ -16,6 +16,12 @@ namespace GaldeDex.DataObjects.Json.Put
         {
             Init();
         }
+
+        internal DisciplineObject(IDisciplineModel model)
+            : this()
+        {
+            Assign(model);
+        }
         #endregion
 
         #region Sex
@@ -90,12 +96,12 @@ namespace GaldeDex.DataObjects.Json.Put
                 this.ExtId = model.ExtId;
             // A missing category leaves Sex or AgeCat as it was. The previous value is not
             // cleared.
-            if (model.GenderCategory != null)
-                this.Sex = model.GenderCategory.SysName;
-            if (model.AgeCategory != null)
-                this.AgeCat = model.AgeCategory.ExtId;
+            if (model.SexModel != null)
+                this.Sex = model.SexModel.Id;
+            if (model.AgeModel != null)
+                this.AgeCat = model.AgeModel.ExtId;
 
-            this.Desc = model.Description;
+            this.Desc = model.Desc;
             this.ValueFrom = model.ValueFrom;
             this.ValueTo = model.ValueTo;
             this.Name = model.Name;

@@ -1,4 +1,5 @@
 using Newtonsoft.Json;
+using GaldeDex.DataObjects.Model;
 
 namespace GaldeDex.DataObjects.Json.Put {
 	/// <summary>
@@ -80,5 +81,36 @@ namespace GaldeDex.DataObjects.Json.Put {
 		/// Parameterless constructor lets Newtonsoft.Json create the object when reading.
 		/// </summary>
 		public FightObject() { }
+
+		/// <summary>
+		/// Copies every serialized field of the fight.
+		/// </summary>
+		internal void AssignValues(IFightModel model) {
+			Id = model.Id;
+			ExtId = model.ExtId;
+			DisciplineId = model.DisciplineId;
+			TeamBlue = model.TeamBlue;
+			TeamRed = model.TeamRed;
+			FightBlue = model.FightBlue;
+			FightRed = model.FightRed;
+			WinnerTeam = model.WinnerTeam;
+			ScoreBlue = model.ScoreBlue;
+			ScoreRed = model.ScoreRed;
+			AbsenceBlue = model.AbsenceBlue;
+			AbsenceRed = model.AbsenceRed;
+			WinReason = model.WinReason;
+			WinReasonId = model.WinReasonId;
+			Day = model.Day;
+			Court = model.Court;
+			Round = model.Round;
+			TotalRounds = model.TotalRounds;
+			Denominator = model.Denominator;
+			NumRound = model.NumRound;
+			Num = model.Num;
+			NumInternal = model.NumInternal;
+			ThirdPlace = model.ThirdPlace;
+			IsDone = model.IsDone;
+			IsActive = model.IsActive;
+		}
 	}
 }

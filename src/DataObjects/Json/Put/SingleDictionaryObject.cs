@@ -36,7 +36,7 @@ namespace GaldeDex.DataObjects.Json.Put
 
     #region logic
     /// <summary>
-    /// Merges the local age list into Ages: entries whose ServerId no longer appears in items are
+    /// Merges the local age list into Ages: entries whose ExtId no longer appears in items are
     /// removed, then items not yet present are appended, so existing objects for kept ids are
     /// reused rather than rebuilt.
     /// </summary>
@@ -47,9 +47,9 @@ namespace GaldeDex.DataObjects.Json.Put
       // Iterates over a copy because removing from Ages while enumerating it would throw.
       var temp = Ages.ToList();
       foreach (var item in temp)
-        if (!items.Any(i => i.ServerId == item.ServerId))
+        if (!items.Any(i => i.ExtId == item.ExtId))
           Ages.Remove(item);
-      // Each add checks Ages, which grows as it goes, so a ServerId repeated in items yields only
+      // Each add checks Ages, which grows as it goes, so a ExtId repeated in items yields only
       // one entry; an empty items clears the list.
       items.ToList().ForEach(AddAge);
     }
@@ -60,7 +60,7 @@ namespace GaldeDex.DataObjects.Json.Put
         Disciplines = new List<DisciplineObject>();
       var temp = Disciplines.ToList();
       foreach (var item in temp)
-        if (!items.Any(i => i.ServerId == item.ServerId))
+        if (!items.Any(i => i.ExtId == item.ExtId))
           Disciplines.Remove(item);
       items.ToList().ForEach(AddDiscipline);
     }
@@ -71,28 +71,28 @@ namespace GaldeDex.DataObjects.Json.Put
         WinReasons = new List<WinReasonObject>();
       var temp = WinReasons.ToList();
       foreach (var item in temp)
-        if (!items.Any(i => i.ServerId == item.ServerId))
+        if (!items.Any(i => i.ExtId == item.ExtId))
           WinReasons.Remove(item);
       items.ToList().ForEach(AddWinReason);
     }
 
     private void AddAge(IAgeModel item)
     {
-      // Matching is by ServerId only, so an entry already present keeps its old values even if the
+      // Matching is by ExtId only, so an entry already present keeps its old values even if the
       // model has changed.
-      if (!Ages.Any(a => a.ServerId == item.ServerId))
+      if (!Ages.Any(a => a.ExtId == item.ExtId))
         Ages.Add(new AgeObject(item));
     }
 
     private void AddDiscipline(IDisciplineModel item)
     {
-      if (!Disciplines.Any(a => a.ServerId == item.ServerId))
+      if (!Disciplines.Any(a => a.ExtId == item.ExtId))
         Disciplines.Add(new DisciplineObject(item));
     }
 
     private void AddWinReason(IWinReasonModel item)
     {
-      if (!WinReasons.Any(a => a.ServerId == item.ServerId))
+      if (!WinReasons.Any(a => a.ExtId == item.ExtId))
         WinReasons.Add(new WinReasonObject(item));
     }
     #endregion // logic

@@ -81,6 +81,8 @@ namespace GaldeDex.DataObjects.Json.Put
 
     [JsonProperty("is_active")]
     public bool IsActive { get; set; }
+
+    public int TypeData { get; set; }
     #endregion // model properties
 
     #region logic

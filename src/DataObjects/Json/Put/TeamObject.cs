@@ -1,6 +1,7 @@
 namespace GaldeDex.DataObjects.Json.Put
 {
     using System.Collections.Generic;
+    using System.Globalization;
 
     using Newtonsoft.Json;
 
@@ -58,11 +59,10 @@ namespace GaldeDex.DataObjects.Json.Put
         {
             // The number is sent as a string formatted with the program's shared culture, so it
             // matches other number text in the upload.
-            this.Num = model.Num.ToString(OtherConstatnts.CurrentCulture);
+            this.Num = model.Num.ToString(CultureInfo.CurrentCulture);
             this.Name = model.Name;
             this.IsTeam = model.IsTeam;
-            this.IsActive = true;
-            this.IsActive = false;
+            this.IsActive = model.IsActive;
         }
 
         private void AddSportsman(ISportsmanModel item)
@@ -70,11 +70,7 @@ namespace GaldeDex.DataObjects.Json.Put
             // Every athlete added through this method carries the same TypeData value.
             const int SportsmanTypeData = 2;
             var sportsmanObject = new SportsmanObject();
-            sportsmanObject.ID = item.ID;
-            sportsmanObject.Num = item.Num.ToString(OtherConstatnts.CurrentCulture);
-            sportsmanObject.FirstName = item.FirstName;
-            sportsmanObject.MiddleName = item.MiddleName;
-            sportsmanObject.LastName = item.LastName;
+            sportsmanObject.Assign(item);
             sportsmanObject.TypeData = SportsmanTypeData;
             this.Sportsmans.Add(sportsmanObject);
         }
@@ -82,18 +78,7 @@ namespace GaldeDex.DataObjects.Json.Put
         private void AddTeamDiscipline(ITeamDisciplineModel item)
         {
             var teamDisciplineObject = new TeamDisciplineObject();
-            teamDisciplineObject.ID = item.ID;
-            teamDisciplineObject.MatchTime = item.MatchTime;
-            teamDisciplineObject.NumberNominations = item.NumberNominations;
-            teamDisciplineObject.HasHogu = item.HasHogu;
-            teamDisciplineObject.HasVerticalWoodenPlank = item.HasVerticalWoodenPlank;
-            teamDisciplineObject.HasHorizontalWoodenPlank = item.HasHorizontalWoodenPlank;
-            teamDisciplineObject.HasBreakingSponge = item.HasBreakingSponge;
-            teamDisciplineObject.HasBreakingCanOrGlass = item.HasBreakingCanOrGlass;
-            teamDisciplineObject.HasChinUp = item.HasChinUp;
-            teamDisciplineObject.HasSitUp = item.HasSitUp;
-            teamDisciplineObject.HasPushUp = item.HasPushUp;
-            teamDisciplineObject.HasRunning = item.HasRunning;
+            teamDisciplineObject.Assign(item);
             this.TeamDisciplines.Add(teamDisciplineObject);
         }
     }

@@ -15,6 +15,12 @@ namespace GaldeDex.DataObjects.Json.Put
             this.Init();
         }
 
+        internal WinReasonObject(IWinReasonModel model)
+            : this()
+        {
+            this.Assign(model);
+        }
+
         private void Init()
         {
         }
