@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 
@@ -25,6 +26,13 @@ namespace GaldeDex {
             if (birthDate.Date > today.AddYears(-age)) age--;
             return age;
         }
+
+        /// <summary>
+        /// The first of the formats SQLiteExtensions reads dates back with.
+        /// </summary>
+        internal static string ToIsoString(this DateTime date) { return date.ToString("yyyy-MM-ddTHH:mm:ssK", CultureInfo.InvariantCulture); }
+
+        internal static string FormatDate(this DateTime date) { return date.ToString("dd.MM.yyyy", CultureInfo.InvariantCulture); }
 
         internal static readonly DateTime UnixTime = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 

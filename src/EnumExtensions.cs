@@ -63,6 +63,20 @@ namespace GaldeDex {
             return System.Enum.GetNames(typeof(T));
         }
 
+        /// <summary>
+        /// Position of the first item that matches, or -1.
+        /// </summary>
+        internal static int IndexOf<T>(this IEnumerable<T> source, Func<T, bool> match) {
+            var i = 0;
+            foreach (var item in source) {
+                if (match(item)) return i;
+                i++;
+            }
+            return -1;
+        }
+
+        internal static bool IsNullOrEmpty<T>(this IEnumerable<T> source) { return source == null || !source.Any(); }
+
         internal static string GetDescription<T>(this T item) where T : struct
         {
             var type = typeof(T);

@@ -11,6 +11,8 @@ namespace GaldeDex {
 
     static class Request {
 
+        internal static byte[] GetBytes(this string value) { return Encoding.UTF8.GetBytes(value); }
+
         /// <exception cref="SystemException"/>
         /// <exception cref="UriFormatException"/>
         internal static bool GET(string url, IDictionary<string, string> parameters, string userAgent, bool throwOnError, out string response) {

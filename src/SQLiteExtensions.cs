@@ -55,11 +55,11 @@ namespace GaldeDex {
                 case DbType.Boolean: return objValue == DBNull.Value ? new SQLiteParameter(paramName, false) : objValue is string ? new SQLiteParameter(paramName, Convert.ToBoolean(int.Parse(((string)(objValue)).ToLower()))) : new SQLiteParameter(paramName, Convert.ToBoolean(objValue));
 
                 // A string value becomes an Int32 parameter, not Int16.
-                case DbType.Int16: return objValue == DBNull.Value ? new SQLiteParameter(paramName, 0) : objValue is string ? new SQLiteParameter(paramName, int.Parse((string)objValue)) : new SQLiteParameter(paramName, Convert.ToInt16(objValue));
+                case DbType.Int16: return objValue == DBNull.Value ? new SQLiteParameter(paramName, (object)0) : objValue is string ? new SQLiteParameter(paramName, int.Parse((string)objValue)) : new SQLiteParameter(paramName, Convert.ToInt16(objValue));
 
-                case DbType.Int32: return objValue == DBNull.Value ? new SQLiteParameter(paramName, 0) : objValue is string ? new SQLiteParameter(paramName, int.Parse((string)objValue)) : new SQLiteParameter(paramName, Convert.ToInt32(objValue));
+                case DbType.Int32: return objValue == DBNull.Value ? new SQLiteParameter(paramName, (object)0) : objValue is string ? new SQLiteParameter(paramName, int.Parse((string)objValue)) : new SQLiteParameter(paramName, Convert.ToInt32(objValue));
 
-                case DbType.Int64: return objValue == DBNull.Value ? new SQLiteParameter(paramName, 0) : objValue is string ? new SQLiteParameter(paramName, long.Parse((string)objValue)) : new SQLiteParameter(paramName, Convert.ToInt64(objValue));
+                case DbType.Int64: return objValue == DBNull.Value ? new SQLiteParameter(paramName, (object)0) : objValue is string ? new SQLiteParameter(paramName, long.Parse((string)objValue)) : new SQLiteParameter(paramName, Convert.ToInt64(objValue));
 
                 case DbType.Binary:
                     if (objValue == DBNull.Value) return new SQLiteParameter(paramName, DBNull.Value);

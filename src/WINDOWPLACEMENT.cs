@@ -19,4 +19,20 @@ namespace GaldeDex
         public POINT maxPosition;
         public RECT normalPosition;
     }
+
+    [Serializable]
+    public struct POINT
+    {
+        public int x;
+        public int y;
+    }
+
+    [Serializable]
+    public struct RECT
+    {
+        public int left;
+        public int top;
+        public int right;
+        public int bottom;
+    }
 }

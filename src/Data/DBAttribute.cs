@@ -60,7 +60,7 @@ namespace GaldeDex.Data
             _attrTable = memberTable;
             // открытие таблицы атрибутов
             var attrTable = _db.CreateDataTable();
-            _selectCommand = _db.Connection.CreateCommand();
+            _selectCommand = _db.CreateCommand();
 
             ExecuteUtils.Loop(() =>
             {
@@ -86,7 +86,7 @@ namespace GaldeDex.Data
 
                     var result = _insertCommand.ExecuteNonQuery();
 
-                    Dbg.AssertFormat(result == 1, $"Не удалось добавить атрибут {_attributeName}");
+                    Debug.Assert(result == 1, $"Не удалось добавить атрибут {_attributeName}");
 
                     _attrId = _insertCommand.Connection.LastInsertRowId;
                 }
@@ -129,7 +129,7 @@ namespace GaldeDex.Data
         /// </summary>
         internal object GetValue()
         {
-            var tbl = $"{Meta.Dbo}.{_tableName}";
+            var tbl = $"main.{_tableName}";
             return ExecuteUtils.Loop(() =>
             {
 
@@ -154,7 +154,7 @@ WHERE owner = @owner AND lookup_id = @lookup_id";
         /// </summary>
         internal bool SetValue(object value)
         {
-            var tbl = $"{Meta.Dbo}.{_tableName}";
+            var tbl = $"main.{_tableName}";
 
             return ExecuteUtils.Loop(() =>
             {
@@ -187,7 +187,7 @@ WHERE owner = @owner AND lookup_id = @lookup_id";
         /// </summary>
         internal bool Delete()
         {
-            var tbl = $"{Meta.Dbo}.{_tableName}";
+            var tbl = $"main.{_tableName}";
 
             return ExecuteUtils.Loop(() =>
             {
@@ -209,6 +209,15 @@ WHERE owner = @owner AND lookup_id = @lookup_id";
 
     internal static class IDataTransferObjectExtensions
     {
+        /// <summary>
+        /// Sets each property of values as the field of the same name.
+        /// </summary>
+        internal static void InvokeSetProperties(this IDataTransferObject sender, object values)
+        {
+            foreach (var pi in values.GetType().GetProperties())
+                sender.SetFieldValue(pi.Name, pi.GetValue(values));
+        }
+
         internal static void SetValues(this IDataTransferObject sender, SQLiteCommand command)
         {
             if(command == null)throw new ArgumentNullException(nameof(command));

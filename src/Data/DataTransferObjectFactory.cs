@@ -4,7 +4,6 @@ using System.Linq;
 using System.Reflection;
 using System.Reflection.Emit;
 using System.Windows;
-using ViewBuilder;
 
 namespace GaldeDex.Data
 {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.SQLite;
 using System.Diagnostics;
+using System.IO;
 using System.Linq;
 using GaldeDex.Data.Functions;
 using VgrSoft.Logging;
@@ -12,11 +13,13 @@ namespace GaldeDex.Data
     /// <summary>
     /// Предоставляет инструменты и методы для работы с базами данных SQLite.
     /// </summary>
-    public class SQLiteDB
+    public class SQLiteDB : IDisposable
     {
         #region Константы
 
         internal const string Version = "1.2";
+
+        internal static readonly string DataBaseFile = Path.Combine(Path.GetTempPath(), "GaldeDex", "GaldeDex.db");
 
         #endregion
 
@@ -39,17 +42,36 @@ namespace GaldeDex.Data
         #region Конструкторы
 
         /// <summary>
-        /// Registers the collation once per process so queries below can use COLLATE
-        /// CaseInsensitiveCollation on any connection.
+        /// Registers the collation once per process so queries below can use COLLATE UTF8CI on any
+        /// connection.
         /// </summary>
         static SQLiteDB()
         {
             SQLiteFunction.RegisterFunction(typeof(SQLiteCaseInsensitiveCollation));
         }
 
+        /// <summary>
+        /// The working database of the open document, where DocumentFileModel extracts it.
+        /// </summary>
+        internal SQLiteDB() : this(new SQLiteConnectionStringBuilder { DataSource = DataBaseFile }.ConnectionString)
+        {
+        }
+
+        /// <summary>
+        /// A database file that does not exist yet is a new competition: it is made with the
+        /// schema script.
+        /// </summary>
         internal SQLiteDB(string connectionString)
         {
             this._conn = new SQLiteConnection(connectionString);
+            var file = new SQLiteConnectionStringBuilder(connectionString).DataSource;
+            if(File.Exists(file) == false) {
+                Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(file)));
+                this.CheckConnectionState();
+                using(var stream = typeof(SQLiteDB).Assembly.GetManifestResourceStream("GaldeDex.Data.Schema.sql"))
+                using(var reader = new StreamReader(stream))
+                    this.ExecuteNonQuery(reader.ReadToEnd());
+            }
         }
 
         #endregion
@@ -59,6 +81,7 @@ namespace GaldeDex.Data
         private readonly SQLiteConnection _conn;
         private int _executedQueries;
         private int _inTransaction;
+        private readonly List<SQLiteDBTransaction> _transactions = new List<SQLiteDBTransaction>();
 
         /// <summary>
         /// Table and field names are looked up case-insensitively, so "Sportsman" and "sportsman"
@@ -117,6 +140,13 @@ namespace GaldeDex.Data
             get { return this._tablesMetadata; }
         }
 
+        /// <summary>
+        /// The table that names the attributes kept by DBAttribute, one row per attribute.
+        /// </summary>
+        internal string TableName {
+            get { return "_ATTRIBUTE_NAME"; }
+        }
+
         internal long LastInsertRowId {
             get { return this._conn.LastInsertRowId; }
         }
@@ -131,6 +161,76 @@ namespace GaldeDex.Data
 
         internal SQLiteDBTransaction BeginTransaction() {
             return new SQLiteDBTransaction(this);
+        }
+
+        /// <summary>
+        /// Opens the connection for a transaction; SQLite nests a transaction begun inside another.
+        /// </summary>
+        internal SQLiteTransaction OpenTransaction(SQLiteDBTransaction transaction) {
+            this.CheckConnectionState();
+            var result = this._conn.BeginTransaction();
+            this._transactions.Add(transaction);
+            this._inTransaction++;
+            return result;
+        }
+
+        internal void CommitTransaction(SQLiteDBTransaction transaction) {
+            transaction.Transaction.Commit();
+            transaction.Dispose();
+        }
+
+        internal void RollbackTransaction(SQLiteDBTransaction transaction) {
+            transaction.Transaction.Rollback();
+            transaction.Dispose();
+        }
+
+        /// <summary>
+        /// Runs once per transaction; an open one is rolled back. The connection closes with the
+        /// last transaction.
+        /// </summary>
+        internal void EndTransaction(SQLiteDBTransaction transaction) {
+            if(this._transactions.Remove(transaction) == false)
+                return;
+            transaction.Transaction.Dispose();
+            if(--this._inTransaction == 0)
+                this.Connection.Close();
+        }
+
+        /// <summary>
+        /// Commits the innermost open transaction.
+        /// </summary>
+        internal void CommitChanges() {
+            this._transactions.LastOrDefault()?.Commit();
+        }
+
+        /// <summary>
+        /// A second, opened connection to the same database, for a caller that disposes it.
+        /// </summary>
+        internal SQLiteDB OpenConnection() {
+            var db = new SQLiteDB(this._conn.ConnectionString);
+            db.CheckConnectionState();
+            return db;
+        }
+
+        public void Dispose() {
+            this._conn.Dispose();
+        }
+
+        /// <summary>
+        /// Makes sure the value table of an attribute exists and has its column in TableName.
+        /// </summary>
+        internal string CreateAttrTable(string tableName) {
+            this.CheckConnectionState();
+            using(var command = this.CreateCommand("CREATE TABLE IF NOT EXISTS [" + tableName + "] ([owner] INTEGER NOT NULL, [lookup_id] INTEGER NOT NULL, [attr_value], PRIMARY KEY ([owner], [lookup_id]))"))
+                command.ExecuteNonQuery();
+            if(this.Select("SELECT [name] FROM pragma_table_info(@table) WHERE [name] = @name", new SQLiteParameter("@table", this.TableName), new SQLiteParameter("@name", tableName)).Rows.Count == 0)
+                using(var command = this.CreateCommand("ALTER TABLE [" + this.TableName + "] ADD COLUMN [" + tableName + "] TEXT"))
+                    command.ExecuteNonQuery();
+            return tableName;
+        }
+
+        internal DataTable CreateDataTable() {
+            return new DataTable();
         }
 
         internal SQLiteDataAdapter CreateAdapter() {
@@ -224,7 +324,7 @@ namespace GaldeDex.Data
             Dictionary<string, MetadataInfo> metaData;
             MetadataInfo mi;
             return this._tablesMetadata.TryGetValue(tableName, out metaData) && metaData.TryGetValue(attributeName, out mi)
-                ? new DBAttribute(this, mi.AttrId, mi.AttrName, mi.AttrTable, mi.AttrType, mi.AttrDesc, mi.OwnerTable)
+                ? new DBAttribute(this, tableName, mi.AttrName)
                 : null;
         }
 
@@ -309,6 +409,68 @@ namespace GaldeDex.Data
                 return this.ExecuteScalar(command);
         }
 
+        /// <summary>
+        /// Binds values in order to the command's ? placeholders and runs it.
+        /// </summary>
+        internal int Insert(SQLiteCommand command, params object[] values) {
+            ConnectionState state;
+            this.QuietOpen(out state);
+            Bind(command, values);
+            return this.ExecuteNonQuery(command);
+        }
+
+        internal int Insert(string sql, params object[] values) {
+            using(var command = this.CreateCommand(sql))
+                return this.Insert(command, values);
+        }
+
+        internal int Query(string sql, params object[] values) {
+            return this.Insert(sql, values);
+        }
+
+        /// <summary>
+        /// Null when the query gives no row.
+        /// </summary>
+        internal object SelectScalar(string sql, params object[] values) {
+            ConnectionState state;
+            this.QuietOpen(out state);
+            try {
+                using(var command = Bind(this.CreateCommand(sql), values))
+                    return this.ExecuteScalar(command);
+            }
+            finally {
+                this.QuietClose(state);
+            }
+        }
+
+        /// <summary>
+        /// The first row, or null when there is none.
+        /// </summary>
+        internal DataRow SelectRow(string sql, params object[] values) {
+            using(var command = Bind(this.CreateCommand(sql), values)) {
+                var table = this.Select(command);
+                return table.Rows.Count > 0 ? table.Rows[0] : null;
+            }
+        }
+
+        internal long SelectInsertedRowId() {
+            return this.LastInsertRowId;
+        }
+
+        /// <summary>
+        /// A random 64-bit key for rows whose id is not given by SQLite.
+        /// </summary>
+        internal long NewGuid() {
+            return BitConverter.ToInt64(Guid.NewGuid().ToByteArray(), 0);
+        }
+
+        private static SQLiteCommand Bind(SQLiteCommand command, object[] values) {
+            command.Parameters.Clear();
+            foreach(var value in values)
+                command.Parameters.Add(new SQLiteParameter { Value = value ?? DBNull.Value });
+            return command;
+        }
+
         internal void Fill(SQLiteDataAdapter adapter, DataTable table) {
             this._executedQueries++;
             Debug.WriteLine(string.Format("Queries executed: {0}", this._executedQueries));
@@ -373,7 +535,7 @@ namespace GaldeDex.Data
 
             // Sorting by table then field keeps rows of one field adjacent for the owner lookup
             // below.
-            var attributes = this.Select("SELECT a.* FROM [_INFO_ATTRIBUTE] a ORDER BY [attr_table] COLLATE CaseInsensitiveCollation, [attr_name] COLLATE CaseInsensitiveCollation");
+            var attributes = this.Select("SELECT a.* FROM [_INFO_ATTRIBUTE] a ORDER BY [attr_table] COLLATE UTF8CI, [attr_name] COLLATE UTF8CI");
             foreach(DataRow dr in attributes.Rows) {
                 string table = (string)dr["attr_table"];
                 string name = (string)dr["attr_name"];
@@ -505,9 +667,9 @@ namespace GaldeDex.Data
                   )",
                 new SQLiteParameter("@tbl_last_modified", DateTime.Now),
                 new SQLiteParameter("@tbl_access_rights", 420),
-                new SQLiteParameter("@tbl_sync_id", 0),
-                new SQLiteParameter("@tbl_user_id", 0),
-                new SQLiteParameter("@is_sync_disabled", 0),
+                new SQLiteParameter("@tbl_sync_id", (object)0),
+                new SQLiteParameter("@tbl_user_id", (object)0),
+                new SQLiteParameter("@is_sync_disabled", (object)0),
                 new SQLiteParameter("@tbl_name", reader["name"].ToString()),
                 new SQLiteParameter("@tbl_fld_name", reader["name"].ToString()),
                 new SQLiteParameter("@tbl_fld_desc", "*"),

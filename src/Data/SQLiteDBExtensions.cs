@@ -4,6 +4,7 @@ using System.Data;
 using System.Data.SQLite;
 using System.Linq;
 using System.Windows;
+using GaldeDex.Data.Parsers;
 
 namespace GaldeDex.Data {
     internal static class SQLiteDBExtensions {
@@ -34,7 +35,7 @@ namespace GaldeDex.Data {
         /// Throws when the insert affects other than one row; otherwise returns the new row id.
         /// </summary>
         internal static long CreateActivity(this SQLiteDB db, long competitionId, object title, UInt64 type, int orderby) {
-            if(db.CreateCommand(@"INSERT INTO [Activity] ([competitionId], [title], [type], [orderby]) VALUES (@competitionId, @title, @type, @orderby)",
+            if(db.CreateCommand(@"INSERT INTO [Activity] ([competition_id], [name], [type], [orderby]) VALUES (@competitionId, @title, @type, @orderby)",
                 new SQLiteParameter("@competitionId", competitionId),
                 new SQLiteParameter("@title", title),
                 new SQLiteParameter("@type", type),
@@ -81,7 +82,7 @@ namespace GaldeDex.Data {
         /// <summary>
         /// Commits only if action finishes; any exception rolls back and is rethrown unchanged.
         /// </summary>
-        internal static void ExecuteInTransaction(this SQLiteDB db, Action<SQLiteDBTransaction> action) {
+        internal static void ExecuteTransaction(this SQLiteDB db, Action<SQLiteDBTransaction> action) {
             var trans = db.BeginTransaction();
             try {
                 action(trans);
@@ -92,12 +93,26 @@ namespace GaldeDex.Data {
             }
         }
 
+        #region Steps of CheckVersion: a database made by Schema.sql already has their form; the older forms they convert are not known
+
+        internal static void Update_133_ScrCfg(this SQLiteDB db) { }
+
+        internal static void Update_134_PalletsWeight(this SQLiteDB db) { }
+
+        internal static void Update_137_TeamSportsmen(this SQLiteDB db) { }
+
+        internal static void Update_139_SportsmanWeight(this SQLiteDB db) { }
+
+        internal static void Update_1315_SportsmanBirthday(this SQLiteDB db) { }
+
+        #endregion
+
         internal static DataTable GetActivity(this SQLiteDB db, long id) {
-            return db.Select(@"SELECT [id], [competitionId], [competitionId] AS [context], [type], [title], [orderby] FROM [Activity] WHERE [id] = @id", new SQLiteParameter("@id", id));
+            return db.Select(@"SELECT [id], [competition_id], [competition_id] AS [context], [type], [name], [orderby] FROM [Activity] WHERE [id] = @id", new SQLiteParameter("@id", id));
         }
 
         internal static DataTable GetActivities(this SQLiteDB db, long competitionId) {
-            return db.Select(@"SELECT [id], [competitionId], [competitionId] AS [context], [type], [title], [orderby] FROM [Activity] WHERE [competitionId] = @competitionId", new SQLiteParameter("@competitionId", competitionId));
+            return db.Select(@"SELECT [id], [competition_id], [competition_id] AS [context], [type], [name], [orderby] FROM [Activity] WHERE [competition_id] = @competitionId", new SQLiteParameter("@competitionId", competitionId));
         }
 
         /// <summary>
@@ -195,10 +210,47 @@ namespace GaldeDex.Data {
             return max;
         }
 
+        /// <summary>
+        /// A command to read the distinct values of one sportsman field per activity, run with
+        /// ReadSportsmenForActivityDistinct.
+        /// </summary>
+        internal static SQLiteCommand OpenSportsmenSelectDistinct(this SQLiteDB db, string fieldName) {
+            var field = (fieldName ?? string.Empty).Replace("`", "``");
+            return db.CreateCommand(@"SELECT `" + field + "` FROM [v_sportsman_by_activity] WHERE [activity_id] = @activity_id GROUP BY `" + field + "`", new SQLiteParameter("@activity_id"));
+        }
+
+        internal static SQLiteCommand OpenSportsmenSelectDistinctTrainer(this SQLiteDB db) {
+            return db.OpenSportsmenSelectDistinct("trainer");
+        }
+
+        /// <summary>
+        /// Empty and NULL values are left out.
+        /// </summary>
+        internal static List<string> ReadSportsmenForActivityDistinct(this SQLiteDB db, SQLiteCommand command, long activity_id) {
+            var values = new List<string>();
+            command.Parameters["@activity_id"].Value = activity_id;
+            ConnectionState state;
+            db.QuietOpen(out state);
+            try {
+                db.ExecuteReader(command, (reader) => { var value = reader.GetNullableString(0); if(!string.IsNullOrEmpty(value)) values.Add(value); });
+            } finally {
+                db.QuietClose(state);
+            }
+            return values;
+        }
+
+        /// <summary>
+        /// A trainers cell may name several trainers: TrainersParser splits it and each name is
+        /// listed once.
+        /// </summary>
+        internal static IEnumerable<string> ReadSportsmenForActivityDistinctTrainer(this SQLiteDB db, SQLiteCommand command, long activity_id) {
+            return db.ReadSportsmenForActivityDistinct(command, activity_id).SelectMany(TrainersParser.Parse).Distinct(StringComparer.CurrentCultureIgnoreCase).ToList();
+        }
+
         internal static SQLiteCommand CreateSelectSportsmanCommand(this SQLiteDB db) {
             return db.CreateCommand(@"SELECT s.* 
                     FROM Sportsman s 
-                        LEFT JOIN Team t ON t.sportsman_id = s.id
+                        LEFT JOIN sportsman_team t ON t.sportsman_id = s.id
                     WHERE s.activity_id=@activity_id
                         AND COALESCE(s.team_role,'') != 'partners'
                         AND COALESCE(t.team_status,'') != 'is_partners'", new SQLiteParameter("@activity_id"));

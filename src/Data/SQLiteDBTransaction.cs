@@ -20,6 +20,32 @@ namespace GaldeDex.Data
             _transaction = transaction;
             _onDispose = onDispose;
         }
+
+        /// <summary>
+        /// A transaction on the working database of the open document.
+        /// </summary>
+        public SQLiteDBTransaction() : this(new SQLiteDB())
+        {
+        }
+
+        internal SQLiteDBTransaction(SQLiteDB db)
+        {
+            _db = db;
+            _transaction = db.OpenTransaction(this);
+            _onDispose = () => db.EndTransaction(this);
+        }
+
+        internal SQLiteTransaction Transaction => _transaction;
+
+        public int ExecuteNonQuery(string sql, params SQLiteParameter[] parameters)
+        {
+            return _db.ExecuteNonQuery(sql, parameters);
+        }
+
+        public object ExecuteScalar(string sql)
+        {
+            return _db.ExecuteScalar(sql);
+        }
         /// <summary>
         /// Runs the owner's cleanup callback even when Dispose is never called.
         /// </summary>

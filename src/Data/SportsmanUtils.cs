@@ -21,13 +21,13 @@ namespace GaldeDex.Data
                 using (var selectDistinct = db.OpenSportsmenSelectDistinct(fieldName))
                     foreach (var categoryOption in db.ReadSportsmenForActivityDistinct(selectDistinct, activity_id))
                     {
-                        var option = new OptionModel<string>(categoryOption);
+                        var option = new OptionModel<string> { Title = categoryOption, Value = categoryOption };
                         
                         range.Add(option);
                     }
                 // The sorted copy is taken before Clear, since clearing would empty the source of
                 // a lazy query.
-                var _range = range.OrderBy(x => x.OptionValue, StringComparer.InvariantCultureIgnoreCase).ToArray();
+                var _range = range.OrderBy(x => x.Value, StringComparer.InvariantCultureIgnoreCase).ToArray();
                 range.Clear();
                 foreach (var item in _range) range.Add(item);
 
@@ -47,7 +47,7 @@ namespace GaldeDex.Data
                 using (var selectDistinct = db.OpenSportsmenSelectDistinctTrainer())
                     foreach (var categoryOption in db.ReadSportsmenForActivityDistinctTrainer(selectDistinct, activity_id))
                     {
-                        var option = new OptionModel<string>(categoryOption);
+                        var option = new OptionModel<string> { Title = categoryOption, Value = categoryOption };
                         
                         range.Add(option);
                     }
@@ -57,7 +57,7 @@ namespace GaldeDex.Data
                 var _range = range.ToArray();
                 Array.Sort(_range, (x, y) => {
                                                                 return 
-                                                                StringComparer.CurrentCultureIgnoreCase.Compare(x.OptionValue, y.OptionValue);
+                                                                StringComparer.CurrentCultureIgnoreCase.Compare(x.Value, y.Value);
                                                             });
                 range.Clear();
                 foreach (var item in _range) range.Add(item);

@@ -19,5 +19,7 @@ namespace GaldeDex.Services
         ISportItem GetSportItem(ulong id);
 
         ISportItem GetSportItem(string value);
+
+        string GetSportIdPath(ulong id);
     }
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Xml.Serialization;
 using System.Collections.Concurrent;
 
@@ -26,7 +27,7 @@ namespace GaldeDex.Data.Model
         /// </summary>
         internal void LoadFromFile(string filePath)
         {
-            var obj = GaldeDex.Helpers.FileHelper.Load<List<ActivityItem>>(filePath);
+            var obj = GaldeDex.Helpers.JsonUtils.ReadJson<List<ActivityItem>>(System.IO.File.OpenRead(filePath)).FirstOrDefault();
         }
     }
 }

@@ -82,6 +82,19 @@ namespace GaldeDex.Data.Parsers
 
 
         /// <summary>
+        /// Surname without the dot the preprocessing put after it, and the initials each followed
+        /// by a dot, e.g. "Иванов." "И" "" "П" gives "Иванов" "И.П.".
+        /// </summary>
+        private static FIOInfo _CreateFIOInfo(string f, string i, string o, string extra)
+        {
+            return new FIOInfo
+            {
+                F = f.TrimEnd('.', ','),
+                IO = string.Concat(new[] { i, o, extra }.Where(s => !string.IsNullOrEmpty(s)).Select(s => s.TrimEnd('.', ',') + "."))
+            };
+        }
+
+        /// <summary>
         /// Returns one "surname initials" string for each coach found in a free-text entry. Throws
         /// on null; an entry with nothing recognisable gives an empty list.
         /// </summary>
