@@ -485,7 +485,7 @@ namespace GaldeDex.Data
             this.ExecuteReader("SELECT COUNT(*) FROM [sqlite_master] WHERE [name] = @name AND [type] = 'table' LIMIT 1",
                 (reader) => isExist = reader.GetInt32(0) == 1,
                 CommandBehavior.SingleRow,
-                new[] { new SQLiteParameter("@name", DbType.String, tableName) });
+                new[] { new SQLiteParameter("@name", DbType.String) { Value = tableName } });
             return isExist;
         }
 

@@ -36,7 +36,7 @@ CREATE TABLE [country] ([country_id] TEXT PRIMARY KEY, [caption] TEXT COLLATE UT
 CREATE TABLE [ImportHistory] ([id] INTEGER PRIMARY KEY, [file] TEXT, [activity_unid] TEXT);
 
 -- per-activity views read by SQLiteDBExtensions
-CREATE VIEW [v_sportsman_by_activity] AS SELECT s.*, s.[trainer1] || COALESCE(', ' || s.[trainer2], '') || COALESCE(', ' || s.[trainer3], '') AS [trainer] FROM [Sportsman] s;
+CREATE VIEW [v_sportsman_by_activity] AS SELECT s.*, s.[trainer1] || COALESCE(' ' || s.[trainer2], '') || COALESCE(' ' || s.[trainer3], '') AS [trainer] FROM [Sportsman] s;
 CREATE VIEW [v_team_by_activity] AS SELECT t.[id], t.[extid], t.[num] AS [number], t.[name], t.[is_team], t.[is_active], ta.[activity_id] FROM [Team] t INNER JOIN [team_activity] ta ON ta.[team_id] = t.[id];
 CREATE VIEW [v_team_discipline_by_activity] AS SELECT d.* FROM [Discipline] d;
 CREATE VIEW [v_fight_by_activity] AS SELECT f.* FROM [Fight] f;

@@ -72,8 +72,8 @@ namespace GaldeDex.Data.Parsers
                 + @"|(^[0-9()]+.*)$"
                 + @"|(^(МБУ)|(\[.+\])|(\(.+\)))$"
             ,RegexOptions.Compiled);
-        private static readonly Regex _rxIOInTheBegin = new Regex(@""
-            + @"((^[ (]*+)(клуб|КЛУБА|школы|колледжа|(дополнительного(\sобразования)?)|(физической\sкультуры)|детско-юношеской|взрослые|[0-9]+|групп(а)?|[^а-яА-ЯёЁ\s]+?|-)*(\s|[(]))"
+        private static readonly Regex _rxIOInTheBegin = new Regex(@"("
+            + @"((^[ (]*)(клуб|КЛУБА|школы|колледжа|(дополнительного(\sобразования)?)|(физической\sкультуры)|детско-юношеской|взрослые|[0-9]+|групп(а)?|[^а-яА-ЯёЁ\s]+?|-)*(\s|[(]))"
             + @"|((^[ ()]*)[0-9]+)|(?=^[(])"
             + @")"
             ,RegexOptions.Compiled);
@@ -82,15 +82,16 @@ namespace GaldeDex.Data.Parsers
 
 
         /// <summary>
-        /// Surname without the dot the preprocessing put after it, and the initials each followed
-        /// by a dot, e.g. "Иванов." "И" "" "П" gives "Иванов" "И.П.".
+        /// Surname without the dot the preprocessing put after it, and the initials joined by dots,
+        /// e.g. "Иванов." "И" "" "П" gives "Иванов" "И.П"; the postprocessing drops a part that
+        /// ends in a dot.
         /// </summary>
         private static FIOInfo _CreateFIOInfo(string f, string i, string o, string extra)
         {
             return new FIOInfo
             {
                 F = f.TrimEnd('.', ','),
-                IO = string.Concat(new[] { i, o, extra }.Where(s => !string.IsNullOrEmpty(s)).Select(s => s.TrimEnd('.', ',') + "."))
+                IO = string.Join(".", new[] { i, o, extra }.Select(s => (s ?? "").TrimEnd('.', ',')).Where(s => s.Length > 0))
             };
         }
 
