@@ -14,6 +14,7 @@ using GaldeDex.MVVM;
 using GaldeDex.Services;
 using GaldeDex.Data;
 using GaldeDex.Model;
+using SQLiteDBParameter = System.Data.SQLite.SQLiteParameter;
 
 namespace GaldeDex.ViewModel
 {

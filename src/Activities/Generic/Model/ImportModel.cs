@@ -33,12 +33,12 @@ namespace GaldeDex.Activities.Generic.Model
 
         internal bool ImportRequest(SQLiteDB db, long activity_id, RequestModel requestModel, string filePath, IImportContext context)
         {
-            const string selectSportsmanSQL = "select sportsman_id from sportsman where ext_id = @ext_id;";
+            const string selectSportsmanSQL = "select id from sportsman where extid = @ext_id;";
             const string insertSportsmanRequestSQL = "insert into sportsman_request (ext_id, activity_id, request_id, sportsman_id, file_path) values (@ext_id, @activity_id, @request_id, @sportsman_id, @file_path) ;";
-            const string insertTeamSQL = "insert into team (ext_id, name) values (@ext_id, @name);";
+            const string insertTeamSQL = "insert into team (extid, name) values (@ext_id, @name);";
             const string insertTeamActivitySQL = "insert into team_activity (ext_id, activity_id, team_id, shortName, name, information, file_path, request_id, discipline_id, age_group_id, sport_grade_id) values (null, @activity_id, @team_id, @shortName, @name, null, @file_path, @request_id, @discipline_id, @age_group_id, @sport_grade_id);";
             const string insertSportsmanTeamSQL = "insert into sportsman_team (ext_id, team_id, sportsman_id) values (null, @team_id, @sportsman_id);";
-            const string insertSportsmanSQL = "insert into sportsman (ext_id, name, lastname, patronymic, birthday, country_id) values (@ext_id, @name, @lastname, @patronymic, @birthday, @country_id);";
+            const string insertSportsmanSQL = "insert into sportsman (extid, firstname, lastname, surname, birthdate, country_id) values (@ext_id, @name, @lastname, @patronymic, @birthday, @country_id);";
 
             // All commands share one connection and one transaction, so every row of a file is
             // written together or not at all.

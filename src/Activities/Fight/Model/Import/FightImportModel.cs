@@ -232,7 +232,7 @@ namespace GaldeDex.Activities.Fight.Model.Import
 
       // The age category comes from the activity. It is passed on to every discipline inserted
       // below.
-      long agecat_id = Convert.ToInt64(db.SelectScalar("SELECT agecat_id FROM activity WHERE activity_id =?", activity_id));
+      long agecat_id = Convert.ToInt64(db.SelectScalar("SELECT agecat_id FROM activity WHERE id =?", activity_id));
       SQLiteCommand commandSportDisciplineInsert = db.CreateCommand(
         "INSERT INTO sport_discipline (code, description, min_range, max_range, min_weight, max_weight, sex_id, comment, status, is_changeable, agecat_id, weightcat_id)" +
         " VALUES(?,?,?,?,?,?,?,?,?,?,?,?)");
@@ -348,7 +348,7 @@ namespace GaldeDex.Activities.Fight.Model.Import
       // the lookup.
       requestModel.Sportsman.middlename = middlename = hasMiddlename ? resolvedFields["middlename"].ToUpper() : "-";
 
-      object key = db.SelectScalar("SELECT s.sportsman_id FROM sportsman s WHERE s.lastname =? AND s.firstname =? AND s.middlename =? AND s.birthdate =?", lastname, firstname, middlename, requestModel.Sportsman.birthdate);
+      object key = db.SelectScalar("SELECT s.id FROM sportsman s WHERE s.lastname =? AND s.firstname =? AND s.surname =? AND s.birthdate =?", lastname, firstname, middlename, requestModel.Sportsman.birthdate);
       if (key != null)
         requestModel.Sportsman.sportsman_id = Convert.ToInt64(key);
       else
@@ -436,7 +436,7 @@ namespace GaldeDex.Activities.Fight.Model.Import
     {
       long team_id;
 
-      object obj = db.SelectScalar("SELECT team_id FROM team WHERE team_num =? AND team_name =?", team_num, team_name);
+      object obj = db.SelectScalar("SELECT id FROM team WHERE num =? AND name =?", team_num, team_name);
       if (obj == null)
       {
         db.Insert(insertTeamCommand, team_id = db.NewGuid(), team_num, team_name);

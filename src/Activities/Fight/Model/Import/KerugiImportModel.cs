@@ -76,7 +76,7 @@ namespace GaldeDex.Activities.Fight.Model.Import
           return false;
 
         var is_date_related = 1 == Convert.ToInt32(
-                  db.SelectRow("SELECT ac.is_date_related FROM activity a INNER JOIN agecat ac ON ac.agecat_id = a.agecat_id WHERE a.activity_id =?", activity_id)["is_date_related"]);
+                  db.SelectRow("SELECT ac.is_date_related FROM activity a INNER JOIN agecat ac ON ac.agecat_id = a.agecat_id WHERE a.id =?", activity_id)["is_date_related"]);
 
         var date = Convert.ToDateTime(cur_resolved["request_date"]);
         var birthdate = Convert.ToDateTime(cur_resolved["birthdate"]);
