@@ -19,6 +19,7 @@ namespace GaldeDex.Data
         readonly Dictionary<string, GetFieldValueDelegate> _accessorsProperty = new Dictionary<string, GetFieldValueDelegate>(StringComparer.InvariantCultureIgnoreCase);
         readonly Dictionary<string, SetFieldValueDelegate> _setttersProperty = new Dictionary<string, SetFieldValueDelegate>(StringComparer.InvariantCultureIgnoreCase);
         string[] _dataFields;
+        readonly Dictionary<string, string> _propertyNames = new Dictionary<string, string>(StringComparer.InvariantCultureIgnoreCase);
 
         internal DataTransferObjectFactory(Type type)
         {
@@ -29,6 +30,16 @@ namespace GaldeDex.Data
         {
             get => _dataFields;
             private set => _dataFields = value;
+        }
+
+        public IDataTransferObjectFactory ObjectSchema
+        {
+            get => this;
+        }
+
+        public string GetFieldName(string fieldName)
+        {
+            return _propertyNames[fieldName];
         }
 
         private void Init(Type type)
@@ -46,6 +57,7 @@ namespace GaldeDex.Data
                     var mip = CreateGetDelegate(pi.GetGetMethod(true), typeof(GetFieldValueDelegate));
 
                     _accessorsProperty.Add(attr.FieldName, (GetFieldValueDelegate)mip);
+                    _propertyNames.Add(attr.FieldName, pi.Name);
 
                     _accessors.Add(attr.FieldName, (GetFieldValueDelegate)CreateGetDelegate(pi.GetGetMethod(true), typeof(GetFieldValueDelegate)));
 
@@ -69,7 +81,8 @@ namespace GaldeDex.Data
             var methTypes = mi.GetParameters();
             var types = new Type[methTypes.Length + 1];
 
-            types[0] = mi.DeclaringType;
+            // The signature is the delegate's: the transfer object in, the value boxed as object out.
+            types[0] = typeof(IDataTransferObject);
 
             for (var j = 0; j < methTypes.Length; j++)
             {
@@ -77,7 +90,7 @@ namespace GaldeDex.Data
             }
 
             // The owner type and skipped visibility checks let the method call non-public getters.
-            var dm = new DynamicMethod("__Access" + _type.Name + mi.Name, mi.ReturnType, types, mi.DeclaringType, true);
+            var dm = new DynamicMethod("__Access" + _type.Name + mi.Name, typeof(object), types, mi.DeclaringType, true);
 
             var gen = dm.GetILGenerator();
 
@@ -93,6 +106,8 @@ namespace GaldeDex.Data
             }
 
             gen.Emit(OpCodes.Call, mi);
+            if (mi.ReturnType.IsValueType)
+                gen.Emit(OpCodes.Box, mi.ReturnType);
             gen.Emit(OpCodes.Ret);
 
             return dm.CreateDelegate(delegateType);
@@ -103,11 +118,12 @@ namespace GaldeDex.Data
             var methTypes = mi.GetParameters();
             var types = new Type[methTypes.Length + 1];
 
-            types[0] = mi.DeclaringType;
+            // The delegate's signature: the transfer object and the value as object.
+            types[0] = typeof(IDataTransferObject);
 
             for (var j = 0; j < methTypes.Length; j++)
             {
-                types[j + 1] = methTypes[j].ParameterType;
+                types[j + 1] = typeof(object);
             }
 
             var dm = new DynamicMethod("__Access" + _type.Name + mi.Name, typeof(void), types, mi.DeclaringType, true);

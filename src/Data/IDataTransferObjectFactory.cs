@@ -9,6 +9,16 @@ namespace GaldeDex.Data
     {
         string[] DataFields { get; }
 
+        /// <summary>
+        /// The field-to-property map of the type (the factory itself).
+        /// </summary>
+        IDataTransferObjectFactory ObjectSchema { get; }
+
+        /// <summary>
+        /// The name of the property that holds the field, for change notification.
+        /// </summary>
+        string GetFieldName(string fieldName);
+
         object GetFieldValue(IDataTransferObject dataTransferObject, string fieldName);
 
         void SetFieldValue(IDataTransferObject dataTransferObject, string fieldName, object value);

@@ -3,9 +3,13 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.SQLite;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using GaldeDex.Data.Functions;
+using GaldeDex.DataObjects.Model;
+using GaldeDex.Model;
 using VgrSoft.Logging;
 
 namespace GaldeDex.Data
@@ -591,6 +595,45 @@ namespace GaldeDex.Data
                 this.Fill(adapter, table);
                 return table;
             }
+        }
+
+        internal List<IActivityModel> GetActivityModels(long? competitionId) {
+            return ReadModels<ActivityModel, IActivityModel>(this.Select("SELECT * FROM [Activity] WHERE [competition_id] = @competitionId", new SQLiteParameter("@competitionId", competitionId)));
+        }
+
+        internal List<IFightModel> GetFightModels(long activity_id) {
+            return ReadModels<FightModel, IFightModel>(this.SelectFightForActivity(activity_id));
+        }
+
+        internal List<ITeamModel> GetTeamModels(long activity_id) {
+            return ReadModels<TeamModel, ITeamModel>(this.SelectTeamForActivity(activity_id));
+        }
+
+        internal List<ISportsmanModel> GetSportsmanModels(long activity_id) {
+            return ReadModels<SportsmanModel, ISportsmanModel>(this.SelectSportsmanForActivity(activity_id));
+        }
+
+        /// <summary>
+        /// One model a row: every column a [DataField] of T names is converted to its property's
+        /// type. The models come initialized and unmodified.
+        /// </summary>
+        private static List<I> ReadModels<T, I>(DataTable table) where T : NotifyModifiedModel, I, new() {
+            var fields = typeof(T).GetProperties(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)
+                .SelectMany(p => p.GetCustomAttributes<DataFieldAttribute>(false).Select(a => new { Column = a.FieldName, Property = p }))
+                .Where(f => f.Property.CanWrite && table.Columns.Contains(f.Column)).ToList();
+            var models = new List<I>();
+            foreach(DataRow row in table.Rows) {
+                var model = new T();
+                foreach(var f in fields) {
+                    var value = row[f.Column];
+                    var type = Nullable.GetUnderlyingType(f.Property.PropertyType) ?? f.Property.PropertyType;
+                    f.Property.SetValue(model, value == DBNull.Value ? null : Convert.ChangeType(value, type, CultureInfo.InvariantCulture));
+                }
+                model.Initialize();
+                model.ResetModified();
+                models.Add(model);
+            }
+            return models;
         }
 
         /// <summary>

@@ -148,6 +148,8 @@ namespace GaldeDex.Data.Model
             get { return this._activity; }
         }
 
+        public GaldeDex.DataObjects.Model.IActivityModel Activity { get; set; }
+
         public ulong ID
         {
             get { return this._id; }

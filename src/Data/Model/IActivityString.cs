@@ -8,6 +8,10 @@ namespace GaldeDex.Data.Model
     public interface IActivityString
     {
         IActivityItem ActivityItem { get; }
+        /// <summary>
+        /// The activity model that holds this string.
+        /// </summary>
+        GaldeDex.DataObjects.Model.IActivityModel Activity { get; set; }
         ulong ID { get; }
         bool IsKnownActivityString { get; }
         bool IsTeam { get; }

@@ -15,6 +15,7 @@ namespace GaldeDex.DataObjects.Model
     /// BuildFIO has run.
     /// </summary>
     [DebuggerDisplay("Id={Id}, FIO={FIO}, Birthdate={Birthdate}")]
+    [DataContract]
     internal class SportsmanModel : NotifyModifiedModel, ISportsmanModel
     {
         private static readonly string IdPropertyNameInternal;
@@ -348,7 +349,7 @@ namespace GaldeDex.DataObjects.Model
 
         object IDataTransferObject.GetFieldValue(string fieldName)
         {
-            return (_dtoFactory.GetPropertyFieldValue(this, fieldName));
+            return (_dtoFactory.GetFieldValue(this, fieldName));
         }
 
         void IDataTransferObject.SetFieldValue(string fieldName, object value)
@@ -356,7 +357,7 @@ namespace GaldeDex.DataObjects.Model
             // A null value is ignored, so the property keeps its previous value and can never be
             // cleared to null this way.
             if (value == null) return;
-            _dtoFactory.SetPropertyFieldValue(this, fieldName, value);
+            _dtoFactory.SetFieldValue(this, fieldName, value);
         }
 
         /// <summary>

@@ -54,7 +54,7 @@ namespace GaldeDex.DataObjects.Model
 
         object IDataTransferObject.GetFieldValue(string fieldName)
         {
-            return (_dtoFactory.GetPropertyFieldValue(this, fieldName));
+            return (_dtoFactory.GetFieldValue(this, fieldName));
         }
 
         void IDataTransferObject.SetFieldValue(string fieldName, object value)
@@ -62,7 +62,7 @@ namespace GaldeDex.DataObjects.Model
             // A null value is ignored, so the property keeps its previous value and is never
             // cleared this way.
             if (value == null) return;
-            _dtoFactory.SetPropertyFieldValue(this, fieldName, value);
+            _dtoFactory.SetFieldValue(this, fieldName, value);
         }
 
         /// <summary>

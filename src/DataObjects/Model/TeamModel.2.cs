@@ -10,6 +10,7 @@ using GaldeDex.Model;
 
 namespace GaldeDex.DataObjects.Model {
 	[DebuggerDisplay("Id={Id}, Num={Num}, Name={Name}")]
+	[DataContract]
 	internal class TeamModel : NotifyModifiedModel, ITeamModel {
 
 		private static readonly string IdPropertyNameInternal;

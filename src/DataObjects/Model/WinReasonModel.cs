@@ -244,8 +244,8 @@ namespace GaldeDex.DataObjects.Model
         #region InternalInitialize
         protected override void InternalInitialize()
         {
-            // Initialization is handed to the shared factory for this type.
-            _dtoFactory.Invoke(this);
+            // The title is announced once the values are in place.
+            UpdateTitle();
         }
         #endregion
 
