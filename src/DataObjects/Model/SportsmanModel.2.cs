@@ -15,6 +15,7 @@ namespace GaldeDex.DataObjects.Model
     /// BuildFIO has run.
     /// </summary>
     [DebuggerDisplay("Id={Id}, FIO={FIO}, Birthdate={Birthdate}")]
+    [DataContract]
     internal class SportsmanModel : NotifyModifiedModel, ISportsmanModel
     {
         private static readonly string IdPropertyNameInternal;
@@ -325,7 +326,7 @@ namespace GaldeDex.DataObjects.Model
 
         void IAssignable<ISportsmanModel>.Assign(ISportsmanModel model)
         {
-            this.Assign(model);
+            this.AssignInternal(model);
         }
 
         object System.ICloneable.Clone()
@@ -338,7 +339,7 @@ namespace GaldeDex.DataObjects.Model
             // Assign copies the field values, and the state flags are then copied one by one.
             // IsInitComplete is always set to true on the clone instead of being copied.
             SportsmanModel newModel = new SportsmanModel();
-            newModel.Assign(this);
+            newModel.AssignInternal(this);
             newModel.IsAttached = this.IsAttached;
             newModel.IsInitSuccess = this.IsInitSuccess;
             newModel.IsInitComplete = true;
@@ -348,7 +349,7 @@ namespace GaldeDex.DataObjects.Model
 
         object IDataTransferObject.GetFieldValue(string fieldName)
         {
-            return (_dtoFactory.GetPropertyFieldValue(this, fieldName));
+            return (_dtoFactory.GetFieldValue(this, fieldName));
         }
 
         void IDataTransferObject.SetFieldValue(string fieldName, object value)
@@ -356,7 +357,7 @@ namespace GaldeDex.DataObjects.Model
             // A null value is ignored, so the property keeps its previous value and can never be
             // cleared to null this way.
             if (value == null) return;
-            _dtoFactory.SetPropertyFieldValue(this, fieldName, value);
+            _dtoFactory.SetFieldValue(this, fieldName, value);
         }
 
         /// <summary>

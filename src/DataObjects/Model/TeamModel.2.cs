@@ -10,6 +10,7 @@ using GaldeDex.Model;
 
 namespace GaldeDex.DataObjects.Model {
 	[DebuggerDisplay("Id={Id}, Num={Num}, Name={Name}")]
+	[DataContract]
 	internal class TeamModel : NotifyModifiedModel, ITeamModel {
 
 		private static readonly string IdPropertyNameInternal;
@@ -95,6 +96,14 @@ namespace GaldeDex.DataObjects.Model {
 			set;
 		}
 
+		/// <summary>
+		/// Region shown after the team name in fight captions; not stored.
+		/// </summary>
+		public string Region {
+			get;
+			set;
+		}
+
 		public bool IsDetached {
 			get; 
 			private set;
@@ -149,7 +158,7 @@ namespace GaldeDex.DataObjects.Model {
 			this.IsDetached	= model.IsDetached;
 
 			// Carries the source's modified state over so the copy reports the same state.
-			this.SetModified(model.IsModified());
+			this.SetModified(model.IsModified);
 		}
 
 		object ICloneable.Clone() {
