@@ -208,6 +208,11 @@ namespace GaldeDex.Data
         }
 
         /// <summary>
+        /// The roles of the user in this competition file.
+        /// </summary>
+        internal GaldeDex.Model.UserRoleModel UserRoles { get; } = new GaldeDex.Model.UserRoleModel();
+
+        /// <summary>
         /// A second, opened connection to the same database, for a caller that disposes it.
         /// </summary>
         internal SQLiteDB OpenConnection() {

@@ -240,7 +240,7 @@ namespace GaldeDex.Helpers
                     // Reassigns the captured db parameter to a freshly opened connection that is
                     // disposed when the callback ends, so the action uses this connection rather
                     // than the one passed in.
-                    using (db = new SQLiteDB(db.Connection.ConnectionString))
+                    using (db = db.OpenConnection())
                     using (var report = LoadReport(filePath))
                     {
                         action(report);
@@ -455,7 +455,7 @@ namespace GaldeDex.Helpers
                                .Dispatcher
                                .BeginInvoke(new Action(() =>
                                {
-                                   using (db = new SQLiteDB(db.Connection.ConnectionString))
+                                   using (db = db.OpenConnection())
                                    using (var report = LoadReport(filePath))
                                    {
                                        report.RegisterData(report.GetParameterValue("Fights") as IEnumerable<IFightModel>, "Data/Fights");
