@@ -152,7 +152,7 @@ namespace GaldeDex.Model
 					zip[dataBaseName].Extract(internalDir, ExtractExistingFileAction.OverwriteSilently);
 
 					String sql2 = @"select FileName, FilePath from Info";
-					using (SQLiteDB da = new SQLiteDB("Data Source=" + Path.Combine(internalDir, dataBaseName)))
+					using (SQLiteDB da = OpenDataBase(dataBaseName, internalDir))
 					{
 						String version = Convert.ToString(da.ExecuteScalar(sql1));
 						Version v = Version.Parse(version);
@@ -362,6 +362,15 @@ namespace GaldeDex.Model
 			String full = Path.GetFullPath( Path.Combine( baseDir, relativePath ) );
 			return full.StartsWith( root, StringComparison.OrdinalIgnoreCase );
 		}
+		/// <summary>
+		/// Opens the document's database in the given folder.
+		/// </summary>
+		private static SQLiteDB OpenDataBase( String dataBaseName, String dir )
+		{
+			SQLiteDB db = new SQLiteDB( "Data Source=" + Path.Combine( dir, dataBaseName ) );
+			db.QuietOpen( out _ );
+			return db;
+		}
 		private static String EscapeSql( String value )
 		{
 			// Doubles single quotes so values can sit inside quoted SQL literals.
@@ -376,7 +385,7 @@ namespace GaldeDex.Model
 				if( ResultFile.Exists == true ) ResultFile.Attributes = FileAttributes.Normal;
 		
 				Version version;
-				using (SQLiteDB da = new SQLiteDB("Data Source=" + Path.Combine(InternalDir, DataBaseName)))
+				using (SQLiteDB da = OpenDataBase(DataBaseName, InternalDir))
 				{
 					version = Version.Parse(Convert.ToString(da.ExecuteScalar("select version from Meta where version_id = ( select max( cast( version_id as INTEGER ) ) from Meta )")));
 				}
@@ -399,9 +408,10 @@ namespace GaldeDex.Model
 					String shortFileName = Path.GetFileName( FilePath );
 					String shortName = Path.GetFileName( InternalName );
 					String sql1 = String.Format( "update Info set FilePath = '{0}', FileName = '{1}', InternalName = '{2}'", EscapeSql( FilePath ), EscapeSql( shortFileName ), EscapeSql( shortName ) );
-					using( SQLiteDB db = new SQLiteDB( "Data Source=" + Path.Combine( InternalDir, DataBaseName ) ) )
+					using( SQLiteDB db = OpenDataBase( DataBaseName, InternalDir ) )
 					{
-						db.ExecuteNonQuery( sql1 );
+						// A new database has no Info row yet: this document's row is made first.
+						db.ExecuteNonQuery( "insert into Info ( Id ) select @id where not exists ( select 1 from Info ); " + sql1, new System.Data.SQLite.SQLiteParameter( "@id", Id.ToString( "N" ) ) );
 					}
 					String dataBaseName = Path.Combine( InternalDir, DataBaseName );
 					zip.UpdateFile( dataBaseName, InternalName );
@@ -425,7 +435,7 @@ namespace GaldeDex.Model
                 OriginalDate.ToString( "s" ),
                 EscapeSql( OriginalName ),
                 EscapeSql( OriginalInternalName ), Id.ToString( "N" ) );
-				using( SQLiteDB db = new SQLiteDB( "Data Source=" + Path.Combine( InternalDir, DataBaseName ) ) )
+				using( SQLiteDB db = OpenDataBase( DataBaseName, InternalDir ) )
 				{
 					db.ExecuteNonQuery( sql2 );
 				}
