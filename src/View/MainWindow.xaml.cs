@@ -1,14 +1,12 @@
-using System;
-using System.ComponentModel;
-using System.Windows;
 using System.Windows.Input;
+using GaldeDex.MVVM;
 
 namespace GaldeDex.View
 {
     /// <summary>
     /// The main window. Its Loaded, ContentRendered, Closing and Closed events run the matching commands of its view model.
     /// </summary>
-    public partial class MainWindow : Window
+    public partial class MainWindow : DxWindow
     {
         public MainWindow()
         {
