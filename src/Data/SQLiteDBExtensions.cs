@@ -186,7 +186,10 @@ namespace GaldeDex.Data {
         }
 
         internal static DataTable SelectFightForActivity(this SQLiteDB db, long activity_id) {
-            return db.Select(@"SELECT * FROM [v_fight_by_activity] WHERE [activity_id] = @activity_id", new SQLiteParameter("@activity_id", activity_id));
+            var table = db.Select(@"SELECT * FROM [v_fight_by_activity] WHERE [activity_id] = @activity_id", new SQLiteParameter("@activity_id", activity_id));
+            // Named after the table the view reads, where AssignUtils writes the fights back.
+            table.TableName = "Fight";
+            return table;
         }
 
         internal static DataTable SelectAttemptForActivity(this SQLiteDB db, long activity_id) {

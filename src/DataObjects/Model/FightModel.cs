@@ -731,6 +731,8 @@ namespace GaldeDex.DataObjects.Model
 
 				ITeamModel oldWinnerTeamModel = _winnerTeamModel;
 				_winnerTeamModel = value;
+				// The id is what is saved and what ResolveLoserTeam compares, so it follows the model.
+				WinnerTeam = value?.Id;
 
 				OnPropertyChanged(WinnerTeamModelPropertyNameInternal);
 				OnWinnerTeamModelChanged(oldWinnerTeamModel);

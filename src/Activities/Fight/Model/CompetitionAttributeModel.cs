@@ -13,7 +13,7 @@ namespace GaldeDex.Activities.Fight.Model
    /// <summary>
    /// Holds one set of tournament settings, copied by Assign and marked off by Detach.
    /// </summary>
-   public sealed class CompetitionAttributeModel : NotifyModifiedModel, IAttributeModel<CompetitionAttributeModel>
+   public sealed class CompetitionAttributeModel : NotifyModifiedModel, IAttributeModel<CompetitionAttributeModel>, IDataErrorInfo
    {
       private bool _initialized;
 
@@ -148,9 +148,9 @@ namespace GaldeDex.Activities.Fight.Model
          // Only court count, day count and colour inversion raise a change notification here. The
          // other seven values are copied without one, so listeners bound to them see no update
          // from Assign.
-         OnInternalPropertyChanged(CourtCountPropertyNameInternal);
-         OnInternalPropertyChanged(DayCountPropertyNameInternal);
-         OnInternalPropertyChanged(InvertColorsPropertyNameInternal);
+         OnPropertyChanged(CourtCountPropertyNameInternal);
+         OnPropertyChanged(DayCountPropertyNameInternal);
+         OnPropertyChanged(InvertColorsPropertyNameInternal);
       }
       #endregion
 
@@ -169,17 +169,12 @@ namespace GaldeDex.Activities.Fight.Model
       private static IDataTransferObjectFactory _dtoFactory = new DataTransferObjectFactory(typeof(CompetitionAttributeModel));
       object IDataTransferObject.GetFieldValue(string fieldName)
       {
-         switch (fieldName)
-         {
-         }
-         return null;
+         return _dtoFactory.GetFieldValue(this, fieldName);
       }
 
       void IDataTransferObject.SetFieldValue(string fieldName, object value)
       {
-         switch (fieldName)
-         {
-         }
+         _dtoFactory.SetFieldValue(this, fieldName, value);
       }
       #endregion
 

@@ -1,0 +1,35 @@
+namespace GaldeDex
+{
+    /// <summary>
+    /// Names the program shares between its layers: the columns of the fight rows.
+    /// </summary>
+    static class Constants
+    {
+        internal const string COLUMN_FIGHT_ID_NAME = "id";
+        internal const string COLUMN_FIGHT_EXTID = "extid";
+        internal const string COLUMN_FIGHT_ACTIVITYID = "activity_id";
+        internal const string COLUMN_FIGHT_DISCIPLINEID = "sport_discipline_id";
+        internal const string COLUMN_FIGHT_TEAMBLUE = "teamblue";
+        internal const string COLUMN_FIGHT_TEAMRED = "teamred";
+        internal const string COLUMN_FIGHT_FIGHTBLUE = "fightblue";
+        internal const string COLUMN_FIGHT_FIGHTRED = "fightred";
+        internal const string COLUMN_FIGHT_WINNERTEAM = "winnerteam";
+        internal const string COLUMN_FIGHT_SCOREBLUE = "scoreblue";
+        internal const string COLUMN_FIGHT_SCORERED = "scorered";
+        internal const string COLUMN_FIGHT_ABSENCEBLUE = "absenceblue";
+        internal const string COLUMN_FIGHT_ABSENCERED = "absencered";
+        internal const string COLUMN_FIGHT_WINREASON = "winreason";
+        internal const string COLUMN_FIGHT_WINREASONID = "winreason_id";
+        internal const string COLUMN_FIGHT_DAY = "day";
+        internal const string COLUMN_FIGHT_COURT = "court";
+        internal const string COLUMN_FIGHT_ROUND = "round";
+        internal const string COLUMN_FIGHT_TOTALROUNDS = "rounds";
+        internal const string COLUMN_FIGHT_DENOMINATOR = "denominator";
+        internal const string COLUMN_FIGHT_NUMROUND = "numround";
+        internal const string COLUMN_FIGHT_NUM = "num";
+        internal const string COLUMN_FIGHT_NUMINTERNAL = "internalnum";
+        internal const string COLUMN_FIGHT_THIRDPLACE = "thirdplace";
+        internal const string COLUMN_FIGHT_ISDONE = "is_done";
+        internal const string COLUMN_FIGHT_ISACTIVE = "is_active";
+    }
+}
