@@ -1,7 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
+using System.Linq;
+using System.Linq.Expressions;
 using System.Windows;
 using DevExpress.Mvvm;
+using DevExpress.Mvvm.POCO;
 
 namespace GaldeDex.MVVM {
     /// <summary>
@@ -14,6 +18,7 @@ namespace GaldeDex.MVVM {
         string displayName;
         bool isDisposed;
         bool isInitialized;
+        readonly List<object> models = new List<object>();
 
         public ViewModel()
         {
@@ -54,6 +59,86 @@ namespace GaldeDex.MVVM {
         {
             get { return isInitialized; }
             private set { isInitialized = value; }
+        }
+
+        /// <summary>
+        /// The view model this one was handed to (its ParentViewModel), e.g. the activity that
+        /// opened a dialog or holds a tab.
+        /// </summary>
+        public object DocumentOwnerViewModel
+        {
+            get { return ((ISupportParentViewModel)this).ParentViewModel; }
+        }
+        #endregion
+
+        #region Protected members
+        protected object InternalThis
+        {
+            get { return this; }
+        }
+
+        protected T InternalGetPropertyValue<T>(string propertyName)
+        {
+            return GetValue<T>(propertyName);
+        }
+
+        protected void InternalSetPropertyValue<T>(string propertyName, T value)
+        {
+            SetValue(value, propertyName);
+        }
+
+        protected T GetValue<T>(Expression<Func<T>> expression)
+        {
+            return GetProperty(expression);
+        }
+
+        protected bool SetValue<T>(T value, Expression<Func<T>> expression)
+        {
+            return SetProperty(expression, value);
+        }
+
+        /// <summary>
+        /// The callback gets the old value and runs only when the value changed.
+        /// </summary>
+        protected bool SetValue<T>(T value, Expression<Func<T>> expression, Action<T> changedCallback)
+        {
+            return SetProperty(expression, value, changedCallback);
+        }
+
+        protected void OnPropertyChanged(string propertyName)
+        {
+            RaisePropertyChanged(propertyName);
+        }
+
+        /// <summary>
+        /// The nearest view model of type T up the parent chain, or null.
+        /// </summary>
+        public T ParentUntil<T>() where T : class
+        {
+            return this.GetParentViewModel<T>();
+        }
+
+        protected T ParentAs<T>() where T : class
+        {
+            return DocumentOwnerViewModel as T;
+        }
+
+        /// <summary>
+        /// The model of type T given to AddModelTo, or null.
+        /// </summary>
+        protected T FindModel<T>() where T : class
+        {
+            return models.OfType<T>().FirstOrDefault();
+        }
+
+        /// <summary>
+        /// Keeps one model per type: a new one replaces the one held for T.
+        /// </summary>
+        protected void AddModelTo<T>(T model) where T : class
+        {
+            models.RemoveAll(m => m is T);
+            if (model != null)
+                models.Add(model);
         }
         #endregion
         

@@ -4,7 +4,6 @@ using System.Linq.Expressions;
 using System.Reflection;
 using System.Text;
 using DevExpress.Mvvm;
-using Xceed.Wpf.AvalonDock.Layout.Serialization;
 using GaldeDex.MVVM;
 using System.Diagnostics;
 using GalreraSoft.Logging;
@@ -116,6 +115,9 @@ namespace GaldeDex.ViewModel
         
         public void Initialize(InvokeWithAnimationEventArgs args)
         {
+            InternalInitialize(args);
+            IsInitialized = true;
+            OnInitialized();
         }
 
 		#endregion

@@ -155,10 +155,21 @@ namespace DevExpress.Mvvm.UI
             if (viewModel is IDocumentContent document)
             {
                 if (document.Title != null) window.Title = document.Title.ToString();
+                document.DocumentOwner = new WindowDocumentOwner(surrogate);
                 surrogate.Closing += (s, e) => document.OnClose(e);
                 surrogate.Closed += (s, e) => document.OnDestroy();
             }
             surrogate.Show();
+        }
+
+        /// <summary>Closes the window that shows the document.</summary>
+        private sealed class WindowDocumentOwner : IDocumentOwner
+        {
+            private readonly IWindowSurrogate surrogate;
+
+            public WindowDocumentOwner(IWindowSurrogate surrogate) { this.surrogate = surrogate; }
+
+            public void Close(IDocumentContent documentContent, bool force = true) { surrogate.Close(); }
         }
     }
 }

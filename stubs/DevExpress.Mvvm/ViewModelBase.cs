@@ -21,9 +21,10 @@ namespace DevExpress.Mvvm
         IServiceContainer ServiceContainer { get; }
     }
 
-    /// <summary>Whoever shows a document; GaldeDex only keeps it.</summary>
+    /// <summary>Whoever shows a document; content asks it to close the document.</summary>
     public interface IDocumentOwner
     {
+        void Close(IDocumentContent documentContent, bool force = true);
     }
 
     public interface IDocumentContent

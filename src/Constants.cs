@@ -1,0 +1,9 @@
+namespace GaldeDex
+{
+    /// <summary>
+    /// Names and values shared by several parts of the program.
+    /// </summary>
+    internal static class Constants
+    {
+    }
+}
