@@ -1,9 +1,9 @@
 namespace GaldeDex
 {
     /// <summary>
-    /// Names the program shares between its layers: the columns of the fight rows.
+    /// Names and values shared by several parts of the program.
     /// </summary>
-    static class Constants
+    internal static class Constants
     {
         internal const string COLUMN_FIGHT_ID_NAME = "id";
         internal const string COLUMN_FIGHT_EXTID = "extid";
