@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using GaldeDex.Generic;
 
 namespace GaldeDex.Activities.Generic.View
 {

@@ -41,10 +41,6 @@ namespace GaldeDex.Activities.Generic.ViewModel
             ChangeRedScoreCommand = new DelegateCommand<object>(ChangeRedScore, CanChangeRedScore);
             ClearCommand = new DelegateCommand(Clear, CanClear);
             SetWinnerCommand = new DelegateCommand<object>(SetWinner, CanSetWinner);
-
-            var inputs = new InputBindingCollection();
-
-            InputBindings = inputs;
         }
 
         public ICommand ChangeBlueScoreCommand { get; set; }
@@ -53,8 +49,19 @@ namespace GaldeDex.Activities.Generic.ViewModel
         public ICommand SetWinnerCommand { get; set; }
         public string ColorBlue { get; set; }
         public string ColorRed { get; set; }
-        public IFightModel Fight { get; set; }
-        public InputBindingCollection InputBindings { get; set; }
+        public IFightModel Fight
+        {
+            get { return GetValue(() => Fight); }
+            set { SetValue(value, () => Fight, OnFightChanged); }
+        }
+        /// <summary>
+        /// Made on first use by the view, which adds its key bindings to it.
+        /// </summary>
+        public InputBindingCollection InputBindings
+        {
+            get { return GetValue(() => InputBindings) ?? (InputBindings = new InputBindingCollection()); }
+            set { SetValue(value, () => InputBindings); }
+        }
         public bool InvertColors { get; set; }
         public bool IsEditable { get; set; }
         public IWinReasonModelProvider ParentViewModel { get; private set; }
@@ -63,38 +70,12 @@ namespace GaldeDex.Activities.Generic.ViewModel
 
         private void Fight_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            // Only this property's notification rebuilds the title, colours and win-reason filter.
-            if (e.PropertyName != FightPropertyNameInternal)
+            // The title follows the fight and its names, the colours follow its winner.
+            if (e.PropertyName != FightPropertyNameInternal && e.PropertyName != "NameBlue" && e.PropertyName != "NameRed" && e.PropertyName != Fight.WinnerTeamModelPropertyName)
                 return;
 
-            var fight = (IFightModel)sender;
             BuildTitle();
             UpdateWinnerInfo();
-
-            // DataTable.Select filter expressions built from the fight's mat id and mat number.
-            var province = ParentViewModel.Took.Select("TournamentMatProvinceId = " + fight.TournamentMatId);
-            var areas = ParentViewModel.UnionDbTournamentsDataset.Ring.Select("RingNum = " + fight.TournamentMat);
-
-            // Colours and the filter change only when both rows are found; otherwise the previous
-            // ones remain.
-            if ((province != null) && (province.Length > 0) && (areas != null) && (areas.Length > 0))
-            {
-                ColorBlue = (string)province[0]["TournamentMatProvinceTwBlueLocationType"];
-                ColorRed = (string)province[0]["TournamentMatProvinceTwRedLocationType"];
-
-                WinReasonItemsView.Filter = (obj) =>
-                    {
-                        var item = (IWinReasonModel)obj;
-
-                        // When IsElectronical is DBNull, only the match type filters. isGold true
-                        // maps to MatchType 0 and false to 1.
-                        if (areas[0]["IsElectronical"] != DBNull.Value)
-                            return ((bool)areas[0]["IsElectronical"] == item.IsElectronic) &&
-                                   (item.MatchType == ((bool)province[0]["isGold"] ? 0 : 1));
-
-                        return item.MatchType == ((bool)province[0]["isGold"] ? 0 : 1);
-                    };
-            }
         }
 
         public override void OnDestroy()
@@ -122,7 +103,7 @@ namespace GaldeDex.Activities.Generic.ViewModel
             {
                 ColorBlue = DEFAULT_COLOR;
                 ColorRed = DEFAULT_COLOR;
-                Title = EditFightResources.EmptyTitle;
+                Title = Properties.Resources.EditFight;
             }
         }
 
@@ -134,11 +115,11 @@ namespace GaldeDex.Activities.Generic.ViewModel
 
             if (fight != null)
             {
-                if (fight.BlueParticipant != null)
-                    blue = fight.BlueParticipant.ToString();
+                if (fight.NameBlue != null)
+                    blue = fight.NameBlue;
 
-                if (fight.RedParticipant != null)
-                    red = fight.RedParticipant.ToString();
+                if (fight.NameRed != null)
+                    red = fight.NameRed;
             }
 
             Title = string.Format("{0} - {1}", blue, red);
@@ -163,7 +144,7 @@ namespace GaldeDex.Activities.Generic.ViewModel
 
             // Clearing is allowed while the fight is unfinished, or when it has no winning
             // participant.
-            return !fight.IsFinished || (fight.Participant.Participant == null);
+            return !fight.IsDone || (ResolveLeader(fight) == null);
         }
 
         private bool CanSetWinner(object value)
@@ -173,7 +154,7 @@ namespace GaldeDex.Activities.Generic.ViewModel
             if (fight == null)
                 return false;
 
-            if (fight.Participant.Participant == null)
+            if (ResolveLeader(fight) == null)
                 return false;
 
             if (value == null)
@@ -185,10 +166,10 @@ namespace GaldeDex.Activities.Generic.ViewModel
                 return false;
 
             // Choosing the reason already recorded on a finished fight is disabled.
-            if (fight.IsFinished && (fight.WinReasonModel != null) && fight.WinReasonModel.Equals(_value))
+            if (fight.IsDone && (fight.WinReasonModel != null) && fight.WinReasonModel.Equals(_value))
                 return false;
 
-            return _value.IsValid(fight);
+            return true;
         }
 
         private void ChangeBlueScore(object value)
@@ -199,11 +180,11 @@ namespace GaldeDex.Activities.Generic.ViewModel
             // does the reverse.
             if (InvertColors)
             {
-                fightValue.ChangeRedScoreCommand.Execute(value);
+                fightValue.ScoreRed = ToScore(value);
             }
             else
             {
-                fightValue.ChangeBlueScoreCommand.Execute(value);
+                fightValue.ScoreBlue = ToScore(value);
             }
         }
 
@@ -213,28 +194,63 @@ namespace GaldeDex.Activities.Generic.ViewModel
 
             if (InvertColors)
             {
-                fightValue.ChangeBlueScoreCommand.Execute(value);
+                fightValue.ScoreBlue = ToScore(value);
             }
             else
             {
-                fightValue.ChangeRedScoreCommand.Execute(value);
+                fightValue.ScoreRed = ToScore(value);
             }
         }
 
         private void Clear()
         {
-            Fight.Clear();
+            // The result is taken back: scores, winner and win reason.
+            Fight.ScoreBlue = null;
+            Fight.ScoreRed = null;
+            Fight.WinReasonModel = null;
+            Fight.WinnerTeamModel = null;
+            Fight.IsDone = false;
+        }
+
+        /// <summary>
+        /// The team with the higher score, or null on a tie or with a score missing.
+        /// </summary>
+        private static ITeamModel ResolveLeader(IFightModel fight)
+        {
+            if (fight.ScoreBlue > fight.ScoreRed)
+                return fight.TeamModelBlue;
+            if (fight.ScoreRed > fight.ScoreBlue)
+                return fight.TeamModelRed;
+            return null;
+        }
+
+        /// <summary>
+        /// An empty value takes the score back.
+        /// </summary>
+        private static int? ToScore(object value)
+        {
+            return value == null || string.IsNullOrWhiteSpace(value.ToString()) ? (int?)null : Convert.ToInt32(value);
+        }
+
+        /// <summary>
+        /// Box1Red when the red corner won, Box1Blue when the blue one did, Gray with no winner.
+        /// </summary>
+        private static string ResolveWinnerColor(IFightModel fight)
+        {
+            if (fight.WinnerTeamModel == null)
+                return DEFAULT_COLOR;
+            return fight.WinnerTeamModel == fight.TeamModelRed ? "Box1Red" : "Box1Blue";
         }
 
         protected override void InternalInitialize()
         {
-            ParentViewModel = (IWinReasonModelProvider)((MVVM.IParentViewModelProvider)Parameter).ParentViewModel;
+            ParentViewModel = (IWinReasonModelProvider)((ISupportParentViewModel)this).ParentViewModel;
+            InvertColors = (ParentViewModel as IFightWinReasonModelProvider)?.GetInvertColors() ?? false;
 
-            Fight = (IFightModel)((MVVM.IParameterProvider)this).Parameter;
+            Fight = (IFightModel)((ISupportParameter)this).Parameter;
 
-            ((DataProvider)DataProvider.Instance).WinReasons.DelegateCommand.Execute(typeof(IWinReasonModel));
             WinReasonItemsView = (ListCollectionView)CollectionViewSource.GetDefaultView(
-                ((DataProvider)DataProvider.Instance).WinReasons.Items);
+                ParentViewModel.WinReasonItems);
         }
 
         private void SetWinner(object value)
@@ -243,10 +259,14 @@ namespace GaldeDex.Activities.Generic.ViewModel
             var item = (IWinReasonModel)value;
 
             // Both corners take the fight's current WinnerColor before the new reason is assigned.
-            ColorBlue = Fight.WinnerColor;
-            ColorRed = Fight.WinnerColor;
+            ColorBlue = ResolveWinnerColor(Fight);
+            ColorRed = ResolveWinnerColor(Fight);
 
+            // The leading team wins with that reason; the winner reaches the activity, which ranks
+            // the discipline.
             fightValue.WinReasonModel = item;
+            fightValue.WinnerTeamModel = ResolveLeader(fightValue);
+            fightValue.IsDone = true;
         }
 
         private void UpdateWinnerInfo()
@@ -255,9 +275,9 @@ namespace GaldeDex.Activities.Generic.ViewModel
 
             // Gray means no winner, and the colours are left unchanged. Box1Red makes the red
             // corner gold; any other value makes the blue corner gold.
-            if (fight.WinnerColor != "Gray")
+            if (ResolveWinnerColor(fight) != "Gray")
             {
-                if (fight.WinnerColor == "Box1Red")
+                if (ResolveWinnerColor(fight) == "Box1Red")
                 {
                     ColorRed = "Gold";
                     ColorBlue = "Gray";
@@ -268,7 +288,7 @@ namespace GaldeDex.Activities.Generic.ViewModel
                     ColorBlue = "Gold";
                 }
 
-                WinnerColor = fight.WinnerColor;
+                WinnerColor = ResolveWinnerColor(fight);
             }
         }
     }
