@@ -1,4 +1,5 @@
 using System;
+using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Diagnostics;
 using System.Runtime.Serialization;
@@ -129,6 +130,18 @@ namespace GaldeDex.DataObjects.Model
         }
 
         public IAgeModel AgeModel
+        {
+            get;
+            set;
+        }
+
+        public ObservableCollection<IFightModel> Fights
+        {
+            get;
+            set;
+        }
+
+        public ObservableCollection<ITeamModel<TeamAttributeModel, SportsmanAttributeModel>> Teams
         {
             get;
             set;

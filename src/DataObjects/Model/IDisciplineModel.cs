@@ -1,4 +1,5 @@
 using System;
+using System.Collections.ObjectModel;
 using System.ComponentModel;
 using GaldeDex.Data;
 using GaldeDex.Model;
@@ -27,6 +28,11 @@ namespace GaldeDex.DataObjects.Model
         string Desc { get; set; }
         string Title { get; set; }
         IAgeModel AgeModel { get; set; }
+        /// <summary>
+        /// The fights and the teams of the discipline, as the activity links them.
+        /// </summary>
+        ObservableCollection<IFightModel> Fights { get; set; }
+        ObservableCollection<ITeamModel<TeamAttributeModel, SportsmanAttributeModel>> Teams { get; set; }
         /// <summary>
         /// A third-place fight is held in this discipline.
         /// </summary>

@@ -13,17 +13,16 @@ namespace GaldeDex.MVVM.Converters {
         }
 
         /// <summary>
-        /// Both directions pass the value through the same delegate, ignoring target type,
-        /// parameter and culture; _name is kept but never read.
+        /// Both directions pass the value through the same delegate, with the converter's name.
         /// </summary>
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            return _convert(value);
+            return _convert(_name, value, targetType, parameter, culture);
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            return _convert(value);
+            return _convert(_name, value, targetType, parameter, culture);
         }
     }
 }

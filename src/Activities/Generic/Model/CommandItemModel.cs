@@ -3,7 +3,6 @@
 using System;
 
 using GaldeDex.Model;
-using GaldeDex.Parameters;
 
 #endregion
 

@@ -1,8 +1,6 @@
 using System.Collections.ObjectModel;
 using GaldeDex.DataObjects.Model;
 using GaldeDex.MVVM;
-using GaldeDex.MVVM.CommandFactory;
-using GaldeDex.Utilities;
 using DevExpress.Mvvm;
 
 namespace GaldeDex.Activities.Generic.ViewModel

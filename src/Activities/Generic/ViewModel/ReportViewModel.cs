@@ -1,15 +1,13 @@
 using System.Windows.Input;
 
+using DevExpress.Mvvm;
+
 using Ionic.Zip;
 
-using GaldeDex.Activities.Dialog;
-using GaldeDex.Application.Common;
 using GaldeDex.Data;
-using GaldeDex.Logging;
 using GaldeDex.MVVM;
-using GaldeDex.MVVM.Command;
+using GaldeDex.Properties;
 using GaldeDex.Services;
-using GaldeDex.Utility;
 
 namespace GaldeDex.Activities.Generic.ViewModel
 {
@@ -18,6 +16,14 @@ namespace GaldeDex.Activities.Generic.ViewModel
     /// </summary>
     public partial class ReportViewModel : GaldeDex.MVVM.ViewModel
     {
+        #region 필드
+
+        private ICommand itemCommand;
+
+        private string _title;
+
+        #endregion
+
         #region 생성자
 
         /// <summary>
@@ -133,6 +139,29 @@ namespace GaldeDex.Activities.Generic.ViewModel
 
                 throw;
             }
+        }
+
+        #endregion
+
+        #region ItemCommand_Executed()
+
+        /// <summary>
+        /// 선택 컬럼 클릭 명령을 처리합니다.
+        /// </summary>
+        private void ItemCommand_Executed()
+        {
+        }
+
+        #endregion
+
+        #region UpdateTitle()
+
+        /// <summary>
+        /// 타이틀을 보고서 제목으로 설정합니다.
+        /// </summary>
+        private void UpdateTitle()
+        {
+            Title = Resources.Reports;
         }
 
         #endregion

@@ -29,6 +29,17 @@ namespace GaldeDex.Activities.Generic.ViewModel
         /// </summary>
         private DataGridControlInfo _gc = new DataGridControlInfo();
 
+        /// <summary>
+        /// The resource name the header text is read from.
+        /// </summary>
+        private string _headerLocalizationName;
+
+        private ILogService _logService;
+
+        private ISessionService _sessionService;
+
+        private IMessageBoxService _MessageBoxService;
+
         #endregion
 
         #region 생성자
@@ -307,6 +318,31 @@ namespace GaldeDex.Activities.Generic.ViewModel
 
         #endregion
 
+        #region OnHeaderLocalizationNameChanged(string)
+
+        /// <summary>
+        /// 문서 이름 현지화 문자열 리소스 이름을 저장하고 헤더를 갱신합니다.
+        /// </summary>
+        private void OnHeaderLocalizationNameChanged(string value)
+        {
+            _headerLocalizationName = value;
+            UpdateHeader();
+        }
+
+        #endregion
+
+        #region UpdateHeader()
+
+        /// <summary>
+        /// 헤더를 HeaderProxy의 값으로, 값이 없으면 현지화 된 문자열로 설정합니다.
+        /// </summary>
+        private void UpdateHeader()
+        {
+            Header = HeaderProxy?.Data ?? Properties.Resources.ResourceManager?.GetString(_headerLocalizationName ?? string.Empty);
+        }
+
+        #endregion
+
         #endregion
 
         #region 보호된 메서드
@@ -405,6 +441,11 @@ namespace GaldeDex.Activities.Generic.ViewModel
                 // this handler, so a proxy replaced without detaching keeps a reference to this
                 // view model.
                 HeaderProxy.PropertyChanged += HeaderProxy_PropertyChanged;
+
+                // The services are taken from the parent chain, which is set by now.
+                _logService = GetService<ILogService>();
+                _sessionService = GetService<ISessionService>();
+                _MessageBoxService = GetService<IMessageBoxService>();
             }
             catch
             {
@@ -496,7 +537,7 @@ namespace GaldeDex.Activities.Generic.ViewModel
             try
             {
                 // Returns null when no grid has been registered.
-                return _gc.GetControl();
+                return _gc.GetDataGridControl();
             }
             catch 
             {
@@ -513,7 +554,7 @@ namespace GaldeDex.Activities.Generic.ViewModel
         {
             try
             {
-                return _gc.GetControl(name);
+                return _gc.GetDataGridControl(name);
             }
             catch
             {
@@ -530,7 +571,7 @@ namespace GaldeDex.Activities.Generic.ViewModel
         {
             try
             {
-                _gc.RegisterControl(grid);
+                _gc.RegisterDataGridControl(grid);
             }
             catch
             {
