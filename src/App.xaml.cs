@@ -22,11 +22,18 @@ namespace GaldeDex
 
         /// <summary>
         /// Registers the program's services in ServiceContainer.Default, where GetService finds them.
+        /// A service registered under its ServiceName is found by that key and by its type.
         /// </summary>
         internal static void RegisterServices(string[] args)
         {
-            ServiceContainer.Default.RegisterService(new EnvironmentService(args));
-            ServiceContainer.Default.RegisterService(new LogService());
+            var environmentService = new EnvironmentService(args);
+            var sessionService = new SessionService();
+            ServiceContainer.Default.RegisterService(EnvironmentService.ServiceName, environmentService);
+            ServiceContainer.Default.RegisterService(LogService.ServiceName, new LogService());
+            ServiceContainer.Default.RegisterService(SessionService.ServiceName, sessionService);
+            ServiceContainer.Default.RegisterService(WebService.ServiceName, new WebService(sessionService));
+            ServiceContainer.Default.RegisterService(UpdateService.ServiceName, new UpdateService(environmentService));
+            ServiceContainer.Default.RegisterService(new FeedbackService(sessionService));
         }
     }
 }

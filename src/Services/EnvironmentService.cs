@@ -4,11 +4,14 @@ using System.IO;
 namespace GaldeDex.Services
 {
     /// <summary>
-    /// Holds the program's folder paths and command-line arguments. Construction fills only Args
-    /// and AttributesDir; the other paths keep whatever their private setters assign.
+    /// Holds the program's folder paths and command-line arguments. Construction fills Args,
+    /// AttributesDir and the folders for reports and updates; the other paths keep whatever their
+    /// private setters assign.
     /// </summary>
     internal sealed class EnvironmentService : IEnvironmentService
     {
+        public const string ServiceName = "EnvironmentService";
+
         private string[] args;
         private string filePath;
         private string appDir;
@@ -43,6 +46,13 @@ namespace GaldeDex.Services
                 // started from, not the current working directory.
                 var fileName = System.Diagnostics.Process.GetCurrentProcess().MainModule.FileName;
                 AttributesDir = Path.GetDirectoryName(fileName);
+
+                // The shared reports folder is the one the reports menu reads; updates and the
+                // user's own reports stay in the user's local folder.
+                LocalAppDir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "GaldeDex");
+                ReportsDir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "GaldeDex", "Reports");
+                LocalReportsDir = Path.Combine(LocalAppDir, "Reports");
+                UpdateDir = Path.Combine(LocalAppDir, "Update");
 
                 // The array reference is stored as given, so later changes a caller makes to the
                 // array show through Args.
@@ -295,7 +305,7 @@ namespace GaldeDex.Services
                     throw;
                 }
             }
-            private set
+            internal set
             {
                 try
                 {
@@ -491,7 +501,7 @@ namespace GaldeDex.Services
                     throw;
                 }
             }
-            private set
+            internal set
             {
                 try
                 {
@@ -574,7 +584,7 @@ namespace GaldeDex.Services
                     throw;
                 }
             }
-            private set
+            internal set
             {
                 try
                 {

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Threading.Tasks;
@@ -7,12 +8,20 @@ namespace GaldeDex.Services
     /// <summary>
     /// Sends feedback and exposes its state for binding.
     /// </summary>
-    public interface IFeedbackService : INotifyPropertyChanged
+    public interface IFeedbackService : INotifyPropertyChanged, IDisposable
     {
         /// <summary>
         /// Error holds the last failure text, and IsSent tells whether sending succeeded.
         /// </summary>
         string Error { get; }
+
+        /// <summary>
+        /// The failures of the last send or validation, one text each; a change of Errors marks
+        /// the end of a send.
+        /// </summary>
+        LinkedList<string> Errors { get; }
+
+        string HtmlBody { get; set; }
 
         bool IsRunning { get; }
 
@@ -32,5 +41,17 @@ namespace GaldeDex.Services
         /// Sends the key and value pairs; the task ends when sending ends.
         /// </summary>
         Task SendFeedback(IDictionary<string, string> values);
+
+        /// <summary>
+        /// Sends HtmlBody with the user's e-mail and name and the screenshot, if one was taken.
+        /// </summary>
+        Task SendFeedbackAsync();
+
+        bool ValidateForSend();
+
+        /// <summary>
+        /// Saves a picture of the main window to send with the feedback.
+        /// </summary>
+        void CreateScreenshot();
     }
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Security;
 using System.Threading.Tasks;
@@ -11,6 +12,23 @@ namespace GaldeDex.Services
     public interface ISessionService : INotifyPropertyChanged
     {
         string Error { get; }
+
+        /// <summary>
+        /// The failures of the last login, one text each; Error joins them.
+        /// </summary>
+        LinkedList<string> Errors { get; }
+
+        string Email { get; set; }
+
+        string HashedPassword { get; set; }
+
+        string FirstName { get; }
+
+        string LastName { get; }
+
+        string Full_Text { get; }
+
+        int UserRank { get; }
 
         bool IsLogined { get; }
 
@@ -34,5 +52,14 @@ namespace GaldeDex.Services
         /// Logs in asynchronously; the password is passed as a SecureString.
         /// </summary>
         Task LoginAsync(string email, SecureString securePassword);
+
+        /// <summary>
+        /// Logs in with Email and HashedPassword.
+        /// </summary>
+        Task SendLoginAsync();
+
+        string EncodePassword(SecureString securePassword);
+
+        void Logout();
     }
 }

@@ -21,6 +21,8 @@ namespace GaldeDex.Services
 
         bool IsNewVersionAvailable { get; }
 
+        bool IsUpdateAvailable { get; }
+
         bool IsRunning { get; }
 
         bool IsUploadingReports { get; }
@@ -29,6 +31,22 @@ namespace GaldeDex.Services
         /// Progress of the current operation.
         /// </summary>
         int Progress { get; }
+
+        /// <summary>
+        /// The version the web service offers, once checked.
+        /// </summary>
+        string OnlineVersion { get; }
+
+        UpdateType UpdateType { get; }
+
+        /// <summary>
+        /// Report files published and failed to publish.
+        /// </summary>
+        int SuccessCount { get; }
+
+        int FailedCount { get; }
+
+        IUpdateService Instance { get; }
 
         #region Property names
 
@@ -61,10 +79,19 @@ namespace GaldeDex.Services
 
         Task CheckUpdates();
 
+        Task CheckForUpdatesBackground();
+
         /// <summary>
         /// The restart flag says whether to restart once installed.
         /// </summary>
         Task DownloadAndInstall(bool restart);
+
+        Task InstallUpdate();
+
+        /// <summary>
+        /// Downloads and starts the new version before it returns, then asks for a restart.
+        /// </summary>
+        void InstallUpdateSync();
 
         Task DownloadAndUpdateReports();
 
@@ -74,5 +101,13 @@ namespace GaldeDex.Services
         /// Returns a description of the new version.
         /// </summary>
         string GetNewVersionInfo();
+    }
+
+    /// <summary>
+    /// How a new version is installed.
+    /// </summary>
+    public enum UpdateType
+    {
+        Background
     }
 }

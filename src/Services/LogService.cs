@@ -9,6 +9,8 @@ namespace GaldeDex.Services
     /// </summary>
     internal sealed class LogService : ILogService
     {
+        public const string ServiceName = "LogService";
+
         private readonly Logger _logger = Logger.GetInstance();
         int _errorCount;
         int _warningCount;
