@@ -331,9 +331,17 @@ namespace GaldeDex {
                     return convert_success ? (long?)result : null;
                 }
             }
-            catch (Exception ex) { MessageBox.Show(string.Concat(ex.Message, Environment.NewLine, ex.StackTrace), ex.GetType().Name); }
+            catch (Exception ex) { ShowError(ex); }
 
             return null;
+        }
+
+        /// <summary>
+        /// Kept apart so that PostFile runs where no window can be shown until a failure.
+        /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static void ShowError(Exception ex) {
+            MessageBox.Show(string.Concat(ex.Message, Environment.NewLine, ex.StackTrace), ex.GetType().Name);
         }
 
         #region HttpUtility

@@ -52,8 +52,8 @@ namespace GaldeDex.DataObjects.Json.Put
         public List<TeamDisciplineObject> TeamDisciplines { get; set; }
         
         /// <summary>
-        /// Copies only the scalar fields from the model; the athlete and discipline lists are not
-        /// touched here.
+        /// Copies the scalar fields from the model, and the athletes and discipline entries of a
+        /// model that holds them.
         /// </summary>
         internal void Assign(ITeamModel model)
         {
@@ -63,6 +63,15 @@ namespace GaldeDex.DataObjects.Json.Put
             this.Name = model.Name;
             this.IsTeam = model.IsTeam;
             this.IsActive = model.IsActive;
+
+            this.Sportsmans = new List<SportsmanObject>();
+            this.TeamDisciplines = new List<TeamDisciplineObject>();
+            if (model is ISportsmanCollection sportsmen)
+                foreach (var item in sportsmen.Sportsmans)
+                    AddSportsman(item);
+            if (model is ITeamDisciplineCollection disciplines)
+                foreach (var item in disciplines.TeamDisciplines)
+                    AddTeamDiscipline(item);
         }
 
         private void AddSportsman(ISportsmanModel item)

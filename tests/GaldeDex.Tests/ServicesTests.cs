@@ -1,0 +1,227 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Security;
+using System.Threading.Tasks;
+using GaldeDex.DataObjects.Model;
+using GaldeDex.Properties;
+using GaldeDex.Services;
+using GaldeDex.Stubs;
+using Xunit;
+using Get = GaldeDex.DataObjects.Json.Get;
+using Put = GaldeDex.DataObjects.Json.Put;
+
+namespace GaldeDex.Tests
+{
+    /// <summary>
+    /// The services against the web service's replacement (stubs/WebServer), which the Host and
+    /// WebSite settings point at in memory.
+    /// </summary>
+    public class ServicesTests : IDisposable
+    {
+        readonly WebServer server = new WebServer(0);
+        readonly string folder = Path.Combine(Path.GetTempPath(), "GaldeDexTests", Guid.NewGuid().ToString());
+
+        public ServicesTests()
+        {
+            Settings.Default["Host"] = server.Url;
+            Settings.Default["WebSite"] = server.Url;
+            Settings.Default.Session = string.Empty;
+        }
+
+        public void Dispose()
+        {
+            server.Dispose();
+            if (Directory.Exists(folder))
+                Directory.Delete(folder, true);
+        }
+
+        static SecureString Secure(string text)
+        {
+            var secure = new SecureString();
+            foreach (var c in text)
+                secure.AppendChar(c);
+            return secure;
+        }
+
+        static async Task<SessionService> LoggedIn(string email)
+        {
+            var session = new SessionService();
+            session.Email = email;
+            session.HashedPassword = session.EncodePassword(Secure("secret"));
+            await session.SendLoginAsync();
+            return session;
+        }
+
+        UpdateService Update(out EnvironmentService environment)
+        {
+            environment = new EnvironmentService(new string[0])
+            {
+                UpdateDir = Path.Combine(folder, "Update"),
+                LocalReportsDir = Path.Combine(folder, "MyReports"),
+                ReportsDir = Path.Combine(folder, "Reports")
+            };
+            return new UpdateService(environment);
+        }
+
+        [Fact]
+        public async Task LogInKeepsTheSessionForTheNextStartAndLogOutEndsIt()
+        {
+            var session = await LoggedIn("coach@club.example");
+
+            Assert.Null(session.Error);
+            Assert.True(session.IsLogined);
+            Assert.Equal("coach@club.example", session.Session.User);
+            Assert.False(string.IsNullOrEmpty(session.Session.UserID));
+            Assert.Equal("coach@club.example", new SessionService().Email);
+
+            session.Logout();
+            Assert.False(session.IsLogined);
+            Assert.False(new SessionService().IsLogined);
+        }
+
+        [Fact]
+        public async Task RefusedLogInSetsError()
+        {
+            var session = new SessionService();
+
+            await session.LoginAsync("coach@club.example", new SecureString());
+
+            Assert.False(session.IsLogined);
+            Assert.Contains("403", session.Error);
+            Assert.Single(session.Errors);
+        }
+
+        [Fact]
+        public async Task FeedbackIsSentWithTheUsersEmail()
+        {
+            var feedback = new FeedbackService(await LoggedIn("coach@club.example"));
+            var changed = new List<string>();
+            feedback.PropertyChanged += (s, e) => changed.Add(e.PropertyName);
+
+            feedback.HtmlBody = "The grid prints cut off";
+            await feedback.SendFeedbackAsync();
+
+            Assert.True(feedback.IsSent);
+            Assert.Empty(feedback.Errors);
+            Assert.Contains("Errors", changed);
+        }
+
+        [Fact]
+        public async Task FeedbackWithoutAnEmailOrAnAnswerIsNotSent()
+        {
+            var session = new SessionService();
+            var feedback = new FeedbackService(session);
+
+            await feedback.SendFeedbackAsync();
+            Assert.False(feedback.IsSent);
+            Assert.Single(feedback.Errors);
+
+            session.Email = "coach@club.example";
+            server.Dispose();
+            await feedback.SendFeedbackAsync();
+            Assert.False(feedback.IsSent);
+            Assert.False(string.IsNullOrEmpty(feedback.Error));
+        }
+
+        [Fact]
+        public async Task UpdateIsFoundOnlyForAHigherVersionAndItsSetupIsDownloaded()
+        {
+            var update = Update(out var environment);
+
+            server.Version = typeof(UpdateService).Assembly.GetName().Version.ToString();
+            await update.CheckForUpdatesBackground();
+            Assert.False(update.IsUpdateAvailable);
+
+            server.Version = "99.1";
+            await update.CheckForUpdatesBackground();
+            Assert.True(update.IsUpdateAvailable);
+            Assert.Equal("99.1", update.OnlineVersion);
+
+            server.Setup = new byte[] { 77, 90, 1, 2 };
+            update.InstallUpdateSync();
+            Assert.Equal(server.Setup, File.ReadAllBytes(Path.Combine(environment.UpdateDir, "GaldeDexSetup.exe")));
+            Assert.False(update.IsRunning);
+        }
+
+        [Fact]
+        public async Task UpdateCheckWithoutAnAnswerSetsError()
+        {
+            var update = Update(out _);
+            server.Dispose();
+
+            await update.CheckUpdates();
+
+            Assert.False(update.IsUpdateAvailable);
+            Assert.False(string.IsNullOrEmpty(update.Error));
+            Assert.False(update.IsCheckingUpdates);
+        }
+
+        [Fact]
+        public async Task PublishedReportsAreDownloadedIntoTheReportsFolder()
+        {
+            var update = Update(out var environment);
+            Directory.CreateDirectory(Path.Combine(environment.LocalReportsDir, "Kerugi"));
+            File.WriteAllText(Path.Combine(environment.LocalReportsDir, "Kerugi", "Protocol.frx"), "<Report Name=\"Protocol\"/>");
+
+            await update.PublishReports();
+            Assert.Equal(1, update.SuccessCount);
+
+            await update.DownloadAndUpdateReports();
+            Assert.Null(update.Error);
+            Assert.Equal("<Report Name=\"Protocol\"/>", File.ReadAllText(Path.Combine(environment.ReportsDir, "Kerugi", "Protocol.frx")));
+            Assert.Equal(100, update.Progress);
+        }
+
+        [Fact]
+        public void CompetitionPutIsListedAndFetchedBackWithItsSportsmen()
+        {
+            var web = new WebService(new SessionService());
+            var comp = new Put.CompetitionObject();
+            comp.Assign(new CompetitionModel { Name = "Cup", Location = "Riga", DateFrom = new DateTime(2024, 5, 1) });
+            var team = new TeamModel<TeamAttributeModel, SportsmanAttributeModel> { Id = 1, Num = "1", Name = "Tigers", IsActive = true };
+            team.Sportsmans.Add(new SportsmanModel<SportsmanAttributeModel> { Id = 10, Surname = "Kim", Firstname = "Min", Sex = "M" });
+            team.Sportsmans.Add(new SportsmanModel<SportsmanAttributeModel> { Id = 11, Surname = "Lee", Firstname = "Jun", Sex = "M" });
+            comp.AssignTeams(new ITeamModel[] { team });
+
+            var id = web.PutData(comp);
+
+            var listed = new List<Get.CompetitionObject>();
+            Assert.Equal(1, web.GetCompetitions(listed.Add));
+            Assert.Equal(id, listed.Single().Id);
+            Assert.Equal("Riga", listed[0].Location);
+            Assert.Equal(2, listed[0].SportsmanCount);
+
+            Get.CompetitionObject got = null;
+            web.GetData(id.Value, c => got = c);
+            Assert.Equal("Cup", got.Name);
+            Assert.Equal(new[] { "Kim", "Lee" }, got.Requests.Single().Sportsmans.Select(s => s.Surname));
+        }
+
+        [Fact]
+        public void CompetitionTheServiceDoesNotHoldThrows()
+        {
+            var web = new WebService(new SessionService());
+
+            Assert.Throws<WebException>(() => web.GetData(404, c => { }));
+        }
+
+        [Fact]
+        public void GridFilePutGetsAnId()
+        {
+            var web = new WebService(new SessionService());
+            Directory.CreateDirectory(folder);
+            var file = Path.Combine(folder, "grid.svg");
+            File.WriteAllText(file, "<svg/>");
+
+            var first = web.PutGrid(file, 3, 8);
+            var second = web.PutGrid(file, 3, 9);
+
+            Assert.NotNull(first);
+            Assert.NotNull(second);
+            Assert.NotEqual(first, second);
+        }
+    }
+}
