@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using GaldeDex.Message;
 using GaldeDex;
 
 namespace GaldeDex.Activities.Generic.View

@@ -7,10 +7,7 @@ using System.Xml.Serialization;
 using DevExpress.Mvvm;
 using GaldeDex.Activities.Generic.MVVM;
 using GaldeDex.DataObjects.Model;
-using GaldeDex.Generic;
 using GaldeDex.MVVM;
-using GaldeDex.MVVM.CommandFactory;
-using GaldeDex.Utilities;
 
 namespace GaldeDex.Activities.Generic.ViewModel
 {
@@ -33,7 +30,7 @@ namespace GaldeDex.Activities.Generic.ViewModel
 			DisciplineItems = new ObservableCollection<DisciplineItemViewModel>();
 
 			// Commands - - - - - - - - - - - - - - - - - - - - - - - 
-			MouseDoubleClickCommand = CommandFactory.CreateCommand(MouseDoubleClick);
+			MouseDoubleClickCommand = new DelegateCommand<object>(MouseDoubleClick);
 		}
 		#endregion Construction
 
@@ -52,6 +49,9 @@ namespace GaldeDex.Activities.Generic.ViewModel
 
 		// FightCount - - - - - - - - - - - - - - - - - - - - - - - -
 		public int FightCount { get; set; }
+
+		// IsEnabled - - - - - - - - - - - - - - - - - - - - - - - - -
+		public bool IsEnabled { get; set; }
 
 		// ParentViewModel- - - - - - - - - - -
 		private IDisciplinesOwner ParentViewModel
@@ -92,10 +92,9 @@ namespace GaldeDex.Activities.Generic.ViewModel
 
 		private Int32 CalcFightCount()
 		{
-			// Counts every fight on the court except those flagged IsBdsd, e.g. 3 disciplines with
-			// 4, 5 and 2 fights, one flagged, give 10. A discipline with no model or null Fights
-			// makes this throw.
-			return DisciplineItems.SelectMany(d => d.Fights.Where(f => !f.IsBdsd)).Count();
+			// Counts every active fight on the court, e.g. 3 disciplines with 4, 5 and 2 fights, one
+			// of them a bye, give 10. A discipline with no model or null Fights makes this throw.
+			return DisciplineItems.SelectMany(d => d.Fights.Where(f => f.IsActive)).Count();
 		}
 
 		internal Boolean CanAdd()

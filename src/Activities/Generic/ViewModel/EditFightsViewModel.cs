@@ -8,6 +8,7 @@ using System.Collections.Specialized;
 using System.Windows.Data;
 using GaldeDex.ViewModel;
 using GaldeDex.Model;
+using GaldeDex.Activities.ViewModel;
 using DevExpress.Mvvm;
 
 namespace GaldeDex.Activities.Generic.ViewModel
@@ -41,24 +42,45 @@ namespace GaldeDex.Activities.Generic.ViewModel
         public ICommand AddCommand { get; set; }
         public ICommand MouseDoubleClickCommand { get; set; }
         public ICommand RemoveCommand { get; set; }
-        public int CourtCount { get; set; }
+        public int CourtCount
+        {
+            get { return GetValue(() => CourtCount); }
+            set { SetValue(value, () => CourtCount, _ => OnCourtCountChanged()); }
+        }
         public ObservableCollection<CourtViewModel> CourtItems { get; set; }
         public ListCollectionView CourtItemsView { get; set; }
-        public int DayCount { get; set; }
+        public int DayCount
+        {
+            get { return GetValue(() => DayCount); }
+            set { SetValue(value, () => DayCount, _ => OnDayCountChanged()); }
+        }
         public ObservableCollection<OptionModel<int>> DayItems { get; set; }
         public ListCollectionView DayItemsView { get; set; }
         public ObservableCollection<DisciplineItemViewModel> DisciplineItems { get; set; }
         public ListCollectionView DisciplineItemsView { get; set; }
-        public SingleActivityViewModel ParentViewModel { get; private set; }
+        public FightActivityViewModel ParentViewModel { get; private set; }
         public CourtViewModel SelectedCourtItem { get; set; }
-        public OptionModel<int> SelectedDayItem { get; set; }
+        public OptionModel<int> SelectedDayItem
+        {
+            get { return GetValue(() => SelectedDayItem); }
+            set { SetValue(value, () => SelectedDayItem, _ => OnSelectedDayItemChanged()); }
+        }
         public DisciplineItemViewModel SelectedDisciplineItem { get; set; }
         object MVVM.IParentListBoxViewModel.SelectedItem { get; set; }
         public bool ThirdPlace { get; set; }
 
         private void Court_DisciplineItems_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
-            CommandManager.InvalidateRequerySuggested();
+            RaiseCommandsChanged();
+        }
+
+        /// <summary>
+        /// Add and Remove are asked again whether they can run.
+        /// </summary>
+        private void RaiseCommandsChanged()
+        {
+            RaiseCanExecuteChanged(AddCommand as IDelegateCommand);
+            RaiseCanExecuteChanged(RemoveCommand as IDelegateCommand);
         }
 
         private void OnCourtCountChanged()
@@ -69,6 +91,7 @@ namespace GaldeDex.Activities.Generic.ViewModel
         private void OnDayCountChanged()
         {
             BuildCourts();
+            DayItems.Clear();
             var count = DayCount;
             // Each entry covers two days, so an odd count rounds up. For example, 4 days give 2
             // entries and 5 days give 3, with the last labelled days 5 and 6.
@@ -81,7 +104,7 @@ namespace GaldeDex.Activities.Generic.ViewModel
                 // MoveFights relies on the same mapping to turn the pair back into day numbers.
                 DayItems.Add(new OptionModel<int>
                     {
-                        DisplayValue = ((i * 2) + 1).ToString() + " ו - " + ((i * 2) + 2).ToString() + " ו׳ יום",
+                        Title = ((i * 2) + 1).ToString() + " ו - " + ((i * 2) + 2).ToString() + " ו׳ יום",
                         Value = i
                     });
 
@@ -96,15 +119,15 @@ namespace GaldeDex.Activities.Generic.ViewModel
 
             // Courts whose Index is CourtCount or higher stay in CourtItems but are hidden from
             // the view.
-            return court.Index < CourtCount;
+            return court.Court < CourtCount;
         }
 
         private bool OnFilterDisciplineItems(object obj)
         {
             var item = (DisciplineItemViewModel)obj;
 
-            // A null AreFightsCreated counts as not created, so that discipline is not listed.
-            if ((item.AreFightsCreated == null) || (!item.AreFightsCreated.Value))
+            // A discipline with no fights (null counts as none) is not listed.
+            if (item.Fights.IsNullOrEmpty())
                 return false;
 
             return true;
@@ -122,19 +145,19 @@ namespace GaldeDex.Activities.Generic.ViewModel
 
                 foreach (var court in CourtItems)
                 {
-                    if (court.Index < startCourt)
-                        court.isEnabled = false;
-                    else if (court.Index >= nextStartCourt)
-                        court.isEnabled = false;
+                    if (court.Court < startCourt)
+                        court.IsEnabled = false;
+                    else if (court.Court >= nextStartCourt)
+                        court.IsEnabled = false;
                     else
-                        court.isEnabled = true;
+                        court.IsEnabled = true;
                 }
             }
         }
 
         private void Add()
         {
-            UpdateFights(SelectedDayItem.Value, SelectedCourtItem.Index, SelectedDisciplineItem);
+            UpdateFights(SelectedDayItem.Value, SelectedCourtItem.Court, SelectedDisciplineItem);
         }
 
         private void BuildCourts()
@@ -148,7 +171,8 @@ namespace GaldeDex.Activities.Generic.ViewModel
             for (int i = 0; i < CourtCount; i++)
             {
                 // New courts start disabled; OnSelectedDayItemChanged sets which ones are enabled.
-                var court = new CourtViewModel(DisciplineItems) { isEnabled = false };
+                var court = new CourtViewModel { Court = i, IsEnabled = false };
+                court.SetParentViewModel(this);
                 // Add and Remove depend on court contents, so any change here must trigger a
                 // command requery.
                 court.DisciplineItems.CollectionChanged += Court_DisciplineItems_CollectionChanged;
@@ -158,8 +182,8 @@ namespace GaldeDex.Activities.Generic.ViewModel
 
             // The rebuild creates new court objects, so the selection is moved to the new court
             // with the same index, when that index still exists.
-            if (SelectedCourtItem != null && CourtItems.Count > SelectedCourtItem.Index)
-                SelectedCourtItem = CourtItems[SelectedCourtItem.Index];
+            if (SelectedCourtItem != null && CourtItems.Count > SelectedCourtItem.Court)
+                SelectedCourtItem = CourtItems[SelectedCourtItem.Court];
         }
 
         private bool CanAdd()
@@ -176,31 +200,31 @@ namespace GaldeDex.Activities.Generic.ViewModel
 
         protected override void InternalInitialize()
         {
-            ParentViewModel = Parameter as SingleActivityViewModel;
+            ParentViewModel = Parameter as FightActivityViewModel;
 
             DisciplineItems = ParentViewModel.DisciplineItems;
             DisciplineItemsView = new ListCollectionView(DisciplineItems) { Filter = OnFilterDisciplineItems };
             DisciplineItemsView.CurrentChanged += (sender, e) =>
                 {
-                    CommandManager.InvalidateRequerySuggested();
+                    RaiseCommandsChanged();
                 };
 
             DayItemsView = new ListCollectionView(DayItems);
             DayItemsView.CurrentChanged += (sender, e) =>
                 {
-                    CommandManager.InvalidateRequerySuggested();
+                    RaiseCommandsChanged();
                 };
 
             CourtItemsView = new ListCollectionView(CourtItems) { Filter = OnFilterCourtItems };
             CourtItemsView.CurrentChanged += (sender, e) =>
                 {
-                    CommandManager.InvalidateRequerySuggested();
+                    RaiseCommandsChanged();
                 };
 
-            ThirdPlace = ParentViewModel.ThirdPlace;
+            ThirdPlace = ParentViewModel.Attributes.ThirdPlace;
 
             // CourtCount is set last, after the filtered views exist.
-            CourtCount = ParentViewModel.TournamentMatIdCount;
+            CourtCount = ParentViewModel.Attributes.CourtCount;
         }
 
         private void MouseDoubleClick(object obj)
@@ -216,7 +240,7 @@ namespace GaldeDex.Activities.Generic.ViewModel
         {
             // If any discipline on this court already has fights, those fights are deleted and
             // every court is emptied. Otherwise only this court is emptied.
-            if (SelectedCourtItem.DisciplineItems.Any(d => d.AreFightsCreated == true))
+            if (SelectedCourtItem.DisciplineItems.Any(d => !d.Fights.IsNullOrEmpty()))
             {
                 foreach (var discipline in SelectedCourtItem.DisciplineItems)
                     DeleteFights(discipline);
@@ -232,10 +256,10 @@ namespace GaldeDex.Activities.Generic.ViewModel
 
             // A neighbouring court is re-enabled: the last court enables the one before it, and
             // any other court enables the one after it.
-            if (SelectedCourtItem.Index == CourtCount - 1)
-                CourtItems[SelectedCourtItem.Index - 1].isEnabled = true;
+            if (SelectedCourtItem.Court == CourtCount - 1)
+                CourtItems[SelectedCourtItem.Court - 1].IsEnabled = true;
             else
-                CourtItems[SelectedCourtItem.Index + 1].isEnabled = true;
+                CourtItems[SelectedCourtItem.Court + 1].IsEnabled = true;
 
             // With no selection, CanRemove returns false until a court is picked again.
             SelectedCourtItem = null;
@@ -245,28 +269,28 @@ namespace GaldeDex.Activities.Generic.ViewModel
         {
             // This only acts on an enabled court. It disables that court and enables the next one,
             // or the previous one when it is the last court.
-            if (!CourtItems[i].isEnabled)
+            if (!CourtItems[i].IsEnabled)
                 return;
 
-            CourtItems[i].isEnabled = false;
+            CourtItems[i].IsEnabled = false;
 
             if (i != CourtCount - 1)
-                CourtItems[i + 1].isEnabled = true;
+                CourtItems[i + 1].IsEnabled = true;
             else
-                CourtItems[i - 1].isEnabled = true;
+                CourtItems[i - 1].IsEnabled = true;
         }
 
         private void MoveFights(CourtViewModel court)
         {
             var courtItem = SelectedCourtItem;
 
-            var item = courtItem.DisciplineItems.First(d => d.AreFightsCreated == true);
+            var item = courtItem.DisciplineItems.First(d => !d.Fights.IsNullOrEmpty());
             // Converts the pair index back into day numbers. For example, Value 1 gives days 3 and
             // 4.
             var days = new[] { (SelectedDayItem.Value * 2) + 1, (SelectedDayItem.Value * 2) + 2 };
             // Includes the selected court and every court with the same parity; for example,
             // selecting index 0 matches courts 0 and 2.
-            var courts = CourtItems.Where(c => c.Index == SelectedCourtItem.Index || (SelectedCourtItem.Index & 1) == (c.Index & 1)).Select(c => c.Index);
+            var courts = CourtItems.Where(c => c.Court == SelectedCourtItem.Court || (SelectedCourtItem.Court & 1) == (c.Court & 1)).Select(c => c.Court);
 
             // The item has already been read from the selected court, so clearing both courts
             // before re-adding it does not lose it.
@@ -274,23 +298,46 @@ namespace GaldeDex.Activities.Generic.ViewModel
             court.DisciplineItems.Clear();
             court.DisciplineItems.Add(item);
 
-            var fights = item.Discipline.Fights.Where(f => days.Contains(f.Day) && courts.Contains(f.TournamentMat));
+            var fights = item.Fights.Where(f => days.Contains(f.Day) && courts.Contains(f.Court));
 
             // ToList fixes the matching set before TournamentMat is rewritten. Without it,
             // changing the filtered field while enumerating could alter which fights get moved.
-            fights.OrderBy(f => f.Day).ThenBy(f => f.TournamentMat)
-                .ToList().ForEach(f => f.TournamentMat = court.Index);
+            fights.OrderBy(f => f.Day).ThenBy(f => f.Court)
+                .ToList().ForEach(f => f.Court = court.Court);
 
-            EnableNextCourt(court.Index);
+            EnableNextCourt(court.Court);
         }
 
         private void AssignDiscipline(CourtViewModel court)
         {
-            var courtItem = CourtItems.FirstOrDefault(c => c.Index == court.Index);
+            var courtItem = CourtItems.FirstOrDefault(c => c.Court == court.Court);
 
             courtItem.DisciplineItems.Clear();
             courtItem.DisciplineItems.Add(SelectedDisciplineItem);
-            EnableNextCourt(court.Index);
+            EnableNextCourt(court.Court);
+        }
+
+        /// <summary>
+        /// The discipline goes to the court: its fights are planned on that court on the first day
+        /// of the pair.
+        /// </summary>
+        private void UpdateFights(int dayPair, int court, DisciplineItemViewModel item)
+        {
+            item.Fights.ForEach(f =>
+            {
+                f.Day = (dayPair * 2) + 1;
+                f.Court = court;
+            });
+            AssignDiscipline(CourtItems.First(c => c.Court == court));
+        }
+
+        /// <summary>
+        /// The discipline's fights are removed from the activity, which resets its places.
+        /// </summary>
+        private void DeleteFights(DisciplineItemViewModel item)
+        {
+            ParentViewModel.RemoveFights(item.Fights.ToList());
+            item.Fights.Clear();
         }
 
         private void ClearDiscipline(DisciplineItemViewModel item)

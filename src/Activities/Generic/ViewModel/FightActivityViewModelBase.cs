@@ -787,6 +787,23 @@ namespace GaldeDex.Activities.Generic.ViewModel
 
 		private void ImportArbitr(string filePath)
 		{
+			var doc = new XmlDocument();
+			doc.Load(filePath);
+			// The fights ExportArbitr wrote are matched to this activity's fights by id, and their
+			// scores and winners come back; a fight the file does not hold keeps its result.
+			foreach (XmlNode fightElement in doc.DocumentElement.SelectNodes("Str458/Str978"))
+			{
+				var fight = Fights.FirstOrDefault(f => f.Id == XmlConvert.ToInt64(fightElement.Attributes["Str979"].Value));
+				if (fight == null)
+					continue;
+				var scoreBlue = fightElement.GetChild("Str984");
+				var scoreRed = fightElement.GetChild("Str985");
+				fight.ScoreBlue = scoreBlue == null ? default(int?) : XmlConvert.ToInt32(scoreBlue);
+				fight.ScoreRed = scoreRed == null ? default(int?) : XmlConvert.ToInt32(scoreRed);
+				var winner = fightElement.GetChild("Str700");
+				fight.WinnerTeamModel = winner == "Str987" ? fight.TeamModelBlue : winner == "Str986" ? fight.TeamModelRed : null;
+				fight.IsDone = fight.WinnerTeamModel != null;
+			}
 		}
 
 		protected abstract void WriteArbitrParameters(XmlDocument doc);
