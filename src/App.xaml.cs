@@ -34,6 +34,7 @@ namespace GaldeDex
             ServiceContainer.Default.RegisterService(WebService.ServiceName, new WebService(sessionService));
             ServiceContainer.Default.RegisterService(UpdateService.ServiceName, new UpdateService(environmentService));
             ServiceContainer.Default.RegisterService(new FeedbackService(sessionService));
+            ServiceContainer.Default.RegisterService(ImportService.ServiceName, new ImportService());
         }
     }
 }

@@ -5,6 +5,12 @@ namespace GaldeDex
     /// </summary>
     internal static class Constants
     {
+        /// <summary>
+        /// The country of an imported sportsman whose request names none.
+        /// </summary>
+        internal const string CountryID = "RUS";
+        internal const string SQLiteProviderName = "System.Data.SQLite";
+
         internal const string COLUMN_FIGHT_ID_NAME = "id";
         internal const string COLUMN_FIGHT_EXTID = "extid";
         internal const string COLUMN_FIGHT_ACTIVITYID = "activity_id";

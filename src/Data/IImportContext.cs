@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using GaldeDex.ViewModel;
 
 namespace GaldeDex.Data
@@ -15,5 +16,15 @@ namespace GaldeDex.Data
         DateTime? Date { get; }
 
         Func<SelectOptionViewModel, bool> ShowAgeCatDialog { get; }
+
+        /// <summary>
+        /// The sportsmen that requests have brought into the database.
+        /// </summary>
+        DataTable GetImportedSportsmansTable(SQLiteDB db);
+
+        /// <summary>
+        /// The column of each key whose header caption is not the key itself.
+        /// </summary>
+        Dictionary<string, int> GetImportedSportsmansHeaderTemplates();
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using GaldeDex.ViewModel;
 
 namespace GaldeDex.Data {
@@ -16,5 +17,19 @@ namespace GaldeDex.Data {
         public DateTime? Date { get; set; }
 
         public Func<SelectOptionViewModel, bool> ShowAgeCatDialog { get; set; }
+
+        /// <summary>
+        /// Filled by whoever knows the layout of the request files; empty, the header captions are
+        /// the keys.
+        /// </summary>
+        public Dictionary<string, int> HeaderTemplates { get; } = new Dictionary<string, int>();
+
+        public DataTable GetImportedSportsmansTable(SQLiteDB db) {
+            return db.Select("SELECT s.* FROM [Sportsman] s INNER JOIN [sportsman_request] r ON r.[sportsman_id] = s.[id]");
+        }
+
+        public Dictionary<string, int> GetImportedSportsmansHeaderTemplates() {
+            return HeaderTemplates;
+        }
     }
 }

@@ -7,6 +7,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using GaldeDex.Data.Functions;
 using GaldeDex.DataObjects.Model;
 using GaldeDex.Model;
@@ -129,7 +130,7 @@ namespace GaldeDex.Data
 
         #region Свойства
 
-        internal System.Data.Common.DbConnection Connection {
+        internal SQLiteConnection Connection {
             get { return this._conn; }
         }
         internal bool IsOpened {
@@ -149,6 +150,13 @@ namespace GaldeDex.Data
         /// </summary>
         internal string TableName {
             get { return "_ATTRIBUTE_NAME"; }
+        }
+
+        /// <summary>
+        /// The ADO.NET provider of the connection ("System.Data.SQLite").
+        /// </summary>
+        internal string ProviderName {
+            get { return this._conn.GetType().Namespace; }
         }
 
         internal long LastInsertRowId {
@@ -473,11 +481,28 @@ namespace GaldeDex.Data
             return BitConverter.ToInt64(Guid.NewGuid().ToByteArray(), 0);
         }
 
+        /// <summary>
+        /// The values go in order to the ? placeholders, or to the named ones (@name) in the order
+        /// they first appear; values beyond the placeholders are left out.
+        /// </summary>
         private static SQLiteCommand Bind(SQLiteCommand command, object[] values) {
             command.Parameters.Clear();
-            foreach(var value in values)
-                command.Parameters.Add(new SQLiteParameter { Value = value ?? DBNull.Value });
+            var names = Regex.Matches(command.CommandText, @"[@:$]\w+").Cast<Match>().Select(m => m.Value).Distinct().ToList();
+            for(int i = 0; i < values.Length; i++)
+                command.Parameters.Add(new SQLiteParameter { ParameterName = i < names.Count ? names[i] : null, Value = values[i] ?? DBNull.Value });
             return command;
+        }
+
+        internal DataTable Select(string sql, params object[] values) {
+            using(var command = Bind(this.CreateCommand(sql), values))
+                return this.Select(command);
+        }
+
+        /// <summary>
+        /// The rows of the command with the values bound, to be read one by one.
+        /// </summary>
+        internal DataTableReader Select(SQLiteCommand command, params object[] values) {
+            return this.Select(Bind(command, values)).CreateDataReader();
         }
 
         internal void Fill(SQLiteDataAdapter adapter, DataTable table) {

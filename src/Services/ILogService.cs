@@ -26,5 +26,15 @@ namespace GaldeDex.Services
         /// <param name="message">Сообщение об ошибке</param>
         /// <param name="args">Аргументы для сообщения об ошибке</param>
         void Error(string message, params object[] args);
+
+        /// <summary>
+        /// Записать информационное сообщение в лог
+        /// </summary>
+        void Info(string message, params object[] args);
+
+        /// <summary>
+        /// Записать предупреждение в лог
+        /// </summary>
+        void Warning(string message, params object[] args);
     }
 }

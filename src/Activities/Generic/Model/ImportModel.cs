@@ -2,13 +2,16 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.SQLite;
+using System.IO;
 using System.Linq;
 using System.Windows;
+using DevExpress.Mvvm;
 using NPOI.SS.UserModel;
 using GaldeDex.Data;
 using GaldeDex.Data.Model;
 using GaldeDex.DataObjects.Json.Get;
 using GaldeDex.DataObjects.Json.Post;
+using GaldeDex.Helpers;
 
 namespace GaldeDex.Activities.Generic.Model
 {
@@ -16,6 +19,69 @@ namespace GaldeDex.Activities.Generic.Model
     {
         protected ImportModel()
         {
+        }
+
+        /// <summary>
+        /// Set to stop an import between rows; the rows written so far stay in its transaction.
+        /// </summary>
+        internal bool IsCancellationPending { get; set; }
+
+        /// <summary>
+        /// The format of the import's log lines, with the text as {0}.
+        /// </summary>
+        protected string ImportLogMessage
+        {
+            get { return GetType().Name + ": {0}"; }
+        }
+
+        /// <summary>
+        /// The code and description of each row of a dictionary sheet.
+        /// </summary>
+        protected DataTable CreateSourceTable()
+        {
+            var dt = new DataTable("SourceTable");
+            dt.Columns.Add("code", typeof(string));
+            dt.Columns.Add("description", typeof(string));
+            return dt;
+        }
+
+        /// <summary>
+        /// The cell text of a row by key: the header row (headerRowNum) names each column's key,
+        /// and a header template puts a key on a column of its own.
+        /// </summary>
+        protected Dictionary<string, string> GetCellValues(Dictionary<string, int> headerTemplates, IRow row, int headerRowNum)
+        {
+            var values = new Dictionary<string, string>();
+            var header = row.Sheet.GetRow(headerRowNum);
+            if (header != null)
+                foreach (var cell in header.Cells)
+                    values[cell.ToString().SpelledText()] = GetCellText(row.GetCell(cell.ColumnIndex));
+            foreach (var template in headerTemplates)
+                values[template.Key] = GetCellText(row.GetCell(template.Value));
+            return values;
+        }
+
+        /// <summary>
+        /// A date cell gives its date, e.g. "2010-05-01"; other cells their text.
+        /// </summary>
+        private static string GetCellText(ICell cell)
+        {
+            if (cell != null && cell.CellType == CellType.Numeric && DateUtil.IsCellDateFormatted(cell))
+                return cell.DateCellValue?.ToString("yyyy-MM-dd");
+            return cell?.ToString();
+        }
+
+        protected T GetServiceOrThrow<T>() where T : class
+        {
+            return ServiceContainer.Default.GetService<T>() ?? throw new InvalidOperationException(typeof(T).Name);
+        }
+
+        /// <summary>
+        /// The first sheet of the workbook.
+        /// </summary>
+        protected ISheet LoadWorkbook(FileStream file)
+        {
+            return WorkbookFactory.Create(file).GetSheetAt(0);
         }
 
         /// <summary>
@@ -43,7 +109,7 @@ namespace GaldeDex.Activities.Generic.Model
             // All commands share one connection and one transaction, so every row of a file is
             // written together or not at all.
             using (SQLiteDB cdb = db.OpenConnection())
-            using (SQLiteTransaction tran = cdb.BeginTransaction())
+            using (SQLiteDBTransaction tran = cdb.BeginTransaction())
             using (var selectSportsmanCommand = new SQLiteCommand(selectSportsmanSQL, cdb.Connection))
             using (var insertSportsmanRequestCommand = new SQLiteCommand(insertSportsmanRequestSQL, cdb.Connection))
             using (var insertTeamCommand = new SQLiteCommand(insertTeamSQL, cdb.Connection))
@@ -101,7 +167,7 @@ namespace GaldeDex.Activities.Generic.Model
         /// the last non-null site only, and each site opens its own connection.
         /// </summary>
         internal bool ImportSite(SQLiteDB db, long activity_id, CompetitionObject comp, IList<long?> activities, 
-            bool isTeam, ImportSiteContext importContext)
+            bool isTeam, IImportContext importContext)
         {
             if (comp == null)
                 return false;
@@ -109,8 +175,8 @@ namespace GaldeDex.Activities.Generic.Model
             {
                 bool imported = false;
 
-                if (comp.sites != null)
-                    foreach (var site in comp.sites)
+                if (comp.Requests != null)
+                    foreach (var site in comp.Requests)
                     {
                         if (site == null)
                             continue;
@@ -123,6 +189,29 @@ namespace GaldeDex.Activities.Generic.Model
 
                 return imported;
             }
+        }
+
+        /// <summary>
+        /// Writes the sportsmen of a site's requests into the activity; one already there (same
+        /// external id) is left as it is. Returns whether any was written.
+        /// </summary>
+        private bool ImportSportsmans(SQLiteDB db, long activity_id, CompetitionObject comp, IList<long?> activities,
+            bool isTeam, IImportContext importContext)
+        {
+            if (activities != null && !activities.Contains(activity_id))
+                return false;
+
+            int imported = 0;
+            foreach (var sportsman in comp.Requests.Where(r => r != null && r.Sportsmans != null).SelectMany(r => r.Sportsmans))
+            {
+                if (IsCancellationPending)
+                    break;
+                if (db.SelectScalar("SELECT [id] FROM [Sportsman] WHERE [activity_id] = ? AND [extid] = ?", activity_id, Convert.ToString(sportsman.Id)) != null)
+                    continue;
+                imported += db.Insert("INSERT INTO [Sportsman] ([extid], [activity_id], [surname], [firstname], [lastname], [birthdate], [sex_id], [country], [region], [club], [is_active]) VALUES (?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?)",
+                    Convert.ToString(sportsman.Id), activity_id, sportsman.Surname, sportsman.Firstname, sportsman.Lastname, sportsman.Birthdate, sportsman.Sex, sportsman.Country, sportsman.Region, sportsman.Club, sportsman.IsActive);
+            }
+            return imported > 0;
         }
 
         /// <summary>

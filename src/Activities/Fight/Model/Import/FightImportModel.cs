@@ -9,11 +9,11 @@ using DevExpress.Mvvm.POCO;
 using Microsoft.Win32;
 using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
-using GaldeDex.Activities.Data;
 using GaldeDex.Activities.Generic.Model;
-using GaldeDex.Activities.Printing.ViewModel;
 using GaldeDex.Data;
 using GaldeDex.Data.Model;
+using GaldeDex.DataObjects.Json.Post;
+using GaldeDex.Helpers;
 
 namespace GaldeDex.Activities.Fight.Model.Import
 {
@@ -161,6 +161,10 @@ namespace GaldeDex.Activities.Fight.Model.Import
         {
           resolved.Add(key, value);
         });
+
+      // The reference data files of these tables are imported by ImportDictionary.
+      RegisterImportDictionary("sport_discipline", ImportSportDiscipline);
+      RegisterImportDictionary("win_reason", ImportWinReason);
     }
     #endregion // INIT
     /// <summary>
@@ -389,10 +393,10 @@ namespace GaldeDex.Activities.Fight.Model.Import
 
       return requestModel.Sportsman.sportsman_id;
     }
-    protected void InsertToSportsmanRequest(SQLiteDB db, SQLiteCommand insertSportsmanRequestCommand, long sportsman_id)
+    protected void InsertToSportsmanRequest(SQLiteDB db, SQLiteCommand insertSportsmanRequestCommand, long activity_id, string request_num, long sportsman_id)
     {
       db.Insert(insertSportsmanRequestCommand, Guid.NewGuid().ToString(),
-        sportsman_id);
+        activity_id, request_num, sportsman_id, null);
     }
     /// <summary>
     /// A team link is added only once for each sportsman and team pair.
@@ -402,8 +406,7 @@ namespace GaldeDex.Activities.Fight.Model.Import
       object obj = db.SelectScalar("SELECT st.sportsman_team_id FROM sportsman_team st WHERE st.team_id =? AND st.sportsman_id =?", team_id, sportsman_id);
       if (obj != null)
         return;
-      db.Insert(insertSportsmanTeamCommand, Guid.NewGuid().ToString(),
-        sportsman_id, team_id);
+      db.Insert(insertSportsmanTeamCommand, team_id, sportsman_id);
     }
 
     /// <summary>
@@ -428,10 +431,10 @@ namespace GaldeDex.Activities.Fight.Model.Import
       return team_name;
     }
     /// <summary>
-    /// Teams are matched on both number and name. A new team also gets a team_activity row with
-    /// zeroed counters.
+    /// Teams are matched on both number and name. A new team (its number kept as its external id)
+    /// also gets a team_activity row that puts it in the activity.
     /// </summary>
-    protected long InsertToTeam(SQLiteDB db, string team_num, string team_name,
+    protected long InsertToTeam(SQLiteDB db, long activity_id, string team_num, string team_name,
     SQLiteCommand insertTeamCommand, SQLiteCommand insertTeamActivityCommand)
     {
       long team_id;
@@ -439,8 +442,9 @@ namespace GaldeDex.Activities.Fight.Model.Import
       object obj = db.SelectScalar("SELECT id FROM team WHERE num =? AND name =?", team_num, team_name);
       if (obj == null)
       {
-        db.Insert(insertTeamCommand, team_id = db.NewGuid(), team_num, team_name);
-        db.Insert(insertTeamActivityCommand, db.NewGuid(), team_id, 0, 0, 0, 0);
+        db.Insert(insertTeamCommand, team_num, team_name);
+        team_id = db.SelectInsertedRowId();
+        db.Insert(insertTeamActivityCommand, activity_id, team_id, team_num, team_name, null, null, null, null, null);
       }
       else
         team_id = (long)obj;
@@ -532,6 +536,10 @@ namespace GaldeDex.Activities.Fight.Model.Import
             onError(ex);
           }
         }
+
+        // The cells no resolver consumed are taken as they are.
+        foreach (var c in cellValues.Where(c => c.Value != null && !resolved.ContainsKey(c.Key)))
+          resolved[c.Key] = c.Value.SpelledText();
       }
       catch (Exception ex)
       {
@@ -554,7 +562,11 @@ namespace GaldeDex.Activities.Fight.Model.Import
 
       return (long?)rows[0]["agecat_id"];
     }
-    protected long? ResolveWeightCat(string sex_id, long agecat_id, string sport_discipline, DataTable weightcatTable)
+    /// <summary>
+    /// The id (text, such as a Guid) of the first weight category of that sex and age category
+    /// whose caption ends with the discipline text, or null.
+    /// </summary>
+    protected string ResolveWeightCat(string sex_id, long agecat_id, string sport_discipline, DataTable weightcatTable)
     {
       // sex_id and agecat_id are put into the filter as they are, so sex_id has to be valid in a
       // DataTable expression. The caption must end with the discipline text.
@@ -562,7 +574,7 @@ namespace GaldeDex.Activities.Fight.Model.Import
       if (rows.Length == 0)
         return null;
 
-      return (long?)rows[0]["weightcat_id"];
+      return Convert.ToString(rows[0]["weightcat_id"]);
     }
   }
 }

@@ -4,7 +4,6 @@ using System.Data;
 using System.Data.SQLite;
 using System.Linq;
 using GaldeDex.Activities.Generic.Model;
-using GaldeDex.Activities.ViewModel.Import;
 using DevExpress.Mvvm;
 using DevExpress.Mvvm.POCO;
 using Microsoft.Win32;
@@ -13,7 +12,7 @@ using NPOI.SS.UserModel;
 using GaldeDex.Data;
 using GaldeDex.Data.Model;
 using GaldeDex.Services;
-using GaldeDex.Activities.Data;
+using GaldeDex.DataObjects.Json.Post;
 using System.Text.RegularExpressions;
 
 namespace GaldeDex.Activities.Fight.Model.Import
@@ -66,7 +65,7 @@ namespace GaldeDex.Activities.Fight.Model.Import
         var resolved = Resolve(
           GetCellValues(headerTemplates, row, headerRowNum ),
           new Dictionary<string, string>(),
-          ex => logService.ErrorFormat("Import hyeong model error: {0}", ex.ToString()));
+          ex => logService.Error("Import hyeong model error: {0}", ex.ToString()));
         if (null == resolved)
           continue;
         // Counts every resolved row. Rows skipped later add to the "ignored" figure in the log.
@@ -92,22 +91,22 @@ namespace GaldeDex.Activities.Fight.Model.Import
         var agecat_id = Convert.ToInt64(cur_resolved["agecat_id"]);
         // The age bound is read from the character at index 2 of the resolved value as a single
         // digit.
-        var agefrom = Convert.ToInt32(cur_resolved["agefrom"][2]);
-        var ageto = Convert.ToInt32(cur_resolved["ageto"][2]);
+        var agefrom = (int)char.GetNumericValue(cur_resolved["agefrom"][2]);
+        var ageto = (int)char.GetNumericValue(cur_resolved["ageto"][2]);
         
         if (false == IsDateAccepted(date, birthdate, agefrom, ageto, is_date_related))
         {
-          logService.WarnFormat(ImportLogMessage, string.Format(
+          logService.Warning(ImportLogMessage, string.Format(
             "EXCEPTION! 'дата рождения'/'дата проведения соревнований'/'диапазон возрастной группы' не соответствуют требованиям 'возрастной группы заявки'!" +
              "\r\n\r\nPlease fix and try again." +
-             "\r\n\r\nExternal agecat info: [{0}]", context.AgeCat));
+             "\r\n\r\nExternal agecat info: [{0}]", string.Join(", ", context.AgeCategories)));
 
           // One out-of-range row aborts the whole import by throwing, after the warning has been
           // logged.
           throw new FormatException(string.Format(
             "EXCEPTION! 'дата рождения'/'дата проведения соревнований'/'диапазон возрастной группы' не соответствуют требованиям 'возрастной группы заявки'!" +
             "\r\n\r\nPlease fix and try again." +
-            "\r\n\r\nExternal agecat info: [{0}]", context.AgeCat));
+            "\r\n\r\nExternal agecat info: [{0}]", string.Join(", ", context.AgeCategories)));
         }
 
         var sex_id = cur_resolved["sex_id"];
@@ -134,7 +133,7 @@ namespace GaldeDex.Activities.Fight.Model.Import
 
         cur_resolved["sport_discipline"] = sport_discipline;
 
-        InsertToSportsmanRequest(db, insertSportsmanRequestCommand, sportsman_id);
+        InsertToSportsmanRequest(db, insertSportsmanRequestCommand, activity_id, cur_resolved["request_num"], sportsman_id);
 
         //по договоренности в файле "кто выступает за какую команду" обязательно будет заполнено  поле "полное наименование команды" ,
         //также возможны ситуации, когда полное наименование команды и атлета в разных столбцах,
@@ -142,15 +141,15 @@ namespace GaldeDex.Activities.Fight.Model.Import
         var team_num = cur_resolved.FirstOrDefault(kv => kv.Key.Contains("team_num")).Value;
         var team_name = cur_resolved.FirstOrDefault(kv => kv.Key.Contains("team_name")).Value;
 
-        var team_id = InsertToTeam(db, team_num, team_name, insertTeamCommand, insertTeamActivityCommand);
+        var team_id = InsertToTeam(db, activity_id, team_num, team_name, insertTeamCommand, insertTeamActivityCommand);
 
         InsertToSportsmanTeam(db, insertSportsmanTeamCommand, sportsman_id, team_id);
 
         exportedRowCount++;
       }
 
-      logService.InfoFormat(ImportLogMessage, string.Format("Exported rows: {0}", exportedRowCount));
-      logService.InfoFormat(ImportLogMessage, string.Format("Ignored rows: {0}", importedRowCount - exportedRowCount));
+      logService.Info(ImportLogMessage, string.Format("Exported rows: {0}", exportedRowCount));
+      logService.Info(ImportLogMessage, string.Format("Ignored rows: {0}", importedRowCount - exportedRowCount));
       System.Diagnostics.Debug.WriteLine(string.Format("Exported rows: {0}", exportedRowCount));
       System.Diagnostics.Debug.WriteLine(string.Format("Ignored rows: {0}", importedRowCount - exportedRowCount));
       
@@ -182,11 +181,11 @@ namespace GaldeDex.Activities.Fight.Model.Import
       {
         var sex_id = Convert.ToString(sexRow[0]);
 
-        var range = Enumerable.Range(0, 1 + ageto - agefrom);
+        var range = Enumerable.Range(agefrom, 1 + ageto - agefrom);
         bool start = false;
         foreach (int y in range)
         {
-          // The range starts at 0, so values below agefrom are skipped until agefrom is reached.
+          // The range runs from agefrom to ageto, so no value is skipped.
           if (!start && agefrom > y)
             continue;
           else
@@ -213,6 +212,15 @@ namespace GaldeDex.Activities.Fight.Model.Import
           }
         }
       }
+    }
+
+    /// <summary>
+    /// The sex part of a forms discipline code as ImportSportDisciplines writes it: "FW/F" for
+    /// FEMALE, "M/M" otherwise.
+    /// </summary>
+    private static string ToCodePostfix(string sex_id)
+    {
+      return "FEMALE".Equals(sex_id) ? "FW/F" : "M/M";
     }
 
     /// <summary>

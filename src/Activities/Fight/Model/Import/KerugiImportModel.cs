@@ -5,7 +5,6 @@ using System.Data.SQLite;
 using System.Linq;
 using GaldeDex.Services;
 using GaldeDex.Activities.Generic.Model;
-using GaldeDex.Activities.ViewModel.Import;
 using DevExpress.Mvvm;
 using DevExpress.Mvvm.POCO;
 using Microsoft.Win32;
@@ -13,9 +12,8 @@ using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
 using GaldeDex.Data;
 using GaldeDex.Data.Model;
-using GaldeDex.Activities.Data;
+using GaldeDex.DataObjects.Json.Post;
 using System.Text.RegularExpressions;
-using GaldeDex.Activities.Printing.ViewModel;
 
 namespace GaldeDex.Activities.Fight.Model.Import
 {
@@ -61,7 +59,7 @@ namespace GaldeDex.Activities.Fight.Model.Import
         var resolved = Resolve(
           GetCellValues(headerTemplates, row, headerRowNum ),
           new Dictionary<string, string>(),
-          ex => logService.ErrorFormat("Import kerugi model error: {0}", ex.ToString()));
+          ex => logService.Error("Import kerugi model error: {0}", ex.ToString()));
         if (null == resolved)
           continue;
         importedRowCount++;
@@ -81,34 +79,34 @@ namespace GaldeDex.Activities.Fight.Model.Import
         var date = Convert.ToDateTime(cur_resolved["request_date"]);
         var birthdate = Convert.ToDateTime(cur_resolved["birthdate"]);
         var agecat_id = Convert.ToInt64(cur_resolved["agecat_id"]);
-        var agefrom = Convert.ToInt32(cur_resolved["agefrom"][2]);
-        var ageto = Convert.ToInt32(cur_resolved["ageto"][2]);
+        var agefrom = (int)char.GetNumericValue(cur_resolved["agefrom"][2]);
+        var ageto = (int)char.GetNumericValue(cur_resolved["ageto"][2]);
         if (false == IsDateAccepted(date, birthdate, agefrom, ageto, is_date_related))
         {
-          logService.WarnFormat(ImportLogMessage, string.Format(
+          logService.Warning(ImportLogMessage, string.Format(
             "EXCEPTION! 'дата рождения'/'дата проведения соревнований'/'диапазон возрастной группы' не соответствуют требованиям 'возрастной группы заявки'!" +
              "\r\n\r\nPlease fix and try again." +
-             "\r\n\r\nExternal agecat info: [{0}]", context.AgeCat));
+             "\r\n\r\nExternal agecat info: [{0}]", string.Join(", ", context.AgeCategories)));
 
           throw new FormatException(string.Format(
             "EXCEPTION! 'дата рождения'/'дата проведения соревнований'/'диапазон возрастной группы' не соответствуют требованиям 'возрастной группы заявки'!" +
             "\r\n\r\nPlease fix and try again." +
-            "\r\n\r\nExternal agecat info: [{0}]", context.AgeCat));
+            "\r\n\r\nExternal agecat info: [{0}]", string.Join(", ", context.AgeCategories)));
         }
 
         // A "+" in the age category means a combined entry, and the row must then also fit the
         // second category's range.
         var second_agecat_id = resolved["agecat"].Contains("+") ? Convert.ToInt64(cur_resolved["second_agecat_id"]) : 0;
-        var second_agefrom = second_agecat_id == 0 ? 0 : Convert.ToInt32(cur_resolved["second_agefrom"][2]);
-        var second_ageto = second_agecat_id == 0 ? 0 : Convert.ToInt32(cur_resolved["second_ageto"][2]);
+        var second_agefrom = second_agecat_id == 0 ? 0 : (int)char.GetNumericValue(cur_resolved["second_agefrom"][2]);
+        var second_ageto = second_agecat_id == 0 ? 0 : (int)char.GetNumericValue(cur_resolved["second_ageto"][2]);
         if (second_agecat_id != 0 && false == IsDateAccepted(date, birthdate, second_agefrom, second_ageto, is_date_related))
         {
-          logService.WarnFormat(ImportLogMessage, string.Format(
+          logService.Warning(ImportLogMessage, string.Format(
             "EXCEPTION! The data are out of range of [agecat_id = '{0}'] in supplement " +
             "of the request!\r\n\r\nPlease fix and try again!\r\n\r\nExternal agecat info: [{1}], row num: [{2}]",
             (cur_resolved["second_agecat_id"] as string) ?? "0",
             second_agecat_id.ToString(), 
-            (row.RowNum + 1)), context.AgeCat, row.RowNum);
+            (row.RowNum + 1)), string.Join(", ", context.AgeCategories), row.RowNum);
 
           throw new FormatException(string.Format(
             "EXCEPTION! The data are out of range of [agecat_id = '{0}'] in supplement of the request!" +
@@ -124,7 +122,7 @@ namespace GaldeDex.Activities.Fight.Model.Import
         // The weight category table is queried again for every row.
         var weightcat_id = ResolveWeightCat(sex_id, agecat_id, weightcat,
           db.Select("SELECT wc.weightcat_id, wc.caption, wc.sex_id, wc.agecat_id FROM weight_cat wc ORDER BY wc.sex_id, wc.agecat_id"));
-        if (!weightcat_id.HasValue)
+        if (weightcat_id == null)
           continue;
 
         long sportsman_id;
@@ -139,7 +137,7 @@ namespace GaldeDex.Activities.Fight.Model.Import
         var sport_disciplineRow = db.SelectRow(
           "SELECT sd.sport_discipline_id, sd.code, sd.description, sd.min_weight, sd.max_weight, sd.sex_id, sd.comment, sd.status, sd.is_changeable, sd.agecat_id, sd.weightcat_id" +
               " FROM sport_discipline sd " +
-              " WHERE sd.agecat_id =? AND Replace(sd.weightcat_id, '-', '') =? AND sd.sex_id =?", agecat_id, weightcat_id, sex_id);
+              " WHERE sd.agecat_id =? AND Replace(sd.weightcat_id, '-', '') =? AND sd.sex_id =?", agecat_id, weightcat_id.Replace("-", ""), sex_id);
         if (null == sport_disciplineRow)
           continue;
         
@@ -147,21 +145,21 @@ namespace GaldeDex.Activities.Fight.Model.Import
         //0-12kg, (0-29)
         cur_resolved["weight"] = new Regex(@"\d{1,}-\d{1,}").Match(weightcat).Value.Replace("-", ", ");
 
-        InsertToSportsmanRequest(db, insertSportsmanRequestCommand, sportsman_id);
+        InsertToSportsmanRequest(db, insertSportsmanRequestCommand, activity_id, cur_resolved["request_num"], sportsman_id);
 
         //по договоренности в файле "кто выступает за какую команду" обязательно будет заполнено  поле "полное наименование команды" ,
         //также возможны ситуации, когда полное наименование команды и атлета в разных столбцах,
         //чтобы не нарушать структуру файла, данные о том, что это одно и тоже, будем  записывать в комментарий
         var team_num = cur_resolved.FirstOrDefault(kv => kv.Key.StartsWith("team_num")).Value;
         var team_name = cur_resolved.FirstOrDefault(kv => kv.Key.StartsWith("team_name")).Value;
-        var team_id = InsertToTeam(db, team_num, team_name, insertTeamCommand, insertTeamActivityCommand);
+        var team_id = InsertToTeam(db, activity_id, team_num, team_name, insertTeamCommand, insertTeamActivityCommand);
         InsertToSportsmanTeam(db, insertSportsmanTeamCommand, sportsman_id, team_id);
         
         exportedRowCount++;
       }
 
-      logService.InfoFormat(ImportLogMessage, string.Format("Exported rows: {0}", exportedRowCount));
-      logService.InfoFormat(ImportLogMessage, string.Format("Ignored rows: {0}", importedRowCount - exportedRowCount));
+      logService.Info(ImportLogMessage, string.Format("Exported rows: {0}", exportedRowCount));
+      logService.Info(ImportLogMessage, string.Format("Ignored rows: {0}", importedRowCount - exportedRowCount));
 
       return true;
     }
@@ -298,7 +296,7 @@ namespace GaldeDex.Activities.Fight.Model.Import
               continue;
             }
             
-            var range = Enumerable.Range(0, 1 + Math.Max(from > to ? from : to, to > from ? to : from) - Math.Min(from < to ? from : to, to < from ? to : from));
+            var range = Enumerable.Range(Math.Min(from, to), 1 + Math.Max(from > to ? from : to, to > from ? to : from) - Math.Min(from < to ? from : to, to < from ? to : from));
             var start = false;
 
             foreach (var y in range)
