@@ -1,5 +1,8 @@
 using System;
+using System.Globalization;
 using System.IO;
+using System.Windows;
+using GaldeDex.Properties;
 
 namespace GaldeDex.Services
 {
@@ -640,6 +643,38 @@ namespace GaldeDex.Services
                 throw;
             }
 
+        }
+
+        /// <summary>
+        /// MyResources reads the interface texts again in the new culture, and the UICulture setting
+        /// keeps the choice.
+        /// </summary>
+        public void ChangeLanguage(string name)
+        {
+            try
+            {
+                var culture = CultureInfo.GetCultureInfo(name);
+                CultureInfo.CurrentUICulture = culture;
+                Settings.Default.UICulture = culture.Name;
+                Settings.Default.Save();
+                MyResources.ResourceManager.OnPropertyChanged(null);
+            }
+            catch (Exception)
+            {
+                throw;
+            }
+        }
+
+        public void Shutdown()
+        {
+            try
+            {
+                Application.Current.Shutdown();
+            }
+            catch (Exception)
+            {
+                throw;
+            }
         }
 
         /// <summary>

@@ -25,5 +25,16 @@ namespace GaldeDex.Services
         /// </summary>
         string CreateTempDir();
         string GetUrl(string p);
+
+        /// <summary>
+        /// Switches the interface language to the culture of that name and keeps it for the next
+        /// start.
+        /// </summary>
+        void ChangeLanguage(string name);
+
+        /// <summary>
+        /// Ends the program.
+        /// </summary>
+        void Shutdown();
     }
 }

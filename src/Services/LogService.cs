@@ -81,6 +81,39 @@ namespace GaldeDex.Services
 
         }
 
+        public void LogError(Type source, Exception ex)
+        {
+            try
+            {
+                _logger.Error(source.Name, ex);
+            }
+            catch (Exception)
+            {
+                throw;
+            }
+
+        }
+
+        public void LogInfoFormat(string format, params object[] args)
+        {
+            Info(format, args);
+        }
+
+        public void ErrorFormat(string format, params object[] args)
+        {
+            Error(format, args);
+        }
+
+        public void InfoFormat(string format, params object[] args)
+        {
+            Info(format, args);
+        }
+
+        public void WarnFormat(string format, params object[] args)
+        {
+            Warning(format, args);
+        }
+
         /// <summary>
         /// Joins the message of ex and of each inner exception, outermost first, one per line. For
         /// example, "A" wrapping "B" gives "A", a newline, then "B". Recursion depth equals the
