@@ -118,37 +118,30 @@ namespace GaldeDex.Services
         }
 
         /// <summary>
-        /// The change of Errors at the end tells the form that sending is over.
+        /// The change of Errors at the end, raised on the caller's side, tells the form that
+        /// sending is over.
         /// </summary>
-        public Task SendFeedback(IDictionary<string, string> values)
+        public async Task SendFeedback(IDictionary<string, string> values)
         {
+            errors.Clear();
+            IsSent = false;
+            IsRunning = true;
             try
             {
-                errors.Clear();
-                IsSent = false;
-                IsRunning = true;
-
-                return Task.Run(() =>
+                IsSent = await Task.Run(() =>
                 {
-                    try
-                    {
-                        string response;
-                        IsSent = Request.POST(WebService.GetUrl(Settings.Default.Host, "api/feedback"), values, WebService.UserAgent, true, out response);
-                    }
-                    catch (Exception ex)
-                    {
-                        errors.AddLast(ex.Message);
-                    }
-                    finally
-                    {
-                        IsRunning = false;
-                        OnErrorsChanged();
-                    }
+                    string response;
+                    return Request.POST(WebService.GetUrl(Settings.Default.Host, "api/feedback"), values, WebService.UserAgent, true, out response);
                 });
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                throw;
+                errors.AddLast(ex.Message);
+            }
+            finally
+            {
+                IsRunning = false;
+                OnErrorsChanged();
             }
         }
 

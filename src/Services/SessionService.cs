@@ -176,42 +176,36 @@ namespace GaldeDex.Services
         }
 
         /// <summary>
-        /// Sends Email and HashedPassword; a refused or failed login leaves its text in Errors.
+        /// Sends Email and HashedPassword; a refused or failed login leaves its text in Errors. The
+        /// request runs in the background, and the changes it brings are raised on the caller's side.
         /// </summary>
-        public Task SendLoginAsync()
+        public async Task SendLoginAsync()
         {
+            SetErrors(null);
+            IsRunning = true;
+            var parameters = new Dictionary<string, string> { { "email", Email }, { "password", HashedPassword } };
             try
             {
-                SetErrors(null);
-                IsRunning = true;
-                var parameters = new Dictionary<string, string> { { "email", Email }, { "password", HashedPassword } };
-
-                return Task.Run(() =>
+                var response = await Task.Run(() =>
                 {
-                    try
-                    {
-                        string response;
-                        Request.POST(WebService.GetUrl(Settings.Default.Host, "api/login"), parameters, WebService.UserAgent, true, out response);
-
-                        session.Data = Parse(response);
-                        Settings.Default.Session = response;
-                        Settings.Default.Save();
-                        IsLogined = !session.IsExpiredOrEmpty;
-                        RaisePropertyChanged(SessionPropertyNameInternal);
-                    }
-                    catch (Exception ex)
-                    {
-                        SetErrors(ex.Message);
-                    }
-                    finally
-                    {
-                        IsRunning = false;
-                    }
+                    string answer;
+                    Request.POST(WebService.GetUrl(Settings.Default.Host, "api/login"), parameters, WebService.UserAgent, true, out answer);
+                    return answer;
                 });
+
+                session.Data = Parse(response);
+                Settings.Default.Session = response;
+                Settings.Default.Save();
+                IsLogined = !session.IsExpiredOrEmpty;
+                RaisePropertyChanged(SessionPropertyNameInternal);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                throw;
+                SetErrors(ex.Message);
+            }
+            finally
+            {
+                IsRunning = false;
             }
         }
 

@@ -179,13 +179,10 @@ namespace GaldeDex.Services
         {
             try
             {
-                return Run(() =>
+                IsCheckingUpdates = true;
+                return Run(async () =>
                 {
-                    IsCheckingUpdates = true;
-                    string response;
-                    Request.GET(WebService.GetUrl(Settings.Default.Host, "api/version"), null, WebService.UserAgent, true, out response);
-
-                    OnlineVersion = response.Trim();
+                    OnlineVersion = (await Task.Run(() => Get("api/version"))).Trim();
                     IsNewVersionAvailable = new Version(OnlineVersion) > typeof(UpdateService).Assembly.GetName().Version;
                 });
             }
@@ -228,18 +225,16 @@ namespace GaldeDex.Services
         {
             try
             {
-                return Run(() =>
+                IsInstallingReports = true;
+                return Run(async () =>
                 {
-                    IsInstallingReports = true;
-                    string response;
-                    Request.GET(WebService.GetUrl(Settings.Default.Host, "api/reports"), null, WebService.UserAgent, true, out response);
-
-                    var names = JsonConvert.DeserializeObject<List<string>>(response);
+                    var names = JsonConvert.DeserializeObject<List<string>>(await Task.Run(() => Get("api/reports")));
                     for (var i = 0; i < names.Count; i++)
                     {
                         var path = Path.Combine(environmentService.ReportsDir, names[i]);
+                        var url = WebService.GetUrl(Settings.Default.WebSite, "files/reports?name=" + Uri.EscapeDataString(names[i]));
                         Directory.CreateDirectory(Path.GetDirectoryName(path));
-                        Download(WebService.GetUrl(Settings.Default.WebSite, "files/reports?name=" + Uri.EscapeDataString(names[i])), path);
+                        await Task.Run(() => Download(url, path));
                         Progress = 100 * (i + 1) / names.Count;
                     }
                 });
@@ -258,15 +253,16 @@ namespace GaldeDex.Services
         {
             try
             {
-                return Run(() =>
+                IsUploadingReports = true;
+                return Run(async () =>
                 {
-                    IsUploadingReports = true;
                     var files = Directory.GetFiles(environmentService.LocalReportsDir, "*", SearchOption.AllDirectories);
                     for (var i = 0; i < files.Length; i++)
                     {
-                        var name = Path.GetRelativePath(environmentService.LocalReportsDir, files[i]).Replace('\\', '/');
+                        var file = files[i];
+                        var name = Path.GetRelativePath(environmentService.LocalReportsDir, file).Replace('\\', '/');
                         var url = WebService.GetUrl(Settings.Default.Host, "api/reports?name=" + Uri.EscapeDataString(name));
-                        if (Request.POST(url, null, WebService.UserAgent, false, files[i], reader => reader.ReadToEnd()))
+                        if (await Task.Run(() => Request.POST(url, null, WebService.UserAgent, false, file, reader => reader.ReadToEnd())))
                             SuccessCount++;
                         else
                             FailedCount++;
@@ -316,6 +312,13 @@ namespace GaldeDex.Services
             }
         }
 
+        private static string Get(string path)
+        {
+            string response;
+            Request.GET(WebService.GetUrl(Settings.Default.Host, path), null, WebService.UserAgent, true, out response);
+            return response;
+        }
+
         private static void Download(string url, string path)
         {
             Request.GET(url, null, WebService.UserAgent, true, reader =>
@@ -326,29 +329,26 @@ namespace GaldeDex.Services
         }
 
         /// <summary>
-        /// Runs an operation in the background with IsRunning set; its failure goes to Error, and
-        /// the Is* flags drop back when it ends.
+        /// Runs an operation with IsRunning set; its requests go to the background, its failure
+        /// goes to Error, and the Is* flags drop back when it ends.
         /// </summary>
-        private Task Run(Action action)
+        private async Task Run(Func<Task> operation)
         {
             Error = null;
             IsRunning = true;
             Progress = 0;
-            return Task.Run(() =>
+            try
             {
-                try
-                {
-                    action();
-                }
-                catch (Exception ex)
-                {
-                    Error = ex.Message;
-                }
-                finally
-                {
-                    IsCheckingUpdates = IsInstallingReports = IsUploadingReports = IsRunning = false;
-                }
-            });
+                await operation();
+            }
+            catch (Exception ex)
+            {
+                Error = ex.Message;
+            }
+            finally
+            {
+                IsCheckingUpdates = IsInstallingReports = IsUploadingReports = IsRunning = false;
+            }
         }
     }
 }

@@ -17,8 +17,10 @@ namespace GaldeDex.Tests
 {
     /// <summary>
     /// The services against the web service's replacement (stubs/WebServer), which the Host and
-    /// WebSite settings point at in memory.
+    /// WebSite settings point at in memory. Test classes that change Settings.Default share the
+    /// "Settings" collection, so they do not run at the same time.
     /// </summary>
+    [Collection("Settings")]
     public class ServicesTests : IDisposable
     {
         readonly WebServer server = new WebServer(0);
@@ -173,6 +175,21 @@ namespace GaldeDex.Tests
             Assert.Null(update.Error);
             Assert.Equal("<Report Name=\"Protocol\"/>", File.ReadAllText(Path.Combine(environment.ReportsDir, "Kerugi", "Protocol.frx")));
             Assert.Equal(100, update.Progress);
+        }
+
+        [Fact]
+        public async Task ReportsTheServiceDoesNotTakeCountAsFailed()
+        {
+            var update = Update(out var environment);
+            Directory.CreateDirectory(environment.LocalReportsDir);
+            File.WriteAllText(Path.Combine(environment.LocalReportsDir, "Protocol.frx"), "<Report/>");
+            server.Dispose();
+
+            await update.PublishReports();
+
+            Assert.Equal(0, update.SuccessCount);
+            Assert.Equal(1, update.FailedCount);
+            Assert.False(update.IsUploadingReports);
         }
 
         [Fact]
