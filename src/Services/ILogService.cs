@@ -27,14 +27,21 @@ namespace GaldeDex.Services
         /// <param name="args">Аргументы для сообщения об ошибке</param>
         void Error(string message, params object[] args);
 
-        /// <summary>
-        /// Записать информационное сообщение в лог
-        /// </summary>
         void Info(string message, params object[] args);
 
-        /// <summary>
-        /// Записать предупреждение в лог
-        /// </summary>
         void Warning(string message, params object[] args);
+
+        /// <summary>
+        /// Записать ошибку в лог с типом, в котором она возникла
+        /// </summary>
+        void LogError(Type source, Exception exception);
+
+        void LogInfoFormat(string format, params object[] args);
+
+        void ErrorFormat(string format, params object[] args);
+
+        void InfoFormat(string format, params object[] args);
+
+        void WarnFormat(string format, params object[] args);
     }
 }

@@ -65,7 +65,7 @@ namespace GaldeDex.Activities.Fight.Model.Import
         var resolved = Resolve(
           GetCellValues(headerTemplates, row, headerRowNum ),
           new Dictionary<string, string>(),
-          ex => logService.Error("Import hyeong model error: {0}", ex.ToString()));
+          ex => logService.ErrorFormat("Import hyeong model error: {0}", ex.ToString()));
         if (null == resolved)
           continue;
         // Counts every resolved row. Rows skipped later add to the "ignored" figure in the log.
@@ -96,7 +96,7 @@ namespace GaldeDex.Activities.Fight.Model.Import
         
         if (false == IsDateAccepted(date, birthdate, agefrom, ageto, is_date_related))
         {
-          logService.Warning(ImportLogMessage, string.Format(
+          logService.WarnFormat(ImportLogMessage, string.Format(
             "EXCEPTION! 'дата рождения'/'дата проведения соревнований'/'диапазон возрастной группы' не соответствуют требованиям 'возрастной группы заявки'!" +
              "\r\n\r\nPlease fix and try again." +
              "\r\n\r\nExternal agecat info: [{0}]", string.Join(", ", context.AgeCategories)));
@@ -148,8 +148,8 @@ namespace GaldeDex.Activities.Fight.Model.Import
         exportedRowCount++;
       }
 
-      logService.Info(ImportLogMessage, string.Format("Exported rows: {0}", exportedRowCount));
-      logService.Info(ImportLogMessage, string.Format("Ignored rows: {0}", importedRowCount - exportedRowCount));
+      logService.InfoFormat(ImportLogMessage, string.Format("Exported rows: {0}", exportedRowCount));
+      logService.InfoFormat(ImportLogMessage, string.Format("Ignored rows: {0}", importedRowCount - exportedRowCount));
       System.Diagnostics.Debug.WriteLine(string.Format("Exported rows: {0}", exportedRowCount));
       System.Diagnostics.Debug.WriteLine(string.Format("Ignored rows: {0}", importedRowCount - exportedRowCount));
       

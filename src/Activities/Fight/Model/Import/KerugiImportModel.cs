@@ -59,7 +59,7 @@ namespace GaldeDex.Activities.Fight.Model.Import
         var resolved = Resolve(
           GetCellValues(headerTemplates, row, headerRowNum ),
           new Dictionary<string, string>(),
-          ex => logService.Error("Import kerugi model error: {0}", ex.ToString()));
+          ex => logService.ErrorFormat("Import kerugi model error: {0}", ex.ToString()));
         if (null == resolved)
           continue;
         importedRowCount++;
@@ -83,7 +83,7 @@ namespace GaldeDex.Activities.Fight.Model.Import
         var ageto = (int)char.GetNumericValue(cur_resolved["ageto"][2]);
         if (false == IsDateAccepted(date, birthdate, agefrom, ageto, is_date_related))
         {
-          logService.Warning(ImportLogMessage, string.Format(
+          logService.WarnFormat(ImportLogMessage, string.Format(
             "EXCEPTION! 'дата рождения'/'дата проведения соревнований'/'диапазон возрастной группы' не соответствуют требованиям 'возрастной группы заявки'!" +
              "\r\n\r\nPlease fix and try again." +
              "\r\n\r\nExternal agecat info: [{0}]", string.Join(", ", context.AgeCategories)));
@@ -101,7 +101,7 @@ namespace GaldeDex.Activities.Fight.Model.Import
         var second_ageto = second_agecat_id == 0 ? 0 : (int)char.GetNumericValue(cur_resolved["second_ageto"][2]);
         if (second_agecat_id != 0 && false == IsDateAccepted(date, birthdate, second_agefrom, second_ageto, is_date_related))
         {
-          logService.Warning(ImportLogMessage, string.Format(
+          logService.WarnFormat(ImportLogMessage, string.Format(
             "EXCEPTION! The data are out of range of [agecat_id = '{0}'] in supplement " +
             "of the request!\r\n\r\nPlease fix and try again!\r\n\r\nExternal agecat info: [{1}], row num: [{2}]",
             (cur_resolved["second_agecat_id"] as string) ?? "0",
@@ -158,8 +158,8 @@ namespace GaldeDex.Activities.Fight.Model.Import
         exportedRowCount++;
       }
 
-      logService.Info(ImportLogMessage, string.Format("Exported rows: {0}", exportedRowCount));
-      logService.Info(ImportLogMessage, string.Format("Ignored rows: {0}", importedRowCount - exportedRowCount));
+      logService.InfoFormat(ImportLogMessage, string.Format("Exported rows: {0}", exportedRowCount));
+      logService.InfoFormat(ImportLogMessage, string.Format("Ignored rows: {0}", importedRowCount - exportedRowCount));
 
       return true;
     }
