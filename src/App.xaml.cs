@@ -27,6 +27,7 @@ namespace GaldeDex
         {
             ServiceContainer.Default.RegisterService(new EnvironmentService(args));
             ServiceContainer.Default.RegisterService(new LogService());
+            ServiceContainer.Default.RegisterService(new ActivityService());
         }
     }
 }

@@ -11,7 +11,7 @@ namespace GaldeDex.MVVM
     public interface IDockManagerViewModel : ISupportParentViewModel, INotifyPropertyChanged
     {
         ICompetitionDocumentContent ActiveDocument { get; set; }
-        ObservableCollection<ICompetitionDocumentContent> Documents { get; }
+        ObservableCollection<ICompetitionDocumentContent> OpenedFiles { get; }
         object Title { get; }
 
         #region Property names

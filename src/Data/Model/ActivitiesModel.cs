@@ -23,11 +23,13 @@ namespace GaldeDex.Data.Model
 
 
         /// <summary>
-        /// The loaded list is not stored, so Sports stays null after this call.
+        /// Each root value of the file is one sport with its activities.
         /// </summary>
         internal void LoadFromFile(string filePath)
         {
-            var obj = GaldeDex.Helpers.JsonUtils.ReadJson<List<ActivityItem>>(System.IO.File.OpenRead(filePath)).FirstOrDefault();
+            Sports = new List<ISportItem>();
+            foreach (var obj in GaldeDex.Helpers.JsonUtils.ReadJson<Newtonsoft.Json.Linq.JObject>(System.IO.File.OpenRead(filePath)))
+                Sports.Add(new SportItem { ID = (ulong)obj["ID"], Name = (string)obj["Name"], Activities = obj["Activities"].ToObject<List<ActivityItem>>().ToList<IActivityItem>() });
         }
     }
 }
