@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using Xceed.Wpf.AvalonDock.Layout;
 using DevExpress.Mvvm.UI;
 using Microsoft.Win32;
 using FastReport;

@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using DevExpress.Mvvm.UI;
-using GaldeDex.Common;
 using Ionic.Zip;
 
 namespace GaldeDex.View
