@@ -1,8 +1,8 @@
 using System;
+using System.Reflection;
 using System.Collections.ObjectModel;
 using System.Windows;
 using GaldeDex.MVVM;
-using GaldeDex.MVVM.Command;
 using GaldeDex.Model;
 using GaldeDex.Properties;
 
@@ -39,20 +39,38 @@ namespace GaldeDex.ViewModel
                                    string.Join(": ", new[] {"Version", AssemblyVersion}),
                                    string.Format(@"Operating System: {0}", GetComputerOSVersion())
                                };
+            InfoItems = new ObservableCollection<IOptionModel>();
 
             // A failure while adding items is swallowed, leaving the lines added so far.
             try
             {
                 foreach (var text in textList)
                 {
-                    // InfoItems is created in InternalInitialize; if Init runs before that, the
-                    // add fails and the catch leaves the list empty.
-                    InfoItems.Add(new OptionNoteModel {Text = text});
+                    InfoItems.Add(new OptionModel<string> {Title = text});
                 }
             }
             catch (Exception)
             {
             }
+        }
+
+        private static Assembly Assembly => typeof(AboutViewModel).Assembly;
+
+        private static string AssemblyTitle => Assembly.GetCustomAttribute<AssemblyTitleAttribute>()?.Title;
+
+        private static string AssemblyDescription => Assembly.GetCustomAttribute<AssemblyDescriptionAttribute>()?.Description;
+
+        private static string AssemblyProduct => Assembly.GetCustomAttribute<AssemblyProductAttribute>()?.Product;
+
+        private static string AssemblyCopyright => Assembly.GetCustomAttribute<AssemblyCopyrightAttribute>()?.Copyright;
+
+        private static string AssemblyCompany => Assembly.GetCustomAttribute<AssemblyCompanyAttribute>()?.Company;
+
+        private static string AssemblyVersion => Assembly.GetName().Version.ToString();
+
+        private static string GetComputerOSVersion()
+        {
+            return Environment.OSVersion.ToString();
         }
 
         #endregion Methods
@@ -77,11 +95,9 @@ namespace GaldeDex.ViewModel
         {
             base.InternalInitialize();
 
-            InfoItems = new ObservableCollection<IOptionModel>();
-
-            Title1 = string.Format(Resources.About_Title1, AssemblyTitle);
+            Title1 = AssemblyTitle;
             Title2 = AssemblyCopyright;
-            Title3 = string.Format(Resources.About_Title3_Format, AssemblyCompany);
+            Title3 = AssemblyCompany;
         }
 
         #endregion Protected methods

@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Collections.ObjectModel;
 using System.Windows.Input;
+using DevExpress.Mvvm;
 using GaldeDex.Model;
 using GaldeDex.MVVM;
 
@@ -15,6 +16,7 @@ namespace GaldeDex.ViewModel
 
 		private void Init()
 		{
+			SelectCommand = new DelegateCommand(Select, CanSelect);
 		}
 
 		public ICommand SelectCommand { get; set; }

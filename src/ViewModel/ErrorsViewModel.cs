@@ -1,6 +1,7 @@
 using System.Collections.ObjectModel;
 using DevExpress.Mvvm.POCO;
 using System.Windows.Input;
+using DevExpress.Mvvm;
 using GaldeDex.Model;
 using GaldeDex.MVVM;
 
@@ -15,6 +16,8 @@ namespace GaldeDex.ViewModel
 
 		private void Init()
 		{
+			SelectCommand = new DelegateCommand(Select, CanSelect);
+			MouseDoubleClickCommand = new DelegateCommand<object>(MouseDoubleClick);
 		}
 
 		public ICommand SelectCommand { get; set; }

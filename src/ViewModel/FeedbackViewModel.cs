@@ -6,7 +6,6 @@ using DevExpress.Mvvm;
 using DevExpress.Mvvm.Native;
 using GaldeDex.Model;
 using GaldeDex.MVVM;
-using GaldeDex.MVVM.Command;
 using GaldeDex.Properties;
 using GaldeDex.Services;
 

@@ -1,6 +1,8 @@
+using System;
+using DevExpress.Mvvm;
 using DevExpress.Mvvm.POCO;
-using GaldeDex.Base;
 using GaldeDex.Model;
+using GaldeDex.Properties;
 using GaldeDex.Services;
 
 namespace GaldeDex.ViewModel
@@ -14,10 +16,10 @@ namespace GaldeDex.ViewModel
 
 		private void Init()
 		{
-			var options = OptionModelFactory.GetOptions();
+			var options = OptionsModel.GetOptions();
 
 			// Version is read once before the loop so every matching option shares one value.
-			string version = VersionService.GetVersion();
+			string version = GetType().Assembly.GetName().Version.ToString();
 			// Only the name and version entries are filled; other options keep factory values.
 			options.ForEach(n =>
 			{
@@ -25,7 +27,7 @@ namespace GaldeDex.ViewModel
 				{
 					case OptionsModel.AppName:
 					{
-						n.Value = VersionService.AppName;
+						n.Value = GetType().Assembly.GetName().Name;
 						break;
 					}
 
@@ -40,12 +42,29 @@ namespace GaldeDex.ViewModel
 			Model = new OptionsModel(options);
 		}
 
+		public object Model { get; private set; }
+
+		protected override bool CanApply()
+		{
+			return true;
+		}
+
+		/// <summary>
+		/// Writes the options that can be changed back to the settings.
+		/// </summary>
+		protected override void Apply()
+		{
+			foreach (var option in ((OptionsModel)Model).Options)
+			{
+				if (option.IsEnabled)
+					Settings.Default[option.Name] = Convert.ChangeType(option.Value, Settings.Default.Properties[option.Name].PropertyType);
+			}
+			Settings.Default.Save();
+		}
+
 		protected override void InternalInitialize()
 		{
-			// Without a messenger no updates are received, so options stay as built in Init.
-			if (Messenger == null) return;
-
-			Messenger.RegisterRecipient<BaseValueModel<object>>(this, this, (n, args) =>
+			Messenger.Default.Register<BaseValueModel<object>>(this, args =>
 			{
 				if (args != null)
 				{
@@ -53,7 +72,7 @@ namespace GaldeDex.ViewModel
 					if (model != null)
 					{
 						// Messages naming an unknown option are ignored rather than creating one.
-						IOptionModel item = model[args.Name];
+						var item = model[args.Name];
 						if (item != null)
 						{
 							item.Value = args.Value;

@@ -1,6 +1,5 @@
 using System.Windows.Input;
 using GaldeDex.MVVM;
-using Var = GaldeDex.Var;
 
 namespace GaldeDex.ViewModel
 {

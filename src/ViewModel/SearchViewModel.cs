@@ -4,9 +4,10 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Windows.Data;
 using System.Windows.Input;
+using DevExpress.Mvvm;
 using GaldeDex.MVVM;
-using GaldeDex.Messages;
 using GaldeDex.Properties;
+using GaldeDex.Services;
 
 namespace GaldeDex.ViewModel
 {
@@ -25,7 +26,6 @@ namespace GaldeDex.ViewModel
         /// </summary>
         void Init()
         {
-            ShowMesage();
         }
 
         #region SelectCommand
@@ -37,7 +37,11 @@ namespace GaldeDex.ViewModel
         #endregion
 
         #region SearchString
-        public string SearchString { get; set; }
+        public string SearchString
+        {
+            get { return GetValue<string>(); }
+            set { SetValue(value); }
+        }
         #endregion
 
         #region 搜索项集
@@ -103,8 +107,8 @@ namespace GaldeDex.ViewModel
             // SearchString is never empty here, because this filter is set only for a non-empty
             // search. The second, lower-cased test runs only when the exact test fails, so the
             // stored weight comes from the last test made.
-            var result = IsMatching(item.Name,SearchString,out _searchIndex)
-                || IsMatching(item.Name.ToLower(), SearchString.ToLower(), out _searchIndex);
+            var result = IsMatching(item.Title,SearchString,out _searchIndex)
+                || IsMatching(item.Title.ToLower(), SearchString.ToLower(), out _searchIndex);
             _weights[item] = _searchIndex;
             return result;                
         }
@@ -123,14 +127,30 @@ namespace GaldeDex.ViewModel
                     SearchItemsView.Filter = OnFilter;
                     // Sorter_Comparison reads the weights OnFilter recorded for each item, so the
                     // filter must have run on an item before it is sorted.
-                    SearchItemsView.CustomSort = new Sorter(Sorter_Comparison);
+                    SearchItemsView.CustomSort = Comparer<ISearchItem>.Create(Sorter_Comparison);
                 }
                 SearchItemsView.Refresh();
             }
             catch (Exception e)
             {
-                e.Log();
+                GetService<ILogService>()?.Error(e);
             }
+        }
+
+        /// <summary>
+        /// The input's characters occur in the original in the same order; the weight is the
+        /// position of the last one found.
+        /// </summary>
+        bool isInvolved(string originalValue, string inputValue, out int index)
+        {
+            index = -1;
+            foreach (var c in inputValue)
+            {
+                index = originalValue.IndexOf(c, index + 1);
+                if (index < 0)
+                    return false;
+            }
+            return true;
         }
 
         int Sorter_Comparison(ISearchItem x, ISearchItem y)
@@ -152,9 +172,9 @@ namespace GaldeDex.ViewModel
             {
                 SelectCommand = new DelegateCommand(Select, CanSelect);
                 MouseDoubleClickCommand = new DelegateCommand<object>(MouseDoubleClick);
-                // The view wraps the shared collection from MainViewModel. Filtering and sorting
-                // change only this view, not the shared list.
-                SearchItems = MainViewModel.Instance.SearchItems;
+                // The view wraps the collection the opener hands over as the parameter. Filtering
+                // and sorting change only this view, not the shared list.
+                SearchItems = (ObservableCollection<ISearchItem>)Parameter;
                 SearchItemsView = new ListCollectionView(SearchItems);
                 SearchItemsView.Filter = null;
                 // The handler runs only when SearchString changes, and refilters the view on each
@@ -163,7 +183,7 @@ namespace GaldeDex.ViewModel
             }
             catch (Exception e)
             {
-                e.Log();
+                GetService<ILogService>()?.Error(e);
             }
         }
 
@@ -174,7 +194,7 @@ namespace GaldeDex.ViewModel
         void Select()
         {
             if (SelectedSearchItem!=null)
-                SelectedSearchItem.Select();
+                Messenger.Default.Send(new RequestEvent<ISearchItem, ISearchItem>(this) { Value = SelectedSearchItem });
         }
     }
 }

@@ -7,7 +7,6 @@ using System.Windows.Navigation;
 using DevExpress.Mvvm;
 using DevExpress.Mvvm.Native;
 using GaldeDex.MVVM;
-using GaldeDex.MVVM.Command;
 using GaldeDex.Model;
 using GaldeDex.Properties;
 using GaldeDex.Services;
