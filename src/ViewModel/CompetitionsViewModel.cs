@@ -8,6 +8,7 @@ using System.Windows.Documents.DocumentStructures;
 using GaldeDex.DataObjects.Json;
 using GaldeDex.DataObjects.Json.Get;
 using GaldeDex.Services;
+using DevExpress.Mvvm;
 using DevExpress.Mvvm.Native;
 using GaldeDex.Model;
 using GaldeDex.MVVM;

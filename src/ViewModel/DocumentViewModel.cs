@@ -6,18 +6,8 @@ using System.IO;
 using System.Linq;
 using System.Windows;
 using System.Windows.Input;
-using GaldeDex.Activities.Compassborde;
 using GaldeDex.Activities.Generic;
 using GaldeDex.Activities.Generic.MVVM;
-using GaldeDex.Activities.Major;
-using GaldeDex.Activities.Minor;
-using GaldeDex.Activities.NoCompetition;
-using GaldeDex.Activities.PhotoFinish;
-using GaldeDex.Activities.Poomsaes;
-using GaldeDex.Activities.SelfDefence;
-using GaldeDex.Activities.TimesChallenge;
-using GaldeDex.Activities.TimesChallengeTeam;
-using GaldeDex.Controls;
 using GaldeDex.Data;
 using GaldeDex.DataObjects;
 using GaldeDex.DataObjects.Model;
@@ -288,7 +278,7 @@ namespace GaldeDex.ViewModel
         /// Wird aufgerufen nachdem die Dokumenteninhalte verschoben wurden.
         /// </summary>
         /// <param name="arg">Die EventArgs.</param>
-        private void ChildrenMoved(ChildrenChangedEventArgs arg)
+        private void ChildrenMoved(EventArgs arg)
         {
         }
         /// <summary>
