@@ -614,6 +614,10 @@ namespace GaldeDex.Data
             return ReadModels<TeamModel, ITeamModel>(this.SelectTeamForActivity(activity_id));
         }
 
+        internal List<ITeamDisciplineModel> GetTeamDisciplineModels(long activity_id) {
+            return ReadModels<TeamDisciplineModel, ITeamDisciplineModel>(this.SelectTeamDisciplinesForActivity(activity_id));
+        }
+
         internal List<ISportsmanModel> GetSportsmanModels(long activity_id) {
             return ReadModels<SportsmanModel, ISportsmanModel>(this.SelectSportsmanForActivity(activity_id));
         }

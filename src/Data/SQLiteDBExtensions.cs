@@ -185,6 +185,14 @@ namespace GaldeDex.Data {
             return db.Select(@"SELECT * FROM [v_team_discipline_by_activity] WHERE [activity_id] = @activity_id", new SQLiteParameter("@activity_id", activity_id));
         }
 
+        /// <summary>
+        /// Writes the lots of the entries in the transaction the caller commits.
+        /// </summary>
+        internal static void UpdateTeamDisciplines(this SQLiteDB db, SQLiteDBTransaction transaction, IEnumerable<GaldeDex.DataObjects.Model.ITeamDisciplineModel> teamDisciplines) {
+            foreach(var td in teamDisciplines)
+                transaction.ExecuteNonQuery(@"UPDATE [TeamDiscipline] SET [lot] = @lot WHERE [id] = @id", new SQLiteParameter("@lot", td.Lot), new SQLiteParameter("@id", td.Id));
+        }
+
         internal static DataTable SelectFightForActivity(this SQLiteDB db, long activity_id) {
             return db.Select(@"SELECT * FROM [v_fight_by_activity] WHERE [activity_id] = @activity_id", new SQLiteParameter("@activity_id", activity_id));
         }

@@ -23,6 +23,7 @@ CREATE TABLE [Sportsman] ([id] INTEGER PRIMARY KEY, [extid] TEXT, [activity_id] 
 CREATE TABLE [Team] ([id] INTEGER PRIMARY KEY, [extid] TEXT, [num] TEXT, [name] TEXT COLLATE UTF8CI, [is_team] INTEGER, [is_active] INTEGER);
 CREATE TABLE [Fight] ([id] INTEGER PRIMARY KEY, [extid] TEXT, [activity_id] INTEGER, [sport_discipline_id] INTEGER, [teamblue] INTEGER, [teamred] INTEGER, [fightblue] INTEGER, [fightred] INTEGER, [winnerteam] INTEGER, [scoreblue] INTEGER, [scorered] INTEGER, [absenceblue] INTEGER, [absencered] INTEGER, [winreason] TEXT, [winreason_id] INTEGER, [day] INTEGER, [court] INTEGER, [round] INTEGER, [rounds] INTEGER, [denominator] INTEGER, [numround] INTEGER, [num] TEXT, [internalnum] INTEGER, [thirdplace] INTEGER, [is_done] INTEGER, [is_active] INTEGER);
 CREATE TABLE [Attempt] ([id] INTEGER PRIMARY KEY, [extid] TEXT, [activity_id] INTEGER, [sport_discipline_id] INTEGER, [attempt_id] INTEGER, [team_id] INTEGER, [num] INTEGER, [points] REAL, [is_done] INTEGER);
+CREATE TABLE [TeamDiscipline] ([id] INTEGER PRIMARY KEY, [team_id] INTEGER, [discipline_id] INTEGER, [lot] INTEGER, [place_from] INTEGER, [place_to] INTEGER, [points] REAL);
 
 -- what the athlete import writes beside them
 CREATE TABLE [sportsman_team] ([sportsman_team_id] INTEGER PRIMARY KEY, [ext_id] TEXT, [team_id] INTEGER, [sportsman_id] INTEGER, [team_status] TEXT);
@@ -38,7 +39,7 @@ CREATE TABLE [ImportHistory] ([id] INTEGER PRIMARY KEY, [file] TEXT, [activity_u
 -- per-activity views read by SQLiteDBExtensions
 CREATE VIEW [v_sportsman_by_activity] AS SELECT s.*, s.[trainer1] || COALESCE(' ' || s.[trainer2], '') || COALESCE(' ' || s.[trainer3], '') AS [trainer] FROM [Sportsman] s;
 CREATE VIEW [v_team_by_activity] AS SELECT t.[id], t.[extid], t.[num] AS [number], t.[name], t.[is_team], t.[is_active], ta.[activity_id] FROM [Team] t INNER JOIN [team_activity] ta ON ta.[team_id] = t.[id];
-CREATE VIEW [v_team_discipline_by_activity] AS SELECT d.* FROM [Discipline] d;
+CREATE VIEW [v_team_discipline_by_activity] AS SELECT td.*, d.[activity_id] FROM [TeamDiscipline] td INNER JOIN [Discipline] d ON d.[id] = td.[discipline_id];
 CREATE VIEW [v_fight_by_activity] AS SELECT f.* FROM [Fight] f;
 CREATE VIEW [v_attempt_by_activity] AS SELECT a.* FROM [Attempt] a;
 

@@ -101,6 +101,14 @@ namespace GaldeDex.DataObjects.Model
 		public Boolean IsDone
 			{ get; set; }
 
+		/// <summary>
+		/// The highest score of the attempt: the top of its discipline's range, none without one.
+		/// </summary>
+		public Double? CoeffComplexity
+		{
+			get { return discipline?.ValueTo; }
+		}
+
 		public IAttemptModel Attempt
 		{
 			get

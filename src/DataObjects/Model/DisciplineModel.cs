@@ -147,6 +147,22 @@ namespace GaldeDex.DataObjects.Model
         }
         private bool _hasThirdPlace;
 
+        /// <summary>
+        /// The draw's check: 100 when the discipline's lots are missing or repeated, else 0.
+        /// </summary>
+        public int Error
+        {
+            get { return _error; }
+            set
+            {
+                if (_error == value)
+                    return;
+                _error = value;
+                OnPropertyChanged("Error");
+            }
+        }
+        private int _error;
+
         public bool IsDetached
         {
             get;

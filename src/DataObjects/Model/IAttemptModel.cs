@@ -20,6 +20,7 @@ namespace GaldeDex.DataObjects.Model
         int Num { get; set; }
         double Points { get; set; }
         bool IsDone { get; set; }
+        double? CoeffComplexity { get; }
         IAttemptModel Attempt { get; set; }
         IDisciplineModel Discipline { get; set; }
         ITeamModel TeamModel { get; set; }

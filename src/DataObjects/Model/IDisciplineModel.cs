@@ -32,6 +32,10 @@ namespace GaldeDex.DataObjects.Model
         /// </summary>
         bool HasThirdPlace { get; }
         ISexModel SexModel { get; set; }
+        /// <summary>
+        /// Set by the draw's check (LotValidator).
+        /// </summary>
+        int Error { get; set; }
 
         #region Property names
 

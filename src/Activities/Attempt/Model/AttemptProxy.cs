@@ -81,8 +81,13 @@ namespace GaldeDex.Activities.Attempt.Model
                 Points = Attempt.Points;
             }
         }
+        /// <summary>
+        /// Points the validation accepts are written to the attempt; others stay in the cell only.
+        /// </summary>
         private void OnPointsChanged(double? points)
         {
+            if (Attempt != null && string.IsNullOrEmpty(((System.ComponentModel.IDataErrorInfo)this)[PointsPropertyName]))
+                Attempt.Points = points.Value;
         }
 
         /// <summary>

@@ -30,5 +30,46 @@ namespace GaldeDex.Activities.Attempt.Model
         ~CompetitionAttributeModel()
         {
         }
+
+        private void Init()
+        {
+        }
+
+        /// <summary>
+        /// Number of attempts each team makes in a discipline.
+        /// </summary>
+        [System.Runtime.Serialization.DataMember]
+        [DataField("attempt_count")]
+        public int AttemptCount { get; set; }
+
+        public string AttemptCountPropertyName => AttemptCountPropertyNameInternal;
+
+        public bool IsDetached { get; private set; }
+
+        public void Detach()
+        {
+            beforeDetach();
+            IsDetached = true;
+        }
+
+        void IAssignable<CompetitionAttributeModel>.Assign(CompetitionAttributeModel item)
+        {
+            AssignInternal(item);
+        }
+
+        protected override void InternalInitialize()
+        {
+            InitPropertyEventHandler();
+        }
+
+        object IDataTransferObject.GetFieldValue(string fieldName)
+        {
+            return _dtoFactory.GetFieldValue(this, fieldName);
+        }
+
+        void IDataTransferObject.SetFieldValue(string fieldName, object value)
+        {
+            _dtoFactory.SetFieldValue(this, fieldName, value);
+        }
     }
 }
