@@ -8,5 +8,10 @@ namespace GaldeDex.MVVM
         void BeginDefer();
 
         void EndDefer();
+
+        /// <summary>
+        /// BeginDefer now and EndDefer when the returned scope is disposed.
+        /// </summary>
+        System.IDisposable Defer();
     }
 }
