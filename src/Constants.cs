@@ -31,5 +31,14 @@ namespace GaldeDex
         internal const string COLUMN_FIGHT_THIRDPLACE = "thirdplace";
         internal const string COLUMN_FIGHT_ISDONE = "is_done";
         internal const string COLUMN_FIGHT_ISACTIVE = "is_active";
+        internal const string COLUMN_ATTEMPT_ID_NAME = "id";
+        internal const string COLUMN_ATTEMPT_EXTID = "extid";
+        internal const string COLUMN_ATTEMPT_ACTIVITYID = "activity_id";
+        internal const string COLUMN_ATTEMPT_DISCIPLINEID = "sport_discipline_id";
+        internal const string COLUMN_ATTEMPT_ATTEMPTID = "attempt_id";
+        internal const string COLUMN_ATTEMPT_TEAMID = "team_id";
+        internal const string COLUMN_ATTEMPT_NUM = "num";
+        internal const string COLUMN_ATTEMPT_POINTS = "points";
+        internal const string COLUMN_ATTEMPT_ISDONE = "is_done";
     }
 }

@@ -201,7 +201,10 @@ namespace GaldeDex.Data {
         }
 
         internal static DataTable SelectAttemptForActivity(this SQLiteDB db, long activity_id) {
-            return db.Select(@"SELECT * FROM [v_attempt_by_activity] WHERE [activity_id] = @activity_id", new SQLiteParameter("@activity_id", activity_id));
+            var table = db.Select(@"SELECT * FROM [v_attempt_by_activity] WHERE [activity_id] = @activity_id", new SQLiteParameter("@activity_id", activity_id));
+            // Named after the table the view reads, where AssignUtils writes the attempts back.
+            table.TableName = "Attempt";
+            return table;
         }
 
         internal static DataTable SelectDistinctFromSportsmanForActivity(this SQLiteDB db, long activity_id, string fieldName) {

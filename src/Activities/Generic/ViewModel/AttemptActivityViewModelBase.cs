@@ -300,18 +300,18 @@ namespace GaldeDex.Activities.Generic.ViewModel
             {
                 foreach (DataRow row in dt.Rows)
                 {
-                    var id = row.GetInt64(TkdDentities.Id);
+                    var id = row.GetInt64(Constants.COLUMN_ATTEMPT_ID_NAME);
                     var model = new AttemptModel
                     {
                         Id = id,
-                        ExtId = row.GetInt64(TkdDentities.ExtId),
-                        ActivityId = row.GetInt64(TkdDentities.ActivityId),
-                        DisciplineId = row.GetInt64(TkdDentities.DisciplineId),
-                        AttemptId = row.GetInt64(TkdDentities.AttemptId),
-                        TeamId = row.GetInt64(TkdDentities.TeamId),
-                        Num = row.GetInt32(TkdDentities.Num).Value,
-                        Points = row.GetDouble(TkdDentities.Points).Value,
-                        IsDone = row.GetBoolean(TkdDentities.IsDone).Value,
+                        ExtId = row.GetInt64(Constants.COLUMN_ATTEMPT_EXTID),
+                        ActivityId = row.GetInt64(Constants.COLUMN_ATTEMPT_ACTIVITYID),
+                        DisciplineId = row.GetInt64(Constants.COLUMN_ATTEMPT_DISCIPLINEID),
+                        AttemptId = row.GetInt64(Constants.COLUMN_ATTEMPT_ATTEMPTID),
+                        TeamId = row.GetInt64(Constants.COLUMN_ATTEMPT_TEAMID),
+                        Num = row.GetInt32(Constants.COLUMN_ATTEMPT_NUM).Value,
+                        Points = row.GetDouble(Constants.COLUMN_ATTEMPT_POINTS).Value,
+                        IsDone = row.GetBoolean(Constants.COLUMN_ATTEMPT_ISDONE).Value,
                     };
                     // When no discipline has that id, Discipline is left null.
                     model.Discipline = SportDisciplineItems.FirstOrDefault(d => d.Id == model.DisciplineId);
@@ -346,7 +346,7 @@ namespace GaldeDex.Activities.Generic.ViewModel
             var activityId = Activity.Id.Value;
             using (var dt = db.SelectAttemptForActivity(activityId))
             {
-                AssignUtils.Assign(db, DataTables.tbl_Attempt_View, dt,
+                AssignUtils.Assign(db, Constants.COLUMN_ATTEMPT_ID_NAME, dt,
                     Attempts,
                     attempts => attempts.OrderBy(a => a.Num));
             }
