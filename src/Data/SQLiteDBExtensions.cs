@@ -185,12 +185,26 @@ namespace GaldeDex.Data {
             return db.Select(@"SELECT * FROM [v_team_discipline_by_activity] WHERE [activity_id] = @activity_id", new SQLiteParameter("@activity_id", activity_id));
         }
 
+        /// <summary>
+        /// Writes the lots of the entries in the transaction the caller commits.
+        /// </summary>
+        internal static void UpdateTeamDisciplines(this SQLiteDB db, SQLiteDBTransaction transaction, IEnumerable<GaldeDex.DataObjects.Model.ITeamDisciplineModel> teamDisciplines) {
+            foreach(var td in teamDisciplines)
+                transaction.ExecuteNonQuery(@"UPDATE [TeamDiscipline] SET [lot] = @lot WHERE [id] = @id", new SQLiteParameter("@lot", td.Lot), new SQLiteParameter("@id", td.Id));
+        }
+
         internal static DataTable SelectFightForActivity(this SQLiteDB db, long activity_id) {
-            return db.Select(@"SELECT * FROM [v_fight_by_activity] WHERE [activity_id] = @activity_id", new SQLiteParameter("@activity_id", activity_id));
+            var table = db.Select(@"SELECT * FROM [v_fight_by_activity] WHERE [activity_id] = @activity_id", new SQLiteParameter("@activity_id", activity_id));
+            // Named after the table the view reads, where AssignUtils writes the fights back.
+            table.TableName = "Fight";
+            return table;
         }
 
         internal static DataTable SelectAttemptForActivity(this SQLiteDB db, long activity_id) {
-            return db.Select(@"SELECT * FROM [v_attempt_by_activity] WHERE [activity_id] = @activity_id", new SQLiteParameter("@activity_id", activity_id));
+            var table = db.Select(@"SELECT * FROM [v_attempt_by_activity] WHERE [activity_id] = @activity_id", new SQLiteParameter("@activity_id", activity_id));
+            // Named after the table the view reads, where AssignUtils writes the attempts back.
+            table.TableName = "Attempt";
+            return table;
         }
 
         internal static DataTable SelectDistinctFromSportsmanForActivity(this SQLiteDB db, long activity_id, string fieldName) {
