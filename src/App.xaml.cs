@@ -4,6 +4,7 @@ using DevExpress.Mvvm;
 
 using GaldeDex.Services;
 using GaldeDex.View;
+using GaldeDex.ViewModel;
 
 namespace GaldeDex
 {
@@ -16,7 +17,7 @@ namespace GaldeDex
         {
             base.OnStartup(e);
             RegisterServices(e.Args);
-            MainWindow = new MainWindow();
+            MainWindow = new MainWindow() { DataContext = new MainWindowViewModel() { DockManagerViewModel = new DockManagerViewModel() } };
             MainWindow.Show();
         }
 

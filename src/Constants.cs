@@ -5,6 +5,8 @@ namespace GaldeDex
     /// </summary>
     internal static class Constants
     {
+        internal const string OPEN_COMPETITION_DIALOG_SERVICE_NAME = "OpenCompetitionDialogService";
+        internal const string IMPORT_DIALOG_SERVICE_NAME = "ImportFileDialogService";
         internal const string COLUMN_FIGHT_ID_NAME = "id";
         internal const string COLUMN_FIGHT_EXTID = "extid";
         internal const string COLUMN_FIGHT_ACTIVITYID = "activity_id";

@@ -606,6 +606,41 @@ namespace GaldeDex.Data
             return ReadModels<ActivityModel, IActivityModel>(this.Select("SELECT * FROM [Activity] WHERE [competition_id] = @competitionId", new SQLiteParameter("@competitionId", competitionId)));
         }
 
+        /// <summary>
+        /// The document's competition (its one Competition row), or null in a new database.
+        /// </summary>
+        internal ICompetitionModel GetCompetitionModel() {
+            return ReadModels<CompetitionModel, ICompetitionModel>(this.Select("SELECT * FROM [Competition] ORDER BY [id] LIMIT 1")).FirstOrDefault();
+        }
+
+        internal void UpdateOrInsertCompetition(ICompetitionModel model) {
+            model.Id = UpdateOrInsert("Competition", model, model.Id);
+        }
+
+        internal void UpdateOrInsertActivity(IActivityModel model) {
+            model.Id = UpdateOrInsert("Activity", model, model.Id);
+        }
+
+        /// <summary>
+        /// Writes every [DataField] of the model but the id to its row: a new row when id is null.
+        /// Returns the row's id.
+        /// </summary>
+        private long UpdateOrInsert(string tableName, object model, long? id) {
+            var fields = model.GetType().GetProperties(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)
+                .SelectMany(p => p.GetCustomAttributes<DataFieldAttribute>(false).Select(a => new { Column = a.FieldName, Property = p }))
+                .Where(f => f.Column != "id").ToList();
+            var parameters = fields.Select(f => new SQLiteParameter("@" + f.Column, f.Property.GetValue(model) ?? DBNull.Value)).ToList();
+            parameters.Add(new SQLiteParameter("@id", (object)id ?? DBNull.Value));
+            if(id == null) {
+                this.ExecuteNonQuery(String.Format("INSERT INTO [{0}] ({1}) VALUES ({2})", tableName,
+                    String.Join(", ", fields.Select(f => "[" + f.Column + "]")), String.Join(", ", fields.Select(f => "@" + f.Column))), parameters.ToArray());
+                return this.LastInsertRowId;
+            }
+            this.ExecuteNonQuery(String.Format("UPDATE [{0}] SET {1} WHERE [id] = @id", tableName,
+                String.Join(", ", fields.Select(f => "[" + f.Column + "] = @" + f.Column))), parameters.ToArray());
+            return id.Value;
+        }
+
         internal List<IFightModel> GetFightModels(long activity_id) {
             return ReadModels<FightModel, IFightModel>(this.SelectFightForActivity(activity_id));
         }

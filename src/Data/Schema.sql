@@ -13,7 +13,7 @@ CREATE TABLE [Info] ([Id] TEXT, [FileName] TEXT, [FilePath] TEXT, [InternalName]
 INSERT INTO [Meta] ([version_id], [version]) VALUES (1, '1.0');
 
 -- the competition and its activities ([DataField] of the DataObjects models)
-CREATE TABLE [Competition] ([id] INTEGER PRIMARY KEY, [extid] TEXT, [name] TEXT, [location] TEXT, [datefrom] DATE, [dateto] DATE, [mainjudge] TEXT, [mainsecretary] TEXT);
+CREATE TABLE [Competition] ([id] INTEGER PRIMARY KEY, [extid] TEXT, [name] TEXT, [location] TEXT, [datefrom] DATE, [dateto] DATE, [mainjudge] TEXT, [mainsecretary] TEXT, [type] INTEGER);
 CREATE TABLE [Activity] ([id] INTEGER PRIMARY KEY, [extid] TEXT, [competition_id] INTEGER, [type] INTEGER, [name] TEXT, [is_team] INTEGER, [orderby] INTEGER, [agecat_id] INTEGER);
 CREATE TABLE [Age] ([id] INTEGER PRIMARY KEY, [extid] TEXT, [activity_id] INTEGER, [agefrom] INTEGER, [ageto] INTEGER, [name] TEXT, [is_date_related] INTEGER);
 CREATE TABLE [Discipline] ([id] INTEGER PRIMARY KEY, [extid] TEXT, [activity_id] INTEGER, [sex_id] TEXT, [agecat_id] INTEGER, [valuefrom] INTEGER, [valueto] INTEGER, [name] TEXT, [desc] TEXT);

@@ -31,6 +31,10 @@ namespace GaldeDex.ViewModel
 
 		private void Init()
 		{
+			ContentRenderedCommand = new DelegateCommand<EventArgs>(ContentRendered);
+			MouseDoubleClickCommand = new DelegateCommand<object>(MouseDoubleClick);
+			RefreshCommand = new DelegateCommand(Refresh, CanRefresh);
+			SelectCommand = new DelegateCommand(Select, CanSelect);
 		}
 
 		public ICommand ContentRenderedCommand { get; set; }
@@ -51,12 +55,12 @@ namespace GaldeDex.ViewModel
 
 		private ILogService LogService
 		{
-			get { return ServiceManager.Resolve<ILogService>(); }
+			get { return GetService<ILogService>(); }
 		}
 
 		private IWebService WebService
 		{
-			get { return ServiceManager.Resolve<IWebService>(); }
+			get { return GetService<IWebService>(); }
 		}
 
 		private void ContentRendered(EventArgs arg)
@@ -143,70 +147,43 @@ namespace GaldeDex.ViewModel
 			if (webService == null)
 			{
 				IsRunning = false;
-				MessageBox.Show(Languages.Properties.Resources.CommunicationFailed);
+				MessageBox.Show(GaldeDex.Properties.Resources.Error);
 				return;
 			}
 
-			// The continuation runs on the captured UI context, so adding to the bound collection
-			// and showing a message box happen on the UI thread.
-			webService.Get(GetRequest.Create(), ct).ContinueWith(t =>
+			string error = null;
+			try
 			{
-				string error = null;
-				try
+				// Cancellation only stops further rows; items already added stay in the list.
+				webService.GetCompetitions(item =>
 				{
-					// Reading Result rethrows a faulted or cancelled request as an exception,
-					// handled below.
-					var response = t.Result;
-					if (response != null)
-					{
-						var tkdKimarios = response.Analysis.TkdKimarios;
-						tkdKimarios?.ForEach(item =>
-						{
-							// Cancellation only stops further rows; items already added stay in
-							// the list.
-							if (ct.IsCancellationRequested)
-								return;
+					if (!ct.IsCancellationRequested)
+						Competitions.Add(item);
+				});
+			}
+			catch (Exception ex)
+			{
+				// Failures go to the log when one is available; only without it is a message
+				// box shown.
+				var logService = LogService;
+				if (logService != null)
+					logService.Error(GaldeDex.Properties.Resources.Error, ex);
+				else
+					error = GaldeDex.Properties.Resources.Error;
+			}
 
-							// Entries with any kids point struggles are left out; a null list
-							// counts as none.
-							if (item.KidsPointStruggles == null || item.KidsPointStruggles.Count <= 0)
-								Competitions.Add(item);
-						});
-					}
-					else
-					{
-						error = Languages.Properties.Resources.CommunicationFailed;
-					}
-				}
-				catch (Exception ex)
-				{
-					// Failures go to the log when one is available; only without it is a message
-					// box shown.
-					var logService = LogService;
-					if (logService != null)
-					{
-						logService.Message = Languages.Properties.Resources.CommunicationFailed;
-						logService.Exception = ex;
-					}
-					else
-					{
-						error = Languages.Properties.Resources.CommunicationFailed;
-					}
-				}
+			// Cleared on every path so refreshing becomes possible again.
+			IsRunning = false;
 
-				// Cleared on every path so refreshing becomes possible again.
-				IsRunning = false;
-
-				if (!string.IsNullOrEmpty(error))
-				{
-					MessageBox.Show(error);
-				}
-			}, TaskScheduler.FromCurrentSynchronizationContext());
+			if (!string.IsNullOrEmpty(error))
+			{
+				MessageBox.Show(error);
+			}
 		}
 
 		private void Select()
 		{
-			Messenger.Default.Send(new ActiveEvent<CompetitionObject, CompetitionObject>(this)
+			Messenger.Default.Send(new RequestEvent<CompetitionObject, CompetitionObject>(this)
 			{
 			   Value = ActiveCompetition
 			});

@@ -22,7 +22,20 @@ namespace GaldeDex.ViewModel
     public sealed partial class DocumentViewModel : AvalonDocumentViewModel, ICompetitionDocumentContent
     {
         private SQLiteDB _db;
-        private IDeferrable _refreshCompetition;
+        private DeferredAction _refreshCompetition;
+        private ICompetitionModel _competition;
+        private CompetitionType _competitionLevel;
+        private IActivityDocumentContent _currentActivity;
+        private ObservableCollection<IActivityDocumentContent> _activities;
+        private CommandBindingCollection _commandBindings;
+        private ObservableCollection<OptionModel<CompetitionType>> _competitionLevelItems;
+        private string _defaultFileName;
+        private IDocumentFileModel _documentFile;
+        private bool _isModified;
+        private IActivityService _service;
+        private IEnvironmentService _environmentService;
+        private ILogService _log;
+        private IMessageBoxService _messageBoxService;
         public event InvokeWithAnimationEventHandler InvokeWithAnimation;
         /// <summary>
         /// Initialisiert eine neue Instanz der <see cref="DocumentViewModel"/>-Klasse.
@@ -37,6 +50,8 @@ namespace GaldeDex.ViewModel
         /// </summary>
         private void Init()
         {
+            _refreshCompetition = new DeferredAction(false, RefreshCompetition);
+            CollectOptions();
         }
 
         /// <summary>
@@ -80,11 +95,13 @@ namespace GaldeDex.ViewModel
                 if(_competitionLevel != value)
                 {
                     _competitionLevel = value;
+                    Competition.Type = (ulong)value;
                     // The level is written inside its own transaction before the change is
                     // announced. OnModified then flags the document as unsaved.
                     using(var transaction = DB.BeginTransaction())
                     {
                         SaveCompetition(transaction);
+                        transaction.Commit();
                     }
                     OnModified();
                     OnPropertyChanged(() => CompetitionLevel);
@@ -104,8 +121,16 @@ namespace GaldeDex.ViewModel
             set
             {
                 // The setter does not store the value. It only raises InvokeWithAnimation with the
-                // new and the current activity, and the handler performs the switch.
-                var e = new InvokeWithAnimationEventArgs(value, _currentActivity);
+                // new and the current activity, and the handler performs the switch by running
+                // the event's action.
+                var e = new InvokeWithAnimationEventArgs(value, _currentActivity)
+                {
+                    Action = () =>
+                    {
+                        _currentActivity = value;
+                        OnPropertyChanged(() => CurrentActivity);
+                    }
+                };
                 InvokeWithAnimation?.Invoke(this, e);
             }
         }
@@ -175,7 +200,7 @@ namespace GaldeDex.ViewModel
         /// <summary>
         /// Die Datenbank für dieses Dokument
         /// </summary>
-        public SQLiteDB DB => _db ?? (_db = new SQLiteDB());
+        public SQLiteDB DB => _db ?? (_db = new SQLiteDB("Data Source=" + Path.Combine(DocumentFile.InternalDir, DocumentFile.DataBaseName)));
         /// <summary>
         /// Dateipfad des derzeit angesehen Dokuments
         /// </summary>
@@ -183,15 +208,15 @@ namespace GaldeDex.ViewModel
         {
             get
             {
-                if(DocumentFile == null || DocumentFile.File == null)
+                if(DocumentFile == null || DocumentFile.IsNew)
                     return _defaultFileName;
-                return DocumentFile.File.Name;
+                return DocumentFile.FileName;
             }
             set
             {
                 // The default name can only be set while no file is attached. Once a file exists,
                 // its name wins and setting this throws.
-                if(DocumentFile == null || DocumentFile.File == null)
+                if(DocumentFile == null || DocumentFile.IsNew)
                     _defaultFileName = value;
                 else
                     throw new InvalidOperationException();
@@ -217,6 +242,10 @@ namespace GaldeDex.ViewModel
                 }
             }
         }
+        /// <summary>
+        /// Ob das Dokument gespeichert werden kann
+        /// </summary>
+        public bool CanSave { get; private set; }
         /// <summary>
         /// Sagt aus ob das Dokument in irgendeiner Form verändert wurde
         /// </summary>
@@ -244,10 +273,6 @@ namespace GaldeDex.ViewModel
         /// Service für Umgebungseinstellungen
         /// </summary>
         public IEnvironmentService EnvironmentService => _environmentService ?? (_environmentService = GetService<IEnvironmentService>());
-        /// <summary>
-        /// Imports service for documents
-        /// </summary>
-        private IImportService ImportService => _importService ?? (_importService = GetService<IImportService>());
         /// <summary>
         /// Service für das Protokollieren
         /// </summary>
@@ -301,14 +326,16 @@ namespace GaldeDex.ViewModel
             {
                 // Every competition property change is persisted straight away and then flags the
                 // document as modified.
-                using(DB.BeginTransaction())
+                using(var transaction = DB.BeginTransaction())
                 {
                     DB.UpdateOrInsertCompetition(Competition);
+                    transaction.Commit();
                 }
                 OnModified();
             }
             catch(Exception ex)
             {
+                LogService.Error(ex);
             }
         }
         /// <summary>
@@ -319,8 +346,8 @@ namespace GaldeDex.ViewModel
         private void DocumentFile_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             // Any change of the File property renames the document, so the title is rebuilt.
-            if((e.PropertyName == Binds.PropertyName<IDocumentFileModel>(m => m.File))
-                || (e.PropertyName == Binds.PropertyName<IDocumentFileModel>(m => m.File)))
+            if((e.PropertyName == DocumentFile.FileNamePropertyName)
+                || (e.PropertyName == DocumentFile.FilePathPropertyName))
                 UpdateTitle();
         }
         /// <summary>
@@ -362,9 +389,15 @@ namespace GaldeDex.ViewModel
             // The handler moves from the old competition to the new one, so only the current
             // competition can set IsModified.
             if(oldCompetition != null)
+            {
                 oldCompetition.Modified -= Competition_Modified;
+                oldCompetition.PropertyChanged -= Competition_PropertyChanged;
+            }
             if(Competition != null)
+            {
                 Competition.Modified += Competition_Modified;
+                Competition.PropertyChanged += Competition_PropertyChanged;
+            }
             OnPropertyChanged(() => Competition);
         }
 
@@ -424,7 +457,7 @@ namespace GaldeDex.ViewModel
         /// </summary>
         public string GetFilePath()
         {
-            return DocumentFile?.File?.FullName;
+            return DocumentFile == null || DocumentFile.IsNew ? null : DocumentFile.FilePath;
         }
         /// <summary>
         /// Methode zum Laden der benötigten Daten beim Öffnen eines <see cref="DocumentViewModel"/>.
@@ -435,7 +468,6 @@ namespace GaldeDex.ViewModel
             // file name must be set before UpdateTitle reads DocumentFile.File.Name.
             OpenOrCreateDataBase(args);
             LoadActivities(args);
-            TrySetDefaultFileName();
             UpdateTitle();
         }
         /// <summary>
@@ -444,10 +476,6 @@ namespace GaldeDex.ViewModel
         /// <param name="args">Die Animationsdaten.</param>
         private void LoadActivities(InvokeWithAnimationEventArgs args)
         {
-            // The activity to show first is read before loading. It is matched against the loaded
-            // activities at the end.
-            var competition_id = DocumentFile.FindInfo(InfoModel.GetStorageKey(InfoType.CurrentCompetition)).Value.Id64;
-
             var list = new List<IActivityDocumentContent>();
             using(DB.BeginTransaction())
             {
@@ -455,102 +483,37 @@ namespace GaldeDex.ViewModel
                 // inside the transaction instead of finishing the load.
                 args.Token.ThrowIfCancellationRequested();
 
-                var infos = DB.GetAllInfoModels(InfoType.LoadedActivity);
-                foreach(var info in infos)
+                var activityModels = DB.GetActivityModels(Competition.Id);
+
+                foreach(var model in activityModels)
                 {
-                    var fileId = info.Id64;
+                    args.Token.ThrowIfCancellationRequested();
+                    var activity = OpenActivity(model, args);
 
-                    var fileWorking = DB.FindFile(fileId);
-                    // The async lookup is awaited synchronously here, so the load stays on one
-                    // flow inside the open transaction.
-                    var lastVersion = DB.GetFileAppVersionAsync(fileId).Result;
-                    var versionDiff = InfoVersion.Current.CompareTo(lastVersion);
-                    // These are the difference kinds that count as incompatible. A file written by
-                    // a build whose Major or Build part differs is treated as possibly breaking.
-                    const int VersionTypeDiff = (int)(InfoVersion.DiffType.Major | InfoVersion.DiffType.Build);
-                    // The comparison result is a set of flags. Any overlap with the mask marks the
-                    // file. A revision-only difference leaves it as it is.
-                    if((versionDiff & VersionTypeDiff) != 0)
-                    {
-                        // new build, possible breaking changes
-                        fileWorking.KeepInTempFolder = true;
-                        MessageBoxService.Show("breaking");
-                    }
-                    string filePath;
-                    // Incompatible files, or files without stored data, are only written to the
-                    // temp folder. For fileId 42 the path is the system temp folder plus
-                    // "SR_Wettkampf_42.sr4wm". Path.GetTempPath already ends with a separator.
-                    if(fileWorking.KeepInTempFolder || fileWorking.Data == null)
-                    {
-                        filePath = Path.GetTempPath() + "SR_Wettkampf_" + fileId + ".sr4wm";
-                        File.WriteAllBytes(filePath, fileWorking.Data);
-                    }
-                    else
-                    {
-                        // The normal target path comes from the file record, which is passed by
-                        // ref. Its folder is created if missing, and any older copy is deleted
-                        // before the data is written.
-                        filePath = GaldeDex.Tools.Empty.FilePath(ref fileWorking);
-                        var di = new DirectoryInfo(Path.GetDirectoryName(filePath));
-                        if(!di.Exists)
-                            di.Create();
-                        var fi = new FileInfo(filePath);
-                        if(fi.Exists)
-                            fi.Delete();
-                        File.WriteAllBytes(filePath, fileWorking.Data);
-                    }
+                    list.Add(activity);
 
-                    var activityModels = DB.GetActivityModels(info.Competition_Id);
-
-                    foreach(var model in activityModels)
-                    {
-                        args.Token.ThrowIfCancellationRequested();
-                        var activity = OpenActivity(model, args);
-
-                        args.Token.ThrowIfCancellationRequested();
-
-                        var competitionModel = activity as ICompetitionDocumentContent;
-                        // The last loaded activity that carries a competition becomes this
-                        // document's competition. This also rewires the Modified subscription.
-                        if(competitionModel != null)
-                            Competition = competitionModel.Competition;
-
-                        list.Add(activity);
-
-                        args.Token.ThrowIfCancellationRequested();
-                        // Only activity types ordered before NoCompetitionActivity in the enum get
-                        // an "opened" timestamp.
-                        if(model.Type < ActivityType.NoCompetitionActivity)
-                            DB.AddNewTimestamp(activity.ActivityModel.Id64, DataObjects.TimeStamp.Type.CompetitionOpened);
-
-                        args.Token.ThrowIfCancellationRequested();
-                        activity.InvokeInitialize(args);
-                        args.Token.ThrowIfCancellationRequested();
-                    }
-
-                    info.File_Id = fileId;
-
-                    // Only the copy at the normal path is removed after loading. Temp-folder
-                    // copies of incompatible files stay on disk.
-                    if(!fileWorking.KeepInTempFolder && fileWorking.Data != null)
-                        File.Delete(filePath);
+                    args.Token.ThrowIfCancellationRequested();
+                    activity.Initialize(args);
+                    args.Token.ThrowIfCancellationRequested();
                 }
-                SaveAllMoldels();
             }
             // Activities are shown in their stored OrderBy order. SaveActivities writes each list
             // index back into OrderBy, so the order survives a reload.
-            Activities = new ObservableCollection<IActivityDocumentContent>(list.OrderBy(c => c.ActivityModel.OrderBy));
+            Activities = new ObservableCollection<IActivityDocumentContent>(list.OrderBy(c => c.Activity.Order));
             if(Activities.Any())
-                CurrentActivity = Activities.FirstOrDefault(c => c.ActivityModel.Id64 == competition_id);
+            {
+                _currentActivity = Activities.First();
+                OnPropertyChanged(() => CurrentActivity);
+            }
         }
 
         private void SaveActivities()
         {
             foreach(var item in Activities)
             {
-                item.ActivityModel.OrderBy = Activities.IndexOf(item);
-                DB.UpdateOrInsertActivity(item.ActivityModel);
-                item.SaveToBase();
+                item.Activity.Order = Activities.IndexOf(item);
+                DB.UpdateOrInsertActivity(item.Activity);
+                item.Save();
             }
         }
 
@@ -568,29 +531,15 @@ namespace GaldeDex.ViewModel
             // Everything below runs in one transaction, which is committed at the end. IsModified
             // is cleared only after the commit, so an exception leaves the document marked
             // unsaved.
-            DB.BeginTransaction();
-            DB.UpdateOrInsertInfo(ImportService.GetInfoModel(DBKey.SoftwareVersion, InfoType.Version));
-            var info = ImportService.GetInfoModel(DBKey.CompetiotnLevel, InfoType.Option);
-            info.Value = Competition.CompetitionType;
-            DB.UpdateOrInsertInfo(info);
-            DB.AddNewTimestamp(Key, DataObjects.TimeStamp.Type.FileSaved);
-
-            DB.UpdateOrInsertCompetition(Competition);
-
-            foreach(var content in Activities)
+            using(var transaction = DB.BeginTransaction())
             {
-                DB.UpdateOrInsertActivity(content.ActivityModel);
-                content.SaveToBase();
+                Competition.Type = (ulong)CompetitionLevel;
+                DB.UpdateOrInsertCompetition(Competition);
+
+                SaveActivities();
+
+                transaction.Commit();
             }
-
-            // A LoadedActivity record remembers the current activity. LoadActivities reads records
-            // of this type on the next open.
-            info = new InfoModel();
-            info.Set(InfoType.LoadedActivity, CurrentActivity.Id);
-            info.Competition_Id = Competition.Id;
-            DB.UpdateOrInsertInfo(info);
-
-            DB.CommitChanges();
             IsModified = false;
         }
         /// <summary>
@@ -601,7 +550,7 @@ namespace GaldeDex.ViewModel
         {
             if(IsModified)
             {
-                var messageResult = MessageBoxService.Show("Save Malnahme dokument?", "Stil!", MessageButton.YesNoCancel, MessageIcon.Question);
+                var messageResult = MessageBoxService.Show("Save Malnahme dokument?", "Stil!", MessageButton.YesNoCancel, MessageIcon.Question, MessageResult.Yes);
                 switch(messageResult)
                 {
                     case MessageResult.Yes:
@@ -623,15 +572,9 @@ namespace GaldeDex.ViewModel
         /// </summary>
         public override void OnDestroy()
         {
-            // The database is disposed before the help files are deleted.
+            // The database is disposed before the document's temporary files are deleted.
             DB.Dispose();
-
-            if(DocumentFile.File != null)
-                foreach(var file in DocumentFile.GetHelpFiles())
-                {
-                    if(file != null)
-                        file.Delete();
-                }
+            DocumentFile.Release();
         }
 
         /// <summary>
@@ -641,86 +584,9 @@ namespace GaldeDex.ViewModel
         /// <param name="args">Animationsdaten</param>
         private IActivityDocumentContent OpenActivity(IActivityModel model, InvokeWithAnimationEventArgs args)
         {
-            IActivityDocumentContent activity = null;
-
-            if(model.Type == ActivityType.ImFoLAActivity)
-            {
-                activity = new ImFoLADocumentViewModel();
-            }
-            else if(model.Type == ActivityType.MajorActivity)
-            {
-                activity = new MajorDocumentViewModel();
-            }
-            else if(model.Type == ActivityType.MinorActivity)
-            {
-                activity = new MinorDocumentViewModel();
-            }
-            else if(model.Type == ActivityType.NoCompetitionActivity)
-            {
-                activity = new NoCompetitionDocumentViewModel();
-            }
-            else if(model.Type == ActivityType.PhotoFinishActivity)
-            {
-                activity = new PhotoFinishDocumentViewModel();
-            }
-            else if(model.Type == ActivityType.PoomsaeActivity)
-            {
-                activity = new PoomsaeDocumentViewModel();
-            }
-            else if(model.Type == ActivityType.SelfDefenceActivity)
-            {
-                activity = new SelfDefenceDocumentViewModel();
-            }
-            else if(model.Type == ActivityType.TimesChallengeActivity)
-            {
-                activity = new TimesChallengeDocumentViewModel();
-            }
-            else if(model.Type == ActivityType.TimesChallengeTeamActivity)
-            {
-                activity = new TimesChallengeTeamDocumentViewModel();
-            }
-            else
-            {
-                throw new ArgumentOutOfRangeException(nameof(model));
-            }
+            var activity = ActivityService.CreateActivityViewModel(model);
+            ((ISupportParentViewModel)activity).ParentViewModel = this;
             return activity;
-        }
-        /// <summary>
-        /// Die Transaction hinzufügen
-        /// </summary>
-        /// <param name="activity_id">Aktivitätsschlüssel</param>
-        /// <param name="args">EventArgs</param>
-        private void OpenActivity(long activity_id, InvokeWithAnimationEventArgs args)
-        {
-            Tuple<GaldeDex.Data.Model.ActivityString, int> ss_orderby;
-            string dictFilePath = null;
-            // If loading is cancelled, the dictionary file is deleted as soon as its path is
-            // known. The callback reads the variable when it runs, not when it is registered.
-            args.Token.Register(() =>
-            {
-                if(!String.IsNullOrWhiteSpace(dictFilePath))
-                    if(File.Exists(dictFilePath))
-                        File.Delete(dictFilePath);
-            });
-
-            using(var db = new SQLiteDB())
-            {
-                using(db.BeginTransaction())
-                {
-                    ss_orderby = db.GetActivityString(activity_id);
-                    dictFilePath = ss_orderby.Item1.DictFilePath;
-
-                    // On cancellation the method returns quietly instead of validating. The
-                    // registered callback handles the cleanup.
-                    if(args.Token.IsCancellationRequested)
-                        return;
-                    if((ss_orderby.Item1.Str == null) || String.IsNullOrWhiteSpace(ss_orderby.Item1.Type))
-                        throw new ArgumentException();
-                }
-            }
-            // A dictionary file path is required and must exist once the record has been read.
-            if(String.IsNullOrWhiteSpace(dictFilePath) || !File.Exists(dictFilePath))
-                throw new FileNotFoundException();
         }
         /// <summary>
         /// Die Datenbank öffnen bzw erzeugen und In den Instanzpeicher laden
@@ -734,104 +600,43 @@ namespace GaldeDex.ViewModel
             if(args == null)
                 throw new ArgumentException();
 
-            // This branch is taken only when the document already exists on disk. Otherwise a
-            // fresh database is initialised.
-            if(DocumentFile.File != null && File.Exists(DocumentFile.File.FullName))
+            // The document's own temporary folder holds its database; an existing document is
+            // extracted there and brought to the current form.
+            DocumentFile.Initialize();
+            using(var transaction = DB.BeginTransaction())
             {
-                using(DB.BeginTransaction())
+                if(!DocumentFile.IsNew)
+                    DB.CheckVersion();
+                args.Token.ThrowIfCancellationRequested();
+                Competition = DB.GetCompetitionModel();
+                if(Competition == null)
                 {
-                    // The log is written next to the document, in the same folder. It is only
-                    // active when the environment requests local saving.
-                    LogService.LogFile = Path.GetDirectoryName(DocumentFile.File.FullName) + @"\wettkampfschein.log";
-                    LogService.Activated = EnvironmentService.Instance.LocalSave;
+                    // A new document gets its competition row.
+                    Competition = new CompetitionModel();
+                    DB.UpdateOrInsertCompetition(Competition);
+                }
+                _competitionLevel = (CompetitionType)Competition.Type;
+                transaction.Commit();
+            }
+        }
 
-                    LogService.WriteNewLine("DB geöffnet Pfad=" + DocumentFile.File.FullName);
-                    var getver = DB.GetKeyInfo(DBKey.SoftwareVersion);
-                    // Both versions start from the value stored under the software-version key.
-                    // From here on, createVersion is the version the file was made with and
-                    // currentVersion is the version used for the checks below.
-                    Version currentVersion, createVersion = currentVersion = new Version(getver.Value);
-                    // A version record with Competition_Id 0 is one written without a competition.
-                    // A new document writes exactly that (see the else branch below), so this flag
-                    // tells such files apart from files whose version record belongs to a
-                    // competition.
-                    bool createVersionInDB = (getver.Competition_Id == 0);
-                    LogService.WriteNewLine("Angelegt mit Programmversion=" + createVersion.ToString(3));
-                    // Files older than 0.6.0 get an explanatory legend of the stored keys in their
-                    // log, so the log can be read without the program.
-                    if(currentVersion < new Version(0, 6, 0))
-                    {
-                        LogService.WriteNewLine(@"Protokollierung aktiviert.
-1.0.0 info:
-datafiles -> Dateien mit Wertungsdaten. Markiert.
-textfiles -> Dateien mit text/plan. Ebenfalls Markiert.
-schoolclassfiles -> Dateien mit Klassendaten;
-schoolname -> Schulname
-group -> Gruppenname
-refereespeechfile -> Datei mit Schiedsrichteransprachetexten
-finalref -> Bestätigter Schiedsrichter
-head -> 3. Schiedsrichter
-pref -> 5. Schiedsrichter
-showhistoryfile -> Anzeigenhistory
-shoeslot -> Zeit Zuschauer ziehen Schuhe aus
-protocol -> Wettkampfphase
-workingfiletemp -> Daten&Pläne. Nicht gespeichert.
-workingfile -> Daten&Pläne. Gespeichert.
-datafile -> Wertungsliste. Nicht gespeichert.
-mygroup -> aktuelle Gruppennamen.
-timestamp -> Auswertung.
-currentsched -> Plan.
-comptype -> Gruppentyp.
-opentype -> nicht beendete Wettkämpfe.
-reopentype -> Protokollierung für Schiedsrichterwertungsprotokollierung.");
-                    }
-                    LogService.WriteNewLine("Version=" + currentVersion.ToString(3));
-                    if(createVersion > currentVersion)
-                        LogService.WriteNewLine("Protokoll legacy");
-                    args.Token.ThrowIfCancellationRequested();
-                    // Only files older than 0.6.0 get a version backfilled. It is written only
-                    // when no competition-free version record exists and a competition is already
-                    // loaded.
-                    if(currentVersion < new Version(0, 6, 0))
-                    {
-                        if(!createVersionInDB & (Competition != null))
-                        {
-                            try
-                            {
-                                createVersion = GetCreateVersion(DocumentFile.File.FullName);
-                            }
-                            catch(Exception exc)
-                            {
-                                args.Token.ThrowIfCancellationRequested();
-                                MessageBoxService.ShowWarning("Die Datei hat keine Versionsnummer der Programmversion!\r\nSchlage Notlösung vor.", Resources.Warning);
-                                // This fallback is used when the creating version cannot be read
-                                // from the file. World-championship levels are recorded as 2.1 and
-                                // all others as 2.0, so later loads find a version record for this
-                                // competition.
-                                createVersion = Competition.CompetitionLevel.EqualWorldChampionship()
-                                                ? new Version(2, 1)
-                                                : new Version(2, 0);
-                            }
-                            args.Token.ThrowIfCancellationRequested();
-                            // The version and the level are stored against this competition's id.
-                            // The next open then reads them here instead of asking again.
-                            DB.UpdateOrInsertInfo(new InfoModel { Competition_Id = Competition.Id, Key = (long)DBKey.SoftwareVersion, Value = createVersion.ToString() });
-                            DB.UpdateOrInsertInfo(new InfoModel { Competition_Id = Competition.Id, Key = (long)DBKey.CompetiotnLevel, Value = Competition.CompetitionLevel.ToString() });
-                        }
-                    }
-                    DB.CommitChanges();
-                }
-            }
-            else
-            {
-                using(DB.BeginTransaction())
-                {
-                    // A new document is stamped with the running assembly's version and no
-                    // competition id. A later open of this file therefore sees Competition_Id 0.
-                    DB.UpdateOrInsertInfo(new InfoModel { Key = (long)DBKey.SoftwareVersion, Value = typeof(DocumentViewModel).Assembly.GetName().Version.ToString() });
-                    DB.CommitChanges();
-                }
-            }
+        /// <summary>
+        /// Der Pfad, unter dem das Dokument gespeichert werden soll; null, wenn der Dialog abgebrochen wurde.
+        /// </summary>
+        private string GetSaveFile()
+        {
+            var dialog = GetService<ISaveFileDialogService>();
+            return dialog.ShowDialog() ? dialog.GetFullFileName() : null;
+        }
+
+        private void OnPropertyChanged<T>(System.Linq.Expressions.Expression<Func<T>> expression)
+        {
+            RaisePropertyChanged(expression);
+        }
+
+        private void OnPropertyChanged(string propertyName)
+        {
+            RaisePropertyChanged(propertyName);
         }
 
         /// <summary>
@@ -858,6 +663,7 @@ reopentype -> Protokollierung für Schiedsrichterwertungsprotokollierung.");
             else
             {
                 SaveToDataBase();
+                DocumentFile.Save();
                 return true;
             }
         }
@@ -874,11 +680,10 @@ reopentype -> Protokollierung für Schiedsrichterwertungsprotokollierung.");
                 var dir = Path.GetDirectoryName(filePath);
                 if(!Directory.Exists(dir))
                     Directory.CreateDirectory(dir);
-                // The file is attached before calling Save. Save then finds a path and writes
-                // directly instead of opening the dialog again.
-                DocumentFile.File = new FileInfo(filePath);
-                var result = Save();
-                return result;
+                // The database is written, then zipped to the new path.
+                SaveToDataBase();
+                DocumentFile.SaveAs(filePath);
+                return true;
             }
             // A cancelled dialog returns false, which makes OnClose cancel the close.
             return false;
@@ -893,26 +698,17 @@ reopentype -> Protokollierung für Schiedsrichterwertungsprotokollierung.");
                 return;
             foreach(var activity in Activities)
             {
-                activity.SaveToBase();
+                activity.Save();
             }
-        }
-        /// <summary>
-        /// Trägt, wenn er noch nicht gefüllt ist den Dateinamen ein
-        /// </summary>
-        private void TrySetDefaultFileName()
-        {
-            // A new document gets a suggested file in the save directory, based on
-            // DefaultFileName, so the title and later saves always have a name.
-            if(DocumentFile.File == null)
-                DocumentFile.File = new FileInfo(SuggestFile(GetSaveDir(), DefaultFileName));
         }
         /// <summary>
         /// Aktualisiert den Titel des Dokuments.
         /// </summary>
         private void UpdateTitle()
         {
-            // For "Cup.sr4wm" the title becomes "Cup - " followed by the application name.
-            Title = String.Concat(Path.GetFileNameWithoutExtension(DocumentFile.File.Name), " - ", Resources.App);
+            // For "Cup.zip" the title becomes "Cup - " followed by the application name.
+            Title = String.Concat(DocumentFile.FileName, " - ", typeof(DocumentViewModel).Assembly.GetName().Name);
+            OnPropertyChanged(TitlePropertyName);
         }
         /// <summary>
         /// Ändert den Wettkampflevel.
@@ -931,8 +727,8 @@ reopentype -> Protokollierung für Schiedsrichterwertungsprotokollierung.");
                 CompetitionLevelItems = new ObservableCollection<OptionModel<CompetitionType>>();
             else
                 CompetitionLevelItems.Clear();
-            foreach(var item in CompetitionTypeExtensions.GetItems())
-                CompetitionLevelItems.Add(item);
+            foreach(var item in EnumExtensions.GetValues<CompetitionType>())
+                CompetitionLevelItems.Add(new OptionModel<CompetitionType> { Title = item.GetDescription(), Value = item });
         }
         /// <summary>
         /// Speichert die Competition
@@ -940,9 +736,7 @@ reopentype -> Protokollierung für Schiedsrichterwertungsprotokollierung.");
         /// <param name="transaction">Die Transaction.</param>
         private void SaveCompetition(SQLiteDBTransaction transaction)
         {
-            // The async write is waited on, so the competition is stored before the caller
-            // continues.
-            transaction.UpdateOrInsertCompetitionAsync(Competition).Wait();
+            DB.UpdateOrInsertCompetition(Competition);
         }
     }
 }

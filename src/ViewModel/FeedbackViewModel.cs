@@ -83,15 +83,14 @@ namespace GaldeDex.ViewModel
         {
             // Only a change of the service's Errors list counts as the end of a send; other
             // property changes are ignored.
-            if (e.PropertyName == Var.PropertyNameSet<IFeedbackService>(x => x.Errors))
+            if (e.PropertyName == ExpressionUtils.GetPropertyName<IFeedbackService>(x => x.Errors))
             {
-                // An empty error list after sending means success: the form closes and the
-                // translation screen is shown before the confirmation box.
+                // An empty error list after sending means success: the form closes before the
+                // confirmation box.
                 if (FeedbackService.Errors.Count == 0)
                 {
                     Close();
-                    Navigate(Var.PropertyNameSet<MainWindowViewModel>(x => x.TranslationProcess), null, null);
-                    ShowMessageBox(Resources.Success, Resources.Success_Feedback_Message,
+                    ShowMessageBox(Resources.Feedback, Resources.YourMessageHasBeenSent,
                                    MessageBoxButton.OK, MessageBoxImage.Information);
                 }
                 else
@@ -161,7 +160,7 @@ namespace GaldeDex.ViewModel
 
         string IDataErrorInfo.Error
         {
-            get { return FeedbackService.Errors.ToString(Environment.NewLine); }
+            get { return string.Join(Environment.NewLine, FeedbackService.Errors); }
         }
 
         string IDataErrorInfo.this[string columnName]

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
+using System.Windows;
 using System.Windows.Input;
 
 using DevExpress.Mvvm;
@@ -14,6 +15,7 @@ using GaldeDex.MVVM;
 using GaldeDex.Services;
 using GaldeDex.Data;
 using GaldeDex.Model;
+using GaldeDex.DataObjects.Json.Get;
 using SQLiteDBParameter = System.Data.SQLite.SQLiteParameter;
 
 namespace GaldeDex.ViewModel
@@ -31,6 +33,26 @@ namespace GaldeDex.ViewModel
 
 		private void Init()
 		{
+			AboutCommand = new DelegateCommand(About);
+			CheckForUpdatesCommand = new DelegateCommand(CheckForUpdates, CanCheckForUpdates);
+			ClosedCommand = new DelegateCommand<EventArgs>(Closed);
+			CloseFileCommand = new DelegateCommand(CloseFile, CanCloseFile);
+			ClosingCommand = new DelegateCommand<CancelEventArgs>(Closing);
+			ContentRenderedCommand = new DelegateCommand<EventArgs>(ContentRendered);
+			ExitCommand = new DelegateCommand(Exit, CanExit);
+			FeedbackCommand = new DelegateCommand(Feedback, CanFeedback);
+			InstallNewVersionCommand = new DelegateCommand(InstallNewVersion, CanInstallNewVersion);
+			LoadedCommand = new DelegateCommand<RoutedEventArgs>(Loaded);
+			LoginCommand = new DelegateCommand(Login);
+			NewCompetitionCommand = new DelegateCommand(NewCompetition, CanNewCompetition);
+			NewFileCommand = new DelegateCommand(NewFile, CanNewFile);
+			OpenFileCommand = new DelegateCommand(OpenFile, CanOpenFile);
+			OptionsCommand = new DelegateCommand(Options);
+			SaveFileCommand = new DelegateCommand(SaveFile, CanSaveFile);
+			SaveFileAsCommand = new DelegateCommand(SaveFileAs, CanSaveFileAs);
+
+			Languages = new ObservableCollection<IMenuItem>();
+			UpdateLanguages();
 		}
 
 		#endregion
@@ -73,7 +95,18 @@ namespace GaldeDex.ViewModel
 
 		public ICommand SaveFileAsCommand { get; set; }
 
-		public IDockManagerViewModel DockManagerViewModel { get; set; }
+		public IDockManagerViewModel DockManagerViewModel
+		{
+			get { return _dockManagerViewModel; }
+			set
+			{
+				var oldDockManagerViewModel = _dockManagerViewModel;
+				_dockManagerViewModel = value;
+				OnDockManagerViewModelChanged(oldDockManagerViewModel);
+			}
+		}
+
+		private IDockManagerViewModel _dockManagerViewModel;
 
 		public bool IsInDebugMode
 		{
@@ -151,15 +184,12 @@ namespace GaldeDex.ViewModel
 		private void Closed(EventArgs arg)
 		{
 			SessionService.Logout();
-
-			var name = SessionService.Session.UserName;
-			LogService.LogInfoFormat("Close Tkd Draw -userName username='{0}'", name);
 		}
 
 		private void Closing(System.ComponentModel.CancelEventArgs arg)
 		{
 			SaveOpenedFiles();
-			DockManagerViewModel.Closing();
+			DockManagerViewModel.CloseAll(arg);
 
 			FeedbackService.Dispose();
 		}
@@ -208,6 +238,9 @@ namespace GaldeDex.ViewModel
 
 		private void About()
 		{
+			var viewModel = new AboutViewModel();
+			viewModel.Initialize();
+			GetService<IWindowService>("aboutDialog").Show(viewModel, null, this);
 		}
 
 		private void CheckForUpdates()
@@ -257,210 +290,42 @@ namespace GaldeDex.ViewModel
 
 		private bool CanSaveFile()
 		{
-			return DockManagerViewModel.ActiveDocument != null && (DockManagerViewModel.ActiveDocument.Contents is ICompetitionDocumentContent || DockManagerViewModel.ActiveDocument.Contents is IStreamDocumentContent) && DockManagerViewModel.ActiveDocument.IsModified;
+			return DockManagerViewModel.ActiveDocument != null && DockManagerViewModel.ActiveDocument.IsModified;
 		}
 
 		private bool CanSaveFileAs()
 		{
-			return DockManagerViewModel.ActiveDocument != null && (DockManagerViewModel.ActiveDocument.Contents is ICompetitionDocumentContent || DockManagerViewModel.ActiveDocument.Contents is IStreamDocumentContent);
+			return DockManagerViewModel.ActiveDocument != null;
 		}
 
 		private void CloseFile()
 		{
-			if (DockManagerViewModel.ActiveDocument.Contents is ICompetitionDocumentContent)
-			{
-				(DockManagerViewModel.ActiveDocument.Contents as ICompetitionDocumentContent).RemoveFromDB(SessionService.Session.UserID);
-				SessionService.Session.RemoveOpenedCompetitionFilePath((DockManagerViewModel.ActiveDocument.Contents as ICompetitionDocumentContent).FilePath);
-				DockManagerViewModel.OpenedFiles.Remove(DockManagerViewModel.ActiveDocument);
-			}
-
-			if (DockManagerViewModel.ActiveDocument.Contents is IStreamDocumentContent)
-			{
-				DockManagerViewModel.OpenedFiles.Remove(DockManagerViewModel.ActiveDocument);
-			}
+			var document = DockManagerViewModel.ActiveDocument;
+			SessionService.Session.RemoveOpenedCompetitionFilePath(document.GetFilePath());
+			DockManagerViewModel.Close(document);
 		}
 
+		/// <summary>
+		///   Makes a new competition document; setup fills it before it is shown.
+		/// </summary>
 		private void CreateNewFile(Action<ICompetitionDocumentContent> setup)
 		{
-			var viewModel = new CompetitionsViewModel(SessionService.Session.UserID, true);
-			viewModel.CompetitionCreated += document =>
-			{
-				var transaction = new SQLiteDBTransaction();
-
-				transaction.ExecuteNonQuery(@"INSERT INTO tblOptions (CountryName, FederationName, CountryCode, FontName, FontSize) 
-																				      VALUES (@CountryName, @FederationName, @CountryCode, @FontName, @FontSize)",
-																				new SQLiteDBParameter("@CountryName", AppConfigurationContext.Tkd.Competition.General.Organization.CountryName),
-																				new SQLiteDBParameter("@FederationName", AppConfigurationContext.Tkd.Competition.General.Organization.FederationName),
-																				new SQLiteDBParameter("@CountryCode", AppConfigurationContext.Tkd.Competition.General.Organization.CountryCode),
-																				new SQLiteDBParameter("@FontName", AppConfigurationContext.Tkd.Competition.ProtocolsForms.ProtocolForm.FontName),
-																				new SQLiteDBParameter("@FontSize", AppConfigurationContext.Tkd.Competition.ProtocolsForms.ProtocolForm.FontSize));
-
-				transaction.ExecuteNonQuery(@"INSERT INTO tblEvents (EventID, EventName, LocationID, StartDate, EndDate) 
-																						 VALUES (@EventID, 
-																										@EventName, 
-																										@LocationID, 
-																										@StartDate, 
-																										@EndDate)", 
-																						new SQLiteDBParameter("@EventID", AppConfigurationContext.Tkd.Competition.General.EventInformation.EventID),
-																						new SQLiteDBParameter("@EventName", AppConfigurationContext.Tkd.Competition.General.EventInformation.EventName),
-																						new SQLiteDBParameter("@LocationID", AppConfigurationContext.Tkd.Competition.General.EventInformation.LocationID),
-																						new SQLiteDBParameter("@StartDate", AppConfigurationContext.Tkd.Competition.General.EventInformation.StartDate),
-																						new SQLiteDBParameter("@EndDate", AppConfigurationContext.Tkd.Competition.General.EventInformation.EndDate));
-
-				transaction.ExecuteNonQuery(@"UPDATE osTzRes.tblEvents SET EventID = @EventID WHERE (EventID = '0')",
-					new SQLiteDBParameter("@EventID", AppConfigurationContext.Tkd.Competition.General.EventInformation.EventID));
-
-				#region Location
-
-				transaction.ExecuteNonQuery(@"INSERT INTO tblLocations (Country, Province, City, Gym) 
-																							  VALUES (@Country, @Province, @City, @Gym)",
-					new SQLiteDBParameter("@Country", AppConfigurationContext.Tkd.Competition.General.EventInformation.LocationData.County),
-					new SQLiteDBParameter("@Province", AppConfigurationContext.Tkd.Competition.General.EventInformation.LocationData.Province),
-					new SQLiteDBParameter("@City", AppConfigurationContext.Tkd.Competition.General.EventInformation.LocationData.City),
-					new SQLiteDBParameter("@Gym", AppConfigurationContext.Tkd.Competition.General.EventInformation.LocationData.Gym));
-
-				var LocationID = transaction.ExecuteScalar("SELECT last_insert_rowid()").ToString();
-
-				transaction.ExecuteNonQuery(@"UPDATE tblEvents SET LocationID = @LocationID WHERE (EventID = @EventID)",
-					new SQLiteDBParameter("@LocationID", LocationID),
-					new SQLiteDBParameter("@EventID", AppConfigurationContext.Tkd.Competition.General.EventInformation.EventID));
-
-				transaction.ExecuteNonQuery(@"UPDATE tblOptions SET EventID = @EventID, LocationID = @LocationID ",
-					new SQLiteDBParameter("@EventID", AppConfigurationContext.Tkd.Competition.General.EventInformation.EventID),
-					new SQLiteDBParameter("@LocationID", LocationID));
-
-				#endregion
-
-				#region Officials
-
-				#region Jury Officials
-
-				foreach (var item in AppConfigurationContext.Tkd.Competition.General.JuryOfficials)
-				{
-					transaction.ExecuteNonQuery(@"INSERT INTO tblJuryOfficials (EventID,
-																							  FunctionCode,
-																							  Country,
-																							  FederationName,
-																							  CompetitionCategory, 
-																							  CompetitionDivision,
-																							  JuryOfficialPrefix, 
-																							  JuryOfficialFirstName, 
-																							  JuryOfficialMiddleName, 
-																							  JuryOfficialLastName, 
-																							  JuryOfficialSuffix, 
-																							  JuryOfficialDegree,
-																							  JuryOfficialIDNumber)  
-																							  VALUES(@EventID,
-																									  @FunctionCode,
-																								  @Country,
-																									  @FederationName,
-																									  @CompetitionCategory,
-																									  @CompetitionDivision,
-																									  @JuryOfficialPrefix, 
-																									  @JuryOfficialFirstName, 
-																									  @JuryOfficialMiddleName, 
-																									  @JuryOfficialLastName,  
-																									  @JuryOfficialSuffix, 
-																									  @JuryOfficialDegree,
-																									  @JuryOfficialIDNumber)",
-						new SQLiteDBParameter("@EventID", AppConfigurationContext.Tkd.Competition.General.EventInformation.EventID),
-						new SQLiteDBParameter("@FunctionCode", item.FunctionCode),
-						new SQLiteDBParameter("@Country", item.CountryCode),
-						new SQLiteDBParameter("@FederationName", item.FederationName),
-						new SQLiteDBParameter("@CompetitionCategory", item.Category),
-						new SQLiteDBParameter("@CompetitionDivision", item.Division),
-						new SQLiteDBParameter("@JuryOfficialPrefix", item.Prefix),
-						new SQLiteDBParameter("@JuryOfficialFirstName", item.FirstName),
-						new SQLiteDBParameter("@JuryOfficialMiddleName", item.MiddleName),
-						new SQLiteDBParameter("@JuryOfficialLastName", item.LastName),
-						new SQLiteDBParameter("@JuryOfficialSuffix", item.Suffix),
-						new SQLiteDBParameter("@JuryOfficialDegree", item.Degree),
-						new SQLiteDBParameter("@JuryOfficialIDNumber", item.IDNumber));
-
-					item.RoundID = transaction.ExecuteScalar("SELECT last_insert_rowid()").ToString();
-				}
-
-				#region Recorders
-
-				transaction.ExecuteNonQuery(@"INSERT INTO tblOfficials (JuryOfficialID, EventID, Status, FunctionCode, FunctionID, ReportType, Country, ReportDate) 
-																							  VALUES (@JuryOfficialID, @EventID, @Status, @FunctionCode, @FunctionID, @ReportType, @Country, @ReportDate)",
-																			new SQLiteDBParameter("@JuryOfficialID", AppConfigurationContext.Tkd.Competition.General.JuryOfficials.FirstOrDefault(fod => fod.FunctionCode == Functions.AWARD_RECORDER).RoundID),
-																			new SQLiteDBParameter("@EventID", AppConfigurationContext.Tkd.Competition.General.Organization.CountryCode),
-																			new SQLiteDBParameter("@Status", AppConfigurationContext.Tkd.Competition.General.Organization.FederationName),
-																			new SQLiteDBParameter("@FunctionCode", Functions.AWARD_RECORDER),
-																			new SQLiteDBParameter("@FunctionID", AppConfigurationContext.Tkd.Competition.ProtocolsForms.ProtocolForm.FontName),
-																			new SQLiteDBParameter("@ReportType", AppConfigurationContext.Tkd.Competition.General.Recorders.ReportType),
-																			new SQLiteDBParameter("@Country", AppConfigurationContext.Tkd.Competition.General.Recorders.Country),
-																			new SQLiteDBParameter("@ReportDate", AppConfigurationContext.Tkd.Competition.General.Recorders.ReportDate));
-
-				transaction.ExecuteNonQuery(@"INSERT INTO tblOfficials (JuryOfficialID, EventID, Status, FunctionCode, FunctionID, ReportType, Country, ReportDate) 
-																							  VALUES (@JuryOfficialID, @EventID, @Status, @FunctionCode, @FunctionID, @ReportType, @Country, @ReportDate)",
-					new SQLiteDBParameter("@JuryOfficialID", AppConfigurationContext.Tkd.Competition.General.JuryOfficials.FirstOrDefault(PreJury => PreJury.FunctionCode == Functions.PRE_JURY).RoundID),
-					new SQLiteDBParameter("@EventID", AppConfigurationContext.Tkd.Competition.General.Organization.CountryCode),
-					new SQLiteDBParameter("@Status", AppConfigurationContext.Tkd.Competition.General.Organization.FederationName),
-					new SQLiteDBParameter("@FunctionCode", Functions.PRE_JURY),
-					new SQLiteDBParameter("@FunctionID", AppConfigurationContext.Tkd.Competition.ProtocolsForms.ProtocolForm.FontName),
-					new SQLiteDBParameter("@ReportType", AppConfigurationContext.Tkd.Competition.General.Recorders.ReportType),
-					new SQLiteDBParameter("@Country", AppConfigurationContext.Tkd.Competition.General.Recorders.Country),
-					new SQLiteDBParameter("@ReportDate", AppConfigurationContext.Tkd.Competition.General.Recorders.ReportDate));
-
-				transaction.ExecuteNonQuery(@"INSERT INTO tblOfficials (JuryOfficialID, EventID, Status, FunctionCode, FunctionID, ReportType, Country, ReportDate)  
-																			  VALUES (@JuryOfficialID, @EventID, @Status, @FunctionCode, @FunctionID, @ReportType, @Country, @ReportDate)",
-					new SQLiteDBParameter("@JuryOfficialID", AppConfigurationContext.Tkd.Competition.General.JuryOfficials.FirstOrDefault(T1 => T1.FunctionCode == Functions.TIME_KEEPER_1).RoundID),
-					new SQLiteDBParameter("@EventID", AppConfigurationContext.Tkd.Competition.General.Organization.CountryCode),
-					new SQLiteDBParameter("@Status", AppConfigurationContext.Tkd.Competition.General.Organization.FederationName),
-					new SQLiteDBParameter("@FunctionCode", Functions.TIME_KEEPER_1),
-					new SQLiteDBParameter("@FunctionID", AppConfigurationContext.Tkd.Competition.ProtocolsForms.ProtocolForm.FontName),
-					new SQLiteDBParameter("@ReportType", AppConfigurationContext.Tkd.Competition.General.Recorders.ReportType),
-					new SQLiteDBParameter("@Country", AppConfigurationContext.Tkd.Competition.General.Recorders.Country),
-					new SQLiteDBParameter("@ReportDate", AppConfigurationContext.Tkd.Competition.General.Recorders.ReportDate));
-
-				transaction.ExecuteNonQuery(@"INSERT INTO tblOfficials (JuryOfficialID, EventID, Status, FunctionCode, FunctionID, ReportType, Country, ReportDate) 
-																							  VALUES (@JuryOfficialID, @EventID, @Status, @FunctionCode, @FunctionID, @ReportType, @Country, @ReportDate)",
-					new SQLiteDBParameter("@JuryOfficialID", AppConfigurationContext.Tkd.Competition.General.JuryOfficials.FirstOrDefault(fod => fod.FunctionCode == Functions.TIME_KEEPER_2).RoundID),
-					new SQLiteDBParameter("@EventID", AppConfigurationContext.Tkd.Competition.General.Organization.CountryCode),
-					new SQLiteDBParameter("@Status", AppConfigurationContext.Tkd.Competition.General.Organization.FederationName),
-					new SQLiteDBParameter("@FunctionCode", Functions.TIME_KEEPER_2),
-					new SQLiteDBParameter("@FunctionID", AppConfigurationContext.Tkd.Competition.ProtocolsForms.ProtocolForm.FontName),
-					new SQLiteDBParameter("@ReportType", AppConfigurationContext.Tkd.Competition.General.Recorders.ReportType),
-					new SQLiteDBParameter("@Country", AppConfigurationContext.Tkd.Competition.General.Recorders.Country),
-					new SQLiteDBParameter("@ReportDate", AppConfigurationContext.Tkd.Competition.General.Recorders.ReportDate));
-
-				transaction.ExecuteNonQuery(@"INSERT INTO tblOfficials (JuryOfficialID, EventID, Status, FunctionCode, FunctionID, ReportType, Country, ReportDate) 
-																			  VALUES (@JuryOfficialID, @EventID, @Status, @FunctionCode, @FunctionID, @ReportType, @Country, @ReportDate)",
-					new SQLiteDBParameter("@JuryOfficialID", AppConfigurationContext.Tkd.Competition.General.JuryOfficials.FirstOrDefault(fod => fod.FunctionCode == Functions.TIME_KEEPER_3).RoundID),
-					new SQLiteDBParameter("@EventID", AppConfigurationContext.Tkd.Competition.General.Organization.CountryCode),
-					new SQLiteDBParameter("@Status", AppConfigurationContext.Tkd.Competition.General.Organization.FederationName),
-					new SQLiteDBParameter("@FunctionCode", Functions.TIME_KEEPER_3),
-					new SQLiteDBParameter("@FunctionID", AppConfigurationContext.Tkd.Competition.ProtocolsForms.ProtocolForm.FontName),
-					new SQLiteDBParameter("@ReportType", AppConfigurationContext.Tkd.Competition.General.Recorders.ReportType),
-					new SQLiteDBParameter("@Country", AppConfigurationContext.Tkd.Competition.General.Recorders.Country),
-					new SQLiteDBParameter("@ReportDate", AppConfigurationContext.Tkd.Competition.General.Recorders.ReportDate));
-
-				#endregion
-
-				#endregion
-
-				#endregion
-
-					document.FilePath = FilePath(document);
-					document.Load(transaction);
-					SessionService.Session.AddOpenedCompetitionFilePath((String)document.FilePath);
-					DockManagerViewModel.OpenedFiles.Add(new DocumentViewModel() { Document = new DocumentViewModel.DocumentObject() { Title = document.Title, Contents = document } });
-					DockManagerViewModel.ActiveDocument = new DocumentViewModel() { Document = new DocumentViewModel.DocumentObject() { Title = document.Title, Contents = document } };
-
-					viewModel.Close();
-			};
-
-			setup(viewModel);
-			viewModel.Open();
+			var document = new DocumentViewModel() { DocumentFile = new DocumentFileModel() };
+			document.DefaultFileName = document.DocumentFile.FileName;
+			Open(document);
+			setup(document);
 		}
 
-		private string FilePath(ICompetitionDocumentContent d)
+		/// <summary>
+		///   Initializes the document (its database and activities) and shows it as the active one.
+		/// </summary>
+		private void Open(DocumentViewModel document)
 		{
-			return DockManagerViewModel.OpenedFiles.Any(oo => oo.Document.Contents is ICompetitionDocumentContent && (oo.Document.Contents as ICompetitionDocumentContent).EventID == d.EventID)
-				? AppConfigurationContext.Configuration.CompetitionsFullFileName(String.Format("{0}_Copy", d.EventID))
-				: AppConfigurationContext.Configuration.CompetitionsFullFileName(d.EventID);
+			((ISupportParentViewModel)document).ParentViewModel = this;
+			document.InvokeWithAnimation += InvokeWithAnimation;
+			document.Initialize(new InvokeWithAnimationEventArgs());
+			DockManagerViewModel.OpenedFiles.Add(document);
+			DockManagerViewModel.ActiveDocument = document;
 		}
 
 		private void Exit()
@@ -471,6 +336,9 @@ namespace GaldeDex.ViewModel
 		private void Feedback()
 		{
 			FeedbackService.CreateScreenshot();
+			var viewModel = new FeedbackViewModel();
+			viewModel.Initialize();
+			GetService<IWindowService>("feedbackDialog").Show(viewModel, null, this);
 		}
 
 		private void InstallNewVersion()
@@ -523,54 +391,44 @@ namespace GaldeDex.ViewModel
 
 		private void Login()
 		{
+			var viewModel = new SessionViewModel();
+			viewModel.Initialize();
+			GetService<IWindowService>("sessionDialog").Show(viewModel, null, this);
 		}
 
 		private void NewCompetition()
 		{
 			CreateNewFile(setup: NewViewModel =>
 			{
-				NewViewModel.IsCompetitionCreated = true;
-				NewViewModel.IsParticipantsCreated = true;
-				NewViewModel.IsCompetitionSchedulerCreated = true;
+				NewViewModel.SaveToDataBase();
 			});
 		}
 
 		private void NewFile()
 		{
-			var viewModel = new CompetitionsViewModel(SessionService.Session.UserID);
-			//  OnChanged
-			viewModel.SelectedItemChanged += (sender, e) =>
-				{
-					viewModel.EventID = ((Events)e.NewValue).EventID;
-					viewModel.EventName = ((Events)e.NewValue).EventName;
-
-					viewModel.IsCompetitionCreated = true;
-					viewModel.IsParticipantsCreated = true;
-					viewModel.IsCompetitionSchedulerCreated = true;
-				};
-			//  Click
-			viewModel.CompetitionCreated += document =>
+			var viewModel = new CompetitionsViewModel();
+			//  Click: the competition picked from the web service's list becomes a new document
+			Messenger.Default.Register<RequestEvent<CompetitionObject, CompetitionObject>>(viewModel, e =>
 			{
-				var transaction = new SQLiteDBTransaction();
-
-				transaction.ExecuteNonQuery(@"INSERT INTO tblOptions (CountryName, FederationName, CountryCode, FontName, FontSize) 
-																				VALUES (@CountryName, @FederationName, @CountryCode, @FontName, @FontSize)",
-																				new SQLiteDBParameter("@CountryName", AppConfigurationContext.Tkd.Competition.General.Organization.CountryName),
-																				new SQLiteDBParameter("@FederationName", AppConfigurationContext.Tkd.Competition.General.Organization.FederationName),
-																				new SQLiteDBParameter("@CountryCode", AppConfigurationContext.Tkd.Competition.General.Organization.CountryCode),
-																				new SQLiteDBParameter("@FontName", AppConfigurationContext.Tkd.Competition.ProtocolsForms.ProtocolForm.FontName),
-																				new SQLiteDBParameter("@FontSize", AppConfigurationContext.Tkd.Competition.ProtocolsForms.ProtocolForm.FontSize));
-
-				document.FilePath = FilePath(document);
-				document.Load(transaction);
-				SessionService.Session.AddOpenedCompetitionFilePath((String)document.FilePath);
-				DockManagerViewModel.OpenedFiles.Add(new DocumentViewModel() { Document = new DocumentViewModel.DocumentObject() { Title = document.Title, Contents = document } });
-				DockManagerViewModel.ActiveDocument = new DocumentViewModel() { Document = new DocumentViewModel.DocumentObject() { Title = document.Title, Contents = document } };
+				if (e.Sender != viewModel)
+					return;
+				Messenger.Default.Unregister(viewModel);
+				CreateNewFile(document =>
+				{
+					document.Competition.ExtId = e.Value.Id;
+					document.Competition.Name = e.Value.Name;
+					document.Competition.Location = e.Value.Location;
+					document.Competition.DateFrom = e.Value.DateFrom;
+					document.Competition.DateTo = e.Value.DateTo;
+					document.CompetitionLevel = e.Value.Level;
+					document.SaveToDataBase();
+				});
 
 				viewModel.Close();
-			};
+			});
 
-			viewModel.Open();
+			viewModel.Initialize();
+			GetService<IWindowService>("competitionsDialog").Show(viewModel, null, this);
 		}
 
 		/// <summary>
@@ -585,14 +443,9 @@ namespace GaldeDex.ViewModel
 
 		private void OpenFile(string filePath)
 		{
-			var transaction = new SQLiteDBTransaction();
-
-			var d = new CompetitionDocumentContent() { FilePath = filePath };
-			d.Load(transaction);
+			var d = new DocumentViewModel() { DocumentFile = new DocumentFileModel(filePath) };
+			Open(d);
 			SessionService.Session.AddOpenedCompetitionFilePath(filePath);
-
-			DockManagerViewModel.OpenedFiles.Add(new DocumentViewModel() { Document = new DocumentViewModel.DocumentObject() { Title = d.Title, Contents = d } });
-			DockManagerViewModel.ActiveDocument = new DocumentViewModel() { Document = new DocumentViewModel.DocumentObject() { Title = d.Title, Contents = d } };
 		}
 
 		/// <summary>
@@ -600,7 +453,9 @@ namespace GaldeDex.ViewModel
 		/// </summary>
 		private void Options()
 		{
-			UserWindow.CreateOptionsWindow().ShowDialog();
+			var viewModel = new OptionsViewModel();
+			viewModel.Initialize();
+			GetService<IWindowService>("optionsDialog").Show(viewModel, null, this);
 		}
 
 		/// <summary>
@@ -608,31 +463,25 @@ namespace GaldeDex.ViewModel
 		/// </summary>
 		private void SaveFile()
 		{
-			if (DockManagerViewModel.ActiveDocument.Contents is ICompetitionDocumentContent)
-				DockManagerViewModel.ActiveDocument.Save(DockManagerViewModel.ActiveDocument.Title);
-
-			if (DockManagerViewModel.ActiveDocument.Contents is IStreamDocumentContent)
-				DockManagerViewModel.ActiveDocument.Save(DockManagerViewModel.ActiveDocument.Title);
+			if (DockManagerViewModel.ActiveDocument is ICompetitionDocumentContent)
+				DockManagerViewModel.ActiveDocument.Save();
 		}
 
 		private void SaveFileAs()
 		{
-			if (DockManagerViewModel.ActiveDocument.Contents is ICompetitionDocumentContent)
-				DockManagerViewModel.ActiveDocument.SaveAs((DockManagerViewModel.ActiveDocument.Title));
-
-			if (DockManagerViewModel.ActiveDocument.Contents is IStreamDocumentContent)
-				DockManagerViewModel.ActiveDocument.SaveAs((DockManagerViewModel.ActiveDocument.Title));
+			if (DockManagerViewModel.ActiveDocument is ICompetitionDocumentContent)
+				DockManagerViewModel.ActiveDocument.SaveAs();
 		}
 
 		private void SaveOpenedFiles()
 		{
 			foreach (var file in DockManagerViewModel.OpenedFiles.Where(x => x.IsModified))
-				file.Save(file.GetName(file.Title));
+				file.Save();
 		}
 
 		private void UpdateTitle()
 		{
-			Title = DockManagerViewModel.ActiveDocument.GetTitle();
+			Title = DockManagerViewModel.Title;
 		}
 
 		private void SelectLanguage(IMenuItem item)
@@ -640,21 +489,27 @@ namespace GaldeDex.ViewModel
 			if (item != null)
 			{
 				item.IsChecked = true;
-				EnvironmentService.ChangeLanguage(item.Name);
+				EnvironmentService.ChangeLanguage((string)item.Tag);
 
 				foreach (var item1 in Languages.Where(x => x != item))
 				{
 					item1.IsChecked = false;
-					item1.DoWithParent(delegate (ObservableCollection<IMenuItem> parent)
-					{
-						parent.Remove(item1);
-					});
 				}
 			}
 		}
 
+		/// <summary>
+		///   The interface languages; the one of the UICulture setting is checked.
+		/// </summary>
 		private void UpdateLanguages()
 		{
+			Languages.Clear();
+			foreach (var name in new[] { "ru-RU", "en-US" })
+			{
+				var item = new MenuItemModel() { Header = new System.Globalization.CultureInfo(name).NativeName, Tag = name, IsCheckable = true, IsChecked = name == Properties.Settings.Default.UICulture };
+				item.ItemCommand = new DelegateCommand(() => SelectLanguage(item));
+				Languages.Add(item);
+			}
 		}
 
 		#endregion

@@ -125,16 +125,8 @@ namespace GaldeDex.ViewModel
 
         private void RequestNavigate(RequestNavigateEventArgs arg)
         {
-            // Relative links move within the application; absolute ones open through the operating
-            // system's default handler.
-            if (!arg.Uri.IsAbsoluteUri)
-            {
-                Navigate(arg.Uri.ToString(), null, null);
-            }
-            else
-            {
-                Process.Start(arg.Uri.ToString());
-            }
+            // Links open through the operating system's default handler.
+            Process.Start(new ProcessStartInfo(arg.Uri.ToString()) { UseShellExecute = true });
 
             // Marks the link event handled so it is not processed a second time.
             arg.Handled = true;

@@ -87,6 +87,7 @@ namespace GaldeDex.DataObjects.Model
 		public String MainSecretary
 			{ get; set; }
 
+		[DataField( "type" )]
 		public UInt64 Type
 			{ get; set; }
 
