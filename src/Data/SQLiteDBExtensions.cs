@@ -50,6 +50,9 @@ namespace GaldeDex.Data {
         /// failed step is not recorded as done.
         /// </summary>
         internal static void CheckVersion(this SQLiteDB db) {
+            // A database older than the version table has the first form, SQLiteDB.Version.
+            if(!db.IsTableExist("Db"))
+                db.ExecuteNonQuery("CREATE TABLE [Db] ([Version] TEXT); INSERT INTO [Db] ([Version]) VALUES (@version)", new SQLiteParameter("@version", SQLiteDB.Version));
             foreach(var v in db.GetUpdates()) {
                 switch(v.ToString()) {
                     case "1.3.3":
@@ -73,9 +76,8 @@ namespace GaldeDex.Data {
                         break;
                 }
 
-                // The comparison is on text, so "1.3.15" sorts below "1.3.9"; the WHERE only ever
-                // raises the value.
-                db.CreateCommand(@"UPDATE [meta].[Db] SET [Version] = @version WHERE [Version] < @version", new SQLiteParameter("@version", v.ToString())).ExecuteNonQuery();
+                // The steps come in ascending order, so each one raises the stored version.
+                db.CreateCommand(@"UPDATE [Db] SET [Version] = @version", new SQLiteParameter("@version", v.ToString())).ExecuteNonQuery();
             }
         }
 
@@ -93,17 +95,29 @@ namespace GaldeDex.Data {
             }
         }
 
-        #region Steps of CheckVersion: a database made by Schema.sql already has their form; the older forms they convert are not known
+        #region Steps of CheckVersion: each brings what its name names to the form Schema.sql gives it; names Schema.sql does not hold need nothing
+
+        /// <summary>
+        /// Versions that have an update step, in ascending order.
+        /// </summary>
+        private static readonly Version[] Updates = { new Version(1, 3, 3), new Version(1, 3, 4), new Version(1, 3, 7), new Version(1, 3, 9), new Version(1, 3, 15) };
 
         internal static void Update_133_ScrCfg(this SQLiteDB db) { }
 
         internal static void Update_134_PalletsWeight(this SQLiteDB db) { }
 
-        internal static void Update_137_TeamSportsmen(this SQLiteDB db) { }
+        internal static void Update_137_TeamSportsmen(this SQLiteDB db) {
+            if(!db.IsTableExist("sportsman_team"))
+                db.ExecuteNonQuery("CREATE TABLE [sportsman_team] ([sportsman_team_id] INTEGER PRIMARY KEY, [ext_id] TEXT, [team_id] INTEGER, [sportsman_id] INTEGER, [team_status] TEXT)");
+        }
 
         internal static void Update_139_SportsmanWeight(this SQLiteDB db) { }
 
-        internal static void Update_1315_SportsmanBirthday(this SQLiteDB db) { }
+        internal static void Update_1315_SportsmanBirthday(this SQLiteDB db) {
+            if(Convert.ToInt64(db.ExecuteScalar("SELECT COUNT(*) FROM pragma_table_info('Sportsman') WHERE [name] = 'birthdate'")) == 0)
+                db.ExecuteNonQuery(@"ALTER TABLE [Sportsman] ADD COLUMN [birthdate] DATE;
+                    INSERT INTO [_INFO_ATTRIBUTE] ([attr_table], [attr_name], [attr_type], [attr_desc], [attr_flags], [attr_owner]) VALUES ('Sportsman', 'birthdate', 'DATE', 'birthdate', 0, 'Sportsman')");
+        }
 
         #endregion
 
@@ -123,17 +137,15 @@ namespace GaldeDex.Data {
         }
 
         internal static Version GetDbVersion(this SQLiteDB db) {
-            return new Version((string)db.ExecuteScalar("SELECT [Version] FROM [meta].[Db]"));
+            return new Version((string)db.ExecuteScalar("SELECT [Version] FROM [Db]"));
         }
 
         /// <summary>
-        /// Versions are compared and ordered as text in SQL, then parsed; a value Version cannot
-        /// parse throws.
+        /// The update steps newer than the database, compared and ordered as versions.
         /// </summary>
         internal static IEnumerable<Version> GetUpdates(this SQLiteDB db) {
-            var versions = new List<Version>();
-            db.ExecuteReader("SELECT [Version] FROM [meta].[Db] WHERE [Version] > @version ORDER BY [Version]", (reader) => versions.Add(new Version(reader.GetString(0))), new SQLiteParameter("@version", db.GetDbVersion().ToString()));
-            return versions;
+            var version = db.GetDbVersion();
+            return Updates.Where(v => v > version).ToList();
         }
 
         internal static SQLiteCommand CreateCommandInsertForTable(this SQLiteDB db, string tableName, IEnumerable<string> skippedFields) {

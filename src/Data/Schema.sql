@@ -11,6 +11,9 @@ CREATE TABLE [_ATTRIBUTE_NAME] ([id] INTEGER PRIMARY KEY, [attr_name] TEXT NOT N
 CREATE TABLE [Meta] ([version_id] INTEGER PRIMARY KEY, [version] TEXT);
 CREATE TABLE [Info] ([Id] TEXT, [FileName] TEXT, [FilePath] TEXT, [InternalName] TEXT, [Version] TEXT, [OriginalAppVersion] TEXT, [OriginalDate] DATETIME, [OriginalName] TEXT, [OriginalInternalName] TEXT);
 INSERT INTO [Meta] ([version_id], [version]) VALUES (1, '1.0');
+-- the form of the tables (SQLiteDBExtensions.CheckVersion): the newest update step
+CREATE TABLE [Db] ([Version] TEXT);
+INSERT INTO [Db] ([Version]) VALUES ('1.3.15');
 
 -- the competition and its activities ([DataField] of the DataObjects models)
 CREATE TABLE [Competition] ([id] INTEGER PRIMARY KEY, [extid] TEXT, [name] TEXT, [location] TEXT, [datefrom] DATE, [dateto] DATE, [mainjudge] TEXT, [mainsecretary] TEXT, [type] INTEGER);

@@ -146,6 +146,7 @@ namespace GaldeDex.Model
 				{
 					// Single throws unless exactly one entry name contains ".db".
 					String dataBaseName = zip.EntryFileNames.Single(file => file.Contains(".db"));
+					DataBaseName = Path.GetFileName(dataBaseName);
 					// Rejects an entry name such as "..\x.db" that would extract outside the temp
 					// folder.
 					if (!IsInsideFolder(internalDir, dataBaseName)) ThrowInvalidFormatException();
@@ -269,6 +270,11 @@ namespace GaldeDex.Model
 			Directory.CreateDirectory( InternalDir );
 			InternalName = InternalDir.Replace( Path.DirectorySeparatorChar, '_' );
 			LockFile = File.OpenWrite( Path.Combine( InternalDir, defaultLockFileName ) );
+			// A document read from its file gets its database extracted into its own folder.
+			if( IsNew == false && File.Exists( FilePath ) )
+				using( ZipFile zip = ZipFile.Read( FilePath ) )
+				using( FileStream db = File.Create( Path.Combine( InternalDir, DataBaseName ) ) )
+					zip.Entries.Single( e => e.FileName.Contains( ".db" ) ).Extract( db );
 			if( IsInitialized == false )
 			{
 				// Strips the extension only once, on the first call.

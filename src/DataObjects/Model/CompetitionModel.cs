@@ -55,37 +55,37 @@ namespace GaldeDex.DataObjects.Model
 		[DataMember]
 		[DataField( "extid" )]
 		public Int64? ExtId
-			{ get; set; }
+			{ get { return GetProperty( ( ) => ExtId ); } set { SetProperty( ( ) => ExtId, value ); } }
 
 		[DataField( "name" )]
 		[DataMember]
 		public String Name
-			{ get; set; }
+			{ get { return GetProperty( ( ) => Name ); } set { SetProperty( ( ) => Name, value ); } }
 
 		[DataField( "location" )]
 		[DataMember]
 		public String Location
-			{ get; set; }
+			{ get { return GetProperty( ( ) => Location ); } set { SetProperty( ( ) => Location, value ); } }
 
 		[DataMember]
 		[DataField( "datefrom" )]
 		public DateTime? DateFrom
-			{ get; set; }
+			{ get { return GetProperty( ( ) => DateFrom ); } set { SetProperty( ( ) => DateFrom, value ); } }
 
 		[DataMember]
 		[DataField( "dateto" )]
 		public DateTime? DateTo
-			{ get; set; }
+			{ get { return GetProperty( ( ) => DateTo ); } set { SetProperty( ( ) => DateTo, value ); } }
 
 		[DataMember]
 		[DataField( "mainjudge" )]
 		public String MainJudge
-			{ get; set; }
+			{ get { return GetProperty( ( ) => MainJudge ); } set { SetProperty( ( ) => MainJudge, value ); } }
 
 		[DataField( "mainsecretary" )]
 		[DataMember]
 		public String MainSecretary
-			{ get; set; }
+			{ get { return GetProperty( ( ) => MainSecretary ); } set { SetProperty( ( ) => MainSecretary, value ); } }
 
 		[DataField( "type" )]
 		public UInt64 Type
