@@ -33,5 +33,16 @@ namespace GaldeDex.Services
         /// </summary>
         void Shutdown();
         string GetUrl(string p);
+
+        /// <summary>
+        /// Switches the interface language to the culture of that name and keeps it for the next
+        /// start.
+        /// </summary>
+        void ChangeLanguage(string name);
+
+        /// <summary>
+        /// Ends the program.
+        /// </summary>
+        void Shutdown();
     }
 }
