@@ -628,25 +628,6 @@ namespace GaldeDex.Services
         }
 
         /// <summary>
-        /// The culture of that name becomes the interface culture, is kept in the settings, and
-        /// the interface texts are read again.
-        /// </summary>
-        public void ChangeLanguage(string name)
-        {
-            var culture = new System.Globalization.CultureInfo(name);
-            System.Globalization.CultureInfo.DefaultThreadCurrentUICulture = culture;
-            System.Threading.Thread.CurrentThread.CurrentUICulture = culture;
-            Properties.Settings.Default.UICulture = name;
-            Properties.Settings.Default.Save();
-            Properties.MyResources.ResourceManager.OnPropertyChanged(null);
-        }
-
-        public void Shutdown()
-        {
-            System.Windows.Application.Current?.Shutdown();
-        }
-
-        /// <summary>
         /// Resolves p against the executable's folder. If p is rooted, Path.Combine returns p
         /// unchanged, and Validate may still shorten it.
         /// </summary>

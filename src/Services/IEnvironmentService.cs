@@ -24,14 +24,6 @@ namespace GaldeDex.Services
         /// Creates a new temporary directory and returns its path.
         /// </summary>
         string CreateTempDir();
-        /// <summary>
-        /// Switches the interface language to the culture of that name and remembers it.
-        /// </summary>
-        void ChangeLanguage(string name);
-        /// <summary>
-        /// Ends the program.
-        /// </summary>
-        void Shutdown();
         string GetUrl(string p);
 
         /// <summary>

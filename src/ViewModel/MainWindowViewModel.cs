@@ -184,6 +184,9 @@ namespace GaldeDex.ViewModel
 		private void Closed(EventArgs arg)
 		{
 			SessionService.Logout();
+
+			var name = SessionService.Session.UserName;
+			LogService.LogInfoFormat("Close Tkd Draw -userName username='{0}'", name);
 		}
 
 		private void Closing(System.ComponentModel.CancelEventArgs arg)
