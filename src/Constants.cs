@@ -11,6 +11,8 @@ namespace GaldeDex
         internal const string CountryID = "RUS";
         internal const string SQLiteProviderName = "System.Data.SQLite";
 
+        internal const string OPEN_COMPETITION_DIALOG_SERVICE_NAME = "OpenCompetitionDialogService";
+        internal const string IMPORT_DIALOG_SERVICE_NAME = "ImportFileDialogService";
         internal const string COLUMN_FIGHT_ID_NAME = "id";
         internal const string COLUMN_FIGHT_EXTID = "extid";
         internal const string COLUMN_FIGHT_ACTIVITYID = "activity_id";
@@ -37,5 +39,14 @@ namespace GaldeDex
         internal const string COLUMN_FIGHT_THIRDPLACE = "thirdplace";
         internal const string COLUMN_FIGHT_ISDONE = "is_done";
         internal const string COLUMN_FIGHT_ISACTIVE = "is_active";
+        internal const string COLUMN_ATTEMPT_ID_NAME = "id";
+        internal const string COLUMN_ATTEMPT_EXTID = "extid";
+        internal const string COLUMN_ATTEMPT_ACTIVITYID = "activity_id";
+        internal const string COLUMN_ATTEMPT_DISCIPLINEID = "sport_discipline_id";
+        internal const string COLUMN_ATTEMPT_ATTEMPTID = "attempt_id";
+        internal const string COLUMN_ATTEMPT_TEAMID = "team_id";
+        internal const string COLUMN_ATTEMPT_NUM = "num";
+        internal const string COLUMN_ATTEMPT_POINTS = "points";
+        internal const string COLUMN_ATTEMPT_ISDONE = "is_done";
     }
 }

@@ -11,9 +11,12 @@ CREATE TABLE [_ATTRIBUTE_NAME] ([id] INTEGER PRIMARY KEY, [attr_name] TEXT NOT N
 CREATE TABLE [Meta] ([version_id] INTEGER PRIMARY KEY, [version] TEXT);
 CREATE TABLE [Info] ([Id] TEXT, [FileName] TEXT, [FilePath] TEXT, [InternalName] TEXT, [Version] TEXT, [OriginalAppVersion] TEXT, [OriginalDate] DATETIME, [OriginalName] TEXT, [OriginalInternalName] TEXT);
 INSERT INTO [Meta] ([version_id], [version]) VALUES (1, '1.0');
+-- the form of the tables (SQLiteDBExtensions.CheckVersion): the newest update step
+CREATE TABLE [Db] ([Version] TEXT);
+INSERT INTO [Db] ([Version]) VALUES ('1.3.15');
 
 -- the competition and its activities ([DataField] of the DataObjects models)
-CREATE TABLE [Competition] ([id] INTEGER PRIMARY KEY, [extid] TEXT, [name] TEXT, [location] TEXT, [datefrom] DATE, [dateto] DATE, [mainjudge] TEXT, [mainsecretary] TEXT);
+CREATE TABLE [Competition] ([id] INTEGER PRIMARY KEY, [extid] TEXT, [name] TEXT, [location] TEXT, [datefrom] DATE, [dateto] DATE, [mainjudge] TEXT, [mainsecretary] TEXT, [type] INTEGER);
 CREATE TABLE [Activity] ([id] INTEGER PRIMARY KEY, [extid] TEXT, [competition_id] INTEGER, [type] INTEGER, [name] TEXT, [is_team] INTEGER, [orderby] INTEGER, [agecat_id] INTEGER);
 CREATE TABLE [Age] ([id] INTEGER PRIMARY KEY, [extid] TEXT, [activity_id] INTEGER, [agefrom] INTEGER, [ageto] INTEGER, [name] TEXT, [is_date_related] INTEGER);
 CREATE TABLE [Discipline] ([id] INTEGER PRIMARY KEY, [extid] TEXT, [activity_id] INTEGER, [sex_id] TEXT, [agecat_id] INTEGER, [valuefrom] INTEGER, [valueto] INTEGER, [name] TEXT, [desc] TEXT);
@@ -23,6 +26,7 @@ CREATE TABLE [Sportsman] ([id] INTEGER PRIMARY KEY, [extid] TEXT, [activity_id] 
 CREATE TABLE [Team] ([id] INTEGER PRIMARY KEY, [extid] TEXT, [num] TEXT, [name] TEXT COLLATE UTF8CI, [is_team] INTEGER, [is_active] INTEGER);
 CREATE TABLE [Fight] ([id] INTEGER PRIMARY KEY, [extid] TEXT, [activity_id] INTEGER, [sport_discipline_id] INTEGER, [teamblue] INTEGER, [teamred] INTEGER, [fightblue] INTEGER, [fightred] INTEGER, [winnerteam] INTEGER, [scoreblue] INTEGER, [scorered] INTEGER, [absenceblue] INTEGER, [absencered] INTEGER, [winreason] TEXT, [winreason_id] INTEGER, [day] INTEGER, [court] INTEGER, [round] INTEGER, [rounds] INTEGER, [denominator] INTEGER, [numround] INTEGER, [num] TEXT, [internalnum] INTEGER, [thirdplace] INTEGER, [is_done] INTEGER, [is_active] INTEGER);
 CREATE TABLE [Attempt] ([id] INTEGER PRIMARY KEY, [extid] TEXT, [activity_id] INTEGER, [sport_discipline_id] INTEGER, [attempt_id] INTEGER, [team_id] INTEGER, [num] INTEGER, [points] REAL, [is_done] INTEGER);
+CREATE TABLE [TeamDiscipline] ([id] INTEGER PRIMARY KEY, [team_id] INTEGER, [discipline_id] INTEGER, [lot] INTEGER, [place_from] INTEGER, [place_to] INTEGER, [points] REAL);
 
 -- what the athlete import writes beside them
 CREATE TABLE [sportsman_team] ([sportsman_team_id] INTEGER PRIMARY KEY, [ext_id] TEXT, [team_id] INTEGER, [sportsman_id] INTEGER, [team_status] TEXT);
@@ -38,7 +42,7 @@ CREATE TABLE [ImportHistory] ([id] INTEGER PRIMARY KEY, [file] TEXT, [activity_u
 -- per-activity views read by SQLiteDBExtensions
 CREATE VIEW [v_sportsman_by_activity] AS SELECT s.*, s.[trainer1] || COALESCE(' ' || s.[trainer2], '') || COALESCE(' ' || s.[trainer3], '') AS [trainer] FROM [Sportsman] s;
 CREATE VIEW [v_team_by_activity] AS SELECT t.[id], t.[extid], t.[num] AS [number], t.[name], t.[is_team], t.[is_active], ta.[activity_id] FROM [Team] t INNER JOIN [team_activity] ta ON ta.[team_id] = t.[id];
-CREATE VIEW [v_team_discipline_by_activity] AS SELECT d.* FROM [Discipline] d;
+CREATE VIEW [v_team_discipline_by_activity] AS SELECT td.*, d.[activity_id] FROM [TeamDiscipline] td INNER JOIN [Discipline] d ON d.[id] = td.[discipline_id];
 CREATE VIEW [v_fight_by_activity] AS SELECT f.* FROM [Fight] f;
 CREATE VIEW [v_attempt_by_activity] AS SELECT a.* FROM [Attempt] a;
 
