@@ -22,12 +22,11 @@ namespace GaldeDex.Activities.Fight.ViewModel
         }
 
         /// <summary>
-        /// Hard cast: throws InvalidCastException if DataContext is set but is not a
-        /// FightActivityViewModel; returns null when DataContext is null.
+        /// The nearest FightActivityViewModel up the parent chain, or null.
         /// </summary>
         public FightActivityViewModel ParentViewModel
         {
-            get { return (FightActivityViewModel)DataContext; }
+            get { return ParentUntil<FightActivityViewModel>(); }
         }
 
         public override void ClearCollections()

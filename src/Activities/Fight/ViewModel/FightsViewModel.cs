@@ -13,9 +13,8 @@ using GaldeDex.Activities.ViewModel;
 using GaldeDex.MVVM;
 using GaldeDex.Model;
 using GaldeDex.DataObjects.Model;
-using GaldeDex.Service;
-using GaldeDex.Service.Enumerator;
-using GaldeDex.Service.Notification;
+using GaldeDex.Properties;
+using FightColor = GaldeDex.DataObjects.Model.ColorType;
 
 namespace GaldeDex.Activities.Fight.ViewModel
 {
@@ -55,16 +54,16 @@ namespace GaldeDex.Activities.Fight.ViewModel
 
             // Each proxy starts from the stored profile value, and its change handler keeps the
             // list, count or colours in step with that value.
-            ShowInactiveFightsProxy = new AnyBindingProxy<bool>(galdeDex.Profiles.ShowInactiveFights);
+            ShowInactiveFightsProxy = new AnyBindingProxy<bool> { Data = Settings.Default.ShowInactiveFights };
             ShowInactiveFightsProxy.PropertyChanged += ShowInactiveFightsProxy_PropertyChanged;
 
-            InvertColorsProxy = new AnyBindingProxy<bool>(galdeDex.Profiles.ChangeSidesAtDay);
+            InvertColorsProxy = new AnyBindingProxy<bool>();
             InvertColorsProxy.PropertyChanged += InvertColorsProxy_PropertyChanged;
 
-            CourtsProxy = new AnyBindingProxy<int>(galdeDex.Profiles.ActiveCourt);
+            CourtsProxy = new AnyBindingProxy<int>();
             CourtsProxy.PropertyChanged += CourtsProxy_PropertyChanged;
 
-            DaysProxy = new AnyBindingProxy<int>(galdeDex.Profiles.ActiveDay);
+            DaysProxy = new AnyBindingProxy<int>();
             DaysProxy.PropertyChanged += DaysProxy_PropertyChanged;
         }
 
@@ -163,8 +162,9 @@ namespace GaldeDex.Activities.Fight.ViewModel
             // Items that are not fights are always hidden.
             if (f == null) { return false; }
 
-            // A fight is shown only when both its court and its day match the active selection.
-            return IsInActiveCourt(f) && IsInActiveDay(f);
+            // A fight is shown only when both its court and its day match the active selection, and
+            // an inactive one only when inactive fights are shown.
+            return IsInActiveCourt(f) && IsInActiveDay(f) && (f.IsActive || ShowInactiveFightsProxy.Data);
         }
 
         /// <summary>
@@ -191,12 +191,12 @@ namespace GaldeDex.Activities.Fight.ViewModel
                 OptionModel<int> i;
                 CourtItems.Clear();
 
-                // This lists galdeDex.Courts consecutive courts, starting at the active fight's
-                // court. For example, court 3 with 4 courts gives 03, 04, 05 and 06.
-                for (int court = ActiveFight.Court; court < (ActiveFight.Court + galdeDex.Courts); court++)
+                // This lists the competition's courts, starting at the active fight's court. For
+                // example, court 3 with 4 courts gives 03, 04, 05 and 06.
+                for (int court = ActiveFight.Court; court < (ActiveFight.Court + ParentViewModel.Attributes.CourtCount); court++)
                 {
                     // "D2" pads to two digits, so 3 shows as "03".
-                    i = new OptionModel<int> { Value = court, Text = court.ToString("D2") };
+                    i = new OptionModel<int> { Value = court, Title = court.ToString("D2") };
                     CourtItems.Add(i);
                 }
             }
@@ -215,7 +215,7 @@ namespace GaldeDex.Activities.Fight.ViewModel
 
                 for (int day = ActiveFight.Day; day <= (ActiveFight.Day); day++)
                 {
-                    i = new OptionModel<int> { Value = day, Text = day.ToString("D2") };
+                    i = new OptionModel<int> { Value = day, Title = day.ToString("D2") };
                     DayItems.Add(i);
                 }
             }
@@ -268,15 +268,14 @@ namespace GaldeDex.Activities.Fight.ViewModel
             // obj has to be a FightColor or null, because a boxed value of any other type fails
             // this cast.
             FightColor? p = (FightColor?)obj;
-            // A side can be chosen as winner only when the arbiter setting allows it, both scores
-            // are set, and that side's score is strictly higher. On a tie, both sides stay
-            // disabled.
+            // A side can be chosen as winner only when both scores are set and that side's score
+            // is strictly higher. On a tie, both sides stay disabled.
             return p != null
                 && ActiveFight != null
                 && (
-                    (p == FightColor.Blue && galdeDex.ArbiterCanSelectWinner && ActiveFight.BlueScore != null && ActiveFight.RedScore != null && ActiveFight.BlueScore > ActiveFight.RedScore)
+                    (p == FightColor.Blue && ActiveFight.ScoreBlue != null && ActiveFight.ScoreRed != null && ActiveFight.ScoreBlue > ActiveFight.ScoreRed)
                     ||
-                    (p == FightColor.Red && galdeDex.ArbiterCanSelectWinner && ActiveFight.BlueScore != null && ActiveFight.RedScore != null && ActiveFight.BlueScore < ActiveFight.RedScore)
+                    (p == FightColor.Red && ActiveFight.ScoreBlue != null && ActiveFight.ScoreRed != null && ActiveFight.ScoreBlue < ActiveFight.ScoreRed)
                 );
         }
 
@@ -305,186 +304,13 @@ namespace GaldeDex.Activities.Fight.ViewModel
         /// </summary>
         private void EditFight()
         {
-            var viewModel = new EditFightsViewModel();
-            List<DisciplineItemViewModel> list = new List<DisciplineItemViewModel>();
-            // This is a deferred query, so every Any call below scans FightCollection as it is at
-            // that moment.
-            var fightsDisciplines = FightCollection.Select(f => f.FightDiscipline);
-
-            Action<IDisciplineModel> addAction = model =>
-            {
-                // A discipline is offered only when no active fight discipline already uses its
-                // tatami. When a day is chosen, it must also have a sportsman on that day.
-                if (!fightsDisciplines.Any(d => d.Active && d.Tatami == model.Tatami)
-                    && (
-                    viewModel.DaySelected == null
-                    || Competition.DisciplineHasSportsmanInDay(model, viewModel.DaySelected.Value)
-                    )
-                )
-                {
-                    list.Add(new DisciplineItemViewModel(model));
-                }
-            };
-
-            // addAction runs once for each known discipline and is also registered for disciplines
-            // added later, so the candidate list grows along with the competition.
-            BusinessDelegates.BusinessDelegates.GetDisciplines().ForEach(d => { addAction(d); d.AddBusinessAddOnCompetitionAction(GaldeDexModelType.CompetitionDiscipline, addAction); });
-
-            foreach (var t in Competition.Teams)
-            {
-                // Team disciplines already recorded in Competition.TeamDisciplines, matched by
-                // team, discipline and backup, are skipped.
-                foreach (var td in t.Disciplines.Where(td => !Competition.TeamDisciplines.Any(ctd => ctd.Team == t && ctd.Discipline == td.Discipline && ctd.Backup == td.Backup)))
-                {
-                    var d = BusinessDelegates.BusinessDelegates.GetDisciplineByTeamDiscipline(Competition, td);
-                    if (!fightsDisciplines.Any(fd => fd.Active && fd.Tatami == d.Tatami)
-                        && (viewModel.DaySelected == null || Competition.TeamHasDiscipline(t, d, viewModel.DaySelected.Value))
-                    )
-                    {
-                        viewModel.AddDiscipline(d, t);
-                    }
-                }
-
-                foreach (var sp in t.Sportsmen)
-                {
-                    // Sportsman disciplines already recorded in Competition.SportsmanDisciplines,
-                    // matched by sportsman, discipline and backup, are skipped.
-                    foreach (var sd in sp.Disciplines.Where(sd => !Competition.SportsmanDisciplines.Any(csd => csd.Sportsman == sp && csd.Discipline == sd.Discipline && csd.Backup == sd.Backup)))
-                    {
-                        var d = BusinessDelegates.BusinessDelegates.GetDisciplineBySportsmanDiscipline(Competition, sd);
-                        if (!fightsDisciplines.Any(fd => fd.Active && fd.Tatami == d.Tatami)
-                            && (viewModel.DaySelected == null || Competition.TeamHasDiscipline(t, d, viewModel.DaySelected.Value))
-                        )
-                        {
-                            viewModel.AddDiscipline(d, sp);
-                        }
-                    }
-                }
-            }
-
-            // The list is filtered by tatami a second time, so entries added through the
-            // registered action are checked against the fights as they stand now.
-            viewModel.Disciplines = new List<DisciplineItemViewModel>(list.Where(sd =>
-            {
-                var discipline = sd.Discipline;
-                return !fightsDisciplines.Any(d => d.Active && d.Tatami == discipline.Tatami);
-            }));
-
-            viewModel.Courts = galdeDex.Courts;
-            viewModel.DaySelected = ActiveFight.Day;
-
-            viewModel.SexSelected = null;
-            viewModel.BeltSelected = null;
-
-            if (ActiveFight != null)
-            {
-                var f = ActiveFight;
-                var d = BusinessDelegates.BusinessDelegates.GetDisciplineByFightDiscipline(Competition, f.FightDiscipline);
-
-                viewModel.SexSelected = d.Sex;
-                viewModel.BeltSelected = d.Belt;
-            }
-
-            viewModel.CourtSelected = ActiveFight != null ? ActiveFight.Court : Competition.Tatamis.Count;
-
-            viewModel.IsStarted = false;
-
-            // The first offered discipline is preselected only when nothing is selected yet. An
-            // empty list leaves the selection null.
-            if (viewModel.DisciplineSelected == null && viewModel.Disciplines.Count > 0)
-            {
-                viewModel.DisciplineSelected = viewModel.Disciplines.FirstOrDefault();
-            }
-
-            // Without brackets, the default setup for the bracket's fight mode supplies the age,
-            // weight and incomplete settings.
-            FightSetup setup = CurrentBracket.Brackets == null ? new FightSetup(Bracket.FightOrderDefaultSetup(CurrentBracket.FightMode)) : CurrentBracket.Brackets.Setup;
-
-            viewModel.AgeLowerSelected = setup.AgeLower;
-            viewModel.AgeHighestSelected = setup.AgeHighest;
-            viewModel.UseDesempate = galdeDex.UseDesempate;
-            viewModel.UseBronzeFight = galdeDex.UseBronzeFight;
-            viewModel.UseSecondBronzeFight = galdeDex.UseSecondBronzeFight;
-            viewModel.HasWeight = setup.HasWeight;
-            viewModel.HasIncomplete = setup.HasIncomplete;
-
-
-            if (CurrentBracket == null)
-            {
-                viewModel.Configure(false);
-                var result = MessageBus.DefaultMessageBusService.ShowMessage(EventMessages.DisplayLoadFightEditor(viewModel));
-
-                return;
-            }
-
-            // With no active fight the editor creates fights instead of editing one. On OK the
-            // day, sex and belt filters are cleared before creation.
-            if (ActiveFight == null)
-            {
-                viewModel.Configure(false);
-                var result = MessageBus.DefaultMessageBusService.ShowMessage(EventMessages.DisplayLoadFightEditor(viewModel));
-
-                if (result == MessageResult.OK)
-                {
-                    viewModel.DaySelected = null;
-                    viewModel.SexSelected = null;
-                    viewModel.BeltSelected = null;
-
-                    if (viewModel.DisciplineSelected != null)
-                    {
-                        // This returns false when every group or bracket has already loaded its
-                        // fights onto its court.
-                        if (FightCreationHandler.CreateFightsFromBrackets(viewModel))
-                        {
-                            FightsView.Refresh();
-                            UpdateFightCount();
-                            RaiseActiveFightChanged();
-                            // After fights are created or changed, the selection goes back to the
-                            // first visible fight.
-                            FightsView.MoveCurrentToFirst();
-                        }
-                        else
-                        {
-                            MessageBus.DefaultMessageBusService.ShowMessage(EventMessages.DisplayMessage("Todos los Grupos/Cuadros han cargado sus Combates en su Pista correspondiente.", string.Empty, MessageButton.OK, MessageIcon.Information));
-                        }
-                    }
-                    else
-                    {
-                        MessageBus.DefaultMessageBusService.ShowMessage(EventMessages.DisplayMessage("Todos los Grupos/Cuadros ya han sido cargados en las Pistas correspondientes.", string.Empty, MessageButton.OK, MessageIcon.Information));
-                    }
-                }
-
-                return;
-            }
-
-            var fightDiscipline = BusinessDelegates.BusinessDelegates.GetDisciplineByFightDiscipline(Competition, ActiveFight.FightDiscipline);
-            // The fight's discipline is matched to a sportsman first, and only when none is found
-            // to a team.
-            var sportsman = (from s in Competition.SportsmanDisciplines where s.Discipline == fightDiscipline select s.Sportsman).FirstOrDefault();
-            
-            if (sportsman != null)
-            {
-                viewModel.AddDiscipline(fightDiscipline, sportsman);
-            }
-            else
-            {
-                var team = (from teamDiscipline in Competition.TeamDisciplines where teamDiscipline.Discipline == fightDiscipline select teamDiscipline.Team).FirstOrDefault();
-                viewModel.AddDiscipline(fightDiscipline, team);
-            }
-
-            viewModel.Configure(ActiveFight != null);
-            viewModel.Initialize(ActiveFight);
-
-            var result2 = MessageBus.DefaultMessageBusService.ShowMessage(EventMessages.DisplayEditFightWorkflow(viewModel));
-            if (result2 == MessageResult.OK)
-            {
-                // DaySelected.Value throws if the editor returns OK with no day selected.
-                BusinessDelegates.BusinessDelegates.GetFightHandler(Competition).UpdateFight(Competition, CurrentBracket, viewModel.DisciplineSelected.DisciplineModel, ActiveFight, viewModel.CourtSelected, viewModel.DaySelected.Value, viewModel.NumberBlue, viewModel.NumberRed);
-                FightsView.Refresh();
-                UpdateFightCount();
-                RaiseActiveFightChanged();
-                FightsView.MoveCurrentToFirst();
-            }
+            // The disciplines' fights are planned on courts and days in the fights dialog; the
+            // selection goes back to the first visible fight.
+            ParentViewModel.EditFights();
+            FightsView.Refresh();
+            UpdateFightCount();
+            RaiseActiveFightChanged();
+            FightsView.MoveCurrentToFirst();
         }
 
         /// <summary>
@@ -492,7 +318,7 @@ namespace GaldeDex.Activities.Fight.ViewModel
         /// </summary>
         protected override void InternalInitialize()
         {
-            FightsView = new ListCollectionView(FightCollection);
+            FightsView = new ListCollectionView(ParentViewModel.Fights);
             FightsView.Filter = new Predicate<object>(OnFilterFights);
             
             UpdateFightCount();
@@ -501,20 +327,20 @@ namespace GaldeDex.Activities.Fight.ViewModel
             BuildCourtItems();
             BuildDayItems();
 
-            ActiveCourt = new OptionModel<int> { Value = galdeDex.ActiveCourt };
-            ActiveDay = new OptionModel<int> { Value = galdeDex.ActiveDay };
+            ActiveCourt = new OptionModel<int> { Value = CourtsProxy.Data };
+            ActiveDay = new OptionModel<int> { Value = DaysProxy.Data };
 
             // default active court = minimum court range
-            if (FightCollection != null && FightCollection.Count > 0 && FightCollection.Any(f => f.Day == ActiveDay.Value && f.Court == ActiveCourt.Value) == false)
+            if (ParentViewModel.Fights != null && ParentViewModel.Fights.Count > 0 && ParentViewModel.Fights.Any(f => f.Day == ActiveDay.Value && f.Court == ActiveCourt.Value) == false)
             {
-                int? court = FightCollection.Where(f => f.Day == ActiveDay.Value).Select(f => (int?)f.Court).Min();
+                int? court = ParentViewModel.Fights.Where(f => f.Day == ActiveDay.Value).Select(f => (int?)f.Court).Min();
                 
                 if (court == null)
                 {
-                    court = FightCollection.Select(f => (int?)f.Court).Min();
+                    court = ParentViewModel.Fights.Select(f => (int?)f.Court).Min();
                 }
 
-                ActiveCourt.Value = court ?? galdeDex.ActiveCourt;
+                ActiveCourt.Value = court ?? CourtsProxy.Data;
             }
 
             // assign the day to the active fight
@@ -525,15 +351,9 @@ namespace GaldeDex.Activities.Fight.ViewModel
                 ActiveDay.Value = ActiveFight.Day;
             }
 
-            // The resolved court and day are written back to the profile and saved, so the next
-            // start opens on the same selection.
-            galdeDex.ActiveCourt = ActiveCourt.Value;
-            galdeDex.ActiveDay = ActiveDay.Value;
-            galdeDex.SaveProfiles();
-
-            // The flag is cleared only once the view, counts, colours and selection have all been
-            // set up.
-            galdeDex.NotifyActiveFightRequired = false;
+            // The resolved court and day are kept in the proxies the view binds.
+            CourtsProxy.Data = ActiveCourt.Value;
+            DaysProxy.Data = ActiveDay.Value;
         }
 
         /// <summary>
@@ -553,7 +373,7 @@ namespace GaldeDex.Activities.Fight.ViewModel
             // The filter is taken off while the collection is cleared and put back afterwards, so
             // the view again shows only fights of the active court and day.
             FightsView.Filter = null;
-            FightCollection.Clear();
+            ParentViewModel.ClearFights(true);
             FightsView.Filter = new Predicate<object>(OnFilterFights);
             // Refreshing before counting lets FightCount read the view after the filter has been
             // reapplied.
@@ -573,9 +393,10 @@ namespace GaldeDex.Activities.Fight.ViewModel
             var currentItem = FightsView.CurrentItem;
             int index = FightsView.CurrentPosition;
 
-            FightCollection.Remove((IFightModel)currentItem);
+            ParentViewModel.RemoveFights(new List<IFightModel> { (IFightModel)currentItem });
 
-            FightCollection.ToList().ForEachWithIndex((f, i) => f.Number = index + i + 1);
+            // The fights from the removed one's place on are numbered on from it.
+            FightsView.Cast<IFightModel>().Skip(index).Select((f, i) => new { f, i }).ToList().ForEach(x => x.f.Num = (index + x.i + 1).ToString());
 
             FightsView.Refresh();
             UpdateFightCount();
@@ -588,6 +409,14 @@ namespace GaldeDex.Activities.Fight.ViewModel
         /// </summary>
         private void SetFightOrder()
         {
+            // Fights are numbered in their order, straight through or on each court of each day;
+            // numbers entered by hand stay.
+            var numberingType = ParentViewModel.Attributes.NumberingType;
+            if (numberingType == DataObjects.NumberingType.Manual)
+                return;
+            foreach (var group in ParentViewModel.Fights.GroupBy(f => numberingType == DataObjects.NumberingType.CourtNumber ? f.Day * 1000 + f.Court : 0))
+                group.Select((f, i) => new { f, i }).ToList().ForEach(x => x.f.Num = (x.i + 1).ToString());
+            FightsView.Refresh();
         }
 
         /// <summary>
@@ -596,6 +425,11 @@ namespace GaldeDex.Activities.Fight.ViewModel
         /// <param name="obj">The object.</param>
         private void SetWinner(object obj)
         {
+            // The chosen side wins with the default win reason, as the fight dialog sets a winner.
+            var fight = ActiveFight;
+            fight.WinReasonModel = ((IWinReasonModelProvider)ParentViewModel).ResolveDefaultWinReason();
+            fight.WinnerTeamModel = (FightColor)obj == FightColor.Blue ? fight.TeamModelBlue : fight.TeamModelRed;
+            fight.IsDone = true;
         }
 
         /// <summary>
@@ -603,17 +437,28 @@ namespace GaldeDex.Activities.Fight.ViewModel
         /// </summary>
         private void UpdateColors()
         {
-            // ChangeSidesAtDay swaps the two sport colours between the blue and red corners.
-            if (!galdeDex.ChangeSidesAtDay)
+            // Inverted colours swap the two sport colours between the blue and red corners.
+            if (!ParentViewModel.GetInvertColors())
             {
-                ColorBlue = BlueSportColor;
-                ColorRed = RedSportColor;
+                ColorBlue = FightColor.Blue.ToString();
+                ColorRed = FightColor.Red.ToString();
             }
             else
             {
-                ColorBlue = RedSportColor;
-                ColorRed = BlueSportColor;
+                ColorBlue = FightColor.Red.ToString();
+                ColorRed = FightColor.Blue.ToString();
             }
+        }
+
+        /// <summary>
+        /// The active fight follows the view's current fight, and the court and day lists follow it.
+        /// </summary>
+        private void RaiseActiveFightChanged()
+        {
+            ActiveFight = FightsView?.CurrentItem as IFightModel;
+            OnPropertyChanged("ActiveFight");
+            BuildCourtItems();
+            BuildDayItems();
         }
 
         /// <summary>
@@ -807,8 +652,8 @@ namespace GaldeDex.Activities.Fight.ViewModel
         /// </value>
         public FightActivityViewModel ParentViewModel
         {
-            // The base parent is cast to the exported FightActivityViewModel type.
-            get { return (FightActivityViewModel)ViewModelUtilities.CastToExportedViewModel<FightActivityViewModel>(base.ParentViewModel); }
+            // The activity up the parent chain.
+            get { return ParentUntil<FightActivityViewModel>(); }
         }
 
         /// <summary>

@@ -1,0 +1,11 @@
+namespace GaldeDex.DataObjects.Model
+{
+    /// <summary>
+    /// The corner of a fight.
+    /// </summary>
+    public enum ColorType
+    {
+        Blue,
+        Red
+    }
+}
