@@ -1,17 +1,18 @@
 using System;
 using System.Linq;
 using System.Windows.Data;
-using GaldeDex.DataStorage;
 using GaldeDex.MVVM;
 using GaldeDex.DataObjects;
 using GaldeDex.DataObjects.Model;
 using System.ComponentModel;
+using DevExpress.Mvvm;
+using GaldeDex.Activities.Generic.ViewModel;
 
 namespace GaldeDex.Activities.Fight.ViewModel
 {
     /// <summary>
-    /// Edit dialog for one sportsman. Filters the discipline list by the active age, or else the
-    /// team's age, and enables submit once age, name and weight are set.
+    /// Edit dialog for one sportsman. Filters the discipline list by the active age, and enables
+    /// submit once the name and birth date are set; Apply writes the edited entry back.
     /// </summary>
     public class EditSportsmanViewModel : GaldeDex.ViewModel.EditDialogViewModel
     {
@@ -26,7 +27,11 @@ namespace GaldeDex.Activities.Fight.ViewModel
         {
         }
 
-        public IAgeModel ActiveAgeItemModel { get; set; }
+        public IAgeModel ActiveAgeItemModel
+        {
+            get { return GetValue(() => ActiveAgeItemModel); }
+            set { SetValue(value, () => ActiveAgeItemModel, OnActiveAgeItemModelChanged); }
+        }
         public GaldeDex.Activities.Generic.ViewModel.SingleActivityViewModel ParentViewModel { get; private set; }
 
         private string OriginalTitle { get; set; }
@@ -34,11 +39,27 @@ namespace GaldeDex.Activities.Fight.ViewModel
 
         public AnyBindingProxy<IDisciplineModel> SportDisciplineItemProxy { get; set; }
         public ListCollectionView SportDisciplineItemsView { get; set; }
-        public ITeamModel<TeamAttributeModel, SportsmanAttributeModel> Team { get; set; }
+
+        /// <summary>
+        /// The copy of the entry that the dialog edits; the entry itself is the parameter.
+        /// </summary>
+        public ITeamModel<TeamAttributeModel, SportsmanAttributeModel> Team
+        {
+            get { return GetValue(() => Team); }
+            set { SetValue(value, () => Team, OnTeamChanged); }
+        }
+
+        /// <summary>
+        /// The sportsman of the entry.
+        /// </summary>
+        public ISportsmanModel<SportsmanAttributeModel> Model
+        {
+            get { return Team?.Sportsmans.FirstOrDefault(); }
+        }
 
         private void OnActiveAgeItemModelChanged(IAgeModel oldActiveAgeItemModel)
         {
-            RaisePropertyChanged(PropertyName.GetPropertyName(this, (vm) => vm.Title));
+            RaisePropertyChanged(ExpressionUtils.GetPropertyName<EditSportsmanViewModel>(vm => vm.Title));
         }
 
         public override void OnDestroy()
@@ -56,8 +77,8 @@ namespace GaldeDex.Activities.Fight.ViewModel
 
         /// <summary>
         /// Filter for the discipline view. Returns true, so nothing is hidden, while Model, the
-        /// item or the target age is null. Otherwise the discipline is kept only if the matched age
-        /// group has a weight class with a male or female value of zero or more.
+        /// item, the target age or the discipline's age is null. Otherwise the discipline is kept
+        /// only for the active age.
         /// </summary>
         private bool OnFilterSportDisciplineItems(object obj)
         {
@@ -70,65 +91,10 @@ namespace GaldeDex.Activities.Fight.ViewModel
                 if (item != null)
                 {
                     IAgeModel targetObject = ActiveAgeItemModel;
-                    TeamAttributeModel teamAttrObject = null;
 
-                    // An explicitly set ActiveAgeItemModel takes precedence. The team's age is
-                    // consulted only when it is null.
-                    if (ActiveAgeItemModel == null)
+                    if (targetObject != null && item.AgeModel != null)
                     {
-                        if (Team != null) teamAttrObject = Team.GetAttribute();
-                        targetObject = (teamAttrObject == null) ? (targetObject) : (teamAttrObject.Age);
-                    }
-
-                    if (targetObject != null)
-                    {
-                        DisciplineAgeModel currentTargetObject = null;
-
-                        // Attribute wrappers are unwrapped to the age of their underlying model.
-                        // If that model is null, the wrapper itself stays the target and is
-                        // compared as is.
-                        if (targetObject is SportsmanAttributeModel)
-                        {
-                            SportsmanAttributeModel targetAttrObject = targetObject as SportsmanAttributeModel;
-
-                            if (targetAttrObject.Model != null)
-                            {
-                                targetObject = targetAttrObject.Model.Age;
-                            }
-                        }
-
-                        if (targetObject is TeamAttributeModel)
-                        {
-                            TeamAttributeModel targetAttrObject = targetObject as TeamAttributeModel;
-
-                            if (targetAttrObject.Model != null)
-                            {
-                                targetObject = targetAttrObject.Model.Age;
-                            }
-                        }
-
-                        // An age that is already a DisciplineAgeModel is used directly, and the
-                        // discipline's own AgeList is not searched.
-                        if (targetObject is DisciplineAgeModel)
-                        {
-                            currentTargetObject = targetObject as DisciplineAgeModel;
-                        }
-                        else if (item.AgeList != null)
-                        {
-                            // The order matters: first an exact match, then the first group
-                            // comparing at or above the target, then the first at or below.
-                            // Reordering these picks a different group whenever no exact match
-                            // exists.
-                            if (currentTargetObject == null) currentTargetObject = item.AgeList.FirstOrDefault(x => targetObject.CompareTo(x) == 0);
-
-                            if (currentTargetObject == null) currentTargetObject = item.AgeList.FirstOrDefault(x => targetObject.CompareTo(x) <= 0);
-
-                            if (currentTargetObject == null) currentTargetObject = item.AgeList.FirstOrDefault(x => targetObject.CompareTo(x) >= 0);
-                        }
-
-                        // An empty or null WeightList hides the discipline, just as a missing age
-                        // group does.
-                        result = currentTargetObject != null && currentTargetObject.WeightList != null && currentTargetObject.WeightList.Where(item_ => (item_.MaleValue >= 0 || item_.FemaleValue >= 0)).Count() > 0;
+                        result = item.AgeModel == targetObject;
                     }
                 }
             }
@@ -136,15 +102,33 @@ namespace GaldeDex.Activities.Fight.ViewModel
             return result;
         }
 
+        /// <summary>
+        /// The handlers move to the new entry and its sportsman, and the title follows it.
+        /// </summary>
         private void OnTeamChanged(ITeamModel<TeamAttributeModel, SportsmanAttributeModel> oldTeam)
         {
+            if (oldTeam != null)
+            {
+                oldTeam.PropertyChanged -= Team_PropertyChanged;
+                if (oldTeam.Sportsmans.FirstOrDefault() != null)
+                    oldTeam.Sportsmans.First().PropertyChanged -= Sportsman_PropertyChanged;
+            }
+            if (Team != null)
+            {
+                Team.PropertyChanged += Team_PropertyChanged;
+                if (Model != null)
+                {
+                    Model.PropertyChanged += Sportsman_PropertyChanged;
+                    BuildTitle();
+                }
+            }
         }
 
         private void SportDisciplineItemProxy_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            // A change of the proxy's Value re-runs the filter, so the visible disciplines follow
+            // A change of the proxy's Data re-runs the filter, so the visible disciplines follow
             // the selection.
-            if (e.PropertyName == PropertyName.GetPropertyName(SportDisciplineItemProxy, (vm) => vm.Value))
+            if (e.PropertyName == "Data")
             {
                 if (SportDisciplineItemsView != null)
                 {
@@ -155,55 +139,39 @@ namespace GaldeDex.Activities.Fight.ViewModel
 
         private void Sportsman_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            // Age, discipline and weight changes re-query CanApply so the submit button tracks the
-            // required fields.
-            if (e.PropertyName == PropertyName.GetPropertyName((ISportsmanModel)null, (vm) => vm.Age))
+            // Name and birth date changes re-query CanApply so the submit button tracks the
+            // required fields, and the title follows the name.
+            if (e.PropertyName == ExpressionUtils.GetPropertyName<ISportsmanModel>(vm => vm.Birthdate))
             {
                 if (Model != null)
                 {
-                    if (SubmitCommand != null) SubmitCommand.RaiseCanExecuteChanged();
+                    RaiseCanExecuteChanged(ApplyCommand as IDelegateCommand);
                 }
             }
-            else if (e.PropertyName == PropertyName.GetPropertyName((ISportsmanModel)null, (vm) => vm.SportDiscipline))
+            else if (e.PropertyName == ExpressionUtils.GetPropertyName<ISportsmanModel>(vm => vm.Surname) || e.PropertyName == ExpressionUtils.GetPropertyName<ISportsmanModel>(vm => vm.Firstname))
             {
                 if (Model != null)
                 {
-                    if (SubmitCommand != null) SubmitCommand.RaiseCanExecuteChanged();
-                }
-                // A change of discipline also refreshes the view, because the filter result
-                // depends on the current item set.
-                if (SportDisciplineItemsView != null)
-                {
-                    SportDisciplineItemsView.Refresh();
-                }
-            }
-            else if (e.PropertyName == PropertyName.GetPropertyName((ISportsmanModel)null, (vm) => vm.Weight))
-            {
-                if (Model != null)
-                {
-                    if (SubmitCommand != null) SubmitCommand.RaiseCanExecuteChanged();
+                    RaiseCanExecuteChanged(ApplyCommand as IDelegateCommand);
+                    BuildTitle();
                 }
             }
         }
 
         private void Team_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            // The team raises the same Age property name as a sportsman. That change alters the
-            // fallback age used by the filter.
-            if (e.PropertyName == PropertyName.GetPropertyName((ISportsmanModel)null, (vm) => vm.Age))
+            // A change of the entry's name alters the title.
+            if (e.PropertyName == ExpressionUtils.GetPropertyName<ITeamModel>(vm => vm.Name))
             {
-                if (SportDisciplineItemsView != null)
-                {
-                    SportDisciplineItemsView.Refresh();
-                }
+                BuildTitle();
             }
         }
 
         private void BuildTitle()
         {
-            // TestString is called twice. When it returns null the title is empty; otherwise a
-            // trailing space is appended.
-            Title = ((Model.TestString(Model.FullName, Model.Name) != null) ? (Model.TestString(Model.FullName, Model.Name) + " ") : (string.Empty));
+            // An empty name gives an empty title; otherwise a trailing space is appended.
+            titleText = string.Join(" ", new[] { Model.Surname, Model.Firstname, Model.Lastname }.Where(t => !string.IsNullOrEmpty(t)));
+            Title = string.IsNullOrEmpty(titleText) ? string.Empty : titleText + " ";
         }
 
         #region Base class overriding
@@ -214,8 +182,8 @@ namespace GaldeDex.Activities.Fight.ViewModel
 
             if (retValue == false)
             {
-                // Saving requires age, name and weight all to be non-empty.
-                if (Model.NotEmpty(Model.Age, Model.Name, Model.Weight))
+                // Saving requires surname, first name and birth date all to be non-empty.
+                if (Model != null && !ReadOnly && !string.IsNullOrEmpty(Model.Surname) && !string.IsNullOrEmpty(Model.Firstname) && Model.Birthdate.HasValue)
                 {
                     retValue = true;
                 }
@@ -225,19 +193,29 @@ namespace GaldeDex.Activities.Fight.ViewModel
         }
 
         /// <summary>
+        /// The edited copy is written back to the entry, and the activity is marked changed.
+        /// </summary>
+        protected override void Apply()
+        {
+            var original = (ITeamModel<TeamAttributeModel, SportsmanAttributeModel>)((ISupportParameter)this).Parameter;
+            original.Assign(Team);
+            IsModified = true;
+            Close();
+        }
+
+        /// <summary>
         /// The view must exist and have its filter set before the model handler is attached,
         /// because that handler calls Refresh on it.
         /// </summary>
         protected override void InternalInitialize()
         {
-            SportDisciplineItemsView = new ListCollectionView(AppModel.Instance.SportDisciplineList);
+            ParentViewModel = ParentUntil<SingleActivityViewModel>();
+
+            SportDisciplineItemsView = new ListCollectionView(ParentViewModel.SportDisciplineItems);
             SportDisciplineItemsView.Filter = OnFilterSportDisciplineItems;
 
             SportDisciplineItemProxy = new AnyBindingProxy<IDisciplineModel>();
             SportDisciplineItemProxy.PropertyChanged += SportDisciplineItemProxy_PropertyChanged;
-
-            // This subscription is not removed in OnDestroy, unlike the proxy and team handlers.
-            Model.PropertyChanged += Sportsman_PropertyChanged;
         }
 
         #endregion
