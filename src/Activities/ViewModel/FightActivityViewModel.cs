@@ -5,6 +5,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Xml;
 using GaldeDex.Activities.Fight.Model;
+using GaldeDex.Activities.Fight.ViewModel;
 using GaldeDex.Activities.Generic.MVVM;
 using GaldeDex.Activities.Generic.ViewModel;
 using GaldeDex.DataObjects.Model;
@@ -86,6 +87,27 @@ namespace GaldeDex.Activities.ViewModel
 		#endregion
 
 		#region Actions
+
+		#region EditTeam
+
+		/// <summary>
+		/// Shows the entry's copy in the sportsman dialog, whose Apply writes it back to the
+		/// original.
+		/// </summary>
+		public bool EditTeam(ITeamModel<DataObjects.Model.TeamAttributeModel, DataObjects.Model.SportsmanAttributeModel> team,
+							 ref ITeamModel<DataObjects.Model.TeamAttributeModel, DataObjects.Model.SportsmanAttributeModel> original,
+							 bool readOnly, Action<ITeamModel<DataObjects.Model.TeamAttributeModel, DataObjects.Model.SportsmanAttributeModel>> beginAssign = null)
+		{
+			beginAssign?.Invoke(team);
+			var viewModel = new EditSportsmanViewModel { Team = team, ReadOnly = readOnly };
+			viewModel.SetParentViewModel(this);
+			((ISupportParameter)viewModel).Parameter = original;
+			viewModel.Initialize();
+			GetService<IWindowService>("editSportsmanDialog").Show(viewModel);
+			return !readOnly;
+		}
+
+		#endregion
 
 		#region EditFight
 
