@@ -33,8 +33,8 @@ CREATE TABLE [sportsman_team] ([sportsman_team_id] INTEGER PRIMARY KEY, [ext_id]
 CREATE TABLE [team_activity] ([id] INTEGER PRIMARY KEY, [ext_id] TEXT, [activity_id] INTEGER, [team_id] INTEGER, [shortName] TEXT, [name] TEXT, [information] TEXT, [file_path] TEXT, [request_id] TEXT, [discipline_id] INTEGER, [age_group_id] INTEGER, [sport_grade_id] INTEGER);
 CREATE TABLE [sportsman_request] ([id] INTEGER PRIMARY KEY, [ext_id] TEXT, [activity_id] INTEGER, [request_id] TEXT, [sportsman_id] INTEGER, [file_path] TEXT);
 CREATE TABLE [agecat] ([agecat_id] INTEGER PRIMARY KEY, [code] TEXT, [caption] TEXT, [agefrom] INTEGER, [ageto] INTEGER, [is_date_related] INTEGER);
-CREATE TABLE [weight_cat] ([weightcat_id] TEXT PRIMARY KEY, [code] TEXT, [caption] TEXT, [year_desc] TEXT, [min_weight] INTEGER, [max_weight] INTEGER, [sex_id] INTEGER, [comment] TEXT, [agecat_id] INTEGER, [status] TEXT, [is_changeable] TEXT);
-CREATE TABLE [sport_discipline] ([sport_discipline_id] INTEGER PRIMARY KEY, [code] TEXT, [description] TEXT, [min_range] TEXT, [max_range] TEXT, [min_weight] INTEGER, [max_weight] INTEGER, [sex_id] INTEGER, [comment] TEXT, [status] TEXT, [is_changeable] TEXT, [agecat_id] INTEGER, [weightcat_id] TEXT);
+CREATE TABLE [weight_cat] ([weightcat_id] TEXT PRIMARY KEY, [code] TEXT, [caption] TEXT, [year_desc] TEXT, [min_weight] INTEGER, [max_weight] INTEGER, [sex_id] TEXT, [comment] TEXT, [agecat_id] INTEGER, [status] TEXT, [is_changeable] TEXT);
+CREATE TABLE [sport_discipline] ([sport_discipline_id] INTEGER PRIMARY KEY, [code] TEXT, [description] TEXT, [min_range] TEXT, [max_range] TEXT, [min_weight] INTEGER, [max_weight] INTEGER, [sex_id] TEXT, [comment] TEXT, [status] TEXT, [is_changeable] TEXT, [agecat_id] INTEGER, [weightcat_id] TEXT);
 CREATE TABLE [win_reason] ([win_reason_id] INTEGER PRIMARY KEY, [code] TEXT, [description] TEXT);
 CREATE TABLE [country] ([country_id] TEXT PRIMARY KEY, [caption] TEXT COLLATE UTF8CI, [code] TEXT);
 CREATE TABLE [ImportHistory] ([id] INTEGER PRIMARY KEY, [file] TEXT, [activity_unid] TEXT);

@@ -286,15 +286,6 @@ namespace GaldeDex.Helpers
             return Regex.Replace(text, pattern, replacement);
         }
 
-        /// <summary>
-        /// The text as it is spelled, without the spaces around it and with one space between
-        /// words, e.g. "  до   50кг " gives "до 50кг".
-        /// </summary>
-        internal static string SpelledText(this string text)
-        {
-            return Regex.Replace(text.Trim(), @"\s+", " ");
-        }
-
         internal static bool IsPositiveNumber(this string text)
         {
             int value;

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Text.RegularExpressions;
 using DevExpress.Mvvm;
 using NPOI.SS.UserModel;
 using GaldeDex.Services;
@@ -19,6 +20,15 @@ namespace GaldeDex.Activities.Generic.Model
             sheetDir = Path.GetDirectoryName(Path.GetFullPath(filePath));
             using (var stream = File.Open(filePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                 return WorkbookFactory.Create(stream);
+        }
+
+        /// <summary>
+        /// The text of a cell as it is spelled, without the spaces around it and with one space
+        /// between words, e.g. "  до   50кг " gives "до 50кг".
+        /// </summary>
+        internal static string SpelledText(this string text)
+        {
+            return Regex.Replace(text.Trim(), @"\s+", " ");
         }
 
         /// <summary>

@@ -11,7 +11,6 @@ using GaldeDex.Data;
 using GaldeDex.Data.Model;
 using GaldeDex.DataObjects.Json.Get;
 using GaldeDex.DataObjects.Json.Post;
-using GaldeDex.Helpers;
 
 namespace GaldeDex.Activities.Generic.Model
 {

@@ -13,7 +13,6 @@ using GaldeDex.Activities.Generic.Model;
 using GaldeDex.Data;
 using GaldeDex.Data.Model;
 using GaldeDex.DataObjects.Json.Post;
-using GaldeDex.Helpers;
 
 namespace GaldeDex.Activities.Fight.Model.Import
 {

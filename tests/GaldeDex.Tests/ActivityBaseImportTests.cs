@@ -1,0 +1,150 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Data.SQLite;
+using System.IO;
+using System.Linq;
+using DevExpress.Mvvm;
+using GaldeDex.Activities.Generic.Model;
+using GaldeDex.Data;
+using GaldeDex.Services;
+using NPOI.XSSF.UserModel;
+using Xunit;
+
+namespace GaldeDex.Tests
+{
+    /// <summary>
+    /// The activity base and the import: requests and reference data read from workbooks the tests
+    /// write, through ImportService as the start registers it.
+    /// </summary>
+    public class ActivityBaseImportTests : IDisposable
+    {
+        const ulong Kerugi = 0x10001, Hyeong = 0x10003;
+        readonly string _folder = Path.Combine(Path.GetTempPath(), "GaldeDexTests", Guid.NewGuid().ToString());
+        readonly SQLiteDB _db;
+        readonly IImportService _import;
+
+        public ActivityBaseImportTests()
+        {
+            ServiceContainer.Default.RegisterService(LogService.ServiceName, new LogService());
+            ServiceContainer.Default.RegisterService(new ActivityService());
+            ServiceContainer.Default.RegisterService(ImportService.ServiceName, new ImportService());
+            _import = ServiceContainer.Default.GetService<IImportService>(ImportService.ServiceName);
+            _db = new SQLiteDB(new SQLiteConnectionStringBuilder { DataSource = Path.Combine(_folder, "competition.db"), Pooling = false }.ConnectionString);
+            // the age category 8-9 and one weight category of each sex the activities have
+            _db.Insert("INSERT INTO [agecat] ([agecat_id], [code], [caption], [agefrom], [ageto], [is_date_related]) VALUES (1, '8-9', '8-9 лет', 8, 9, 1)");
+            _db.Insert("INSERT INTO [weight_cat] ([weightcat_id], [caption], [sex_id], [agecat_id]) VALUES ('w1', 'до 30кг', 'MALE', 1)");
+        }
+
+        public void Dispose()
+        {
+            _db.Dispose();
+            Directory.Delete(_folder, true);
+        }
+
+        long AddActivity(ulong type)
+        {
+            _db.QuietOpen(out _);
+            var id = _db.CreateActivity(1, "activity", type, 1);
+            _db.Query("UPDATE [Activity] SET [agecat_id] = 1 WHERE [id] = ?", id);
+            return id;
+        }
+
+        long Count(string sql, params object[] values) => Convert.ToInt64(_db.SelectScalar("SELECT COUNT(*) FROM " + sql, values));
+
+        /// <summary>
+        /// A workbook of one sheet whose rows are the given cells, as text.
+        /// </summary>
+        string Workbook(string name, params string[][] rows)
+        {
+            var path = Path.Combine(_folder, name);
+            using (var workbook = new XSSFWorkbook())
+            {
+                var sheet = workbook.CreateSheet("Лист1");
+                for (int r = 0; r < rows.Length; r++)
+                {
+                    var row = sheet.CreateRow(r);
+                    for (int c = 0; c < rows[r].Length; c++)
+                        row.CreateCell(c).SetCellValue(rows[r][c]);
+                }
+                using (var file = File.Create(path))
+                    workbook.Write(file);
+            }
+            return path;
+        }
+
+        static readonly string[] RequestHeader = { "request_num", "request_date", "lastname", "firstname", "middlename", "birthdate", "sex_id", "category_code",
+            "agecat", "agecat_id", "agefrom", "ageto", "weightcat", "weight", "hyeong_sport_discipline", "team_num", "team_name" };
+
+        static string[] Request(string num, string lastname, string sex, string birthdate) =>
+            new[] { num, "2012-03-01", lastname, "Иван", "Петрович", birthdate, sex, "1", "8-9", "1", "от8", "до9", "до 30кг", "28", "хёнг", "7", "Динамо" };
+
+        string Requests(params string[][] requests) =>
+            Workbook("requests.rqe", new[] { new[] { "Заявка" }, new[] { "Хёнг" }, RequestHeader }.Concat(requests).ToArray());
+
+        void ImportHyeongDisciplines(long activity) =>
+            _import.ImportDictionaries(_db, activity, Hyeong, Workbook("sport_discipline.xlsx", new[] { "Хёнг" }, new[] { "8-9 лет" }, new[] { "8-9" }));
+
+        GaldeDex.DataObjects.Model.IActivityModel Activity(long id) => _db.GetActivityModels(1).Single(a => a.Id == id);
+
+        [Fact]
+        public void RequestsFromAWorkbookLandAsSportsmenInTheirDisciplines()
+        {
+            var activity = AddActivity(Hyeong);
+            ImportHyeongDisciplines(activity);
+
+            var imported = _import.ImportRequest(_db, Activity(activity), Requests(
+                Request("1", "Иванов", "MALE", "2003-05-01"),
+                Request("2", "Сидорова", "FEMALE", "2003-06-01")), null, new ImportContext());
+
+            Assert.True(imported);
+            var sportsman = _db.SelectRow("SELECT * FROM [Sportsman] WHERE [lastname] = 'ИВАНОВ'");
+            Assert.Equal("Иван", sportsman["firstname"]);
+            Assert.Equal("ПЕТРОВИЧ", sportsman["surname"]);
+            Assert.Equal(Constants.CountryID, sportsman["country_id"]);
+            // the men's discipline of 2003 was imported, the women's was not: only his request stays
+            var request = _db.SelectRow("SELECT * FROM [sportsman_request]");
+            Assert.Equal(1, Count("[sportsman_request]"));
+            Assert.Equal(sportsman["id"], request["sportsman_id"]);
+            Assert.Equal(activity, request["activity_id"]);
+            Assert.Equal("1", request["request_id"]);
+            Assert.Equal("Динамо", _db.SelectRow("SELECT t.* FROM [Team] t INNER JOIN [sportsman_team] st ON st.[team_id] = t.[id] WHERE st.[sportsman_id] = ?", sportsman["id"])["name"]);
+            Assert.Equal(1, Count("[v_team_by_activity] WHERE [activity_id] = ?", activity));
+        }
+
+        [Fact]
+        public void AWorkbookTheImportRejectsGivesItsErrorAndWritesNothing()
+        {
+            var activity = AddActivity(Hyeong);
+            ImportHyeongDisciplines(activity);
+            var model = Activity(activity);
+
+            // a needed column missing
+            var noDate = Workbook("nodate.rqe", new[] { "Заявка" }, new[] { "Хёнг" }, RequestHeader.Where(h => h != "request_date").ToArray(),
+                Request("1", "Иванов", "MALE", "2003-05-01").Where((v, i) => i != 1).ToArray());
+            var error = Assert.Throws<GaldeDexException>(() => _import.ImportRequest(_db, model, noDate, null, new ImportContext()));
+            Assert.IsType<KeyNotFoundException>(error.InnerException);
+
+            // a sportsman too old for the age category stops the whole file, rows before him included
+            error = Assert.Throws<GaldeDexException>(() => _import.ImportRequest(_db, model, Requests(
+                Request("1", "Иванов", "MALE", "2003-05-01"),
+                Request("2", "Петров", "MALE", "1990-01-01")), null, new ImportContext()));
+            Assert.IsType<FormatException>(error.InnerException);
+            Assert.Equal(0, Count("[Sportsman]"));
+            Assert.Equal(0, Count("[sportsman_request]"));
+        }
+
+        [Fact]
+        public void ReferenceDataFromFilesGivesDisciplinesWeightCategoriesAndWinReasons()
+        {
+            var activity = AddActivity(Kerugi);
+
+            _import.ImportDictionaries(_db, activity, Kerugi, Workbook("sport_discipline.xlsx", new[] { "Кёруги" }, new[] { "50кг–52кг" }, new[] { "Весовые категории (кг)" }));
+            _import.ImportDictionaries(_db, activity, Kerugi, Workbook("win_reason.xlsx", new[] { "Код", "Описание" }, new[] { "PTF", "По очкам" }, new[] { "KO", "Нокаут" }));
+
+            Assert.Equal(new[] { "50кг", "52кг" }, _db.Select("SELECT [caption] FROM [weight_cat] WHERE [weightcat_id] <> 'w1' ORDER BY [caption]").Rows.Cast<DataRow>().Select(r => r[0]));
+            Assert.Equal(2, Count("[sport_discipline] sd INNER JOIN [weight_cat] wc ON wc.[weightcat_id] = sd.[weightcat_id] WHERE sd.[agecat_id] = 1"));
+            Assert.Equal(new[] { "KO", "PTF" }, _db.Select("SELECT [code] FROM [win_reason] ORDER BY [code]").Rows.Cast<DataRow>().Select(r => r[0]));
+        }
+    }
+}
