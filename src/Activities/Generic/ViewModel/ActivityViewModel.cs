@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
+using System.Data.SQLite;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -11,24 +12,20 @@ using GaldeDex.Activities.Generic.MVVM;
 using GaldeDex.Data;
 using GaldeDex.DataObjects.Json.Put;
 using GaldeDex.DataObjects.Model;
-using GaldeDex.DataObjects.Model.Schemas;
-using GaldeDex.Data.Schemas;
-using GaldeDex.Excel;
-using GaldeDex.Localization;
-using GaldeDex.Log;
+using GaldeDex.Helpers;
 using GaldeDex.Model;
+using GaldeDex.Properties;
 using GaldeDex.Services;
-using GaldeDex.Utilities;
 using GaldeDex.ViewModel;
 using GaldeDex.MVVM;
-using GaldeDex.Windows;
 using DevExpress.Mvvm;
-using DevExpress.Mvvm.UI;
+using DevExpress.Mvvm.POCO;
 using Microsoft.Win32;
+using Newtonsoft.Json;
 
 namespace GaldeDex.Activities.Generic.ViewModel
 {
-	public abstract class ActivityViewModel : AvalonDocumentViewModel, IActivityDocumentContent
+	public abstract class ActivityViewModel : AvalonDocumentViewModel, IActivityDocumentContent, IEditableObject
 	{
 		#region Fields
 
@@ -69,7 +66,7 @@ namespace GaldeDex.Activities.Generic.ViewModel
 				{
 					if (Activity != null)
 					{
-						Title = Activity.Model.Title;
+						Title = Activity.Name;
 					}
 				}
 			}
@@ -90,18 +87,17 @@ namespace GaldeDex.Activities.Generic.ViewModel
 		{
 			get
 			{
-				return DocumentFuncItem.GetDocument(this);
+				return this.GetParentViewModel<ICompetitionDocumentContent>();
 			}
 		}
 
 		/// <summary>
-		/// Backed by the shared dock manager, so every document reads and writes the same
-		/// properties-panel visibility.
+		/// Whether the directories are being edited; the directory menu items follow it.
 		/// </summary>
 		public bool IsEditing
 		{
-			get => AvalonDockManager.Instance.LayoutPropertiesPanelVisible;
-			set => AvalonDockManager.Instance.LayoutPropertiesPanelVisible = value;
+			get => GetProperty(() => IsEditing);
+			set => SetProperty(() => IsEditing, value);
 		}
 
 		public ObservableCollection<IMenuItem> Reports
@@ -123,7 +119,7 @@ namespace GaldeDex.Activities.Generic.ViewModel
 		{
 			// An empty or null title falls back to the default discipline title, so clearing the
 			// header restores the default text.
-			get => string.IsNullOrEmpty(_title) ? DefualtSportDisciplineTitle : _title;
+			get => string.IsNullOrEmpty(_title) ? Resources.SportDiscipline : _title;
 			set => SetProperty(ref _title, value, () => SportDisciplineTitle);
 		}
 
@@ -220,7 +216,7 @@ namespace GaldeDex.Activities.Generic.ViewModel
             {
                 foreach (var menuItem in Directories)
                 {
-                    menuItem.IsEditing = IsEditing;
+                    menuItem.IsChecked = IsEditing;
                 }
             }
         }
@@ -232,7 +228,7 @@ namespace GaldeDex.Activities.Generic.ViewModel
 
 		private void HeaderEscape()
 		{
-			SportDisciplineTitle = DefualtSportDisciplineTitle;
+			SportDisciplineTitle = Resources.SportDiscipline;
 		}
 
 		/// <summary>
@@ -244,7 +240,9 @@ namespace GaldeDex.Activities.Generic.ViewModel
 			if (Keyboard.Modifiers == ModifierKeys.Control)
 			{
 				string query = GetGroupingBy();
-				GaldeDex.Common.OpenTextEditor(query);
+				string path = Path.Combine(EnvironmentService.CreateTempDir(), "grouping.txt");
+				File.WriteAllText(path, query);
+				Process.Start(new ProcessStartInfo(path) { UseShellExecute = true });
 			}
 		}
 
@@ -256,15 +254,15 @@ namespace GaldeDex.Activities.Generic.ViewModel
 		{
 			if (oldActivity != null)
 			{
-				oldActivity.ModelChanged -= Activity_PropertyChanged;
+				oldActivity.PropertyChanged -= Activity_PropertyChanged;
 				oldActivity.Modified -= Activity_Modified;
 			}
 			if (Activity != null)
 			{
-				Activity.ModelChanged += Activity_PropertyChanged;
+				Activity.PropertyChanged += Activity_PropertyChanged;
 				Activity.Modified += Activity_Modified;
 
-				Title = Activity.Model.Title;
+				Title = Activity.Name;
 				// Each newly assigned activity triggers a refresh through the command, which calls
 				// Refresh directly and does not consult CanRefresh.
 				RefreshCommand.Execute(null);
@@ -273,11 +271,8 @@ namespace GaldeDex.Activities.Generic.ViewModel
 
 		public sealed override void OnClose(CancelEventArgs e)
 		{
-			// Closing is cancelled unless the user answers Yes; base.OnClose still runs afterwards
-			// with the cancel flag set.
-			e.Cancel = !Confirm(Resources.Exit_from_Document_question);
-
-			base.OnClose(e);
+			// Closing is cancelled unless the user answers Yes.
+			e.Cancel = !Confirm(Resources.Close);
 		}
 
 		public override void OnDestroy()
@@ -342,59 +337,26 @@ namespace GaldeDex.Activities.Generic.ViewModel
 			return (MessageBoxService == null) || (MessageBoxService.ShowMessage(message, Resources.Confirm, MessageButton.YesNo, MessageIcon.Question) == MessageResult.Yes);
 		}
 
+		/// <summary>
+		/// The activity's data as the site takes it (the competition object the upload sends) is
+		/// written to the requests folder, named after the activity's external id; a second export
+		/// overwrites the first.
+		/// </summary>
 		private void ExportDataSite()
 		{
-			var competition = CreateActivityObject();
-			int count = competition.DisciplineGroups.SelectMany(dg => dg.Disciplines.SelectMany(d => d.Participants)).Count();
-			// Export proceeds only when every request carries exactly as many participants as all
-			// disciplines together; one mismatching request cancels the export and only logs a
-			// message. With no requests, All is true and the export runs.
-			if (competition.Requests.All(r => r.Participants.Count == count))
+			var competition = new CompetitionObject { Activities = CreateActivityObject(), Dictionaries = CreateDictionaryObject() };
+			CollectData(competition);
+			string filename = System.IO.Path.Combine(EnvironmentService.RequestsDir, string.Concat(Activity.ExtId ?? Activity.Id, ".", Activity.IsTeam ? "rqt" : "rqw"));
+			try
 			{
-				var table = competition.CreateXlTable();
-				var environmentService = GetService<IEnvironmentService>(GaldeDex.Services.EnvironmentService.ServiceName);
-				// The extension depends on the concrete activity type: weight-category activities
-				// write "rqw", tatami activities write "rqt". Any other type leaves ext null, so
-				// the file name ends with a bare dot.
-				string ext = null;
-				if (Activity is WeightCategoryActivityModel)
-				{
-					ext = "rqw";
-				}
-				if (Activity is TatamiActivityModel)
-				{
-					ext = "rqt";
-				}
-				// The file is named after the competition Unid inside the data folder, so a second
-				// export of the same competition overwrites the earlier file.
-				string filename = System.IO.Path.Combine(environmentService[ConstKeys.PATH_DATA], string.Concat(competition.Unid, ".", ext));
-				// Progress is reset before the background save starts; the last callback below
-				// reports save progress back into it.
-				ProgressTitle = Resources.Export_data_progress;
-				Progress = 0;
-				ExecuteAsync(
-					() =>
-					{
-						table.Save(filename);
-					},
-					it =>
-					{
-						Info($"{Resources.Export_file_successed_message} {Resources.File}:");
-						Info(filename);
-					},
-					it =>
-					{
-						LogService.LogError(this.GetType(), it.Exception);
-						MessageBoxService.ShowMessage($"{this.GetType().Name}.Export error: {it.Exception.Message}");
-					},
-					t =>
-					{
-						Progress = t.ProgressValue;
-					});
+				Directory.CreateDirectory(EnvironmentService.RequestsDir);
+				File.WriteAllText(filename, JsonConvert.SerializeObject(competition));
+				Info($"{Resources.ExportDataSite} {Resources.File}: {filename}");
 			}
-			else
+			catch (Exception ex)
 			{
-				Info($"\"{Activity?.Title}\". Participants count mismatch!!!");
+				LogService.LogError(this.GetType(), ex);
+				MessageBoxService.ShowMessage($"{this.GetType().Name}.Export error: {ex.Message}");
 			}
 		}
 
@@ -405,12 +367,12 @@ namespace GaldeDex.Activities.Generic.ViewModel
 
 		private void Info(string message)
 		{
-			SessionService.SessionLog.AddMessage(message);
+			LogService.Info(message);
 		}
 
 		/// <summary>
 		/// Imports an entry file. A Yes to the template question asks for a mat distribution
-		/// template that is applied after import; a No imports without a template. Either path runs
+		/// template that goes with the import; a No imports without a template. Either path runs
 		/// only after the deletion prompt is confirmed.
 		/// </summary>
 		private void ImportFile()
@@ -418,13 +380,14 @@ namespace GaldeDex.Activities.Generic.ViewModel
 			try
 			{
 				ImportFileDialogService.Filter = "Файлы данных (*.rqe)|*.rqe";
-				if (!string.IsNullOrEmpty(EnvironmentService[ConstKeys.MY_DOCUMENTS]))
+				if (!string.IsNullOrEmpty(EnvironmentService.DocDir))
 				{
-					ImportFileDialogService.DefaultPath = EnvironmentService[ConstKeys.MY_DOCUMENTS];
+					ImportFileDialogService.InitialDirectory = EnvironmentService.DocDir;
 				}
-				ImportFileDialogService.Title = Resources.Open_file_title;
+				ImportFileDialogService.Title = Resources.ImportRequestExcel;
 				if (ImportFileDialogService.ShowDialog())
 				{
+					string requestTemplateFilePath = null;
 					if (MessageBoxService != null)
 					{
 						if (MessageBoxService.ShowMessage("Выбрать шаблон распределения участников по ковру?",
@@ -436,240 +399,22 @@ namespace GaldeDex.Activities.Generic.ViewModel
 								CheckPathExists = true,
 								DefaultExt = "rqt",
 								Filter = "Файлы данных (*.rqt)|*.rqt",
-								InitialDirectory = EnvironmentService[ConstKeys.PATH_PLANS],
-								Title = Resources.Open_file_title
+								InitialDirectory = EnvironmentService.TemplatesDir,
+								Title = Resources.ImportRequestExcel
 							};
 							bool? dialogResult = openTemplateFileDialog.ShowDialog();
-							if (dialogResult == true)
-							{
-								if (IoC.Resolve<ISession>().MessageBoxService.ShowMessage(Resources.Delete_request_message, Resources.Confirm, MessageButton.YesNo, MessageIcon.Question) == MessageResult.Yes)
-								{
-									var filePath = ImportFileDialogService.GetFullFileName();
-									var requestTemplateFilePath = openTemplateFileDialog.FileName;
-									ExecuteAsync(
-										() =>
-										{
-											var viewModel = new SelectRequestsViewModel(true, true);
-                                            // The delete modes depend on the chosen file: an "rqt"
-                                            // file deletes everything but keeps participants out,
-                                            // any other file deletes competitions and all
-                                            // participants out.
-                                            if (ImportFileDialogService.GetFullFileName().EndsWith("rqt"))
-                                            {
-                                                viewModel.DeleteMode = GaldeDex.ViewModel.DeleteMode.All;
-                                                viewModel.ParticipantOutDeleteMode = ParticipantOutDeleteMode.None;
-                                            }
-                                            else
-                                            {
-                                                viewModel.DeleteMode = GaldeDex.ViewModel.DeleteMode.Competitions;
-                                                viewModel.ParticipantOutDeleteMode = ParticipantOutDeleteMode.All;
-                                            }
-											return viewModel;
-										},
-										IoC.ServiceContainer.GetRequiredService<IViewModelService>().ShowAsync,
-										it =>
-										{
-											if (it.Result == true)
-											{
-												SQLiteDB db = null;
-												var context = new ImportContext(it.Parameter as SelectRequestsViewModel);
-												string unid = null;
-												Action<SQLiteDBTransaction> action = null;
-												ExecuteAsync(
-													() =>
-													{
-														var importService = GetService<IImportService>(ImportService.ServiceName);
-														// An activity without Unid is created from the file
-														// and its new Unid is kept for the history record;
-														// no database is opened in that case, so no history
-														// row is written.
-														if (string.IsNullOrEmpty(Activity.Unid))
-														{
-															// Activity by Requests All
-															unid = PutActivity(this, null, importService, filePath, context);
-														}
-														else if (filePath.EndsWith("rqt"))
-														{
-															unid = Activity.Unid;
-															// Competition by Activity All
-															db = EnvironmentService.OpenDB(GaldeDex.Data.Schemas.PredefinedSchemas.Tatami);
-															db.ExecuteTransaction(transaction =>
-															{
-																PutActivity(Activity, transaction, importService, filePath, context);
-															});
-                                                            OnImportActivityCompleted(Activity, this.EnvironmentService, this.LogService, this.SessionService);
-                                                            Activity.GetService<IModifiedService>()?.ResetModified();
-
-                                                            GaldeDex.DataObjects.Json.Get.CompetitionObject competition = GetCompetitionObject(Activity as ActivityModel);
-                                                            OnApplyPlans(competition, requestTemplateFilePath);
-                                                        }
-                                                        else
-                                                        {
-															// Any other file is imported once per activity of
-															// the competition, each in its own transaction; unid
-															// ends as the last activity's Unid, and only that is
-															// written to history.
-															var competition = (Activity as ICompetitionContent).Model;
-															foreach (var activity in competition.ActivityList)
-															{
-																// Competition by Activity All
-																unid = activity.Unid;
-																db = EnvironmentService.OpenDB(GaldeDex.Data.Schemas.PredefinedSchemas.Tatami);
-																// Pre-processing runs only when the context says no
-																// requests are deleted.
-																if (context.RequestsDeleteMode == RequestsDeleteMode.None)
-																{
-																	importService.PreProcess(db, PredefinedSchemas.Tatami, filePath, context);
-																}
-																db.ExecuteTransaction(transaction =>
-																{
-																	PutActivity(activity, transaction, importService, filePath, context);
-																});
-
-                                                                OnImportActivityCompleted(activity, this.EnvironmentService, this.LogService, this.SessionService);
-                                                                activity.GetService<IModifiedService>()?.ResetModified();
-                                                            }
-
-                                                            GaldeDex.DataObjects.Json.Get.CompetitionObject competition2 = GetCompetitionObject(Activity as ActivityModel);
-                                                            OnApplyPlans(competition2, requestTemplateFilePath);
-                                                        }
-													},
-													() =>
-													{
-														FileInfo file = new FileInfo(filePath);
-														action = transaction =>
-														{
-															transaction["file"] = file.Name;
-															transaction["activity_unid"] = unid;
-														};
-														Info($"{Resources.Import_message} {file.Name} {Resources.Import_successed_message}!");
-														// The history row is written only when a database
-														// was opened, that is, for an existing activity.
-														db?.ExecuteNonQuery(SQLiteInsertCommand.GetCommand("ImportHistory", action));
-														OnImported();
-														RefreshAll();
-													},
-													it2 =>
-													{
-														LogService.LogError(GetType(), it2.Exception);
-														MessageBoxService.ShowMessage($"{GetType().Name}.Import error: {it2.Exception.Message}");
-													});
-											}
-										},
-										it =>
-										{
-										});
-								}
-							}
+							if (dialogResult != true)
+								return;
+							requestTemplateFilePath = openTemplateFileDialog.FileName;
 						}
-						else
-						{
-							if (IoC.Resolve<ISession>().MessageBoxService.ShowMessage(Resources.Delete_request_message, Resources.Confirm, MessageButton.YesNo, MessageIcon.Question) == MessageResult.Yes)
-							{
-								SQLiteDB db = null;
-								var context = new ImportContext();
-								var filePath = ImportFileDialogService.GetFullFileName();
-								string unid = null;
-								Action<SQLiteDBTransaction> action = null;
-								ExecuteAsync(
-									() =>
-									{
-										var importService = GetService<IImportService>("ImportService");
-										if (string.IsNullOrEmpty(Activity.Unid))
-										{
-											// Activity by Requests All
-											unid = PutActivity(this, null, importService, filePath, context);
-										}
-										else if (filePath.EndsWith("rqt"))
-										{
-											unid = Activity.Unid;
-											// Competition by Activity All
-											db = EnvironmentService.OpenDB(GaldeDex.Data.Schemas.PredefinedSchemas.Tatami);
-											db.ExecuteTransaction(transaction =>
-											{
-												PutActivity(Activity, transaction, importService, filePath, context);
-											});
-										}
-										else
-										{
-											var competition = (Activity as ICompetitionContent).Model;
-											foreach (var activity in competition.ActivityList)
-											{
-												// Competition by Activity All
-												unid = activity.Unid;
-												db = EnvironmentService.OpenDB(GaldeDex.Data.Schemas.PredefinedSchemas.Tatami);
-                                                // An "rqe" file forces full deletion of requests and
-                                                // participants out and pre-processes once here; the
-                                                // following check then skips the second pre-process.
-                                                if (filePath.EndsWith("rqe"))
-                                                {
-                                                    context.RequestsDeleteMode = RequestsDeleteMode.All;
-													context.ParticipantOutDeleteMode = ParticipantOutDeleteMode.All;
-													importService.PreProcess(db, PredefinedSchemas.Tatami, filePath, context);
-                                                }
-                                                if (context.RequestsDeleteMode == RequestsDeleteMode.None)
-												{
-													importService.PreProcess(db, PredefinedSchemas.Tatami, filePath, context);
-												}
-												db.ExecuteTransaction(transaction =>
-												{
-													PutActivity(activity, transaction, importService, filePath, context);
-												});
-											}
-										}
-									},
-									() =>
-									{
-										FileInfo file = new FileInfo(filePath);
-										action = transaction =>
-										{
-											transaction["file"] = file.Name;
-											transaction["activity_unid"] = unid;
-										};
-										Info($"{Resources.Import_message} {file.Name} {Resources.Import_successed_message}!");
-										db?.ExecuteNonQuery(SQLiteInsertCommand.GetCommand("ImportHistory", action));
-
-                                        // Without a template, completion handling and plan
-                                        // application run in the success callback, after the
-                                        // background import finished; plans are applied with no
-                                        // template path.
-                                        if (string.IsNullOrEmpty(Activity.Unid))
-                                        {
-                                            // Activity by Requests All
-                                        }
-                                        else if (filePath.EndsWith("rqt"))
-                                        {
-                                            OnImportActivityCompleted(Activity, this.EnvironmentService, this.LogService, this.SessionService);
-                                            Activity.GetService<IModifiedService>()?.ResetModified();
-
-                                            GaldeDex.DataObjects.Json.Get.CompetitionObject competition = GetCompetitionObject(Activity as ActivityModel);
-                                            OnApplyPlans(competition, null);
-                                        }
-                                        else
-                                        {
-                                            var competition = (Activity as ICompetitionContent).Model;
-                                            foreach (var activity in competition.ActivityList)
-                                            {
-                                                // Competition by Activity All
-
-                                                OnImportActivityCompleted(activity, this.EnvironmentService, this.LogService, this.SessionService);
-                                                activity.GetService<IModifiedService>()?.ResetModified();
-                                            }
-
-                                            GaldeDex.DataObjects.Json.Get.CompetitionObject competition2 = GetCompetitionObject(Activity as ActivityModel);
-                                            OnApplyPlans(competition2, null);
-                                        }
-
-                                        OnImported();
-                                        RefreshAll();
-									},
-									it =>
-									{
-										LogService.LogError(GetType(), it.Exception);
-										MessageBoxService.ShowMessage($"{GetType().Name}.Import error: {it.Exception.Message}");
-									});
-							}
-						}
+					}
+					if (Confirm(string.Format(Resources.FormatAreYouSureYouWantToRemoveSportsmans ?? "{0}", Activity?.Name)))
+					{
+						var filePath = ImportFileDialogService.GetFullFileName();
+						var importService = GetService<IImportService>(ImportService.ServiceName);
+						importService.ImportRequest(Document.DB, Activity, filePath, requestTemplateFilePath, new ImportContext());
+						WriteImportHistory(filePath);
+						RefreshAll();
 					}
 				}
 			}
@@ -681,84 +426,51 @@ namespace GaldeDex.Activities.Generic.ViewModel
 		}
 
 		/// <summary>
-		/// Imports every "rqe" file found in the data folder into every activity of the
-		/// competition; a missing or invalid folder leaves the list empty and nothing is imported.
+		/// Imports every "rqe" file found in the requests folder into the activity; a missing
+		/// folder leaves the list empty and nothing is imported.
 		/// </summary>
 		private void ImportSite()
 		{
 			List<string> files = new List<string>();
-			if (IsPath(EnvironmentService[ConstKeys.PATH_DATA]))
+			if (Directory.Exists(EnvironmentService.RequestsDir))
 			{
-				files.AddRange(Directory.GetFiles(EnvironmentService[ConstKeys.PATH_DATA], "*.rqe"));
+				files.AddRange(Directory.GetFiles(EnvironmentService.RequestsDir, "*.rqe"));
 			}
 
-			SQLiteDB db = null;
-			var context = new Kurash.Activities.Tatami.Model.SimpleImportContext();
-			string unid = null;
-
-			Action<SQLiteDBTransaction> action = null;
-			ExecuteAsync(
-				() =>
+			try
+			{
+				var importService = GetService<IImportService>(ImportService.ServiceName);
+				foreach (var filePath in files)
 				{
-					var importService = GetService<IImportService>("ImportService");
-					// Competition by Activity All
-					var competition = (Activity as ICompetitionContent).Model;
-					foreach (var activity in competition.ActivityList)
-					{
-						foreach (var filePath in files)
-						{
-							unid = activity.Unid;
-							db = EnvironmentService.OpenDB(GaldeDex.Data.Schemas.PredefinedSchemas.Tatami);
-							if (context.RequestsDeleteMode == RequestsDeleteMode.None)
-							{
-								importService.PreProcess(db, PredefinedSchemas.Tatami, filePath, context);
-							}
-							db.ExecuteTransaction(transaction =>
-							{
-								PutActivity(activity, transaction, importService, filePath, context);
-							});
+					importService.ImportRequest(Document.DB, Activity, filePath, null, new ImportContext());
+					// Every file gets its own history entry.
+					WriteImportHistory(filePath);
+				}
+				RefreshAll();
+			}
+			catch (Exception ex)
+			{
+				LogService.LogError(GetType(), ex);
+				MessageBoxService.ShowMessage($"{GetType().Name}.Import error: {ex.Message}");
+			}
+		}
 
-                            // Completion handling and the history row run after each file, so
-                            // every file of every activity gets its own history entry.
-                            OnImportActivityCompleted(activity, this.EnvironmentService, this.LogService, this.SessionService);
-
-                            FileInfo file = new FileInfo(filePath);
-							action = transaction =>
-							{
-								transaction["file"] = file.Name;
-								transaction["activity_unid"] = unid;
-							};
-							Info($"{Resources.Import_message} {file.Name} {Resources.Import_successed_message}!");
-							db.ExecuteNonQuery(SQLiteInsertCommand.GetCommand("ImportHistory", action));
-						}
-						// Imported handlers and a full refresh run once per activity, from inside
-						// the background work rather than from the empty success callback.
-						OnImported();
-						RefreshAll();
-					}
-				},
-				() =>
-				{
-				},
-				it =>
-				{
-					LogService.LogError(GetType(), it.Exception);
-					MessageBoxService.ShowMessage($"{GetType().Name}.Import error: {it.Exception.Message}");
-				});
+		private void WriteImportHistory(string filePath)
+		{
+			FileInfo file = new FileInfo(filePath);
+			Document.DB.ExecuteNonQuery("INSERT INTO [ImportHistory] ([file], [activity_unid]) VALUES (@file, @activity_unid)",
+				new SQLiteParameter("@file", file.Name), new SQLiteParameter("@activity_unid", Convert.ToString(Activity.ExtId ?? Activity.Id)));
+			Info($"{Resources.Import} {file.Name} {Resources.Done}!");
 		}
 
 		/// <summary>
-		/// Reports and the export command are offered only to a super user; the folder item is
-		/// added to the shared report collection from the environment.
+		/// The reports of the activity's grouping and the folder of the user's own reports.
 		/// </summary>
 		public void InitializeReports()
 		{
-			if (EnvironmentService.IsSuperUser)
-			{
-				Reports = EnvironmentService.Reports;
-				Reports.Add(new FuncItem(this, Resources.My_reports_path, Icon.Folder_my_reports, OpenReportsPath));
-				AddCommand("ExportReport", Resources.Export_report, Icon.Reports);
-			}
+			Reports = new ObservableCollection<IMenuItem>();
+			this.BuildReportsMenuTreeV2(Reports, GetGroupingBy);
+			Reports.Add(new MenuItemModel { Header = Resources.MyReports, ItemCommand = new DelegateCommand(OpenReportsPath) });
 		}
 
 		protected void OpenReportsPath()
@@ -767,7 +479,7 @@ namespace GaldeDex.Activities.Generic.ViewModel
 			processInfo.FileName = "explorer.exe";
 			// The path is wrapped in quotes so folder names with spaces reach explorer as one
 			// argument.
-			processInfo.Arguments = "\"" + EnvironmentService[ConstKeys.PATH_REPORTS] + "\"";
+			processInfo.Arguments = "\"" + EnvironmentService.LocalReportsDir + "\"";
 			Process.Start(processInfo);
 		}
 
@@ -783,7 +495,7 @@ namespace GaldeDex.Activities.Generic.ViewModel
 		protected void RaiseModified()
 		{
 			Modified?.Invoke(this, EventArgs.Empty);
-			if (Title.EndsWith("*") == false)
+			if (Convert.ToString(Title).EndsWith("*") == false)
 			{
 				Title += "*";
 			}
@@ -791,7 +503,7 @@ namespace GaldeDex.Activities.Generic.ViewModel
 
 		protected void RefreshActivity()
 		{
-			Activity.Refresh();
+			Activity.Assign(Document.DB.GetActivityModels(Activity.CompetitionId).Single(a => a.Id == Activity.Id));
 		}
 
 		#endregion 
