@@ -229,6 +229,27 @@ namespace GaldeDex.Activities.Generic.ViewModel
 			return false;
 		}
 
+		/// <summary>
+		/// Calls the action with the entries of each discipline that has any.
+		/// </summary>
+		private void EnumerateAllDisciplines(Action<IEnumerable<ITeamDisciplineModel>, IDisciplineModel> action)
+		{
+			foreach (var discipline in SportDisciplineItems)
+			{
+				var teamDisciplines = Teams.SelectMany(t => t.TeamDisciplines).Where(td => td.Discipline == discipline).ToList();
+				if (teamDisciplines.Any())
+					action(teamDisciplines, discipline);
+			}
+		}
+
+		/// <summary>
+		/// The draw of a discipline is done when every entrant has a lot.
+		/// </summary>
+		private static bool CheckSortition(IEnumerable<ITeamDisciplineModel> teamDisciplines)
+		{
+			return teamDisciplines.All(td => td.Lot.HasValue);
+		}
+
 		protected override void ClearCollections()
 		{
 			foreach (IFightModel fight in Fights)
