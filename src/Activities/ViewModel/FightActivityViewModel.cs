@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Windows;
 using System.Xml;
 using GaldeDex.Activities.Fight.Model;
 using GaldeDex.Activities.Fight.ViewModel;
@@ -11,6 +12,7 @@ using GaldeDex.Activities.Generic.ViewModel;
 using GaldeDex.DataObjects.Model;
 using GaldeDex.Helpers;
 using GaldeDex.MVVM;
+using GaldeDex.Properties;
 
 namespace GaldeDex.Activities.ViewModel
 {
@@ -128,6 +130,11 @@ namespace GaldeDex.Activities.ViewModel
 		/// </summary>
 		public void EditFights()
 		{
+			// Fights are planned once every discipline is drawn, unless draw errors are ignored;
+			// the disciplines that are not drawn are reported.
+			if (!Settings.Default.IgnoreSortitionErrors && !CheckSortition(errorItems =>
+				MessageBoxService.Show(string.Join(Environment.NewLine, errorItems.Select(d => d.Title)), Resources.SortitionErrors, MessageBoxButton.OK, MessageBoxImage.Warning)))
+				return;
 			var viewModel = new EditFightsViewModel();
 			viewModel.SetParentViewModel(this);
 			((ISupportParameter)viewModel).Parameter = this;
