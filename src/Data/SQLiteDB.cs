@@ -678,6 +678,23 @@ namespace GaldeDex.Data
             return ReadModels<TeamDisciplineModel, ITeamDisciplineModel>(this.SelectTeamDisciplinesForActivity(activity_id));
         }
 
+        internal List<IAgeModel> GetAgeModels(long activity_id) {
+            return ReadModels<AgeModel, IAgeModel>(this.Select("SELECT * FROM [Age] WHERE [activity_id] = @activity_id", new SQLiteParameter("@activity_id", activity_id)));
+        }
+
+        internal List<IDisciplineModel> GetDisciplineModels(long activity_id) {
+            return ReadModels<DisciplineModel, IDisciplineModel>(this.Select("SELECT * FROM [Discipline] WHERE [activity_id] = @activity_id", new SQLiteParameter("@activity_id", activity_id)));
+        }
+
+        internal List<IWinReasonModel> GetWinReasonModels(long activity_id) {
+            return ReadModels<WinReasonModel, IWinReasonModel>(this.Select("SELECT * FROM [WinReason] WHERE [activity_id] = @activity_id", new SQLiteParameter("@activity_id", activity_id)));
+        }
+
+        internal List<ISexModel> GetSexModels() {
+            return this.Select("SELECT * FROM [Sex]").Rows.Cast<DataRow>()
+                .Select(r => (ISexModel)new SexModel { Id = Convert.ToString(r["id"]), Name = r["name"] as string, ShortName = r["shortname"] as string }).ToList();
+        }
+
         internal List<ISportsmanModel> GetSportsmanModels(long activity_id) {
             return ReadModels<SportsmanModel, ISportsmanModel>(this.SelectSportsmanForActivity(activity_id));
         }

@@ -10,11 +10,20 @@ namespace GaldeDex.Activities.Generic.MVVM
     {
         event EventHandler Modified;
 
+        /// <summary>
+        /// The data item the page shows, if it shows one (an age, a discipline, a win reason).
+        /// </summary>
+        object DataModel { get; }
+
         bool CanSearch();
         /// <summary>
         /// Empties bound collections so a later Refresh can reload them.
         /// </summary>
         void ClearCollections();
+        /// <summary>
+        /// Closes the page: it leaves its activity's pages and is destroyed.
+        /// </summary>
+        void DestroyViewDocument();
         void Initialize();
         void OnActivate();
         void OnDestroy();

@@ -16,20 +16,17 @@ using System.Windows;
 using System.Windows.Media;
 using GaldeDex.Activities.Generic.Model;
 using GaldeDex.Activities.Generic.MVVM;
-using GaldeDex.Activities.Generic.Views;
-using GaldeDex.Web;
-using GaldeDex.Controllers;
 using GaldeDex.Data;
 using GaldeDex.DataObjects;
 using GaldeDex.DataObjects.Json.Put;
 using GaldeDex.DataObjects.Model;
-using GaldeDex.Files;
 using GaldeDex.Model;
-using GaldeDex.Model.Astra;
-using GaldeDex.Model.Compsys;
 using GaldeDex.MVVM;
-using GaldeDex.Resources;
+using GaldeDex.Properties;
 using GaldeDex.Services;
+using GaldeDex.ViewModel;
+using System.IO;
+using System.Threading;
 
 namespace GaldeDex.Activities.Generic.ViewModel
 {
@@ -47,7 +44,18 @@ namespace GaldeDex.Activities.Generic.ViewModel
         private void Init()
         {
             ViewModels = new ObservableCollection<Activities.Generic.MVVM.ISubDocumentViewModel>();
+            AgeItems = new ObservableCollection<IAgeModel>();
+            SexItems = new ObservableCollection<ISexModel>();
+            SportDisciplineItems = new ObservableCollection<IDisciplineModel>();
+            WinReasonItems = new ObservableCollection<IWinReasonModel>();
+            AgeItems.CollectionChanged += AgeItems_CollectionChanged;
+            SportDisciplineItems.CollectionChanged += SportDisciplineItems_CollectionChanged;
+            WinReasonItems.CollectionChanged += WinReasonItems_CollectionChanged;
+            _uiContext = SynchronizationContext.Current;
         }
+
+        private readonly object lock_object = new object();
+        private SynchronizationContext _uiContext;
 
         #endregion
         #region Properties
@@ -70,89 +78,31 @@ namespace GaldeDex.Activities.Generic.ViewModel
         public ObservableCollection<OptionModel<string>> TrainerItems { get; set; }
         public ObservableCollection<IWinReasonModel> WinReasonItems { get; set; }
 
+        public Brush SuccessBrush { get; set; }
+        public string SuccessText { get; set; }
+        public Brush FailedBrush { get; set; }
+        public string FailedText { get; set; }
+
         #endregion
 
         #region Event Handlers
         private void Age_Modified(object sender, EventArgs e)
         {
-            Modified = true;
+            RaiseModified();
         }
 
         /// <summary>
-        /// Every add re-walks the whole AgeItems list, so each age gets its index and, for non-AGE
-        /// types, its birth-date range recomputed in list order; order of the list therefore
-        /// decides the dates.
+        /// Every add re-walks the whole AgeItems list.
         /// </summary>
         private void AgeItems_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
             if (e.NewItems != null)
             {
-                int count = 1;
-                int temp = 0;
-                bool first = false;
-
                 // Handlers are attached to every item, not only the new ones, so an item already
                 // in the list gains one more Age_Modified subscription on each later add.
                 foreach (IAgeModel age in AgeItems)
                 {
                     age.PropertyChanged += Age_Modified;
-                    // Index follows list position starting at 1, so a reorder or insert shifts the
-                    // index of every later age.
-                    age.Index = SortIndex.GetIndex(count);
-
-                    if (age.AgeType != (int)Globals.AGE_TYPE.AGE)
-                    {
-                        // Only the first YEARS or MONTHS age uses its own BirdthDayStart as the
-                        // anchor; BirdthDayStart must have a value here or Value throws.
-                        DateTime prev_date = age.BirdthDayStart.Value;
-
-                        if (age.AgeType == (int)Globals.AGE_TYPE.YEARS)
-                        {
-                            // After the first dated age, later ages are anchored on 31 December of
-                            // the year held in temp, not on their own stored start date.
-                            if (first)
-                            {
-                                prev_date = new DateTime(temp, 12, 31);
-                            }
-
-                            // Example: anchor year 2024 with AgeFrom 10 and AgeTo 12 gives a start
-                            // of 1 January 2014 and an end of 31 December 2012.
-                            age.BirdthDayStart = new DateTime(prev_date.Year - (int)age.AgeFrom, 1, 1);
-                            age.BirdthDayEnd = new DateTime(prev_date.Year - (int)age.AgeTo, 12, 31);
-
-                            // Only the first dated age sets temp; with the example above temp
-                            // becomes 2011, so every later YEARS age is anchored on 31 December
-                            // 2011.
-                            if (!first)
-                            {
-                                first = true;
-                                temp = prev_date.Year - (int)age.AgeTo - 1;
-                            }
-                        }
-                        else // MONTHS
-                        {
-                            if (first)
-                            {
-                                prev_date = new DateTime(temp, 12, 31);
-                            }
-
-                            // The offset reduces to minus AgeFrom months. Example: anchor 31
-                            // December 2024 with AgeFrom 6 and AgeTo 18 gives a start of 30 June
-                            // 2024 and an end of 31 December 2023.
-                            age.BirdthDayStart = prev_date.AddMonths(((int)age.AgeTo - (int)age.AgeFrom) - (int)age.AgeTo);
-                            age.BirdthDayEnd = prev_date.AddMonths(-(int)age.AgeTo);
-
-                            if (!first)
-                            {
-                                first = true;
-                                // For MONTHS the anchor year kept is the anchor's own year, unlike
-                                // YEARS, which keeps the year just before the first age's end.
-                                temp = prev_date.Year;
-                            }
-                        }
-                    }
-
-                    count++;
                 }
             }
 
@@ -225,7 +175,7 @@ namespace GaldeDex.Activities.Generic.ViewModel
 
         private void SportDiscipline_Modified(object sender, EventArgs e)
         {
-            Modified = true;
+            RaiseModified();
         }
 
         /// <summary>
@@ -255,7 +205,7 @@ namespace GaldeDex.Activities.Generic.ViewModel
 
         private void SubDocumentViewModel_Modified(object sender, EventArgs e)
         {
-            Modified = true;
+            RaiseModified();
         }
 
         /// <summary>
@@ -298,7 +248,7 @@ namespace GaldeDex.Activities.Generic.ViewModel
 
         private void WinReason_Modified(object sender, EventArgs e)
         {
-            Modified = true;
+            RaiseModified();
         }
 
         private void WinReasonItems_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
@@ -358,206 +308,128 @@ namespace GaldeDex.Activities.Generic.ViewModel
             comp.techQualifType = new List<int?>();
             comp.winReason = new List<int?>();
             comp.ages = new List<AgeObject>();
-            comp.teamCompetition = false;
+            comp.teamCompetition = Activity.IsTeam;
 
-            // Only exact DIVISION_NAME or DISCIPLINE_NAME types are taken here; subclasses of
-            // either are left out.
-            IEnumerable<ISubDocumentViewModel> list = ViewModels.Where(o => o.GetType() == typeof(DIVISION_NAME) || o.GetType() == typeof(DISCIPLINE_NAME));
-
-            if (list != null && list.Any())
+            foreach (IDisciplineModel model in SportDisciplineItems)
             {
-                // When a DIVISION_NAME document is open, the discipline and age lists are also
-                // rebuilt from what the discipline documents hold.
-                if (list.Where(o => o is DIVISION_NAME).Any())
+                SportDisciplineObject disc = new SportDisciplineObject();
+                disc.disziplin_id = model.Id;
+
+                // Sex ids stay unique in the competition, but comp.ages gets one entry per
+                // discipline, so an age shared by two disciplines appears twice.
+                int sex;
+                if (model.SexModel != null && int.TryParse(model.SexModel.Id, out sex))
                 {
-                    // This first value is overwritten by the first discipline document in the
-                    // loop, so it is used only when no discipline documents are open.
-                    SportDisciplineModel model = ((DIVISION_NAME)list.Where(o => o is DIVISION_NAME).First()).DataModel;
-
-                    List<IDisciplineModel> disciplinesList = new List<IDisciplineModel>();
-                    List<IAgeModel> ageList = new List<IAgeModel>();
-
-                    foreach (DISCIPLINE_NAME vm in list.Where(o => o is DISCIPLINE_NAME))
-                    {
-                        model = vm.DataModel as SportDisciplineModel;
-
-                        // Any discipline with IndividualType 2 marks the whole competition as a
-                        // team competition.
-                        if (model.IndividualType == 2) { comp.teamCompetition = true; }
-
-                        SportDisciplineObject disc = new SportDisciplineObject();
-                        disc.disziplin_and_sportart = model.Type;
-                        disc.disziplin_id = model.Id;
-                        disc.distance = model.Distance;
-                        disc.person_count = model.PersonCount;
-                        disc.registration_fee = model.RegistrationFee;
-                        disc.requirement = model.Requirement;
-                        disc.individual_type = model.IndividualType;
-                        disc.rounds = model.Rounds;
-                        disc.scheduling = model.Scheduling;
-                        disc.show_number = model.ShowNumber;
-                        disc.swiss_rounds = model.SwissRounds;
-                        disc.pl_count = model.PlCount;
-                        disc.registration = model.Registration;
-                        disc.brackets_dc = model.BracketsDC;
-
-                        // Sparring type is copied only in this branch; the branch without a
-                        // division document leaves sparring_type unset.
-                        if (model.SparringType.HasValue)
-                            disc.sparring_type = (int)model.SparringType;
-
-                        if (model.WinReason.HasValue)
-                            comp.winReason.Add(model.WinReason);
-
-                        // DisciplineAge mixes sex and age entries; null items and items of any
-                        // other type are skipped.
-                        foreach (object obj in model.DisciplineAge)
-                        {
-                            if (obj != null && (obj is ISexModel))
-                            {
-                                disc.sex.Add((obj as ISexModel).Id);
-
-                                // Sex ids stay unique in the competition, but comp.ages gets one
-                                // entry per link, so an age shared by two disciplines appears
-                                // twice.
-                                if (!comp.sex.Contains((obj as ISexModel).Id))
-                                    comp.sex.Add((obj as ISexModel).Id);
-                            }
-                            else if (obj != null && (obj is IAgeModel))
-                            {
-                                disc.ages.Add((obj as IAgeModel).Id);
-                                comp.ages.Add(AgeObject.GetService().Get((obj as IAgeModel).Id));
-
-                                if (!ageList.Contains((obj as IAgeModel)))
-                                    ageList.Add((obj as IAgeModel));
-                            }
-                        }
-
-                        comp.sportDisciplines.Add(disc);
-                        disciplinesList.Add(model);
-                    }
-
-                    // The lists are replaced on the UI thread. The new collections carry no
-                    // CollectionChanged handlers from this class.
-                    InvokeOnUI(new Action(() => { AgeItems = new ObservableCollection<IAgeModel>(ageList); }));
-                    InvokeOnUI(new Action(() => { SportDisciplineItems = new ObservableCollection<IDisciplineModel>(disciplinesList); }));
+                    disc.sex.Add(sex);
+                    if (!comp.sex.Contains(sex))
+                        comp.sex.Add(sex);
                 }
-                else
+                if (model.AgeModel != null)
                 {
-                    foreach (DISCIPLINE_NAME vm in list.Where(o => o is DISCIPLINE_NAME))
-                    {
-                        SportDisciplineModel model = vm.DataModel as SportDisciplineModel;
-
-                        if (model.IndividualType == 2) { comp.teamCompetition = true; }
-
-                        SportDisciplineObject disc = new SportDisciplineObject();
-                        disc.disziplin_and_sportart = model.Type;
-                        disc.disziplin_id = model.Id;
-                        disc.distance = model.Distance;
-                        disc.person_count = model.PersonCount;
-                        disc.registration_fee = model.RegistrationFee;
-                        disc.requirement = model.Requirement;
-                        disc.individual_type = model.IndividualType;
-                        disc.rounds = model.Rounds;
-                        disc.scheduling = model.Scheduling;
-                        disc.show_number = model.ShowNumber;
-                        disc.swiss_rounds = model.SwissRounds;
-                        disc.pl_count = model.PlCount;
-                        disc.registration = model.Registration;
-                        disc.brackets_dc = model.BracketsDC;
-
-                        if (model.WinReason.HasValue)
-                            comp.winReason.Add(model.WinReason);
-
-                        foreach (object obj in model.DisciplineAge)
-                        {
-                            if (obj != null && (obj is ISexModel))
-                            {
-                                disc.sex.Add((obj as ISexModel).Id);
-                                if (!comp.sex.Contains((obj as ISexModel).Id))
-                                    comp.sex.Add((obj as ISexModel).Id);
-                            }
-                            else if (obj != null && (obj is IAgeModel))
-                            {
-                                disc.ages.Add((obj as IAgeModel).Id);
-                                comp.ages.Add(AgeObject.GetService().Get((obj as IAgeModel).Id));
-                            }
-                        }
-
-                        comp.sportDisciplines.Add(disc);
-                    }
+                    disc.ages.Add(model.AgeModel.Id);
+                    comp.ages.Add(new AgeObject(model.AgeModel));
                 }
 
-                if (SportQualifItems != null)
-                {
-                    foreach (OptionModel<string> item in SportQualifItems)
-                    {
-                        // Int32.Parse throws on an option id that is not numeric, which stops
-                        // collection of the whole record.
-                        comp.sportQualifType.Add(Int32.Parse(item.Id));
-                    }
-                }
+                comp.sportDisciplines.Add(disc);
+            }
 
-                if (TechQualifItems != null)
+            foreach (IWinReasonModel item in WinReasonItems)
+            {
+                comp.winReason.Add((int?)item.Id);
+            }
+
+            if (SportQualifItems != null)
+            {
+                foreach (OptionModel<string> item in SportQualifItems)
                 {
-                    foreach (OptionModel<string> item in TechQualifItems)
-                    {
-                        comp.techQualifType.Add(Int32.Parse(item.Id));
-                    }
+                    // Int32.Parse throws on an option value that is not numeric, which stops
+                    // collection of the whole record.
+                    comp.sportQualifType.Add(Int32.Parse(item.Value));
+                }
+            }
+
+            if (TechQualifItems != null)
+            {
+                foreach (OptionModel<string> item in TechQualifItems)
+                {
+                    comp.techQualifType.Add(Int32.Parse(item.Value));
                 }
             }
         }
 
         protected virtual void InitializeDirectories()
         {
-            // Reference lists are read once from the global data when the view starts;
-            // InitializeTools alone refreshes only the input-file list.
-            CountryItems = GlobalData.Instance.Countries.ToOptionCollectionNumeric();
-            ClubItems = GlobalData.Instance.GetClubOptions();
-            LocationItems = GlobalData.Instance.Locations.ToOptionCollectionNumeric();
-            RegionItems = GlobalData.Instance.GetRegionOptions();
-            FedOkrugItems = GlobalData.Instance.GetFedOkrugOptions();
-            DepartmentItems = GlobalClass.Instance.GetDepartmentOptions();
-            SportQualifItems = GlobalData.Instance.GetSportOptions();
-            TechQualifItems = GlobalData.Instance.GetTechOptions();
-            TrainerItems = GlobalData.Instance.Trainers.ToOptionCollection();
-            SexItems = new ObservableCollection<ISexModel>(SexModel.GetService().Get());
-            InfoItems = Tools.GetInpFiles();
+            // Reference lists are the values the activity's sportsmen already have; InitializeTools
+            // alone refreshes only the input-file list.
+            var db = Document.DB;
+            CountryItems = SportsmenOptions(db, "country");
+            ClubItems = SportsmenOptions(db, "club");
+            LocationItems = SportsmenOptions(db, "location");
+            RegionItems = SportsmenOptions(db, "region");
+            FedOkrugItems = SportsmenOptions(db, "fedokrug");
+            DepartmentItems = SportsmenOptions(db, "department");
+            SportQualifItems = SportsmenOptions(db, "sportqualif");
+            TechQualifItems = SportsmenOptions(db, "techqualif");
+            TrainerItems = SportsmenOptions(db, "trainer");
+            Fill(SexItems, db.GetSexModels());
+            InfoItems = GetInpFiles();
+        }
+
+        private ObservableCollection<OptionModel<string>> SportsmenOptions(SQLiteDB db, string fieldName)
+        {
+            using (var command = db.OpenSportsmenSelectDistinct(fieldName))
+                return new ObservableCollection<OptionModel<string>>(db.ReadSportsmenForActivityDistinct(command, Activity.Id.Value)
+                    .Select(v => new OptionModel<string> { Title = v, Value = v }));
+        }
+
+        /// <summary>
+        /// The request files waiting in the requests folder.
+        /// </summary>
+        private ObservableCollection<OptionModel<string>> GetInpFiles()
+        {
+            var folder = Document.EnvironmentService.RequestsDir;
+            return new ObservableCollection<OptionModel<string>>((Directory.Exists(folder) ? Directory.GetFiles(folder, "*.rqe") : new string[0])
+                .Select(f => new OptionModel<string> { Title = Path.GetFileName(f), Value = f }));
         }
 
         protected virtual void InitializeTools()
         {
-            InfoItems = Tools.GetInpFiles();
+            InfoItems = GetInpFiles();
         }
 
         protected override void InternalInitialize(InvokeWithAnimationEventArgs args)
         {
             args.AnimationStoryboardName = "View_OnLoad";
 
-            base.InternalInitialize(args);
-
             InitializeDirectories();
             InitializeTools();
 
-            DialogService.ShowProgress(0);
             // Refresh runs under lock_object, the same lock RefreshInternal takes, so a refresh
             // from start-up cannot overlap another pass over the sub-documents.
             lock (lock_object)
             {
                 Refresh();
             }
-            DialogService.HideProgress();
+        }
+
+        protected override void OnInitialized()
+        {
+            base.OnInitialized();
+            if (UpdateService != null && UpdateService.Instance != null)
+            {
+                UpdateService.Instance.PropertyChanged += UpdateService_PropertyChanged;
+            }
         }
 
         public override void OnDestroy()
         {
-            base.OnDestroy();
             // The handler is removed here so the shared UpdateService does not keep a closed view
-            // model alive or call into it.
-            if (UpdateService.Instance != null)
+            // model alive or call into it; the base clears the services after.
+            if (UpdateService != null && UpdateService.Instance != null)
             {
                 UpdateService.Instance.PropertyChanged -= UpdateService_PropertyChanged;
             }
+            base.OnDestroy();
         }
 
         protected virtual void OnRefresh()
@@ -571,20 +443,21 @@ namespace GaldeDex.Activities.Generic.ViewModel
         }
 
 
+        /// <summary>
+        /// The activity's data is read again from the document's database, the activity loads its
+        /// own (OnRefresh) and the open sub-documents refresh; the activity is unmodified after.
+        /// </summary>
         protected override void Refresh()
         {
-            DialogService.ShowProgress(0);
+            if (Activity == null || Document == null)
+                return;
 
+            LoadData(Document.DB);
+            OnRefresh();
             RefreshAll();
 
-            // The modified flag is cleared only when a CompetitionViewModel is open; otherwise any
-            // change marker stays after a refresh.
-            if (ViewModels.Any(o => o.GetType() == typeof(CompetitionViewModel)))
-            {
-                Modified = false;
-            }
-
-            DialogService.HideProgress();
+            Activity.ResetModified();
+            Title = Activity.Name;
         }
 
         protected override void RefreshAll()
@@ -592,132 +465,47 @@ namespace GaldeDex.Activities.Generic.ViewModel
             InvokeOnUI(new Action(() => { RefreshInternal(); }));
         }
 
-        /// <summary>
-        /// Only SingleActivityDocumentViewModel sub-documents are refreshed; other open documents
-        /// keep their current data.
-        /// </summary>
         private void RefreshInternal()
         {
             lock (lock_object)
             {
-                foreach (SingleActivityDocumentViewModel vm in ViewModels.Where(o => o is SingleActivityDocumentViewModel))
-                    vm.RefreshAll();
-            }
-        }
-
-        public override void Save()
-        {
-            DialogService.ShowProgress(0);
-
-            SQLiteDBConnection connection = new SQLiteDBConnection();
-
-            // The callback reads transaction_result to decide between the success and failure
-            // messages, so Save_Transaction must set it before the callback runs.
-            connection.ExecuteInTransaction(new Action<SQLiteDBTransaction>(Save_Transaction),
-                log =>
-                {
-                    if (transaction_result)
-                    {
-                        DialogService.Instance.Invoke(new Action(
-                            delegate
-                            {
-                                DialogService.ShowMessage(Languages.Translation.message_item_saved, Globals.APP_ID);
-                            }
-                        ));
-
-                        InvokeOnUI(new Action(() => { OnSave(); }));
-
-                        // Refresh comes before Modified is cleared, so a refresh that sets
-                        // Modified does not leave the view marked as changed after a good save.
-                        Refresh();
-
-                        Modified = false;
-                    }
-                    else
-                    {
-                        DialogService.ShowError(Languages.Translation.message_saving_failed, Globals.APP_ID);
-                    }
-
-                    DialogService.HideProgress();
-                });
-        }
-
-        protected override void Search()
-        {
-            // Only one search document is kept: an open one is moved to the front instead of
-            // opening a second one.
-            if (ViewModels.Any(o => o.GetType() == typeof(GroupSearchViewModel)))
-            {
-                SubDocumentViewModel vm = (SubDocumentViewModel)ViewModels.Where(o => o.GetType() == typeof(GroupSearchViewModel)).First();
-
-                InvokeOnUI(new Action(() => ActivateViewModel(vm)));
-            }
-            else
-            {
-                GroupSearchViewModel vm = new GroupSearchViewModel();
-                vm.MainViewModel = ViewModel;
-                vm.ParentViewModel = this;
-                vm.Tools = Tools;
-
-                vm.ShowViewDocument();
-            }
-        }
-
-        #region DbRelated Methods
-
-        private void AddImportedRequisition(ISubDocumentViewModel vm)
-        {
-            if (vm is ImportViewModel)
-            {
-                OnImportMenager_RequisitionAdded(this, ((ImportViewModel)vm).DataModel);
+                foreach (ISubDocumentViewModel vm in ViewModels)
+                    vm.Refresh();
             }
         }
 
         /// <summary>
-        /// This must undo every subscription made in SubscribeSubDocument, or a closed sub-document
-        /// keeps getting calls from this view model.
+        /// The activity writes its data to the document's database (OnSave), then reads it again;
+        /// a failure is reported and leaves the activity modified.
         /// </summary>
-        private void UnsubscribeSubDocument(ISubDocumentViewModel vm)
+        public override void Save()
         {
-            if (vm is SingleActivityDocumentViewModel)
+            try
             {
-                SingleActivityDocumentViewModel a_vm = (SingleActivityDocumentViewModel)vm;
+                InvokeOnUI(new Action(() => { OnSave(); }));
 
-                a_vm.ModifiedChanged -= SubDocumentViewModel_Modified;
+                // Refresh comes before Modified is cleared, so a refresh that sets
+                // Modified does not leave the view marked as changed after a good save.
+                Refresh();
 
-                if (a_vm.IOClient != null)
-                {
-                    a_vm.IOClient.RequisitionAdded -= OnImportMenager_RequisitionAdded;
-                }
-
-                a_vm.ActivityManager.ActivityClosed -= OnSubDocumentViewModel_ActivityClosed;
+                Activity.ResetModified();
+            }
+            catch (Exception ex)
+            {
+                LogService?.LogError(GetType(), ex);
+                MessageBoxService?.ShowMessage(ex.Message, Resources.Saving, MessageButton.OK, MessageIcon.Error);
             }
         }
 
-        private void SubscribeSubDocument(ISubDocumentViewModel vm)
+        protected override void Search()
         {
-            // temp is local, so every bookmark gets tag 1. The post-increment has no effect once
-            // the method returns.
-            int temp = 1;
-
-            // The direct cast throws for any sub-document that is not a
-            // SingleActivityDocumentViewModel, unlike the type check in UnsubscribeSubDocument.
-            SingleActivityDocumentViewModel a_vm = (SingleActivityDocumentViewModel)vm;
-
-            a_vm.ModifiedChanged += SubDocumentViewModel_Modified;
-
-            if (a_vm.IOClient != null)
-            {
-                a_vm.IOClient.RequisitionAdded += OnImportMenager_RequisitionAdded;
-            }
-
-            a_vm.ActivityManager.ActivityClosed += OnSubDocumentViewModel_ActivityClosed;
-
-            BookmarkData data = new BookmarkData(a_vm.Title) { Tag = temp++ };
-            BookmarkItem item = new BookmarkItem { Bookmark = data };
-
-            ((IDockContent)a_vm).BookmarkData = item;
+            var vm = new SearchViewModel();
+            vm.SetParentViewModel(this);
+            vm.Initialize();
+            GetService<IWindowService>("searchDialog").Show(vm);
         }
+
+        #region DbRelated Methods
 
         private void SubscribeModifiedHandlers()
         {
@@ -736,7 +524,7 @@ namespace GaldeDex.Activities.Generic.ViewModel
 
             if (SportDisciplineItems != null)
             {
-                foreach (SportDisciplineModel model in SportDisciplineItems)
+                foreach (DisciplineModel model in SportDisciplineItems)
                 {
                     if (model != null)
                     {
@@ -769,85 +557,51 @@ namespace GaldeDex.Activities.Generic.ViewModel
         }
 
         /// <summary>
-        /// RetrieveData waits until LoadData has set the wait handle, then resets
-        /// transaction_result so a later call does nothing until LoadData runs again.
+        /// The activity's ages, sexes, disciplines and win reasons are read again from the
+        /// database; each discipline gets the loaded age and sex it names.
         /// </summary>
-        private void RetrieveData(SQLiteDBTransaction transaction)
+        private void LoadData(SQLiteDB db)
         {
-            if (transaction_result)
+            long activity_id = Activity.Id.Value;
+            IList<IAgeModel> ages = db.GetAgeModels(activity_id);
+            IList<IDisciplineModel> disc = db.GetDisciplineModels(activity_id);
+            IList<IWinReasonModel> winReasons = db.GetWinReasonModels(activity_id);
+            IEnumerable<ISexModel> sex = db.GetSexModels();
+
+            foreach (DisciplineModel disciplineModel in disc)
             {
-                // This blocks the calling thread until the UI-thread part of LoadData has
-                // signalled. It must not run on the UI thread while that work is still queued.
-                waitHandle.WaitOne();
-                InvokeOnUI(new Action(() => { DoRetrieveData(transaction); }));
-
-                transaction_result = false;
-            }
-        }
-
-        private void LoadData(SQLiteDBTransaction transaction)
-        {
-            IList<AgeModel> ages = null;
-            IList<SportDisciplineModel> disc = null;
-            IList<WinReasonModel> winReasons = null;
-
-            using (IMapper<AgeModel> mapper = Acm.DataMapperRegistry.GetMapper<AgeModel>())
-            {
-                ages = mapper.GetAllEntities(transaction);
-            }
-
-            IEnumerable<ISexModel> sex = SexModel.GetService().Get(transaction);
-
-            using (IMapper<SportDisciplineModel> mapper = Acm.DataMapperRegistry.GetMapper<SportDisciplineModel>())
-            {
-                disc = mapper.GetAllEntities(transaction);
-            }
-
-            using (IMapper<WinReasonModel> mapper = Acm.DataMapperRegistry.GetMapper<WinReasonModel>())
-            {
-                winReasons = mapper.GetAllEntities(transaction);
-            }
-
-            if (ages != null && disc != null)
-            {
-                foreach (SportDisciplineModel disciplineModel in disc)
-                {
-                    // The requirements are copied to a list first, because the loop removes and
-                    // re-adds each one to the collection it would otherwise be walking.
-                    List<IDisciplineAgeReqModel> re = disciplineModel.DisciplineReqs.ToList();
-
-                    foreach (IDisciplineAgeReqModel reqModel in re)
-                    {
-                        DisciplineAgeReqModel req = (DisciplineAgeReqModel)reqModel;
-                        req.Discipline = disciplineModel;
-                        // First throws if a requirement points to an age or sex that was not
-                        // loaded in this transaction.
-                        req.Age = ages.Where(o => o.Id == req.Age.Id).First();
-
-                        req.Sex = sex.Where(o => o.Id == req.Sex.Id).First();
-
-                        // Removing and then adding the item back re-inserts it after its age and
-                        // sex have been replaced by the loaded instances.
-                        disciplineModel.DisciplineReqs.Remove(req);
-                        disciplineModel.DisciplineReqs.Add(req);
-                    }
-                }
+                disciplineModel.AgeModel = ages.FirstOrDefault(o => o.Id == disciplineModel.AgeCat);
+                disciplineModel.SexModel = sex.FirstOrDefault(o => o.Id == disciplineModel.Sex);
             }
 
             InvokeOnUI(new Action(() =>
             {
-                AgeItems = new ObservableCollection<IAgeModel>(ages);
-                SexItems = new ObservableCollection<ISexModel>(sex);
-
-                SportDisciplineItems = new ObservableCollection<IDisciplineModel>(disc);
-                WinReasonItems = new ObservableCollection<IWinReasonModel>(winReasons);
-
-                // The flag is set before the handle is signalled, so a thread woken by Set always
-                // sees transaction_result as true.
-                transaction_result = true;
-
-                waitHandle.Set();
+                // The lists are filled again in place, so bindings and the change handlers stay.
+                Fill(AgeItems, ages);
+                Fill(SexItems, sex);
+                Fill(SportDisciplineItems, disc);
+                Fill(WinReasonItems, winReasons);
+                SubscribeModifiedHandlers();
             }));
+        }
+
+        private static void Fill<T>(ObservableCollection<T> items, IEnumerable<T> values)
+        {
+            items.Clear();
+            foreach (var value in values)
+                items.Add(value);
+        }
+
+        /// <summary>
+        /// Runs the action on the thread that created the view model (the UI thread), or here when
+        /// that thread has no synchronization context.
+        /// </summary>
+        private void InvokeOnUI(Action action)
+        {
+            if (_uiContext == null || _uiContext == SynchronizationContext.Current)
+                action();
+            else
+                _uiContext.Send(o => action(), null);
         }
         #endregion
     }

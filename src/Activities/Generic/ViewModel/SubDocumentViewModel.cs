@@ -111,6 +111,15 @@ namespace GaldeDex.Activities.Generic.ViewModel
 
         #region 속성
 
+        #region DataModel
+
+        /// <summary>
+        /// 하위 문서가 보여 주는 데이터 항목을 가져오거나 설정합니다.
+        /// </summary>
+        public object DataModel { get; set; }
+
+        #endregion
+
         #region Header
 
         /// <summary>
@@ -506,6 +515,23 @@ namespace GaldeDex.Activities.Generic.ViewModel
         /// 하위 문서의 컬렉션을 비웁니다.
         /// </summary>
         public abstract void ClearCollections();
+
+        #endregion
+
+        #region DestroyViewDocument()
+
+        /// <summary>
+        /// 하위 문서를 닫습니다: 활동의 하위 문서 목록에서 빠지고 OnDestroy가 호출됩니다.
+        /// </summary>
+        public void DestroyViewDocument()
+        {
+            var parent = DocumentOwnerViewModel as SingleActivityViewModel;
+            if (parent != null)
+            {
+                parent.ViewModels.Remove(this);
+            }
+            OnDestroy();
+        }
 
         #endregion
 

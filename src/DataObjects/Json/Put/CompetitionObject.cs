@@ -100,6 +100,8 @@ namespace GaldeDex.DataObjects.Json.Put
         [JsonProperty]
         public List<AgeObject> ages { get; set; }
         [JsonProperty]
+        public List<SportDisciplineObject> sportDisciplines { get; set; }
+        [JsonProperty]
         public List<int?> winReason { get; set; }
         [JsonProperty]
         public List<int?> sportQualifType { get; set; }
