@@ -678,6 +678,12 @@ namespace GaldeDex.Data
             return ReadModels<TeamDisciplineModel, ITeamDisciplineModel>(this.SelectTeamDisciplinesForActivity(activity_id));
         }
 
+        internal List<ITeamModel<TEAMATTR, SPATTR>> GetTeamModels<TEAMATTR, SPATTR>(long activity_id)
+            where TEAMATTR : class, IAttributeModel<TEAMATTR>, new()
+            where SPATTR : class, IAttributeModel<SPATTR>, new() {
+            return ReadModels<TeamModel<TEAMATTR, SPATTR>, ITeamModel<TEAMATTR, SPATTR>>(this.SelectTeamForActivity(activity_id));
+        }
+
         internal List<IAgeModel> GetAgeModels(long activity_id) {
             return ReadModels<AgeModel, IAgeModel>(this.Select("SELECT * FROM [Age] WHERE [activity_id] = @activity_id", new SQLiteParameter("@activity_id", activity_id)));
         }

@@ -560,7 +560,7 @@ namespace GaldeDex.Activities.Generic.ViewModel
         /// The activity's ages, sexes, disciplines and win reasons are read again from the
         /// database; each discipline gets the loaded age and sex it names.
         /// </summary>
-        private void LoadData(SQLiteDB db)
+        protected virtual void LoadData(SQLiteDB db)
         {
             long activity_id = Activity.Id.Value;
             IList<IAgeModel> ages = db.GetAgeModels(activity_id);

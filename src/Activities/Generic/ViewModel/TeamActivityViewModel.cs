@@ -1,0 +1,137 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Collections.Specialized;
+using System.Linq;
+using GaldeDex.Activities.Generic.MVVM;
+using GaldeDex.Data;
+using GaldeDex.DataObjects.Json.Put;
+using GaldeDex.DataObjects.Model;
+
+namespace GaldeDex.Activities.Generic.ViewModel
+{
+    /// <summary>
+    /// An activity whose entrants are teams (a sportsman enters as a team of one): it keeps the
+    /// activity's teams, reads them with its data and hands them to the upload.
+    /// </summary>
+    public abstract class TeamActivityViewModel<TEAMATTR, SPATTR> : SingleActivityViewModel
+        where TEAMATTR : class, IAttributeModel<TEAMATTR>, new()
+        where SPATTR : class, IAttributeModel<SPATTR>, new()
+    {
+        #region Constructor
+        public TeamActivityViewModel()
+            : base()
+        {
+            Init();
+        }
+        #endregion
+        #region Methods
+
+        private void Init()
+        {
+            Teams = new ObservableCollection<ITeamModel<TEAMATTR, SPATTR>>();
+            Teams.CollectionChanged += Teams_CollectionChanged;
+        }
+
+        #endregion
+        #region Properties
+
+        public ObservableCollection<ITeamModel<TEAMATTR, SPATTR>> Teams { get; private set; }
+
+        #endregion
+        #region Event Handlers
+
+        private void Team_Modified(object sender, EventArgs e)
+        {
+            RaiseModified();
+        }
+
+        /// <summary>
+        /// A team taken out of the list loses its handler and closes the pages that show it; a
+        /// Reset (Clear) carries no removed teams.
+        /// </summary>
+        private void Teams_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            if (e.NewItems != null)
+            {
+                foreach (ITeamModel<TEAMATTR, SPATTR> team in e.NewItems)
+                {
+                    team.Modified += Team_Modified;
+                }
+            }
+
+            if (e.OldItems != null)
+            {
+                foreach (ITeamModel<TEAMATTR, SPATTR> team in e.OldItems)
+                {
+                    team.Modified -= Team_Modified;
+
+                    OnTeamRemoved(team);
+                }
+            }
+        }
+
+        protected virtual void OnTeamRemoved(ITeamModel<TEAMATTR, SPATTR> team)
+        {
+            var vms = from v in ViewModels
+                      where v.DataModel != null &&
+                            v.DataModel.Equals(team)
+                      select v;
+
+            if (vms.Any())
+            {
+                vms.ToList().ForEach(vm => vm.DestroyViewDocument());
+            }
+        }
+
+        #endregion
+
+        /// <summary>
+        /// The teams lose their handlers and are detached before the clear, since the Reset it
+        /// raises would not unhook them.
+        /// </summary>
+        protected override void ClearCollections()
+        {
+            foreach (var team in Teams)
+            {
+                team.Modified -= Team_Modified;
+                team.Detach();
+            }
+            Teams.Clear();
+            base.ClearCollections();
+        }
+
+        protected override void CollectData(CompetitionObject comp)
+        {
+            base.CollectData(comp);
+
+            comp.Teams = new List<TeamObject>();
+            foreach (var team in Teams)
+            {
+                var teamObject = new TeamObject();
+                teamObject.Assign(team);
+                comp.Teams.Add(teamObject);
+            }
+        }
+
+        /// <summary>
+        /// The activity's teams are read after its disciplines, so the activity's own data
+        /// (OnRefresh) finds them.
+        /// </summary>
+        protected override void LoadData(SQLiteDB db)
+        {
+            base.LoadData(db);
+
+            var teams = db.GetTeamModels<TEAMATTR, SPATTR>(Activity.Id.Value);
+            foreach (var team in Teams)
+            {
+                team.Modified -= Team_Modified;
+            }
+            Teams.Clear();
+            foreach (var team in teams)
+            {
+                Teams.Add(team);
+            }
+        }
+    }
+}
