@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using LantaZo.Logging;
 
 namespace GaldeDex.Activities.Generic.View
 {

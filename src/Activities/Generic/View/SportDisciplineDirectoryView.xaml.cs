@@ -1,14 +1,9 @@
 using System.Windows;
 using System.Windows.Controls;
 using GaldeDex;
-using GaldeDex.Directories.Sportsmen.Sport_Directory.ViewModel;
 using Xceed.Wpf.DataGrid;
-using LantaZo.Logging;
 using Newtonsoft.Json;
-using Xceed.Wpf.DataGrid.Export;
-using Xceed.Wpf.DataGrid.Stats;
 using System.Windows.Controls.Primitives;
-using GaldeDex.Generic;
 
 namespace GaldeDex.Activities.Generic.View
 {
