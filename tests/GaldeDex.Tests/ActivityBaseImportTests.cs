@@ -135,6 +135,42 @@ namespace GaldeDex.Tests
         }
 
         [Fact]
+        public void ASportsmanImportedAgainIsFoundByNameAndBirthDateAndGetsASecondRequest()
+        {
+            var activity = AddActivity(Hyeong);
+            ImportHyeongDisciplines(activity);
+
+            _import.ImportRequest(_db, Activity(activity), Requests(Request("1", "Иванов", "MALE", "2003-05-01")), null, new ImportContext());
+            _import.ImportRequest(_db, Activity(activity), Requests(Request("2", "иванов", "MALE", "2003-05-01")), null, new ImportContext());
+
+            Assert.Equal(1, Count("[Sportsman]"));
+            Assert.Equal(2, Count("[sportsman_request] WHERE [sportsman_id] = ?", _db.SelectScalar("SELECT [id] FROM [Sportsman]")));
+        }
+
+        [Fact]
+        public void TheAgeWindowEndsTheDayBeforeTheBirthdayAfterTheUpperAge()
+        {
+            var activity = AddActivity(Hyeong);
+            ImportHyeongDisciplines(activity);
+            string[] On(string date, string num) => Request(num, "Иванов", "MALE", "2003-05-01").Select((v, i) => i == 1 ? date : v).ToArray();
+
+            // born 2003-05-01, ages 8 to 9: from 2011-05-01 to 2013-04-30
+            Assert.True(_import.ImportRequest(_db, Activity(activity), Requests(On("2011-05-01", "1"), On("2013-04-30", "2")), null, new ImportContext()));
+            var error = Assert.Throws<GaldeDexException>(() => _import.ImportRequest(_db, Activity(activity), Requests(On("2013-05-01", "3")), null, new ImportContext()));
+            Assert.IsType<FormatException>(error.InnerException);
+            Assert.Throws<GaldeDexException>(() => _import.ImportRequest(_db, Activity(activity), Requests(On("2011-04-30", "4")), null, new ImportContext()));
+            Assert.Equal(2, Count("[sportsman_request]"));
+        }
+
+        [Fact]
+        public void AnActivityKindWithoutAnImportIsRefused()
+        {
+            var activity = AddActivity(0x10005);
+
+            Assert.Throws<ArgumentOutOfRangeException>(() => _import.ImportRequest(_db, Activity(activity), Requests(Request("1", "Иванов", "MALE", "2003-05-01")), null, new ImportContext()));
+        }
+
+        [Fact]
         public void ReferenceDataFromFilesGivesDisciplinesWeightCategoriesAndWinReasons()
         {
             var activity = AddActivity(Kerugi);
