@@ -18,5 +18,14 @@ namespace GaldeDex.Helpers
             foreach (var item in items)
                 target.Add(item);
         }
+
+        /// <summary>
+        /// Adds the items of source at the end of target.
+        /// </summary>
+        internal static void AddRange<T>(this ICollection<T> target, IEnumerable<T> source)
+        {
+            foreach (var item in source.ToList())
+                target.Add(item);
+        }
     }
 }

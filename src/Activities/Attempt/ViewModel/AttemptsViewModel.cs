@@ -4,6 +4,8 @@ using GaldeDex.Activities.Generic.ViewModel;
 using GaldeDex.Activities.ViewModel;
 using GaldeDex.Data;
 using GaldeDex.DataObjects.Model;
+using GaldeDex.Helpers;
+using GaldeDex.Properties;
 using GaldeDex.MVVM;
 using DevExpress.Mvvm;
 using System;
@@ -14,15 +16,14 @@ using System.Linq;
 using System.Windows.Data;
 using System.Windows.Input;
 using Xceed.Wpf.DataGrid;
-using Xceed.Wpf.DataGrid.Settings;
 using DevExpress.Mvvm.Native;
 
 namespace GaldeDex.Activities.Attempt.ViewModel
 {
     /// <summary>
     /// View model for the attempts screen. It lists attempt rows for the chosen discipline, splits
-    /// disciplines into two lists by SportsmanType, filters both by the active age category, and
-    /// builds grid columns from the discipline's attempt attributes. Only the age category is
+    /// disciplines into two lists by sex, filters both by the active age category, and builds
+    /// grid columns from the rows' attempts. Only the age category is
     /// carried across a close and reopen, through SaveState and RestoreState.
     /// </summary>
     public sealed class AttemptsViewModel : SubDocumentViewModel, ISubDocumentViewModel<AttemptActivityViewModel>, ISupportParentViewModel, INotifyPropertyChanged, IDisciplineViewModel
@@ -47,7 +48,8 @@ namespace GaldeDex.Activities.Attempt.ViewModel
                 ClickSportDisciplineCommand = new DelegateCommand<IDisciplineModel>(ClickSportDiscipline);
 
                 // Holds the number of visible attempt rows. It starts at 0.
-                AttemptsProxy = new AnyBindingProxy<int>(0);
+                AttemptsProxy = new AnyBindingProxy<int>();
+                AgeItems = new ObservableCollection<IAgeModel>();
                 AttemptsProxy.PropertyChanged += AttemptsProxy_PropertyChanged;
 
                 // No discipline is selected yet at this point, so only the fixed columns are
@@ -257,7 +259,7 @@ namespace GaldeDex.Activities.Attempt.ViewModel
         {
             get
             {
-                try { return GetValue<AttemptActivityViewModel>(); }
+                try { return ParentUntil<AttemptActivityViewModel>(); }
                 catch { throw; }
             }
         }
@@ -336,96 +338,17 @@ namespace GaldeDex.Activities.Attempt.ViewModel
         {
             try
             {
-                if (ActiveSportDisciplineItem == null || ActiveSportDisciplineItem.SportDiscipline == null)
+                if (ActiveSportDisciplineItem == null)
                     return;
 
-                // The Team, Normal and Weight branches do the same work. Any other discipline type
-                // throws ArgumentException, and the rethrow passes it up to the caller.
-                switch (ActiveSportDisciplineItem.SportDiscipline.SportDisciplineType)
-                {
-                    case eSportDisciplineType.Team:
-                        // Each changed element is cast to AttemptRow inside the foreach. An
-                        // element of any other type throws InvalidCastException, and the later
-                        // handlers are not attached.
-                        if(e.OldItems != null)
-                            foreach (AttemptRow old in e.OldItems)
-                                old.PropertyChanged -= Attempt_PropertyChanged;
-                        if (e.NewItems != null)
-                            foreach (AttemptRow a in e.NewItems)
-                                a.PropertyChanged += Attempt_PropertyChanged;
+                if(e.OldItems != null)
+                    foreach (AttemptRow old in e.OldItems)
+                        old.PropertyChanged -= Attempt_PropertyChanged;
+                if (e.NewItems != null)
+                    foreach (AttemptRow a in e.NewItems)
+                        a.PropertyChanged += Attempt_PropertyChanged;
 
-                        // For every discipline, this collects the distinct age categories of team
-                        // disciplines that belong to the rows visible in AttemptsView and that
-                        // list that discipline. It then merges them into that discipline's
-                        // AgeModels. Rows hidden by the view's filter add nothing. AttemptsView
-                        // and SportDisciplineItems must both be non-null here, or the Cast or
-                        // ForEach call fails. Merge treats two ages as equal only when Id, Name
-                        // and Abbreviation all match, so one Id under two names is kept twice.
-                        SportDisciplineItems.ForEach(i =>
-                            AttemptsView.Cast<IAttemptRow>()
-                            .SelectMany(a => a.TeamDisciplines)
-                            .Where(td => td.Value != null && !td.Value.SportDisciplines.IsNullOrEmpty() && td.Value.SportDisciplines.Contains(i))
-                            .Select(td => td.Value.AgeCategory)
-                            .Distinct()
-                            .ForEach(a => i.AgeModels.Merge(a, (a1, a2) => a1.Id == a2.Id && a1.Name == a2.Name && a1.Abbreviation == a2.Abbreviation))
-                        );
-                        AgeItems.Clear();
-                        // AgeItems is rebuilt as the union of all disciplines' AgeModels, one
-                        // entry per Id, keeping the first occurrence. For example, discipline A
-                        // with ages {1} and discipline B with ages {1, 2} give AgeItems {1, 2},
-                        // where age 1 is the instance taken from A.
-                        AgeItems.AddRange(SportDisciplineItems.SelectMany(sd => sd.AgeModels).GroupBy(age => age.Id).Select(g => g.First()));
-                        // Both discipline views are re-filtered because their filters read each
-                        // discipline's AgeModels, which the merge above may have just extended.
-                        SportDisciplineItemsViewM.Refresh();
-                        SportDisciplineItemsViewF.Refresh();
-                        break;
-                    case eSportDisciplineType.Normal:
-                        if (e.OldItems != null)
-                            foreach (AttemptRow old in e.OldItems)
-                                old.PropertyChanged -= Attempt_PropertyChanged;
-                        if (e.NewItems != null)
-                            foreach (AttemptRow a in e.NewItems)
-                                a.PropertyChanged += Attempt_PropertyChanged;
-
-                        SportDisciplineItems.ForEach(i =>
-                            AttemptsView.Cast<IAttemptRow>()
-                            .SelectMany(a => a.TeamDisciplines)
-                            .Where(td => td.Value != null && !td.Value.SportDisciplines.IsNullOrEmpty() && td.Value.SportDisciplines.Contains(i))
-                            .Select(td => td.Value.AgeCategory)
-                            .Distinct()
-                            .ForEach(a => i.AgeModels.Merge(a, (a1, a2) => a1.Id == a2.Id && a1.Name == a2.Name && a1.Abbreviation == a2.Abbreviation))
-                        );
-                        AgeItems.Clear();
-                        AgeItems.AddRange(SportDisciplineItems.SelectMany(sd => sd.AgeModels).GroupBy(age => age.Id).Select(g => g.First()));
-                        SportDisciplineItemsViewM.Refresh();
-                        SportDisciplineItemsViewF.Refresh();
-                        break;
-                    case eSportDisciplineType.Weight:
-                        if (e.OldItems != null)
-                        foreach (AttemptRow old in e.OldItems)
-                            old.PropertyChanged -= Attempt_PropertyChanged;
-                        if (e.NewItems != null)
-                        foreach (AttemptRow a in e.NewItems)
-                            a.PropertyChanged += Attempt_PropertyChanged;
-
-                        SportDisciplineItems.ForEach(i =>
-                            AttemptsView.Cast<IAttemptRow>()
-                            .SelectMany(a => a.TeamDisciplines)
-                            .Where(td => td.Value != null && !td.Value.SportDisciplines.IsNullOrEmpty() && td.Value.SportDisciplines.Contains(i))
-                            .Select(td => td.Value.AgeCategory)
-                            .Distinct()
-                            .ForEach(a => i.AgeModels.Merge(a, (a1, a2) => a1.Id == a2.Id && a1.Name == a2.Name && a1.Abbreviation == a2.Abbreviation))
-                        );
-                        AgeItems.Clear();
-                        AgeItems.AddRange(SportDisciplineItems.SelectMany(sd => sd.AgeModels).GroupBy(age => age.Id).Select(g => g.First()));
-                        SportDisciplineItemsViewM.Refresh();
-                        SportDisciplineItemsViewF.Refresh();
-
-                        break;
-                    default:
-                        throw new ArgumentException("Invalid SportDisciplineType");
-                }
+                RefreshAgeItems();
 
             }
             catch { throw; }
@@ -435,7 +358,7 @@ namespace GaldeDex.Activities.Attempt.ViewModel
         {
             try
             {
-                if (ActiveSportDisciplineItem == null || ActiveSportDisciplineItem.SportDiscipline == null)
+                if (ActiveSportDisciplineItem == null)
                     return;
 
                 // Only a change to the property named exactly "TeamDisciplines" rebuilds the age
@@ -450,54 +373,7 @@ namespace GaldeDex.Activities.Attempt.ViewModel
                 if (ar == null)
                     return;
 
-                switch (ActiveSportDisciplineItem.SportDiscipline.SportDisciplineType)
-                {
-                    case eSportDisciplineType.Team:
-                        SportDisciplineItems.ForEach(i =>
-                            AttemptsView.Cast<IAttemptRow>()
-                            .SelectMany(a => a.TeamDisciplines)
-                            .Where(td => td.Value != null && !td.Value.SportDisciplines.IsNullOrEmpty() && td.Value.SportDisciplines.Contains(i))
-                            .Select(td => td.Value.AgeCategory)
-                            .Distinct()
-                            .ForEach(a => i.AgeModels.Merge(a, (a1, a2) => a1.Id == a2.Id && a1.Name == a2.Name && a1.Abbreviation == a2.Abbreviation))
-                        );
-                        AgeItems.Clear();                      
-                        AgeItems.AddRange(SportDisciplineItems.SelectMany(sd => sd.AgeModels).GroupBy(age => age.Id).Select(g => g.First()));
-                        SportDisciplineItemsViewM.Refresh();
-                        SportDisciplineItemsViewF.Refresh();
-                        break;
-                    case eSportDisciplineType.Normal:
-                        SportDisciplineItems.ForEach(i =>
-                            AttemptsView.Cast<IAttemptRow>()
-                            .SelectMany(a => a.TeamDisciplines)
-                            .Where(td => td.Value != null && !td.Value.SportDisciplines.IsNullOrEmpty() && td.Value.SportDisciplines.Contains(i))
-                            .Select(td => td.Value.AgeCategory)
-                            .Distinct()
-                            .ForEach(a => i.AgeModels.Merge(a, (a1, a2) => a1.Id == a2.Id && a1.Name == a2.Name && a1.Abbreviation == a2.Abbreviation))
-                        );
-                        AgeItems.Clear();
-                        AgeItems.AddRange(SportDisciplineItems.SelectMany(sd => sd.AgeModels).GroupBy(age => age.Id).Select(g => g.First()));
-                        SportDisciplineItemsViewM.Refresh();
-                        SportDisciplineItemsViewF.Refresh();
-                        break;
-                    case eSportDisciplineType.Weight:
-                        SportDisciplineItems.ForEach(i =>
-                            AttemptsView.Cast<IAttemptRow>()
-                            .SelectMany(a => a.TeamDisciplines)
-                            .Where(td => td.Value != null && !td.Value.SportDisciplines.IsNullOrEmpty() && td.Value.SportDisciplines.Contains(i))
-                            .Select(td => td.Value.AgeCategory)
-                            .Distinct()
-                            .ForEach(a => i.AgeModels.Merge(a, (a1, a2) => a1.Id == a2.Id && a1.Name == a2.Name && a1.Abbreviation == a2.Abbreviation))
-                        );
-                        AgeItems.Clear();
-                        AgeItems.AddRange(SportDisciplineItems.SelectMany(sd => sd.AgeModels).GroupBy(age => age.Id).Select(g => g.First()));
-                        SportDisciplineItemsViewM.Refresh();
-                        SportDisciplineItemsViewF.Refresh();
-
-                        break;
-                    default:
-                        throw new ArgumentException("Invalid SportDisciplineType");
-                }
+                RefreshAgeItems();
             }
             catch { throw; }
         }
@@ -521,57 +397,10 @@ namespace GaldeDex.Activities.Attempt.ViewModel
                 // refresh even when no discipline is selected. ResetColumns also sets AttemptsView
                 // to null through ClearAttempts, and the switch below then reads AttemptsView.
                 ResetColumns();
-                if (ActiveSportDisciplineItem == null || ActiveSportDisciplineItem.SportDiscipline == null)
+                if (ActiveSportDisciplineItem == null)
                     return;
 
-                switch (ActiveSportDisciplineItem.SportDiscipline.SportDisciplineType)
-                {
-                    case eSportDisciplineType.Team:
-                        SportDisciplineItems.ForEach(i =>
-                            AttemptsView.Cast<IAttemptRow>()
-                            .SelectMany(a => a.TeamDisciplines)
-                            .Where(td => td.Value != null && !td.Value.SportDisciplines.IsNullOrEmpty() && td.Value.SportDisciplines.Contains(i))
-                            .Select(td => td.Value.AgeCategory)
-                            .Distinct()
-                            .ForEach(a => i.AgeModels.Merge(a, (a1, a2) => a1.Id == a2.Id && a1.Name == a2.Name && a1.Abbreviation == a2.Abbreviation))
-                        );
-                        AgeItems.Clear();
-                        AgeItems.AddRange(SportDisciplineItems.SelectMany(sd => sd.AgeModels).GroupBy(age => age.Id).Select(g => g.First()));
-                        SportDisciplineItemsViewM.Refresh();
-                        SportDisciplineItemsViewF.Refresh();
-                        break;
-                    case eSportDisciplineType.Normal:
-                        SportDisciplineItems.ForEach(i =>
-                            AttemptsView.Cast<IAttemptRow>()
-                            .SelectMany(a => a.TeamDisciplines)
-                            .Where(td => td.Value != null && !td.Value.SportDisciplines.IsNullOrEmpty() && td.Value.SportDisciplines.Contains(i))
-                            .Select(td => td.Value.AgeCategory)
-                            .Distinct()
-                            .ForEach(a => i.AgeModels.Merge(a, (a1, a2) => a1.Id == a2.Id && a1.Name == a2.Name && a1.Abbreviation == a2.Abbreviation))
-                        );
-                        AgeItems.Clear();
-                        AgeItems.AddRange(SportDisciplineItems.SelectMany(sd => sd.AgeModels).GroupBy(age => age.Id).Select(g => g.First()));
-                        SportDisciplineItemsViewM.Refresh();
-                        SportDisciplineItemsViewF.Refresh();
-                        break;
-                    case eSportDisciplineType.Weight:
-                        SportDisciplineItems.ForEach(i =>
-                            AttemptsView.Cast<IAttemptRow>()
-                            .SelectMany(a => a.TeamDisciplines)
-                            .Where(td => td.Value != null && !td.Value.SportDisciplines.IsNullOrEmpty() && td.Value.SportDisciplines.Contains(i))
-                            .Select(td => td.Value.AgeCategory)
-                            .Distinct()
-                            .ForEach(a => i.AgeModels.Merge(a, (a1, a2) => a1.Id == a2.Id && a1.Name == a2.Name && a1.Abbreviation == a2.Abbreviation))
-                        );
-                        AgeItems.Clear();
-                        AgeItems.AddRange(SportDisciplineItems.SelectMany(sd => sd.AgeModels).GroupBy(age => age.Id).Select(g => g.First()));
-                        SportDisciplineItemsViewM.Refresh();
-                        SportDisciplineItemsViewF.Refresh();
-
-                        break;
-                    default:
-                        throw new ArgumentException("Invalid SportDisciplineType");
-                }
+                RefreshAgeItems();
             }
             catch { throw; }
         }
@@ -621,57 +450,10 @@ namespace GaldeDex.Activities.Attempt.ViewModel
                 // filtering set on the previous view is not carried over.
                 AttemptsView = Attempts == null ? null : new ListCollectionView(Attempts);
 
-                if (ActiveSportDisciplineItem == null || ActiveSportDisciplineItem.SportDiscipline == null)
+                if (ActiveSportDisciplineItem == null)
                     return;
 
-                switch (ActiveSportDisciplineItem.SportDiscipline.SportDisciplineType)
-                {
-                    case eSportDisciplineType.Team:
-                        SportDisciplineItems.ForEach(i =>
-                            AttemptsView.Cast<IAttemptRow>()
-                            .SelectMany(a => a.TeamDisciplines)
-                            .Where(td => td.Value != null && !td.Value.SportDisciplines.IsNullOrEmpty() && td.Value.SportDisciplines.Contains(i))
-                            .Select(td => td.Value.AgeCategory)
-                            .Distinct()
-                            .ForEach(a => i.AgeModels.Merge(a, (a1, a2) => a1.Id == a2.Id && a1.Name == a2.Name && a1.Abbreviation == a2.Abbreviation))
-                        );
-                        AgeItems.Clear();
-                        AgeItems.AddRange(SportDisciplineItems.SelectMany(sd => sd.AgeModels).GroupBy(age => age.Id).Select(g => g.First()));
-                        SportDisciplineItemsViewM.Refresh();
-                        SportDisciplineItemsViewF.Refresh();
-                        break;
-                    case eSportDisciplineType.Normal:
-                        SportDisciplineItems.ForEach(i =>
-                            AttemptsView.Cast<IAttemptRow>()
-                            .SelectMany(a => a.TeamDisciplines)
-                            .Where(td => td.Value != null && !td.Value.SportDisciplines.IsNullOrEmpty() && td.Value.SportDisciplines.Contains(i))
-                            .Select(td => td.Value.AgeCategory)
-                            .Distinct()
-                            .ForEach(a => i.AgeModels.Merge(a, (a1, a2) => a1.Id == a2.Id && a1.Name == a2.Name && a1.Abbreviation == a2.Abbreviation))
-                        );
-                        AgeItems.Clear();
-                        AgeItems.AddRange(SportDisciplineItems.SelectMany(sd => sd.AgeModels).GroupBy(age => age.Id).Select(g => g.First()));
-                        SportDisciplineItemsViewM.Refresh();
-                        SportDisciplineItemsViewF.Refresh();
-                        break;
-                    case eSportDisciplineType.Weight:
-                        SportDisciplineItems.ForEach(i =>
-                            AttemptsView.Cast<IAttemptRow>()
-                            .SelectMany(a => a.TeamDisciplines)
-                            .Where(td => td.Value != null && !td.Value.SportDisciplines.IsNullOrEmpty() && td.Value.SportDisciplines.Contains(i))
-                            .Select(td => td.Value.AgeCategory)
-                            .Distinct()
-                            .ForEach(a => i.AgeModels.Merge(a, (a1, a2) => a1.Id == a2.Id && a1.Name == a2.Name && a1.Abbreviation == a2.Abbreviation))
-                        );
-                        AgeItems.Clear();
-                        AgeItems.AddRange(SportDisciplineItems.SelectMany(sd => sd.AgeModels).GroupBy(age => age.Id).Select(g => g.First()));
-                        SportDisciplineItemsViewM.Refresh();
-                        SportDisciplineItemsViewF.Refresh();
-
-                        break;
-                    default:
-                        throw new ArgumentException("Invalid SportDisciplineType");
-                }
+                RefreshAgeItems();
 
             }
             catch { throw; }
@@ -688,9 +470,9 @@ namespace GaldeDex.Activities.Attempt.ViewModel
         }
 
         /// <summary>
-        /// Filter for the first discipline list. Only IDisciplineModel items whose SportsmanType is
-        /// Mine pass. With no active age every such discipline passes. Otherwise a discipline
-        /// passes when any of its AgeModels has the active age's Id.
+        /// Filter for the first discipline list. Only IDisciplineModel items that are not for women
+        /// pass. With no active age every such discipline passes. Otherwise a discipline passes
+        /// when its AgeModel has the active age's Id.
         /// </summary>
         private bool OnFilterSportDisciplineItemsM(object obj)
         {
@@ -702,7 +484,7 @@ namespace GaldeDex.Activities.Attempt.ViewModel
 
                 var d = (IDisciplineModel)obj;
 
-                if (d.SportsmanType != eSportsmanType.Mine)
+                if (d.Sex == SexConvert.Woman)
                     return false;
 
                 // A null age selection means "no age filter", not "nothing matches".
@@ -712,7 +494,7 @@ namespace GaldeDex.Activities.Attempt.ViewModel
 
                 // The match is by Id only, unlike the Merge comparer, which also compares Name and
                 // Abbreviation.
-                return d.AgeModels.Any(a => a.Id == ActiveAgeItemModel.Id);
+                return d.AgeModel != null && d.AgeModel.Id == ActiveAgeItemModel.Id;
             }
             catch
             {
@@ -723,7 +505,7 @@ namespace GaldeDex.Activities.Attempt.ViewModel
 
         /// <summary>
         /// Filter for the second discipline list. This is the same rule as the first list, but for
-        /// SportsmanType Women.
+        /// the women's disciplines.
         /// </summary>
         private bool OnFilterSportDisciplineItemsF(object obj)
         {
@@ -735,14 +517,14 @@ namespace GaldeDex.Activities.Attempt.ViewModel
 
                 var d = (IDisciplineModel)obj;
 
-                if (d.SportsmanType != eSportsmanType.Women)
+                if (d.Sex != SexConvert.Woman)
                     return false;
 
                 if (ActiveAgeItemModel == null)
                     return true;
 
 
-                return d.AgeModels.Any(a => a.Id == ActiveAgeItemModel.Id);
+                return d.AgeModel != null && d.AgeModel.Id == ActiveAgeItemModel.Id;
             }
             catch
             {
@@ -758,7 +540,7 @@ namespace GaldeDex.Activities.Attempt.ViewModel
         /// </summary>
         private void ClearAttempts()
         {
-            AttemptsProxy.Value = 0;
+            AttemptsProxy.Data = 0;
             AttemptsView = null;
             if (Attempts == null)
                 return;
@@ -817,6 +599,7 @@ namespace GaldeDex.Activities.Attempt.ViewModel
 
         public override void Refresh()
         {
+            SportDisciplineItems = ParentViewModel.SportDisciplineItems;
             try { RefreshAttempts(); }
             catch { throw; }
         }
@@ -835,60 +618,12 @@ namespace GaldeDex.Activities.Attempt.ViewModel
 
                 // The count is read by enumerating the view, so it costs one pass over the visible
                 // rows.
-                AttemptsProxy.Value = AttemptsView == null ? 0 : AttemptsView.Cast<IAttemptRow>().Count();
+                AttemptsProxy.Data = AttemptsView == null ? 0 : AttemptsView.Cast<IAttemptRow>().Count();
 
-                if (ActiveSportDisciplineItem == null || ActiveSportDisciplineItem.SportDiscipline == null)
+                if (ActiveSportDisciplineItem == null)
                     return;
 
-                switch (ActiveSportDisciplineItem.SportDiscipline.SportDisciplineType)
-                {
-                    case eSportDisciplineType.Team:
-                        SportDisciplineItems.ForEach(i =>
-                            AttemptsView.Cast<IAttemptRow>()
-                            .SelectMany(a => a.TeamDisciplines)
-                            .Where(td => td.Value != null && !td.Value.SportDisciplines.IsNullOrEmpty() && td.Value.SportDisciplines.Contains(i))
-                            .Select(td => td.Value.AgeCategory)
-                            .Distinct()
-                            .ForEach(a => i.AgeModels.Merge(a, (a1, a2) => a1.Id == a2.Id && a1.Name == a2.Name && a1.Abbreviation == a2.Abbreviation))
-                        );
-                        AgeItems.Clear();
-                        AgeItems.AddRange(SportDisciplineItems.SelectMany(sd => sd.AgeModels).GroupBy(age => age.Id).Select(g => g.First()));
-                        SportDisciplineItemsViewM.Refresh();
-                        SportDisciplineItemsViewF.Refresh();
-
-                        break;
-                    case eSportDisciplineType.Normal:
-                        SportDisciplineItems.ForEach(i =>
-                            AttemptsView.Cast<IAttemptRow>()
-                            .SelectMany(a => a.TeamDisciplines)
-                            .Where(td => td.Value != null && !td.Value.SportDisciplines.IsNullOrEmpty() && td.Value.SportDisciplines.Contains(i))
-                            .Select(td => td.Value.AgeCategory)
-                            .Distinct()
-                            .ForEach(a => i.AgeModels.Merge(a, (a1, a2) => a1.Id == a2.Id && a1.Name == a2.Name && a1.Abbreviation == a2.Abbreviation))
-                        );
-                        AgeItems.Clear();
-                        AgeItems.AddRange(SportDisciplineItems.SelectMany(sd => sd.AgeModels).GroupBy(age => age.Id).Select(g => g.First()));
-                        SportDisciplineItemsViewM.Refresh();
-                        SportDisciplineItemsViewF.Refresh();
-                        break;
-                    case eSportDisciplineType.Weight:
-                        SportDisciplineItems.ForEach(i =>
-                            AttemptsView.Cast<IAttemptRow>()
-                            .SelectMany(a => a.TeamDisciplines)
-                            .Where(td => td.Value != null && !td.Value.SportDisciplines.IsNullOrEmpty() && td.Value.SportDisciplines.Contains(i))
-                            .Select(td => td.Value.AgeCategory)
-                            .Distinct()
-                            .ForEach(a => i.AgeModels.Merge(a, (a1, a2) => a1.Id == a2.Id && a1.Name == a2.Name && a1.Abbreviation == a2.Abbreviation))
-                        );
-                        AgeItems.Clear();
-                        AgeItems.AddRange(SportDisciplineItems.SelectMany(sd => sd.AgeModels).GroupBy(age => age.Id).Select(g => g.First()));
-                        SportDisciplineItemsViewM.Refresh();
-                        SportDisciplineItemsViewF.Refresh();
-
-                        break;
-                    default:
-                        throw new ArgumentException("Invalid SportDisciplineType");
-                }
+                RefreshAgeItems();
             }
             catch { throw; }
         }
@@ -918,7 +653,7 @@ namespace GaldeDex.Activities.Attempt.ViewModel
                         SportDisciplineItemsViewM = new ListCollectionView(new List<IDisciplineModel>());
                     if (femaleR)
                         SportDisciplineItemsViewF = new ListCollectionView(new List<IDisciplineModel>());
-                    AttemptsProxy.Value = 0;
+                    AttemptsProxy.Data = 0;
                     AgeItems.Clear();
                     AttemptsView = null;
                     return;
@@ -928,69 +663,21 @@ namespace GaldeDex.Activities.Attempt.ViewModel
                 // not appear until a different collection instance is assigned, because the setter
                 // returns early on the same reference.
                 if (modelR)
-                    SportDisciplineItemsViewM = new ListCollectionView(SportDisciplineItems.Where(d => d.SportsmanType == eSportsmanType.Mine).ToList());
+                    SportDisciplineItemsViewM = new ListCollectionView(SportDisciplineItems.Where(d => d.Sex != SexConvert.Woman).ToList());
 
                 if (femaleR)
-                    SportDisciplineItemsViewF = new ListCollectionView(SportDisciplineItems.Where(d => d.SportsmanType == eSportsmanType.Women).ToList());
+                    SportDisciplineItemsViewF = new ListCollectionView(SportDisciplineItems.Where(d => d.Sex == SexConvert.Woman).ToList());
 
-                AttemptsProxy.Value = AttemptsView == null ? 0 : AttemptsView.Cast<IAttemptRow>().Count();
+                AttemptsProxy.Data = AttemptsView == null ? 0 : AttemptsView.Cast<IAttemptRow>().Count();
 
                 // With both flags true, as set above, this assigns null, so no discipline is
                 // preselected and the method returns at the next check.
                 ActiveSportDisciplineItem = (!modelR && !femaleR) ? SportDisciplineItems.FirstOrDefault() : null;
 
-                if (ActiveSportDisciplineItem == null || ActiveSportDisciplineItem.SportDiscipline == null)
+                if (ActiveSportDisciplineItem == null)
                     return;
 
-                switch (ActiveSportDisciplineItem.SportDiscipline.SportDisciplineType)
-                {
-                    case eSportDisciplineType.Team:
-                        SportDisciplineItems.ForEach(i =>
-                            AttemptsView.Cast<IAttemptRow>()
-                            .SelectMany(a => a.TeamDisciplines)
-                            .Where(td => td.Value != null && !td.Value.SportDisciplines.IsNullOrEmpty() && td.Value.SportDisciplines.Contains(i))
-                            .Select(td => td.Value.AgeCategory)
-                            .Distinct()
-                            .ForEach(a => i.AgeModels.Merge(a, (a1, a2) => a1.Id == a2.Id && a1.Name == a2.Name && a1.Abbreviation == a2.Abbreviation))
-                        );
-                        AgeItems.Clear();
-                        AgeItems.AddRange(SportDisciplineItems.SelectMany(sd => sd.AgeModels).GroupBy(age => age.Id).Select(g => g.First()));
-                        SportDisciplineItemsViewM.Refresh();
-                        SportDisciplineItemsViewF.Refresh();
-                        break;
-                    case eSportDisciplineType.Normal:
-                        SportDisciplineItems.ForEach(i =>
-                            AttemptsView.Cast<IAttemptRow>()
-                            .SelectMany(a => a.TeamDisciplines)
-                            .Where(td => td.Value != null && !td.Value.SportDisciplines.IsNullOrEmpty() && td.Value.SportDisciplines.Contains(i))
-                            .Select(td => td.Value.AgeCategory)
-                            .Distinct()
-                            .ForEach(a => i.AgeModels.Merge(a, (a1, a2) => a1.Id == a2.Id && a1.Name == a2.Name && a1.Abbreviation == a2.Abbreviation))
-                        );
-                        AgeItems.Clear();
-                        AgeItems.AddRange(SportDisciplineItems.SelectMany(sd => sd.AgeModels).GroupBy(age => age.Id).Select(g => g.First()));
-                        SportDisciplineItemsViewM.Refresh();
-                        SportDisciplineItemsViewF.Refresh();
-
-                        break;
-                    case eSportDisciplineType.Weight:
-                        SportDisciplineItems.ForEach(i =>
-                            AttemptsView.Cast<IAttemptRow>()
-                            .SelectMany(a => a.TeamDisciplines)
-                            .Where(td => td.Value != null && !td.Value.SportDisciplines.IsNullOrEmpty() && td.Value.SportDisciplines.Contains(i))
-                            .Select(td => td.Value.AgeCategory)
-                            .Distinct()
-                            .ForEach(a => i.AgeModels.Merge(a, (a1, a2) => a1.Id == a2.Id && a1.Name == a2.Name && a1.Abbreviation == a2.Abbreviation))
-                        );
-                        AgeItems.Clear();
-                        AgeItems.AddRange(SportDisciplineItems.SelectMany(sd => sd.AgeModels).GroupBy(age => age.Id).Select(g => g.First()));
-                        SportDisciplineItemsViewM.Refresh();
-                        SportDisciplineItemsViewF.Refresh();
-
-                        break;
-                    default:
-                        throw new ArgumentException("Invalid SportDisciplineType");
-                }
+                RefreshAgeItems();
             }
             catch
             {
@@ -1007,46 +694,28 @@ namespace GaldeDex.Activities.Attempt.ViewModel
         {
             try
             {
+                // The rows are the team entries of the selected discipline, each with its attempts;
+                // the columns follow them.
+                if (ActiveSportDisciplineItem != null)
+                {
+                    Attempts = new ObservableCollection<IAttemptRow>(ParentViewModel.Teams
+                        .SelectMany(t => t.TeamDisciplines)
+                        .Where(td => td.DisciplineId == ActiveSportDisciplineItem.Id)
+                        .Select(td => new AttemptRow(td, ParentViewModel.Attempts.Where(a => a.TeamId == td.TeamId && a.DisciplineId == td.DisciplineId))));
+                    ResetColumns();
+                }
                 // A fresh view is created for every selection, so sorting or filtering on the
                 // previous one is dropped.
                 AttemptsView = ActiveSportDisciplineItem == null ? null : new ListCollectionView(Attempts);
-                AgeItems.Clear();
-                // Loads the team disciplines of active competitions that are linked to the
-                // selected discipline's Id. Each row's age category is merged into AgeItems, and
-                // an entry is added only when no existing one matches on Id, Name and
-                // Abbreviation.
-                if(ActiveSportDisciplineItem != null)
-                foreach (var item in DataProvider.DBDao.FastFind<TeamDisciplineRow>(@"SELECT t.* FROM teamDiscipline t 
-                                                                                    INNER JOIN team tm on tm.id = t.teamId 
-                                                                                    INNER JOIN competition c on c.id=tm.competitionId 
-                                                                                    INNER JOIN teamDiscipline_sportDiscipline td on td.teamDisciplineId=t.id
-                                                                                    inner join disciplines d on d.id = td.disciplineId WHERE c.active=1 and d.id={0}", ActiveSportDisciplineItem.Id)
-                                                                                    .ToList())
-                {
-                    AgeItems.Merge(item.AgeCategory, (a1, a2) => a1.Id == a2.Id && a1.Name == a2.Name && a1.Abbreviation == a2.Abbreviation);
-                }
+                RefreshAgeItems();
                 // Exactly one of the two lists gets the selected discipline as its current item.
                 // The other list is moved to null so it shows no selection.
-                SportDisciplineItemsViewM.MoveCurrentTo(ActiveSportDisciplineItem != null && ActiveSportDisciplineItem.SportsmanType == eSportsmanType.Mine ? ActiveSportDisciplineItem : null);
-                SportDisciplineItemsViewF.MoveCurrentTo(ActiveSportDisciplineItem != null && ActiveSportDisciplineItem.SportsmanType == eSportsmanType.Women ? ActiveSportDisciplineItem : null);
+                SportDisciplineItemsViewM.MoveCurrentTo(ActiveSportDisciplineItem != null && ActiveSportDisciplineItem.Sex != SexConvert.Woman ? ActiveSportDisciplineItem : null);
+                SportDisciplineItemsViewF.MoveCurrentTo(ActiveSportDisciplineItem != null && ActiveSportDisciplineItem.Sex == SexConvert.Woman ? ActiveSportDisciplineItem : null);
 
-                // Only validates the discipline type. An unknown type throws after the views have
-                // already been updated above.
-                if (ActiveSportDisciplineItem != null && ActiveSportDisciplineItem.SportDiscipline != null)
-                switch (ActiveSportDisciplineItem.SportDiscipline.SportDisciplineType)
-                {
-                    case eSportDisciplineType.Team:
-                        break;
-                    case eSportDisciplineType.Normal:
-                        break;
-                    case eSportDisciplineType.Weight:
-                        break;
-                    default:
-                        throw new ArgumentException("Invalid SportDisciplineType");
-                }
                 // The count is taken after the view is rebuilt, so it reflects the selected
                 // discipline's view.
-                AttemptsProxy.Value = AttemptsView == null ? 0 : AttemptsView.Cast<IAttemptRow>().Count();
+                AttemptsProxy.Data = AttemptsView == null ? 0 : AttemptsView.Cast<IAttemptRow>().Count();
             }
             catch { throw; }
         }
@@ -1065,200 +734,51 @@ namespace GaldeDex.Activities.Attempt.ViewModel
                 ClearAttempts();
                 Columns.Clear();
 
-                // The fixed columns bind to row properties by path, and the same path is used for
-                // sorting. Their titles are looked up in the active translations, with Slovak as
-                // the language argument.
-                Columns.Add(new MaterialDesignColumn("CompetitorNumber")
+                // The fixed columns bind to row properties by path.
+                Columns.Add(new Column("TeamDisciplineModel.TeamModel.Num")
                 {
-                    SortMemberPath = "CompetitorNumber",
-                    Name = "competitorNumberColumn",
                     ReadOnly = true,
-                    FixedWidth = true,
-                    Title = Translator.GetTranslate("idpk", Local.ActiveTranslations, eLanguageType.Slovak),
+                    Title = Resources.Num,
                     Width = new ColumnWidth(50),
-                    CellValueConverter = new CodesValueConverter(),
                 });
 
-                Columns.Add(new MaterialDesignColumn("SportsClubCode")
+                Columns.Add(new Column("TeamDisciplineModel.TeamModel.Name")
                 {
-                    SortMemberPath = "SportsClubCode",
-                    Name = "sportClubCodeColumn",
                     ReadOnly = true,
-                    FixedWidth = true,
-                    Title = Translator.GetTranslate("SSSportsClubAbbreviation", Local.ActiveTranslations, eLanguageType.Slovak),
-                    Width = new ColumnWidth(50),
-                    CellValueConverter = new CodesValueConverter(),
-                });
-
-                Columns.Add(new MaterialDesignColumn("SportsClubName")
-                {
-                    SortMemberPath = "SportsClubName",
-                    Name = "sportsClubNameColumn",
-                    ReadOnly = true,
-                    FixedWidth = false,
-                    Title = Translator.GetTranslate("SportsClub", Local.ActiveTranslations, eLanguageType.Slovak),
-                    Width = new ColumnWidth(90),
-                    CellValueConverter = new CodesValueConverter(),
-                });
-
-                Columns.Add(new MaterialDesignColumn("GroupCode")
-                {
-                    SortMemberPath = "GroupCode",
-                    Name = "groupCodeColumn",
-                    ReadOnly = true,
-                    FixedWidth = false,
-                    Title = Translator.GetTranslate("GrCodepk", Local.ActiveTranslations, eLanguageType.Slovak),
-                    Width = new ColumnWidth(40),
-                    CellValueConverter = new CodesValueConverter(),
-                });
-                Columns.Add(new MaterialDesignColumn("GroupName")
-                {
-                    SortMemberPath = "GroupName",
-                    Name = "groupNameColumn",
-                    ReadOnly = true,
-                    FixedWidth = false,
-                    Title = Translator.GetTranslate("Group", Local.ActiveTranslations, eLanguageType.Slovak),
+                    Title = Resources.Team,
                     Width = new ColumnWidth(120),
-                    CellValueConverter = new CodesValueConverter(),
                 });
 
-
-
-                // "Attempt.Description" is a nested path, so every row needs a non-null Attempt
-                // for the cell to show a value.
-                Columns.Add(new MaterialDesignColumn("Attempt.Description")
+                Columns.Add(new Column("TeamDisciplineModel.Lot")
                 {
-                    SortMemberPath = "Attempt.Description",
-                    Name = "DescriptionColumn",
                     ReadOnly = true,
-                    FixedWidth = false,
-                    Title = Translator.GetTranslate("Description", Local.ActiveTranslations, eLanguageType.Slovak),
-                    Width = new ColumnWidth(60),
-                    CellValueConverter = new CodesValueConverter(),
+                    Title = Resources.Lot,
+                    Width = new ColumnWidth(50),
                 });
 
-                if (ActiveSportDisciplineItem == null || ActiveSportDisciplineItem.SportDiscipline == null)
+                if (ActiveSportDisciplineItem == null || Attempts == null || Attempts.Count == 0)
                     return;
 
-                switch (ActiveSportDisciplineItem.SportDiscipline.SportDisciplineType)
-                {
-                    // Team disciplines get only the fixed columns, with no attribute columns.
-                    case eSportDisciplineType.Team:
-                        break;
-                    case eSportDisciplineType.Normal:
-                        // Attribute columns are added grouped by type in this order: Number,
-                        // String, Category, Date. Within each type they keep the order of
-                        // AttemptAttributeModelCollection. Each column binds to the row's indexer,
-                        // so AttemptAttribute 3 gives the path "Attributes[3]". The column Name is
-                        // built from the attribute name plus "Column", passed through CoolName.
-                        ActiveSportDisciplineItem.AttemptAttributeModelCollection.Where(t => t.AttributeType == eAttributeType.Number).ForEach(t =>
-                            Columns.Add(new MaterialDesignNumericColumn("Attributes[" + t.AttemptAttribute + "]")
-                            {
-                                SortMemberPath = "Attributes[" + t.AttemptAttribute + "]",
-                                Name = (t.Name + "Column").CoolName(),
-                                ReadOnly = true,
-                                FixedWidth = false,
-                                Title = t.Name,
-                                Width = new ColumnWidth(90),
-                                CellValueConverter = new AttributeValueConverter(),
-                            })
-                        );
-                        // String attributes use a plain column with CodesValueConverter. The other
-                        // three types use a numeric column with AttributeValueConverter.
-                        ActiveSportDisciplineItem.AttemptAttributeModelCollection.Where(t => t.AttributeType == eAttributeType.String).ForEach(t =>
-                            Columns.Add(new MaterialDesignColumn("Attributes[" + t.AttemptAttribute + "]")
-                            {
-                                SortMemberPath = "Attributes[" + t.AttemptAttribute + "]",
-                                Name = (t.Name + "Column").CoolName(),
-                                ReadOnly = true,
-                                FixedWidth = false,
-                                Title = t.Name,
-                                Width = new ColumnWidth(90),
-                                CellValueConverter = new CodesValueConverter(),
-                            })
-                        );
-                        ActiveSportDisciplineItem.AttemptAttributeModelCollection.Where(t => t.AttributeType == eAttributeType.Category).ForEach(t =>
-                            Columns.Add(new MaterialDesignNumericColumn("Attributes[" + t.AttemptAttribute + "]")
-                            {
-                                SortMemberPath = "Attributes[" + t.AttemptAttribute + "]",
-                                Name = (t.Name + "Column").CoolName(),
-                                ReadOnly = true,
-                                FixedWidth = false,
-                                Title = t.Name,
-                                Width = new ColumnWidth(90),
-                                CellValueConverter = new AttributeValueConverter(),
-                            })
-                        );
-                        ActiveSportDisciplineItem.AttemptAttributeModelCollection.Where(t => t.AttributeType == eAttributeType.Date).ForEach(t =>
-                            Columns.Add(new MaterialDesignNumericColumn("Attributes[" + t.AttemptAttribute + "]")
-                            {
-                                SortMemberPath = "Attributes[" + t.AttemptAttribute + "]",
-                                Name = (t.Name + "Column").CoolName(),
-                                ReadOnly = true,
-                                FixedWidth = false,
-                                Title = t.Name,
-                                Width = new ColumnWidth(90),
-                                CellValueConverter = new AttributeValueConverter(),
-                            })
-                        );
-                        break;
-                    // Weight disciplines get the same attribute columns as Normal ones.
-                    case eSportDisciplineType.Weight:
-                        ActiveSportDisciplineItem.AttemptAttributeModelCollection.Where(t => t.AttributeType == eAttributeType.Number).ForEach(t =>
-                            Columns.Add(new MaterialDesignNumericColumn("Attributes[" + t.AttemptAttribute + "]")
-                            {
-                                SortMemberPath = "Attributes[" + t.AttemptAttribute + "]",
-                                Name = (t.Name + "Column").CoolName(),
-                                ReadOnly = true,
-                                FixedWidth = false,
-                                Title = t.Name,
-                                Width = new ColumnWidth(90),
-                                CellValueConverter = new AttributeValueConverter(),
-                            })
-                        );
-                        ActiveSportDisciplineItem.AttemptAttributeModelCollection.Where(t => t.AttributeType == eAttributeType.String).ForEach(t =>
-                            Columns.Add(new MaterialDesignColumn("Attributes[" + t.AttemptAttribute + "]")
-                            {
-                                SortMemberPath = "Attributes[" + t.AttemptAttribute + "]",
-                                Name = (t.Name + "Column").CoolName(),
-                                ReadOnly = true,
-                                FixedWidth = false,
-                                Title = t.Name,
-                                Width = new ColumnWidth(90),
-                                CellValueConverter = new CodesValueConverter(),
-                            })
-                        );
-                        ActiveSportDisciplineItem.AttemptAttributeModelCollection.Where(t => t.AttributeType == eAttributeType.Category).ForEach(t =>
-                            Columns.Add(new MaterialDesignNumericColumn("Attributes[" + t.AttemptAttribute + "]")
-                            {
-                                SortMemberPath = "Attributes[" + t.AttemptAttribute + "]",
-                                Name = (t.Name + "Column").CoolName(),
-                                ReadOnly = true,
-                                FixedWidth = false,
-                                Title = t.Name,
-                                Width = new ColumnWidth(90),
-                                CellValueConverter = new AttributeValueConverter(),
-                            })
-                        );
-                        ActiveSportDisciplineItem.AttemptAttributeModelCollection.Where(t => t.AttributeType == eAttributeType.Date).ForEach(t =>
-                            Columns.Add(new MaterialDesignNumericColumn("Attributes[" + t.AttemptAttribute + "]")
-                            {
-                                SortMemberPath = "Attributes[" + t.AttemptAttribute + "]",
-                                Name = (t.Name + "Column").CoolName(),
-                                ReadOnly = true,
-                                FixedWidth = false,
-                                Title = t.Name,
-                                Width = new ColumnWidth(90),
-                                CellValueConverter = new AttributeValueConverter(),
-                            })
-                        );
-
-                        break;
-                    default:
-                        throw new ArgumentException("Invalid SportDisciplineType");
-                }
+                // One column a attempt: the points of the row's cell of that number.
+                for (var i = 0; i < Attempts.Max(a => a.AttemptMatrix.Count); i++)
+                    Columns.Add(new Column("AttemptMatrix[" + i + "].Points")
+                    {
+                        Title = (i + 1).ToString(),
+                        Width = new ColumnWidth(90),
+                    });
             }
             catch { throw; }
+        }
+
+        /// <summary>
+        /// AgeItems is rebuilt as the ages of the disciplines, one entry per Id.
+        /// </summary>
+        private void RefreshAgeItems()
+        {
+            AgeItems.Clear();
+            AgeItems.AddRange(SportDisciplineItems.Where(sd => sd.AgeModel != null).Select(sd => sd.AgeModel).GroupBy(age => age.Id).Select(g => g.First()));
+            SportDisciplineItemsViewM.Refresh();
+            SportDisciplineItemsViewF.Refresh();
         }
 
         private void RestoreState()

@@ -17,10 +17,8 @@ namespace GaldeDex.Activities.Attempt.ViewModel
   using GaldeDex.DataObjects;
   using GaldeDex.DataObjects.Logic;
   using GaldeDex.DataObjects.Model;
-  using GaldeDex.IO;
   using GaldeDex.MVVM;
   using GaldeDex.Properties;
-  using GaldeDex.Services.MVVM;
 
   public sealed class SortitionViewModel : SubDocumentViewModel,
     ISubDocumentViewModel<AttemptActivityViewModel>,
@@ -67,6 +65,14 @@ namespace GaldeDex.Activities.Attempt.ViewModel
     public AttemptActivityViewModel ParentViewModel
     {
       get { return ((ISupportParentViewModel)this).ParentViewModel as AttemptActivityViewModel; }
+    }
+
+    /// <summary>
+    /// The activity's competition database, where the lots are written.
+    /// </summary>
+    SQLiteDB DatabaseLayer
+    {
+      get { return ((IDBProvider)ParentViewModel.Document).DB; }
     }
 
     public int SelectedIndex { get; set; }
@@ -117,9 +123,6 @@ namespace GaldeDex.Activities.Attempt.ViewModel
 
     public override void OnDestroy()
     {
-      // The database layer is closed before the base teardown runs.
-      DatabaseLayer.Close();
-
       base.OnDestroy();
     }
 
@@ -127,14 +130,14 @@ namespace GaldeDex.Activities.Attempt.ViewModel
     {
       var item = (IDisciplineModel)obj;
 
-      return false;
+      return item.Sex != SexConvert.Woman;
     }
 
     bool OnFilterSportDisciplineItemsF(object obj)
     {
       var item = (IDisciplineModel)obj;
 
-      return false;
+      return item.Sex == SexConvert.Woman;
     }
 
     #endregion
@@ -181,69 +184,27 @@ namespace GaldeDex.Activities.Attempt.ViewModel
     {
       try
       {
-        var winData = DatabaseLayer.GetWing(
-          ActiveSportDisciplineItem,
-          Gender.Aggregate);
-
-        if (winData == null)
-        {
-          MessageService.ShowMessage(
-            MessageType.Information,
-            "Итоговый протокол взвешивания не доступен в БД.");
-
-          return;
-        }
-
-        var activitiesViewModel =
-          ParentViewModel.ParentViewModel;
-
-        var reportByWingViewModel =
-          activitiesViewModel.ReportByWingViewModel;
-
-        // The weigh-in report is loaded only once and then reused, so later checks read the same
-        // report object.
-        if (reportByWingViewModel.Report == null)
-        {
-          reportByWingViewModel.Data = new DataSet();
-          reportByWingViewModel.Data.ReadXml(winData.FilePath);
-          reportByWingViewModel.OpenCollareFinalWingProtocol.Execute();
-        }
-
-        // First throws if the report has no FindLot parameter. The catch below turns that into an
-        // error message.
-        var lot = reportByWingViewModel.Report
-          .GetParameters("FindLot").First();
-
-        var reportTeamLotsViewModel =
-          activitiesViewModel.ReportTeamLotsViewModel;
-
-        // The team lots report is opened once with an empty data set.
-        if (reportTeamLotsViewModel.Report == null)
-        {
-          reportTeamLotsViewModel.Data = new DataSet();
-          reportTeamLotsViewModel.OpenCollareTeamLotsReport.Execute();
-        }
-
         var error = LotValidator.Validate(
-          DatabaseLayer,
-          lot,
-          ActiveSportDisciplineItem,
-          ActiveAgeItemModel);
+          TeamDisciplines,
+          ActiveSportDisciplineItem);
 
-        // A message is shown only when validation finds no error.
+        // A message is shown only when validation finds no error; an error marks the discipline.
         if (error == null)
-          MessageService.ShowMessage(
-            MessageType.Information,
-            "Ошибок жеребьевки не обнаружено.");
+          MessageBoxService.Show(
+            "Ошибок жеребьевки не обнаружено.",
+            Resources.SortitionCheck,
+            System.Windows.MessageBoxButton.OK,
+            System.Windows.MessageBoxImage.Information);
       }
       catch (Exception e)
       {
-        // The message and stack trace are logged before the user sees the error text.
-        LoggingService.Debug(e.Message);
-        LoggingService.Debug(e.StackTrace);
-        MessageService.ShowMessage(
-          MessageType.Error,
-          e.Message);
+        // The error is logged before the user sees its text.
+        LogService.Error(e);
+        MessageBoxService.Show(
+          e.Message,
+          Resources.SortitionCheck,
+          System.Windows.MessageBoxButton.OK,
+          System.Windows.MessageBoxImage.Error);
       }
     }
 
@@ -257,36 +218,36 @@ namespace GaldeDex.Activities.Attempt.ViewModel
     void ClearSortition()
     {
       var teamDisciplines =
-        from td in TeamDisciplines
-        where td.AgeId == ActiveAgeItemModel.Id &&
-          td.DisciplineId == ActiveSportDisciplineItem.Id
-        select td;
+        (from td in TeamDisciplines
+        where td.DisciplineId == ActiveSportDisciplineItem.Id
+        select td).ToList();
 
       foreach (var teamDiscipline in teamDisciplines)
       {
         teamDiscipline.Lot = null;
-        teamDiscipline.Category = null;
       }
+
+      // The emptied lots are written as the draw writes them.
+      var transaction = DatabaseLayer.BeginTransaction();
+      DatabaseLayer.UpdateTeamDisciplines(transaction, teamDisciplines);
+      DatabaseLayer.CommitTransaction(transaction);
     }
 
     void Sort()
     {
       // Lot assignment and the database update share one transaction, so the lots are written
       // together on commit.
-      var transaction = DatabaseLayer.ConnectionManager.BeginTransaction(
-       (SQLiteDBTransaction t) => { });
+      var transaction = DatabaseLayer.BeginTransaction();
 
       LotService.Sort(
         TeamDisciplines.ToArray(),
-        TeamDisciplines.Where(td => td.DisciplineId == ActiveSportDisciplineItem.Id &&
-            td.AgeId == ActiveAgeItemModel.Id)
+        TeamDisciplines.Where(td => td.DisciplineId == ActiveSportDisciplineItem.Id)
           .ToArray());
 
       DatabaseLayer.UpdateTeamDisciplines(
         transaction,
         TeamDisciplines
-          .Where(td => td.DisciplineId == ActiveSportDisciplineItem.Id &&
-            td.AgeId == ActiveAgeItemModel.Id));
+          .Where(td => td.DisciplineId == ActiveSportDisciplineItem.Id));
 
       DatabaseLayer.CommitTransaction(transaction);
 
@@ -296,20 +257,17 @@ namespace GaldeDex.Activities.Attempt.ViewModel
 
     void SortAll()
     {
-      var transaction = DatabaseLayer.ConnectionManager.BeginTransaction(
-       (SQLiteDBTransaction t) => { });
+      var transaction = DatabaseLayer.BeginTransaction();
 
       // Refreshing the team list is put off for the whole loop, so it runs once when the scope is
       // disposed and not once per discipline and age.
       using (DeferRefreshTeamDisciplines())
       {
-        foreach (var age in AgeItems)
           foreach (var discipline in SportDisciplineItems.Where(IsSupportedDiscipline))
           {
-            var teamDisciplines = DatabaseLayer.GetTeamDisciplines(
-              AllianceItem.TournamentId,
-              discipline,
-              age);
+            var teamDisciplines = TeamDisciplines
+              .Where(td => td.DisciplineId == discipline.Id)
+              .ToArray();
 
             // Each call gets the full team list as context along with the slice for one discipline
             // and age that it assigns lots to.
@@ -339,9 +297,9 @@ namespace GaldeDex.Activities.Attempt.ViewModel
       TeamDisciplines = new ObservableCollection<ITeamDisciplineModel>();
       TeamDisciplinesView = new ListCollectionView(TeamDisciplines);
       TeamDisciplinesView.GroupDescriptions.Add(
-        new PropertyGroupDescription("Discipline.Caption"));
+        new PropertyGroupDescription("DisciplineTitle"));
       TeamDisciplinesView.GroupDescriptions.Add(
-        new PropertyGroupDescription("Age.Caption"));
+        new PropertyGroupDescription("Discipline.AgeModel.Title"));
 
       AgeItems = new ObservableCollection<IAgeModel>();
 
@@ -390,34 +348,10 @@ namespace GaldeDex.Activities.Attempt.ViewModel
 
       ActiveSportDisciplineItem = item;
       ActiveTeamDiscipline = TeamDisciplines.FirstOrDefault(td =>
-        DatabaseLayer.TournamentId == td.TournamentId &&
         td.DisciplineId == item.Id);
 
-      // Age groups that have no minimum are ordered by their maximum. First throws if no age group
-      // passes the tournament's age filter for the clicked discipline's weights.
-      var ageItem = AgeItems
-        .OrderByDescending(a => a.Min ?? a.Max)
-        .First(a =>
-        {
-          var dfo = DateTime.Now.Year - AlliceAge.Since;
-          var filter = Discipline.GetAgeFilter(AlliceAge.Since, dfo);
-
-          return filter(a.Min, a.Max, item.Weights);
-        });
-
-      // When the view has no rows, the age comes from the filter. Otherwise it is the first age
-      // that already has a team entry for this discipline, and First throws if there is none.
-      ActiveAgeItemModel =
-        (TeamDisciplinesView.IsEmpty)
-        ? ageItem
-        : AgeItems.First(a =>
-        {
-          var td = TeamDisciplines.FirstOrDefault(t =>
-            t.DisciplineId == item.Id &&
-            t.AgeId == a.Id);
-
-          return td != null;
-        });
+      // The discipline carries its age group.
+      ActiveAgeItemModel = item.AgeModel ?? ActiveAgeItemModel;
 
       RefreshLotErrors();
     }
@@ -428,16 +362,13 @@ namespace GaldeDex.Activities.Attempt.ViewModel
     IDisposable DeferRefreshTeamDisciplines()
     {
       if (_refreshTeamDisciplines == null)
-        _refreshTeamDisciplines = new Deferrable(RefreshTeamDisciplines);
+        _refreshTeamDisciplines = new DeferredAction(true, RefreshTeamDisciplines);
 
       return _refreshTeamDisciplines.Defer();
     }
 
     protected override void InternalInitialize()
     {
-      var dbFile = Settings.Default.DefaultTournamentDB;
-      DatabaseLayer = new DatabaseLayer(dbFile);
-      AlliceAge = DatabaseLayer.GetTournamentAge(AllianceItem);
     }
 
     public override void Refresh()
@@ -453,14 +384,16 @@ namespace GaldeDex.Activities.Attempt.ViewModel
 
     void RefreshDisciplineItems()
     {
-      var dbItems = DatabaseLayer.SportDisciplines;
+      var dbItems = ParentViewModel.SportDisciplineItems;
 
       foreach (var item in dbItems)
         SportDisciplineItems.Add(item);
+      foreach (var age in ParentViewModel.AgeItems)
+        AgeItems.Add(age);
 
-      // Both collections must be non-empty here, because First throws on an empty sequence.
-      ActiveAgeItemModel = AgeItems.First();
-      ActiveSportDisciplineItem = SportDisciplineItems.First();
+      ActiveAgeItemModel = AgeItems.FirstOrDefault();
+      ActiveSportDisciplineItem = SportDisciplineItems.FirstOrDefault();
+      RefreshTeamDisciplines();
     }
 
     void RefreshLotErrors()
@@ -469,7 +402,7 @@ namespace GaldeDex.Activities.Attempt.ViewModel
         SportDisciplineItems,
         td => td.DisciplineId,
         wc => wc.Id,
-        (td, wc) => wc);
+        (td, wc) => wc).Distinct().ToList();
 
       foreach (var discipline in disciplines)
       {
@@ -478,19 +411,7 @@ namespace GaldeDex.Activities.Attempt.ViewModel
           where td.DisciplineId == discipline.Id
           select td;
 
-        // Aggregate-gender disciplines and the other disciplines use different age bounds against
-        // the discipline weights. The per-discipline check runs once for each matching age.
-        var ageItems =
-          from td in teamDisciplines
-          join age in AgeItems on td.AgeId equals age.Id
-          where discipline.Weights.Any(w => age.Min <= w && (age.Max ?? w) <= w)
-            && discipline.Gender == Gender.Aggregate
-            || discipline.Weights.Any(w => age.Max == null && age.Min <= w)
-            && discipline.Gender != Gender.Aggregate
-          select age;
-
-        foreach (var age in ageItems)
-          RefreshLotErrors(teamDisciplines, discipline);
+        RefreshLotErrors(teamDisciplines, discipline);
       }
     }
 
@@ -498,50 +419,8 @@ namespace GaldeDex.Activities.Attempt.ViewModel
       IEnumerable<ITeamDisciplineModel> teamDisciplines,
       IDisciplineModel discipline)
     {
-      // The flag is cleared first so that a discipline with no matching teams ends at 0.
-      discipline.Error = 0;
-
-      // Lots are ordered ascending, and a team with no lot sorts last through long.MaxValue. Real
-      // is the 1-based position after sorting, so for lots 1, 2 and 5 the positions are 1, 2 and
-      // 3.
-      var error = teamDisciplines
-        .OrderBy(td => td.Lot ?? long.MaxValue)
-        .Select((td, i) => new
-        {
-          Left = td.Lot - 1,
-          Right = td.Lot + 1,
-          Lot = td.Lot,
-          Real = i + 1,
-          Actual = new List<int>()
-        })
-        .Scan((a, b) =>
-        {
-          // Each pair of neighbours is compared. Positions collected in Actual mark lots that do
-          // not line up with their place in the order, and the squared sizes of these lists are
-          // summed from a seed of 0.0.
-          if (a.Left == b.Left)
-            a.Actual.Add(b.Real);
-          else if (a.Right == b.Real)
-            b.Actual.Add(a.Real);
-          else if (a.Lot != b.Real)
-            b.Actual.AddRange(new[] { b.Real, a.Real });
-
-          return b;
-        }, 0.0, (a, b) => a + Math.Pow(b.Actual.Count, 2))
-        .Select(r => new
-        {
-          Error = (r.Stage == 0)
-            ? r.Result
-            : r.Result / Math.Pow(r.Stage, 2),
-          r.Value.Lot,
-          r.Value.Actual
-        })
-        .Where(r => r.Lot != null && r.Lot != r.Error)
-        .ToList();
-
-      // The discipline's flag is all or nothing: it is 100 if any lotted team's lot differs from
-      // the computed error value, and 0 otherwise.
-      discipline.Error = error.Any() ? 100 : 0;
+      // The discipline's flag is all or nothing: 100 when its lots are missing or repeated.
+      LotValidator.Validate(teamDisciplines, discipline);
     }
 
     void RefreshTeamDisciplines()
@@ -549,43 +428,16 @@ namespace GaldeDex.Activities.Attempt.ViewModel
       // The list is emptied before ActualState fills it again.
       TeamDisciplines.Clear();
 
-      ActualState();
+      foreach (var td in ParentViewModel.Teams.SelectMany(t => t.TeamDisciplines))
+        TeamDisciplines.Add(td);
     }
 
-    void ResetActiveSportDisciplineItem()
+    /// <summary>
+    /// A discipline is drawn when teams are entered in it.
+    /// </summary>
+    bool IsSupportedDiscipline(IDisciplineModel discipline)
     {
-      ClearCollections();
-
-      if (ActiveSportDisciplineItem == null)
-      {
-        AlliceAge = null;
-        ActiveAgeItemModel = null;
-
-        return;
-      }
-
-      AlliceAge = DatabaseLayer.GetTournamentAge(AllianceItem);
-      var teamDisciplines = DatabaseLayer.GetTeamDisciplines(
-        AllianceItem.TournamentId,
-        ActiveSportDisciplineItem);
-      var ages = teamDisciplines.Select(
-        td => td.Age).Distinct().ToArray();
-
-      // With an actual tournament age and an active age missing from the loaded entries, the
-      // active age switches to the first loaded age. If there are no entries, it falls back to the
-      // highest-id age group whose range covers one of the discipline's weights, where a null
-      // maximum means no upper bound.
-      if (AlliceAge.IsActual && ages.All(a => a.Id != ActiveAgeItemModel.Id))
-        ActiveAgeItemModel = ages.FirstOrDefault() ??
-          AgeItems.OrderByDescending(a => a.Id)
-          .First(a => ActiveSportDisciplineItem.Weights.Any(
-            w => a.Min <= w && (a.Max == null || w <= a.Max)));
-      else
-        ResetData(teamDisciplines);
-
-      // Lot errors are computed before the team list is refreshed.
-      RefreshLotErrors();
-      RefreshTeamDisciplines();
+      return TeamDisciplines.Any(td => td.DisciplineId == discipline.Id);
     }
 
     void RestoreState()
