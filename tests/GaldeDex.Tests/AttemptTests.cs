@@ -116,5 +116,28 @@ namespace GaldeDex.Tests
             Assert.Equal(new int?[] { 1, 2, 3 }, all.Skip(1).Select(td => td.Lot).OrderBy(l => l));
             Assert.Null(LotValidator.Validate(all, Discipline(1)));
         }
+
+        [Fact]
+        public void PointsTheValidationRulesOutNeverReachTheAttempt()
+        {
+            var discipline = Discipline(1);
+            discipline.ValueTo = 10;
+            var attempts = new[] { 1, 2 }.Select(n => new AttemptModel { Num = n, Discipline = discipline }).ToList();
+            var row = new AttemptRow(Load()[0], attempts);
+            var first = row.AttemptMatrix[0];
+            var second = row.AttemptMatrix[1];
+
+            first.Points = 12;
+            Assert.Equal(0, attempts[0].Points);
+            Assert.False(first.CanProcess());
+
+            first.Points = 8.5;
+            Assert.Equal(8.5, attempts[0].Points);
+            Assert.Null(row.Error);
+
+            second.Points = 9;
+            Assert.Equal(0, attempts[1].Points);
+            Assert.Contains("8.5", row.Error.Replace(',', '.'));
+        }
     }
 }
