@@ -5,22 +5,18 @@ using System.Collections.Generic;
 using System.Linq;
 using GaldeDex.Activities.Generic.MVVM;
 using GaldeDex.Activities.Generic.ViewModel;
-using GaldeDex.Activities.Model;
-using GaldeDex.Activities.ViewModel.Attempt;
-using GaldeDex.Activities.Validators;
+using GaldeDex.Data;
+using GaldeDex.DataObjects.Logic;
 using GaldeDex.DataObjects.Model;
-using GaldeDex.DialogService.MVVM;
-using GaldeDex.DialogService.ViewModel;
-using GaldeDex.EF.ViewModel;
-using GaldeDex.Localization.Resources;
-using GaldeDex.Models;
+using GaldeDex.Helpers;
+using GaldeDex.Model;
+using GaldeDex.Properties;
 using GaldeDex.ViewModel;
-using ViewModels.Localization.Resources;
 
 namespace GaldeDex.Activities.ViewModel
 {
 	using Activities.Attempt.Model;
-	using SortitionMode = DataObjects.CompetitionSortitionMode;
+	using Activities.Attempt.ViewModel;
 
 	public sealed class AttemptActivityViewModel : AttemptActivityViewModelBase<
 		DataObjects.Model.TeamAttributeModel, DataObjects.Model.SportsmanAttributeModel>, IAttemptActivityViewModel
@@ -57,12 +53,12 @@ namespace GaldeDex.Activities.ViewModel
 		public CompetitionAttributeModel Attributes { get; set; }
 
 		private static readonly string AttributesPropertyNameInternal =
-			ExpressionUtils.GetPropertyName<FightActivityViewModel>(vm => vm.Attributes);
+			ExpressionUtils.GetPropertyName<AttemptActivityViewModel>(vm => vm.Attributes);
 		public string AttributesPropertyName { get { return AttributesPropertyNameInternal; } }
 
 		private void Attributes_Modified(object sender, EventArgs e)
 		{
-			Modified = true;
+			RaiseModified();
 		}
 
 		/// <summary>
@@ -87,12 +83,11 @@ namespace GaldeDex.Activities.ViewModel
 		#region IsErrorSport
 
 		/// <summary>
-		/// Export and import are allowed only when the sport flag permits it and the base checks
-		/// also pass.
+		/// Export and import are allowed when the base checks pass.
 		/// </summary>
 		protected override bool CanExportDataSite()
 		{
-			return Sport.IsError && base.CanExportDataSite();
+			return base.CanExportDataSite();
 		}
 
 		#endregion
@@ -101,7 +96,7 @@ namespace GaldeDex.Activities.ViewModel
 
 		protected override bool CanExportFilesSite()
 		{
-			return Sport.IsFile && base.CanExportFilesSite();
+			return base.CanExportFilesSite();
 		}
 
 		#endregion
@@ -112,7 +107,7 @@ namespace GaldeDex.Activities.ViewModel
 
 		protected override bool CanImportFile()
 		{
-			return Sport.IsError && base.CanImportFile();
+			return base.CanImportFile();
 		}
 
 		#endregion
@@ -120,37 +115,17 @@ namespace GaldeDex.Activities.ViewModel
 		#region Sortition
 
 		/// <summary>
-		/// Returns true when every team fits every discipline that has sortition; otherwise passes
+		/// Returns true when the draw of every discipline with teams is right; otherwise passes
 		/// the failing disciplines to errorsAction and returns false.
 		/// </summary>
 		internal bool CheckSortition(Action<IList<IDisciplineModel>> errorsAction)
 		{
-			var errorItems = new List<IDisciplineModel>();
+			var teamDisciplines = Teams.SelectMany(t => t.TeamDisciplines).ToList();
 
-			var sportDisciplines = (from d in Sport.Disciplines
-									where d.Sortition == SortitionMode.Exists
-									select d).ToList();
-			foreach (var team in Source)
-			{
-				var teamDisciplines = (from d in team.TeamDisciplines
-									   where d.Sortition == SortitionMode.Exists
-									   select d).ToList();
-
-				foreach (var sportDisciplineItem in sportDisciplines)
-				{
-					// A discipline is reported once per team whose matching in-limit disciplines
-					// do not equal the sportsman count, so the list can hold the same discipline
-					// several times; limits are inclusive at both ends.
-					if ((from d in teamDisciplines
-						 where d.DisciplineId == sportDisciplineItem.Id
-						 where d.Weight >= sportDisciplineItem.Weight1 &&
-							   d.Weight <= sportDisciplineItem.Weight2 &&
-							   d.Height >= sportDisciplineItem.Height1 &&
-							   d.Height <= sportDisciplineItem.Height2
-						 select d).Count() != team.Sportsmen.Count)
-						errorItems.Add(sportDisciplineItem);
-				}
-			}
+			var errorItems = (from d in SportDisciplineItems
+							  where teamDisciplines.Any(td => td.DisciplineId == d.Id)
+							  where LotValidator.Validate(teamDisciplines, d) != null
+							  select d).ToList();
 
 			var result = errorItems.Count == 0;
 			if (!result)
@@ -165,8 +140,6 @@ namespace GaldeDex.Activities.ViewModel
 		protected override void ClearCollections()
 		{
 			base.ClearCollections();
-			if (Source != null)
-				Source.Clear();
 		}
 
 		#endregion

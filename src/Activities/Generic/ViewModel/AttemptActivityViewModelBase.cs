@@ -153,7 +153,7 @@ namespace GaldeDex.Activities.Generic.ViewModel
 
         protected override ActivityObject CreateActivityObject()
         {
-            return null;
+            return new FightActivityObject();
         }
 
         protected override DictionaryObject CreateDictionaryObject()
@@ -212,7 +212,7 @@ namespace GaldeDex.Activities.Generic.ViewModel
                     };
 
                     dialogService.Initialize();
-                    GetService<IWindowService>("AgeDirectoryWindowService").Show(dialogService);
+                    GetService<IWindowService>("ageDirectoryDialog").Show(dialogService);
                 })
             };
 
@@ -249,7 +249,7 @@ namespace GaldeDex.Activities.Generic.ViewModel
                     };
 
                     dialogService.Initialize();
-                    GetService<IWindowService>("SportDisciplineDirectoryService").Show(dialogService);
+                    GetService<IWindowService>("sportDisciplineDirectoryDialog").Show(dialogService);
                 })
             };
 
@@ -270,7 +270,7 @@ namespace GaldeDex.Activities.Generic.ViewModel
                     };
 
                     dialogService.Initialize();
-                    GetService<IWindowService>("WinReasonDirectoryWindowService").Show(dialogService);
+                    GetService<IWindowService>("winReasonDirectoryDialog").Show(dialogService);
                 })
             };
 
