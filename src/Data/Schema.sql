@@ -11,9 +11,12 @@ CREATE TABLE [_ATTRIBUTE_NAME] ([id] INTEGER PRIMARY KEY, [attr_name] TEXT NOT N
 CREATE TABLE [Meta] ([version_id] INTEGER PRIMARY KEY, [version] TEXT);
 CREATE TABLE [Info] ([Id] TEXT, [FileName] TEXT, [FilePath] TEXT, [InternalName] TEXT, [Version] TEXT, [OriginalAppVersion] TEXT, [OriginalDate] DATETIME, [OriginalName] TEXT, [OriginalInternalName] TEXT);
 INSERT INTO [Meta] ([version_id], [version]) VALUES (1, '1.0');
+-- the form of the tables (SQLiteDBExtensions.CheckVersion): the newest update step
+CREATE TABLE [Db] ([Version] TEXT);
+INSERT INTO [Db] ([Version]) VALUES ('1.3.15');
 
 -- the competition and its activities ([DataField] of the DataObjects models)
-CREATE TABLE [Competition] ([id] INTEGER PRIMARY KEY, [extid] TEXT, [name] TEXT, [location] TEXT, [datefrom] DATE, [dateto] DATE, [mainjudge] TEXT, [mainsecretary] TEXT);
+CREATE TABLE [Competition] ([id] INTEGER PRIMARY KEY, [extid] TEXT, [name] TEXT, [location] TEXT, [datefrom] DATE, [dateto] DATE, [mainjudge] TEXT, [mainsecretary] TEXT, [type] INTEGER);
 CREATE TABLE [Activity] ([id] INTEGER PRIMARY KEY, [extid] TEXT, [competition_id] INTEGER, [type] INTEGER, [name] TEXT, [is_team] INTEGER, [orderby] INTEGER, [agecat_id] INTEGER);
 CREATE TABLE [Age] ([id] INTEGER PRIMARY KEY, [extid] TEXT, [activity_id] INTEGER, [agefrom] INTEGER, [ageto] INTEGER, [name] TEXT, [is_date_related] INTEGER);
 CREATE TABLE [Discipline] ([id] INTEGER PRIMARY KEY, [extid] TEXT, [activity_id] INTEGER, [sex_id] TEXT, [agecat_id] INTEGER, [valuefrom] INTEGER, [valueto] INTEGER, [name] TEXT, [desc] TEXT);
@@ -29,7 +32,7 @@ CREATE TABLE [TeamDiscipline] ([id] INTEGER PRIMARY KEY, [team_id] INTEGER, [dis
 CREATE TABLE [sportsman_team] ([sportsman_team_id] INTEGER PRIMARY KEY, [ext_id] TEXT, [team_id] INTEGER, [sportsman_id] INTEGER, [team_status] TEXT);
 CREATE TABLE [team_activity] ([id] INTEGER PRIMARY KEY, [ext_id] TEXT, [activity_id] INTEGER, [team_id] INTEGER, [shortName] TEXT, [name] TEXT, [information] TEXT, [file_path] TEXT, [request_id] TEXT, [discipline_id] INTEGER, [age_group_id] INTEGER, [sport_grade_id] INTEGER);
 CREATE TABLE [sportsman_request] ([id] INTEGER PRIMARY KEY, [ext_id] TEXT, [activity_id] INTEGER, [request_id] TEXT, [sportsman_id] INTEGER, [file_path] TEXT);
-CREATE TABLE [agecat] ([agecat_id] INTEGER PRIMARY KEY, [code] TEXT, [caption] TEXT, [is_date_related] INTEGER);
+CREATE TABLE [agecat] ([agecat_id] INTEGER PRIMARY KEY, [code] TEXT, [caption] TEXT, [agefrom] INTEGER, [ageto] INTEGER, [is_date_related] INTEGER);
 CREATE TABLE [weight_cat] ([weightcat_id] TEXT PRIMARY KEY, [code] TEXT, [caption] TEXT, [year_desc] TEXT, [min_weight] INTEGER, [max_weight] INTEGER, [sex_id] INTEGER, [comment] TEXT, [agecat_id] INTEGER, [status] TEXT, [is_changeable] TEXT);
 CREATE TABLE [sport_discipline] ([sport_discipline_id] INTEGER PRIMARY KEY, [code] TEXT, [description] TEXT, [min_range] TEXT, [max_range] TEXT, [min_weight] INTEGER, [max_weight] INTEGER, [sex_id] INTEGER, [comment] TEXT, [status] TEXT, [is_changeable] TEXT, [agecat_id] INTEGER, [weightcat_id] TEXT);
 CREATE TABLE [win_reason] ([win_reason_id] INTEGER PRIMARY KEY, [code] TEXT, [description] TEXT);
