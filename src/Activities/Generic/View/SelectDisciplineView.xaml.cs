@@ -1,12 +1,4 @@
-using System.Windows;
 using System.Windows.Controls;
-using GaldeDex.Message;
-using GaldeDex;
-using Xceed.Wpf.DataGrid;
-using System.Windows.Controls.Primitives;
-using System.Windows.Media.Animation;
-using LantaZo.Logging;
-using Xceed.Wpf.DataGrid.Export;
 
 namespace GaldeDex.Activities.Generic.View
 {
