@@ -6,13 +6,12 @@ namespace GaldeDex.Activities.Attempt.ViewModel
     using System.Linq;
     using System.ComponentModel;
     using DevExpress.Mvvm;
-    using GaldeDex.Resources;
     using GaldeDex.ViewModel;
     using DataObjects.Model;
-    using Generic.Managers;
+    using GaldeDex.Activities.Generic.MVVM;
     using GaldeDex.Activities.Generic.ViewModel;
-    using GaldeDex.Model;
-    using GaldeDex.Windows;
+    using GaldeDex.Data;
+    using GaldeDex.Helpers;
 
     public class EditSportsmanViewModel : EditDialogViewModel
     {
@@ -112,76 +111,43 @@ namespace GaldeDex.Activities.Attempt.ViewModel
 
         void SelectDisciplines()
         {
-            var viewModel = new SelectDisciplineViewModel(null);
-            // Each model discipline is wrapped as an attempt Discipline and pre-selected in the
-            // dialog.
-            Action<IDisciplineModel> createDiscipline = item =>
+            var viewModel = new SelectDisciplineViewModel(SetDisciplines);
+            // The activity's disciplines are offered; the ones the team is entered in are
+            // pre-selected.
+            viewModel.SelectableItems.AddRange(ParentViewModel.SportDisciplineItems);
+            viewModel.SelectedItems.AddRange(ParentViewModel.SportDisciplineItems
+                .Where(d => Team.TeamDisciplines.Any(td => td.DisciplineId == d.Id)));
+
+            GaldeDex.MVVM.ViewModelExtensions.SetParentViewModel(viewModel, this);
+            GetService<IWindowService>("selectDisciplineDialog").Show(viewModel);
+        }
+
+        /// <summary>
+        /// The team keeps its entries in the picked disciplines, leaves the others and gets a new
+        /// entry in each picked one it was not in.
+        /// </summary>
+        internal void SetDisciplines(IList<IDisciplineModel> disciplines)
+        {
+            Team.TeamDisciplines.Where(td => disciplines.All(d => d.Id != td.DisciplineId)).ToList()
+                .ForEach(td => Team.TeamDisciplines.Remove(td));
+            foreach (var discipline in disciplines.Where(d => Team.TeamDisciplines.All(td => td.DisciplineId != d.Id)))
+                Team.TeamDisciplines.Add(new TeamDisciplineModel { TeamId = Team.Id, DisciplineId = discipline.Id, Discipline = discipline, TeamModel = Team });
+            IsModified = true;
+        }
+
+        /// <summary>
+        /// The team's entries are written to the competition database: changed ones updated, new
+        /// ones inserted, dropped ones deleted.
+        /// </summary>
+        protected override void Apply()
+        {
+            var db = ((IDBProvider)ParentViewModel.Document).DB;
+            using (var table = db.Select("SELECT * FROM [TeamDiscipline] WHERE [team_id] = @team_id", new System.Data.SQLite.SQLiteParameter("@team_id", Team.Id)))
             {
-                var discipline = GaldeDex.Model.Activities.Attempt.Discipline.Create(item, null);
-
-                viewModel.SelectedItems.Add(discipline);
-            };
-
-            // An entry with a parent gets every discipline of the activity model, plus the
-            // PoomsaeF and KyoruguF ones the team already has.
-            if (Team.Parent != null)
-            {
-                ParentViewModel.Model.Disciplines.ForEach(createDiscipline);
-
-                var selectedTeamDisciplines = Team.TeamDisciplines
-                    .Where(td => td.Type == DisciplineType.PoomsaeF || td.Type == DisciplineType.KyoruguF)
-                    .Where(td => ParentViewModel.Model.Disciplines.Any(d => d == null || d.Type == td.Type))
-                    ;
-                var selectedList = ParentViewModel.Disciplines.Where(d => d != null && selectedTeamDisciplines.Any(td => td.Type == d.Type)).ToList();
-                viewModel.SelectedItems.AddRange(selectedList);
-
-                // If PoomsaeF exists in both parent lists but is still not selected, the first
-                // selectable PoomsaeF is added; First throws when none is selectable.
-                if (viewModel.SelectedItems.All(d => d.Type != DisciplineType.PoomsaeF) &&
-                    ParentViewModel.Disciplines.Any(d => d.Type == DisciplineType.PoomsaeF) &&
-                    ParentViewModel.Model.Disciplines.Any(d => d.Type == DisciplineType.PoomsaeF))
-                {
-                    var item = viewModel.SelectableItems.Select(sd => sd.Value).First(selectedItem => selectedItem.Type == DisciplineType.PoomsaeF);
-                    createDiscipline(item);
-                }
-
-                // KyoruguF is only forced in when the team itself already lists a KyoruguF
-                // discipline.
-                if (ParentViewModel.Disciplines.Any(d => d.Type == DisciplineType.KyoruguF) &&
-                    viewModel.SelectedItems.All(d => d.Type != DisciplineType.KyoruguF) &&
-                    ParentViewModel.Model.Disciplines.Any(d => d.Type == DisciplineType.KyoruguF) &&
-                    Team.TeamDisciplines.Any(td => td.Type == DisciplineType.KyoruguF))
-                {
-                    var item = viewModel.SelectableItems.Select(sd => sd.Value).First(selectedItem => selectedItem.Type == DisciplineType.KyoruguF);
-                    createDiscipline(item);
-                }
+                table.TableName = "TeamDiscipline";
+                AssignUtils.Assign(db, "id", table, Team.TeamDisciplines, tds => tds);
             }
-            else
-            {
-                // Without a parent, the five discipline types are offered in this fixed order; a
-                // type missing from the parent list adds a null entry.
-                var selectableItem = ParentViewModel.Disciplines.FirstOrDefault(sd => sd.Type == DisciplineType.PoomsaeF);
-                viewModel.SelectableItems.Add(selectableItem);
-                var selectableItem2 = ParentViewModel.Disciplines.FirstOrDefault(sd => sd.Type == DisciplineType.KyoruguF);
-                viewModel.SelectableItems.Add(selectableItem2);
-                var selectableItem3 = ParentViewModel.Disciplines.FirstOrDefault(sd => sd.Type == DisciplineType.Freestyle);
-                viewModel.SelectableItems.Add(selectableItem3);
-
-                var selectableItem4 = ParentViewModel.Disciplines.FirstOrDefault(sd => sd.Type == DisciplineType.PoomsaeR);
-                viewModel.SelectableItems.Add(selectableItem4);
-                var selectableItem5 = ParentViewModel.Disciplines.FirstOrDefault(sd => sd.Type == DisciplineType.PoomsaeM);
-                viewModel.SelectableItems.Add(selectableItem5);
-
-                // Only team disciplines whose type the activity model has, or any when the model
-                // list holds a null, are preselected, each mapped to the parent's matching
-                // discipline.
-                var selectedList = Team.TeamDisciplines.Where(td => ParentViewModel.Model.Disciplines.Any(d => d == null || d.Type == td.Type))
-                    .Select(td => ParentViewModel.Disciplines.FirstOrDefault(d => d != null && d.Type == td.Type)).Where(d => d != null);
-                viewModel.SelectedItems.AddRange(selectedList);
-            }
-
-            var dialog = new SelectDisciplineDialog(viewModel);
-            dialog.Run(this);
+            IsModified = false;
         }
     }
 }
