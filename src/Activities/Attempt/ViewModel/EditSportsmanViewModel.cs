@@ -94,9 +94,9 @@ namespace GaldeDex.Activities.Attempt.ViewModel
 
         bool CanSelectDisciplines()
         {
-            // Disciplines can only be picked for an editable entry whose team has a parent, since
-            // the dialog reads the parent activity's discipline lists.
-            return ReadOnly == false && Team != null && Team.Parent != null;
+            // Disciplines can only be picked for an editable entry in an activity, since the dialog
+            // reads the parent activity's discipline lists.
+            return ReadOnly == false && Team != null && ParentViewModel != null;
         }
 
         protected override void InternalInitialize()
