@@ -31,6 +31,10 @@ namespace GaldeDex.Services
         /// </summary>
         private static readonly Tuple<string, Type>[] Programs =
         {
+            Tuple.Create("taekwondo.hyeong", typeof(Activities.ViewModel.AttemptActivityViewModel)),
+            Tuple.Create("taekwondo.special_technique", typeof(Activities.ViewModel.AttemptActivityViewModel)),
+            Tuple.Create("taekwondo.power_breaking", typeof(Activities.ViewModel.AttemptActivityViewModel)),
+            Tuple.Create("taekwondo.team.hyeong", typeof(Activities.ViewModel.AttemptActivityViewModel)),
         };
 
         private List<ActivityTemplate> Templates

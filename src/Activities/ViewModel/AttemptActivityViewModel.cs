@@ -12,6 +12,7 @@ using GaldeDex.Helpers;
 using GaldeDex.Model;
 using GaldeDex.Properties;
 using GaldeDex.ViewModel;
+using VgrSoft.Logging;
 
 namespace GaldeDex.Activities.ViewModel
 {
@@ -150,8 +151,6 @@ namespace GaldeDex.Activities.ViewModel
 							 ref ITeamModel<DataObjects.Model.TeamAttributeModel, DataObjects.Model.SportsmanAttributeModel> original,
 							 bool readOnly, Action<ITeamModel<DataObjects.Model.TeamAttributeModel, DataObjects.Model.SportsmanAttributeModel>> beginAssign = null)
 		{
-			ControlsContainerService.EditGridGroup(this.GetParentViewModel<TeamsViewModel>());
-
 			var originalTeam = original;
 			// Captured as a local because a ref parameter cannot be used inside a lambda; the edit
 			// is copied onto the original only when the dialog reports it done.
@@ -159,10 +158,16 @@ namespace GaldeDex.Activities.ViewModel
 														{
 															originalTeam.Assign(editedTeam);
 															originalTeam.Id = editedTeam.Id;
-															Modified = true;
+															RaiseModified();
 														};
-			// The returned value comes from the edit dialog itself.
-			return team.BeginShowEdit(this, beginAssign, editedAction, readOnly, project: Project);
+			beginAssign?.Invoke(team);
+			// The edit dialog writes the team's entries when applied; the original takes the edit.
+			var viewModel = new EditSportsmanViewModel { Team = team, ReadOnly = readOnly };
+			GaldeDex.MVVM.ViewModelExtensions.SetParentViewModel(viewModel, this);
+			viewModel.Initialize();
+			GetService<IWindowService>("editSportsmanDialog").Show(viewModel);
+			editedAction(team);
+			return true;
 		}
 		#endregion
 
@@ -170,8 +175,8 @@ namespace GaldeDex.Activities.ViewModel
 
 		protected override string GetGroupingBy()
 		{
-			var vm = this.GetParentViewModel<CompetitionViewModel>();
-			return vm == null ? null : vm.Location;
+			var vm = Document;
+			return vm == null || vm.Competition == null ? null : vm.Competition.Location;
 		}
 		#endregion
 
@@ -179,83 +184,33 @@ namespace GaldeDex.Activities.ViewModel
 
 		protected override void OnRefresh()
 		{
-			if (Source == null)
-				Source = new List<ITeamModel<DataObjects.Model.TeamAttributeModel, DataObjects.Model.SportsmanAttributeModel>>();
-
 			var refreshTimeStart = DateTime.Now;
 
-			var competition = (!Id.HasValue) ? null : 
-					Project.Competitions.FirstOrDefault(item => item.Id == Id.Value);
-			var groupByItem = GetGroupingBy();
-			var teamId = !this.Id.HasValue ? default(long?) : 
-				Project.Competitions.FirstOrDefault(c => c.Id == Id.Value).AsNotNull(c => c.TeamId);
-
-			if (competition != null)
+			// The teams' entries in the disciplines, then the attempts, are read from the
+			// activity's database; an entry knows its team and its discipline.
+			var teamDisciplines = Document.DB.GetTeamDisciplineModels(Activity.Id.Value);
+			foreach (var team in Teams)
 			{
-				if (Sport != competition.Sport)
+				team.TeamDisciplines.Assign(teamDisciplines.Where(td => td.TeamId == team.Id));
+				foreach (var td in team.TeamDisciplines)
 				{
-					Sport = competition.Sport;
-				}
-				// A team is kept when it matches the competition's team id (if set) and either the
-				// competition has no team id and the team passes the location filter, or the team
-				// id equals this view model's Id. The location test reads only the first
-				// sportsman, so teams with no sportsmen pass only when no grouping is set.
-				var teams = (from t in competition.Teams
-							 where ((!teamId.HasValue) || (t.Id == teamId.Value)) &&
-							 (((!competition.TeamId.HasValue) && ((string.IsNullOrWhiteSpace(groupByItem)) || 
-							 ((t.Sportsmen.Count > 0) && 
-							 (((DataObjects.Model.SportsmanAttributeModel)t.Sportsmen[0].Attributes).Location == groupByItem)))) || (t.Id == Id))
-							 select t).ToList();
-
-				// Teams that no longer pass the filter are dropped, while teams already present
-				// keep their place so the list is not rebuilt on every refresh.
-				Source.RemoveAll(item => !teams.Contains(item));
-				foreach (var team in teams)
-				{
-					// Handlers are attached on every refresh, including for teams already in
-					// Source.
-					competition.AddTeamChangedHandlers(team,
-													   delegate { ShowAttempts(); },
-													   delegate { ShowTeams(); },
-													   delegate { Modified = true; });
-					if (Source.Contains(team))
-						continue;
-					Source.Add(team);
-				}
-				// A team left with no sportsmen is given the sportsmen of a freshly created team,
-				// so editors always have at least the default roster.
-				foreach (var item in Source)
-				{
-					if (!item.Sportsmen.IsNullOrEmpty())
-						continue;
-					
-					var newTeam = Project.CreateTeam();
-					item.Sportsmen.AddRange(newTeam.Sportsmen);
+					td.TeamModel = team;
+					td.Discipline = SportDisciplineItems.FirstOrDefault(d => d.Id == td.DisciplineId);
 				}
 			}
-
-			Success = (Source.Count > 0);
-
-			Sort();
-
-			// Runs only when no team was loaded, and may replace Source through the ref argument.
-			if(!Success)
-				Sportsman.CheckSportAssignedToLicenses(ref Source, Project);
+			LoadAttempts();
 
 			var refreshTime = DateTime.Now - refreshTimeStart;
 
-			// Slow refreshes over 10 seconds are logged with the team filter id, row count and
-			// elapsed time.
+			// Slow refreshes over 10 seconds are logged with the activity id, row count and elapsed
+			// time.
 			if (refreshTime.TotalSeconds > 10)
 			{
-				Logger.Log(" Activity Refresh is more than 10 seconds. id = {0}, rows = {1}, time = {2}", teamId, Source.Count, refreshTime);
+				Logger.GetInstance().Info(" Activity Refresh is more than 10 seconds. id = {0}, rows = {1}, time = {2}", Activity.Id, Teams.Count, refreshTime);
 			}
 
-			// Selects the first row after sorting, or clears the selection when the list is empty.
-			if (Source != null && Source.Count > 0)
-				SelectedRow = Source[0];
-			else
-				SelectedRow = null;
+			// Selects the first row, or clears the selection when the list is empty.
+			SelectedIndex = Teams.Count > 0 ? 0 : -1;
 
 		}
 
@@ -266,21 +221,14 @@ namespace GaldeDex.Activities.ViewModel
 		internal void OnSoritionErrors(IList<IDisciplineModel> errorItems)
 		{
 			var errorsViewModel = new GaldeDex.ViewModel.ErrorsViewModel();
+			errorsViewModel.Options = new System.Collections.ObjectModel.ObservableCollection<IOptionModel>();
 			foreach (var item in errorItems)
 			{
-				errorsViewModel.ErrorMessages += Environment.NewLine + item;
+				errorsViewModel.Options.Add(new OptionModel<string> { Title = item.Title, Value = Resources.SortitionErrors });
 			}
 
-			ShowDialog(
-				dialogViewModel:
-					new ErrorActivityViewModel()
-						{
-							CompetitionActivityViewModel = this,
-							Header = Messages.SortitionErrors,
-							ErrorsViewModel = errorsViewModel,
-							ErrorMessage = Messages.EditSortitionOrSortitionSettingsIsNeeded,
-							EditSortitionEnabled = false
-						});
+			GaldeDex.MVVM.ViewModelExtensions.SetParentViewModel(errorsViewModel, this);
+			GetService<IWindowService>("errorsDialog").Show(errorsViewModel);
 		}
 
 		#endregion
@@ -289,8 +237,8 @@ namespace GaldeDex.Activities.ViewModel
 
 		protected override void OnSave()
 		{
-			// Saving marks every loaded team ready.
-			Source.ForEach(team => team.TeamAttr.IsReady = true);
+			// Saving writes the attempts.
+			SaveAttempts();
 		}
 		#endregion
 
@@ -298,8 +246,8 @@ namespace GaldeDex.Activities.ViewModel
 
 		protected override void ShowTeams()
 		{
-			EditDocument(type: typeof(CompetitionActivityViewModel).FullName, id: Id,
-				param: this.GetParentViewModel<CompetitionViewModel>().AsNotNull(vm => vm.Id));
+			if (SportsmansViewModel != null)
+				ActivateViewModel(SportsmansViewModel);
 		}
 
 		#endregion
