@@ -123,7 +123,6 @@ namespace GaldeDex.Activities.Attempt.ViewModel
 
     public override void OnDestroy()
     {
-      base.OnDestroy();
     }
 
     bool OnFilterSportDisciplineItemsM(object obj)
