@@ -31,6 +31,8 @@ namespace GaldeDex.Services
         /// </summary>
         private static readonly Tuple<string, Type>[] Programs =
         {
+            Tuple.Create("taekwondo.kerugi", typeof(Activities.ViewModel.FightActivityViewModel)),
+            Tuple.Create("taekwondo.matsogi", typeof(Activities.ViewModel.FightActivityViewModel)),
             Tuple.Create("taekwondo.hyeong", typeof(Activities.ViewModel.AttemptActivityViewModel)),
             Tuple.Create("taekwondo.special_technique", typeof(Activities.ViewModel.AttemptActivityViewModel)),
             Tuple.Create("taekwondo.power_breaking", typeof(Activities.ViewModel.AttemptActivityViewModel)),

@@ -9,6 +9,7 @@ using GaldeDex.Activities.Fight.Model;
 using GaldeDex.Activities.Fight.ViewModel;
 using GaldeDex.Activities.Generic.MVVM;
 using GaldeDex.Activities.Generic.ViewModel;
+using GaldeDex.Data;
 using GaldeDex.DataObjects.Model;
 using GaldeDex.Helpers;
 using GaldeDex.MVVM;
@@ -192,10 +193,43 @@ namespace GaldeDex.Activities.ViewModel
 
 		#endregion
 
+		#region OnChanged
+
+		/// <summary>
+		/// Reports are grouped by the kind of fights.
+		/// </summary>
+		protected override string GetGroupingBy()
+		{
+			return IsTeamFight ? "TN" : "PC";
+		}
+
+		#endregion
+
+		#region ShowTeams
+
+		protected override void ShowTeams()
+		{
+			if (CompetitionViewModel != null)
+				ActivateViewModel(CompetitionViewModel);
+		}
+
+		#endregion
+
 		#region Refresh
 
 		protected override void OnRefresh()
 		{
+			// The teams' entries in the disciplines are read first: the ranking writes to them.
+			var teamDisciplines = Document.DB.GetTeamDisciplineModels(Activity.Id.Value);
+			foreach (var team in Teams)
+			{
+				team.TeamDisciplines.Assign(teamDisciplines.Where(td => td.TeamId == team.Id));
+				foreach (var td in team.TeamDisciplines)
+				{
+					td.TeamModel = team;
+					td.Discipline = SportDisciplineItems.FirstOrDefault(d => d.Id == td.DisciplineId);
+				}
+			}
 			LoadFights();
 			RefreshDisciplineItems();
 		}
@@ -204,9 +238,18 @@ namespace GaldeDex.Activities.ViewModel
 
 		#region Save
 
+		/// <summary>
+		/// The fights are written, and the places and points the ranking gave the entries.
+		/// </summary>
 		protected override void OnSave()
 		{
 			SaveFights();
+			var db = Document.DB;
+			using (var table = db.SelectTeamDisciplinesForActivity(Activity.Id.Value))
+			{
+				table.TableName = "TeamDiscipline";
+				AssignUtils.Assign(db, "id", table, Teams.SelectMany(t => t.TeamDisciplines).ToList(), teamDisciplines => teamDisciplines);
+			}
 		}
 
 		#endregion

@@ -39,7 +39,6 @@ namespace GaldeDex.Activities.Fight.ViewModel
 
         public override void OnDestroy()
         {
-            base.OnDestroy();
         }
 
         public override void Refresh()

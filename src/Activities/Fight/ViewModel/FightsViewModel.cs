@@ -86,8 +86,6 @@ namespace GaldeDex.Activities.Fight.ViewModel
             if (DaysProxy != null) { DaysProxy.PropertyChanged -= DaysProxy_PropertyChanged; }
 
             ClearCollections();
-            // Bindings are cleared last, after the collections have been emptied.
-            BindingOperations.ClearAllBindings(this);
         }
 
         /// <summary>

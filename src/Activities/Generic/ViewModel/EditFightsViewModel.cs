@@ -10,6 +10,8 @@ using GaldeDex.ViewModel;
 using GaldeDex.Model;
 using GaldeDex.Activities.ViewModel;
 using DevExpress.Mvvm;
+using DevExpress.Mvvm.Native;
+using GaldeDex.MVVM;
 
 namespace GaldeDex.Activities.Generic.ViewModel
 {
