@@ -184,7 +184,7 @@ namespace GaldeDex.Activities.Generic.ViewModel
 			ExportFilesSiteCommand = new DelegateCommand(ExportFilesSite, CanExportFilesSite);
 			HeaderEnterCommand = new DelegateCommand<string>(HeaderEnter, CanHeaderEnter);
 			HeaderEscapeCommand = new DelegateCommand(HeaderEscape);
-			HeaderMouseDownCommand = new DelegateCommand<MouseButtonEventArgs>(HeaderMouseDown);
+			HeaderMouseDownCommand = new DelegateCommand<object>(e => HeaderMouseDown((MouseButtonEventArgs)e));
 			ImportFileCommand = new DelegateCommand(ImportFile, CanImportFile);
 			ImportSiteCommand = new DelegateCommand(ImportSite, CanImportSite);
 			RefreshCommand = new DelegateCommand(Refresh, CanRefresh);
