@@ -269,6 +269,8 @@ namespace GaldeDex.Model
 			InternalDir = Path.Combine( Path.GetTempPath( ), Guid.NewGuid( ).ToString( "N" ) );
 			Directory.CreateDirectory( InternalDir );
 			InternalName = InternalDir.Replace( Path.DirectorySeparatorChar, '_' );
+			// The lock of the shared folder is let go, so the next new document can take it.
+			LockFile?.Dispose( );
 			LockFile = File.OpenWrite( Path.Combine( InternalDir, defaultLockFileName ) );
 			// A document read from its file gets its database extracted into its own folder.
 			if( IsNew == false && File.Exists( FilePath ) )

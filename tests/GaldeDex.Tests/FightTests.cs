@@ -23,6 +23,7 @@ namespace GaldeDex.Tests
     /// bronze fight and a final, two entrants in "до 35кг" with one fight; the views' named
     /// services answered by the test.
     /// </summary>
+    [Collection("Settings")]
     public class FightTests : IDisposable
     {
         class MessageBox : IMessageBoxService
