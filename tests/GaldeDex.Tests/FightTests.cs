@@ -154,5 +154,118 @@ namespace GaldeDex.Tests
             Assert.Equal(7, Fight(reopened, 5).ScoreBlue);
             Assert.Equal(5, reopened.Fights.Count);
         }
+
+        /// <summary>
+        /// The points table of kerugi: places 1, 2 and 3, and one point a win.
+        /// </summary>
+        static void Points(FightActivityViewModel activity)
+        {
+            var points = activity.Activity.ActivityString.ActivityItem.Points;
+            points.Clear();
+            points.Add(new ActivityPoint { Place = 1, Value = 10 });
+            points.Add(new ActivityPoint { Place = 2, Value = 7 });
+            points.Add(new ActivityPoint { Place = 3, Value = 5 });
+            points.WinPoints = 1;
+        }
+
+        /// <summary>
+        /// The fight dialog as the activity opens it for the fight.
+        /// </summary>
+        EditFightViewModel EditFight(FightActivityViewModel activity, long id)
+        {
+            activity.EditFight(Fight(activity, id), Fight(activity, id));
+            return (EditFightViewModel)_dialogs["editFightDialog"].Shown;
+        }
+
+        /// <summary>
+        /// The result of a fight entered in its dialog: the scores, then the win reason.
+        /// </summary>
+        void Result(FightActivityViewModel activity, long id, int blue, int red, long winReason = 1)
+        {
+            var dialog = EditFight(activity, id);
+            dialog.ChangeBlueScoreCommand.Execute(blue.ToString());
+            dialog.ChangeRedScoreCommand.Execute(red.ToString());
+            dialog.SetWinnerCommand.Execute(activity.WinReasonItems.Single(w => w.Id == winReason));
+        }
+
+        [Fact]
+        public void ResultOfAFinalEnteredInTheFightDialogGivesPlacesOneAndTwoAndTheirPoints()
+        {
+            var activity = Open();
+            Points(activity);
+
+            Result(activity, 5, 3, 8, 2);
+
+            var fight = Fight(activity, 5);
+            Assert.Equal(new int?[] { 3, 8 }, new[] { fight.ScoreBlue, fight.ScoreRed });
+            Assert.Equal("Попова", fight.WinnerTeamModel.Name);
+            Assert.Equal("нокаут", fight.WinReasonModel.Name);
+            Assert.True(fight.IsDone && fight.RedWon);
+            Assert.Equal(new[] { 1, 1, 11.0 }, new[] { Entry(activity, 6).PlaceFrom, Entry(activity, 6).PlaceTo, Entry(activity, 6).Points });
+            Assert.Equal(new[] { 2, 2, 7.0 }, new[] { Entry(activity, 5).PlaceFrom, Entry(activity, 5).PlaceTo, Entry(activity, 5).Points });
+
+            activity.Save();
+            var reopened = Open();
+            Assert.Equal(1, Entry(reopened, 6).PlaceFrom);
+            Assert.Equal(11.0, Entry(reopened, 6).Points);
+            Assert.Equal("Попова", Fight(reopened, 5).WinnerTeamModel.Name);
+        }
+
+        [Fact]
+        public void TiedScoresGiveNoWinnerAndOnlyAnUnfinishedFightIsCleared()
+        {
+            var activity = Open();
+            var dialog = EditFight(activity, 5);
+            dialog.ChangeBlueScoreCommand.Execute("4");
+            dialog.ChangeRedScoreCommand.Execute("4");
+            Assert.False(dialog.SetWinnerCommand.CanExecute(activity.WinReasonItems[0]));
+
+            dialog.ClearCommand.Execute(null);
+            Assert.Null(Fight(activity, 5).ScoreBlue);
+
+            dialog.ChangeBlueScoreCommand.Execute("4");
+            dialog.ChangeRedScoreCommand.Execute("5");
+            dialog.SetWinnerCommand.Execute(activity.WinReasonItems[0]);
+            Assert.Equal(1, Entry(activity, 6).PlaceFrom);
+            Assert.False(dialog.ClearCommand.CanExecute(null));
+            Assert.Equal("Gold", dialog.ColorRed);
+        }
+
+        [Fact]
+        public void BronzeFightPlacesThirdAndFourthAndASemifinalWinGivesAWinPoint()
+        {
+            var activity = Open();
+            Points(activity);
+            Result(activity, 1, 5, 2);
+            Result(activity, 2, 1, 6);
+            var final = Fight(activity, 4);
+            final.TeamModelBlue = Fight(activity, 1).WinnerTeamModel;
+            final.TeamModelRed = Fight(activity, 2).WinnerTeamModel;
+            var bronze = Fight(activity, 3);
+            bronze.TeamModelBlue = Fight(activity, 1).ResolveLoserTeam();
+            bronze.TeamModelRed = Fight(activity, 2).ResolveLoserTeam();
+            final.TeamBlue = final.TeamModelBlue.Id;
+            final.TeamRed = final.TeamModelRed.Id;
+            bronze.TeamBlue = bronze.TeamModelBlue.Id;
+            bronze.TeamRed = bronze.TeamModelRed.Id;
+
+            Result(activity, 3, 2, 3);
+            Result(activity, 4, 9, 1);
+
+            // Иванов won his semifinal and the final, Козлов his semifinal; Сидоров won bronze
+            Assert.Equal(new[] { 1, 2, 3, 4 }, new long[] { 1, 4, 3, 2 }.Select(t => Entry(activity, t).PlaceFrom));
+            Assert.Equal(new[] { 12.0, 8.0, 6.0, 0.0 }, new long[] { 1, 4, 3, 2 }.Select(t => Entry(activity, t).Points));
+        }
+
+        [Fact]
+        public void WithoutABronzeFightBothSemifinalLosersShareThirdPlace()
+        {
+            _db.Query("DELETE FROM [Fight] WHERE [id] = 3");
+            var activity = Open();
+            Result(activity, 1, 5, 2);
+            Result(activity, 2, 1, 6);
+
+            Assert.All(new long[] { 2, 3 }, t => Assert.Equal(new[] { 3, 3 }, new[] { Entry(activity, t).PlaceFrom, Entry(activity, t).PlaceTo }));
+        }
     }
 }

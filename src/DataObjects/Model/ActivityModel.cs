@@ -252,7 +252,8 @@ namespace GaldeDex.DataObjects.Model
             {
                 #region Тело метода
 
-                return _activityString;
+                // Made from the activity's type on first use, through the activities catalogue.
+                return _activityString ?? (ActivityString = (Data.Model.ActivityString)Type);
 
                 #endregion
             }

@@ -66,7 +66,14 @@ namespace GaldeDex.Activities.Generic.ViewModel
         public bool IsEditable { get; set; }
         public IWinReasonModelProvider ParentViewModel { get; private set; }
         public string WinnerColor { get; set; }
-        public ListCollectionView WinReasonItemsView { get; set; }
+        /// <summary>
+        /// Made on first use by the view from the activity's win reasons.
+        /// </summary>
+        public ListCollectionView WinReasonItemsView
+        {
+            get { return GetValue(() => WinReasonItemsView) ?? (WinReasonItemsView = (ListCollectionView)CollectionViewSource.GetDefaultView(ParentViewModel.WinReasonItems)); }
+            set { SetValue(value, () => WinReasonItemsView); }
+        }
 
         private void Fight_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
@@ -248,9 +255,6 @@ namespace GaldeDex.Activities.Generic.ViewModel
             InvertColors = (ParentViewModel as IFightWinReasonModelProvider)?.GetInvertColors() ?? false;
 
             Fight = (IFightModel)((ISupportParameter)this).Parameter;
-
-            WinReasonItemsView = (ListCollectionView)CollectionViewSource.GetDefaultView(
-                ParentViewModel.WinReasonItems);
         }
 
         private void SetWinner(object value)
