@@ -81,6 +81,8 @@ namespace GaldeDex.Tests
         public FightTests()
         {
             Directory.CreateDirectory(_folder);
+            // the main window runs what the document hands it
+            _document.InvokeWithAnimation += (sender, e) => e.Action();
             _document.Initialize(new InvokeWithAnimationEventArgs());
             _db = _document.DB;
             _db.QuietOpen(out _);
@@ -266,6 +268,107 @@ namespace GaldeDex.Tests
             Result(activity, 2, 1, 6);
 
             Assert.All(new long[] { 2, 3 }, t => Assert.Equal(new[] { 3, 3 }, new[] { Entry(activity, t).PlaceFrom, Entry(activity, t).PlaceTo }));
+        }
+
+        [Fact]
+        public void ProcessingGivesAByeItsWinnerAndMarksAFightFedByOneFightInactive()
+        {
+            Fight(6, 2, 5, null, null, null, 2, false, "6");
+            Fight(7, 2, null, null, 6, null, 1, false, "7");
+            var activity = Open();
+
+            activity.Tools[2].ItemCommand.Execute(null);
+
+            var bye = Fight(activity, 6);
+            Assert.Equal("Смирнова", bye.WinnerTeamModel.Name);
+            Assert.True(bye.IsDone);
+            Assert.False(bye.IsActive);
+            Assert.Equal("по очкам", bye.WinReasonModel.Name);
+            Assert.True(bye.ScoreBlue > bye.ScoreRed);
+            Assert.False(Fight(activity, 7).IsActive);
+            Assert.Null(Fight(activity, 5).WinnerTeamModel);
+            Assert.True(Fight(activity, 5).IsActive);
+        }
+
+        [Fact]
+        public void FightsExportedToArbitrAndImportedAgainKeepTheirScoresAndWinners()
+        {
+            var activity = Open();
+            Result(activity, 1, 5, 2);
+            Result(activity, 5, 1, 4);
+            _saveDialog.Answer = Path.Combine(_folder, "arbitr.xml");
+            activity.Tools[0].ItemCommand.Execute(null);
+            Assert.True(File.Exists(_saveDialog.Answer));
+
+            var other = Open();
+            Assert.Null(Fight(other, 1).WinnerTeamModel);
+            _openDialog.Answer = _saveDialog.Answer;
+            other.Tools[1].ItemCommand.Execute(null);
+
+            Assert.Equal(new int?[] { 5, 2 }, new[] { Fight(other, 1).ScoreBlue, Fight(other, 1).ScoreRed });
+            Assert.Equal("Иванов", Fight(other, 1).WinnerTeamModel.Name);
+            Assert.Equal("Попова", Fight(other, 5).WinnerTeamModel.Name);
+            Assert.Null(Fight(other, 2).ScoreBlue);
+            Assert.Equal(2, Entry(other, 5).PlaceFrom);
+        }
+
+        [Fact]
+        public void FightsArePlannedOnlyWhenEveryEntrantIsDrawnAndTheCheckNamesTheDiscipline()
+        {
+            _db.Query("UPDATE [TeamDiscipline] SET [lot] = NULL WHERE [team_id] = 5");
+            var activity = Open();
+
+            activity.EditFights();
+
+            Assert.Equal("до 35кг", _messageBox.Text);
+            Assert.Null(_dialogs["editFightsDialog"].Shown);
+        }
+
+        [Fact]
+        public void AnEntrantWithNoFightFailsTheCheckOfItsDiscipline()
+        {
+            _db.Query("DELETE FROM [Fight] WHERE [id] = 2");
+            var activity = Open();
+
+            Assert.False(activity.CheckSortition(errors => Assert.Equal(new[] { "до 30кг" }, errors.Select(d => d.Name))));
+            Assert.True(activity.CheckFights(Entries(activity, 2), activity.SportDisciplineItems.Single(d => d.Id == 2)));
+        }
+
+        static IEnumerable<ITeamDisciplineModel> Entries(FightActivityViewModel activity, long discipline) =>
+            activity.Teams.SelectMany(t => t.TeamDisciplines).Where(td => td.DisciplineId == discipline).ToList();
+
+        [Fact]
+        public void RemovedFightsLeaveTheActivityAndTheirDisciplinesPlaces()
+        {
+            var activity = Open();
+            Result(activity, 5, 1, 4);
+
+            activity.RemoveFights(new List<IFightModel> { Fight(activity, 5) });
+            activity.Save();
+
+            Assert.Equal(0, Entry(activity, 6).PlaceFrom);
+            Assert.Equal(new long?[] { 1, 2, 3, 4 }, Open().Fights.Select(f => f.Id).OrderBy(i => i));
+        }
+
+        [Fact]
+        public void FightsDialogPlansADisciplinesFightsOnACourtOfTheChosenDays()
+        {
+            var activity = Open();
+            activity.Attributes.CourtCount = 4;
+            activity.EditFights();
+            var dialog = (EditFightsViewModel)_dialogs["editFightsDialog"].Shown;
+
+            dialog.SelectedDayItem = dialog.DayItems[1];
+            Assert.Equal(new[] { false, false, true, true }, dialog.CourtItems.Select(c => c.IsEnabled));
+            dialog.SelectedCourtItem = dialog.CourtItems[3];
+            dialog.SelectedDisciplineItem = activity.DisciplineItems.Single(d => d.Title == "до 30кг");
+            dialog.AddCommand.Execute(null);
+            activity.Save();
+
+            var reopened = Open();
+            Assert.All(reopened.Fights.Where(f => f.DisciplineId == 1), f => Assert.Equal(new[] { 3, 3 }, new[] { f.Day, f.Court }));
+            Assert.Equal(new[] { 1, 0 }, new[] { Fight(reopened, 5).Day, Fight(reopened, 5).Court });
+            Assert.Equal(4, dialog.CourtItems[3].FightCount);
         }
     }
 }

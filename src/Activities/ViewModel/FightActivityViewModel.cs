@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using System.Windows;
 using System.Xml;
 using GaldeDex.Activities.Fight.Model;
 using GaldeDex.Activities.Fight.ViewModel;
@@ -134,7 +133,7 @@ namespace GaldeDex.Activities.ViewModel
 			// Fights are planned once every discipline is drawn, unless draw errors are ignored;
 			// the disciplines that are not drawn are reported.
 			if (!Settings.Default.IgnoreSortitionErrors && !CheckSortition(errorItems =>
-				MessageBoxService.Show(string.Join(Environment.NewLine, errorItems.Select(d => d.Title)), Resources.SortitionErrors, MessageBoxButton.OK, MessageBoxImage.Warning)))
+				MessageBoxService.ShowMessage(string.Join(Environment.NewLine, errorItems.Select(d => d.Name)), Resources.SortitionErrors, MessageButton.OK, MessageIcon.Warning)))
 				return;
 			var viewModel = new EditFightsViewModel();
 			viewModel.SetParentViewModel(this);
@@ -155,7 +154,7 @@ namespace GaldeDex.Activities.ViewModel
 			DisciplineItems = new ObservableCollection<DisciplineItemViewModel>(SportDisciplineItems.Select(d =>
 			{
 				d.Fights = new ObservableCollection<IFightModel>(Fights.Where(f => f.Discipline == d));
-				return new DisciplineItemViewModel { DisciplineItemModel = d, Title = d.Title };
+				return new DisciplineItemViewModel { DisciplineItemModel = d, Title = d.Name };
 			}));
 		}
 

@@ -50,16 +50,28 @@ namespace GaldeDex.Activities.Generic.ViewModel
             set { SetValue(value, () => CourtCount, _ => OnCourtCountChanged()); }
         }
         public ObservableCollection<CourtViewModel> CourtItems { get; set; }
-        public ListCollectionView CourtItemsView { get; set; }
+        public ListCollectionView CourtItemsView
+        {
+            get { return GetValue(() => CourtItemsView) ?? (CourtItemsView = CreateView(CourtItems, OnFilterCourtItems)); }
+            set { SetValue(value, () => CourtItemsView); }
+        }
         public int DayCount
         {
             get { return GetValue(() => DayCount); }
             set { SetValue(value, () => DayCount, _ => OnDayCountChanged()); }
         }
         public ObservableCollection<OptionModel<int>> DayItems { get; set; }
-        public ListCollectionView DayItemsView { get; set; }
+        public ListCollectionView DayItemsView
+        {
+            get { return GetValue(() => DayItemsView) ?? (DayItemsView = CreateView(DayItems, null)); }
+            set { SetValue(value, () => DayItemsView); }
+        }
         public ObservableCollection<DisciplineItemViewModel> DisciplineItems { get; set; }
-        public ListCollectionView DisciplineItemsView { get; set; }
+        public ListCollectionView DisciplineItemsView
+        {
+            get { return GetValue(() => DisciplineItemsView) ?? (DisciplineItemsView = CreateView(DisciplineItems, OnFilterDisciplineItems)); }
+            set { SetValue(value, () => DisciplineItemsView); }
+        }
         public FightActivityViewModel ParentViewModel { get; private set; }
         public CourtViewModel SelectedCourtItem { get; set; }
         public OptionModel<int> SelectedDayItem
@@ -175,6 +187,7 @@ namespace GaldeDex.Activities.Generic.ViewModel
                 // New courts start disabled; OnSelectedDayItemChanged sets which ones are enabled.
                 var court = new CourtViewModel { Court = i, IsEnabled = false };
                 court.SetParentViewModel(this);
+                court.Initialize();
                 // Add and Remove depend on court contents, so any change here must trigger a
                 // command requery.
                 court.DisciplineItems.CollectionChanged += Court_DisciplineItems_CollectionChanged;
@@ -205,28 +218,22 @@ namespace GaldeDex.Activities.Generic.ViewModel
             ParentViewModel = Parameter as FightActivityViewModel;
 
             DisciplineItems = ParentViewModel.DisciplineItems;
-            DisciplineItemsView = new ListCollectionView(DisciplineItems) { Filter = OnFilterDisciplineItems };
-            DisciplineItemsView.CurrentChanged += (sender, e) =>
-                {
-                    RaiseCommandsChanged();
-                };
-
-            DayItemsView = new ListCollectionView(DayItems);
-            DayItemsView.CurrentChanged += (sender, e) =>
-                {
-                    RaiseCommandsChanged();
-                };
-
-            CourtItemsView = new ListCollectionView(CourtItems) { Filter = OnFilterCourtItems };
-            CourtItemsView.CurrentChanged += (sender, e) =>
-                {
-                    RaiseCommandsChanged();
-                };
 
             ThirdPlace = ParentViewModel.Attributes.ThirdPlace;
 
             // CourtCount is set last, after the filtered views exist.
             CourtCount = ParentViewModel.Attributes.CourtCount;
+        }
+
+        /// <summary>
+        /// A filtered view of the items, made on first use by the dialog's view; a change of its
+        /// current item asks Add and Remove again.
+        /// </summary>
+        private ListCollectionView CreateView(System.Collections.IList items, Predicate<object> filter)
+        {
+            var view = new ListCollectionView(items) { Filter = filter };
+            view.CurrentChanged += (sender, e) => RaiseCommandsChanged();
+            return view;
         }
 
         private void MouseDoubleClick(object obj)

@@ -421,7 +421,11 @@ namespace GaldeDex.Activities.Generic.ViewModel
 				}
 			});
 
-			Tools = new ObservableCollection<IMenuItem>(new IMenuItem[] { menuItemExport, menuItemImport });
+			// Byes and fights a team goes on from with no opponent are processed for all fights.
+			var menuItemProcess = new MenuItemModel() { Header = Resources.ProcessAllFights };
+			menuItemProcess.ItemCommand = new DelegateCommand(() => RunFights(Fights.ToList()));
+
+			Tools = new ObservableCollection<IMenuItem>(new IMenuItem[] { menuItemExport, menuItemImport, menuItemProcess });
 		}
 
 		protected void LoadFights()
