@@ -11,6 +11,7 @@ using GaldeDex.Data;
 using GaldeDex.Data.Model;
 using GaldeDex.DataObjects.Model;
 using GaldeDex.Model;
+using GaldeDex.MVVM;
 using GaldeDex.Services;
 using GaldeDex.ViewModel;
 using Xunit;
@@ -369,6 +370,60 @@ namespace GaldeDex.Tests
             Assert.All(reopened.Fights.Where(f => f.DisciplineId == 1), f => Assert.Equal(new[] { 3, 3 }, new[] { f.Day, f.Court }));
             Assert.Equal(new[] { 1, 0 }, new[] { Fight(reopened, 5).Day, Fight(reopened, 5).Court });
             Assert.Equal(4, dialog.CourtItems[3].FightCount);
+        }
+
+        [Fact]
+        public void ResultsOfADisciplineListItsRankingInPlaceOrder()
+        {
+            var activity = Open();
+            Points(activity);
+            Result(activity, 5, 1, 4);
+            Result(activity, 1, 5, 2);
+            var results = new Activities.Fight.ViewModel.ResultsViewModel();
+            results.SetParentViewModel(activity);
+
+            results.ClickSportDisciplineCommand.Execute(activity.SportDisciplineItems.Single(d => d.Id == 2));
+
+            Assert.Equal(new[] { "Попова", "Смирнова" }, results.Results.Select(r => r.TeamModel.Name));
+            Assert.Equal(new[] { "1", "2" }, results.Results.Select(r => r.Place));
+            Assert.Equal(new[] { 11, 7 }, results.Results.Select(r => r.Points));
+            Assert.Equal(18, results.CommandResults.Single().PointsAll);
+            Assert.Equal(18, results.CommandResults.Single().PointsF);
+        }
+
+        [Fact]
+        public void RefreshReadsTheActivityAgainAndTheHeaderTakesEnterAndEscape()
+        {
+            var activity = Open();
+            Fight(6, 2, 6, 5, null, null, 1, false, "6");
+
+            activity.RefreshCommand.Execute(null);
+            Assert.Equal(6, activity.Fights.Count);
+            Assert.Equal(2, activity.DisciplineItems.Single(d => d.Title == "до 35кг").Fights.Count);
+
+            activity.HeaderEnterCommand.Execute("Кёруги, 1 день");
+            Assert.Equal("Кёруги, 1 день", activity.SportDisciplineTitle);
+            activity.HeaderEscapeCommand.Execute(null);
+            Assert.Equal(Properties.Resources.SportDiscipline, activity.SportDisciplineTitle);
+        }
+
+        [Fact]
+        public void EditedSportsmanIsWrittenBackToTheEntry()
+        {
+            var activity = Open();
+            var original = activity.Teams.Single(t => t.Id == 5);
+            original.Sportsmans.Add(new SportsmanModel<SportsmanAttributeModel> { Surname = "Смирнова", Firstname = "Анна", Birthdate = new DateTime(2015, 4, 1) });
+            var copy = (ITeamModel<TeamAttributeModel, SportsmanAttributeModel>)((DataObjects.ICloneable<ITeamModel<TeamAttributeModel, SportsmanAttributeModel>>)original).Clone();
+
+            activity.EditTeam(copy, ref original, false);
+            var dialog = (Activities.Fight.ViewModel.EditSportsmanViewModel)_dialogs["editSportsmanDialog"].Shown;
+            Assert.Equal("Смирнова Анна ", dialog.Title);
+            dialog.Model.Firstname = null;
+            Assert.False(dialog.ApplyCommand.CanExecute(null));
+            dialog.Model.Firstname = "Мария";
+            dialog.ApplyCommand.Execute(null);
+
+            Assert.Equal("Мария", original.Sportsmans.Single().Firstname);
         }
     }
 }

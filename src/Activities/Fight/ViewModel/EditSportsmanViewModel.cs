@@ -37,8 +37,31 @@ namespace GaldeDex.Activities.Fight.ViewModel
         private string OriginalTitle { get; set; }
         public bool ReadOnly { get; set; }
 
-        public AnyBindingProxy<IDisciplineModel> SportDisciplineItemProxy { get; set; }
-        public ListCollectionView SportDisciplineItemsView { get; set; }
+        /// <summary>
+        /// Made on first use by the view; a change of its value re-runs the discipline filter.
+        /// </summary>
+        public AnyBindingProxy<IDisciplineModel> SportDisciplineItemProxy
+        {
+            get
+            {
+                if (GetValue(() => SportDisciplineItemProxy) == null)
+                {
+                    SportDisciplineItemProxy = new AnyBindingProxy<IDisciplineModel>();
+                    SportDisciplineItemProxy.PropertyChanged += SportDisciplineItemProxy_PropertyChanged;
+                }
+                return GetValue(() => SportDisciplineItemProxy);
+            }
+            set { SetValue(value, () => SportDisciplineItemProxy); }
+        }
+
+        /// <summary>
+        /// The activity's disciplines as the filter lets them through, made on first use by the view.
+        /// </summary>
+        public ListCollectionView SportDisciplineItemsView
+        {
+            get { return GetValue(() => SportDisciplineItemsView) ?? (SportDisciplineItemsView = new ListCollectionView(ParentViewModel.SportDisciplineItems) { Filter = OnFilterSportDisciplineItems }); }
+            set { SetValue(value, () => SportDisciplineItemsView); }
+        }
 
         /// <summary>
         /// The copy of the entry that the dialog edits; the entry itself is the parameter.
@@ -65,7 +88,7 @@ namespace GaldeDex.Activities.Fight.ViewModel
         public override void OnDestroy()
         {
             base.OnDestroy();
-            if (SportDisciplineItemProxy != null)
+            if (GetValue(() => SportDisciplineItemProxy) != null)
             {
                 SportDisciplineItemProxy.PropertyChanged -= SportDisciplineItemProxy_PropertyChanged;
             }
@@ -203,19 +226,9 @@ namespace GaldeDex.Activities.Fight.ViewModel
             Close();
         }
 
-        /// <summary>
-        /// The view must exist and have its filter set before the model handler is attached,
-        /// because that handler calls Refresh on it.
-        /// </summary>
         protected override void InternalInitialize()
         {
             ParentViewModel = ParentUntil<SingleActivityViewModel>();
-
-            SportDisciplineItemsView = new ListCollectionView(ParentViewModel.SportDisciplineItems);
-            SportDisciplineItemsView.Filter = OnFilterSportDisciplineItems;
-
-            SportDisciplineItemProxy = new AnyBindingProxy<IDisciplineModel>();
-            SportDisciplineItemProxy.PropertyChanged += SportDisciplineItemProxy_PropertyChanged;
         }
 
         #endregion
