@@ -408,7 +408,7 @@ namespace GaldeDex.Activities.Generic.ViewModel
 							requestTemplateFilePath = openTemplateFileDialog.FileName;
 						}
 					}
-					if (Confirm(string.Format(Resources.FormatAreYouSureYouWantToRemoveSportsmans ?? "{0}", Activity?.Name)))
+					if (Confirm(Resources.ConfirmDeletion))
 					{
 						var filePath = ImportFileDialogService.GetFullFileName();
 						var importService = GetService<IImportService>(ImportService.ServiceName);
