@@ -10,6 +10,7 @@ using GaldeDex.Data;
 using GaldeDex.Services;
 using NPOI.XSSF.UserModel;
 using Xunit;
+using Get = GaldeDex.DataObjects.Json.Get;
 
 namespace GaldeDex.Tests
 {
@@ -168,6 +169,26 @@ namespace GaldeDex.Tests
             var activity = AddActivity(0x10005);
 
             Assert.Throws<ArgumentOutOfRangeException>(() => _import.ImportRequest(_db, Activity(activity), Requests(Request("1", "Иванов", "MALE", "2003-05-01")), null, new ImportContext()));
+        }
+
+        [Fact]
+        public void ACompetitionFromTheSiteBringsItsRequestsSportsmenIntoTheActivityOnce()
+        {
+            var activity = AddActivity(Kerugi);
+            var comp = new Get.CompetitionObject
+            {
+                Requests = new List<Get.RequestObject>
+                {
+                    new Get.RequestObject { Sportsmans = new List<Get.SportsmanObject> { new Get.SportsmanObject { Id = 11, Lastname = "Иванов", Firstname = "Иван" } } },
+                    new Get.RequestObject { Sportsmans = new List<Get.SportsmanObject> { new Get.SportsmanObject { Id = 12, Lastname = "Петров", Firstname = "Пётр" } } }
+                }
+            };
+
+            Assert.True(_import.ImportSite(_db, Activity(activity), comp, new List<long?> { activity }, new ImportContext()));
+            Assert.False(_import.ImportSite(_db, Activity(activity), comp, new List<long?> { activity }, new ImportContext()));
+            Assert.False(_import.ImportSite(_db, Activity(activity), comp, new List<long?> { activity + 1 }, new ImportContext()));
+
+            Assert.Equal(new[] { "Иванов", "Петров" }, _db.SelectSportsmanForActivity(activity).Rows.Cast<DataRow>().Select(r => r["lastname"]).OrderBy(n => n));
         }
 
         [Fact]

@@ -182,7 +182,7 @@ namespace GaldeDex.Activities.Generic.Model
 
                         using (SQLiteDB cdb = db.OpenConnection())
                         {
-                            imported = ImportSportsmans(cdb, activity_id, comp, activities, isTeam, importContext);
+                            imported = ImportSportsmans(cdb, activity_id, site, activities, isTeam, importContext);
                         }
                     }
 
@@ -191,17 +191,17 @@ namespace GaldeDex.Activities.Generic.Model
         }
 
         /// <summary>
-        /// Writes the sportsmen of a site's requests into the activity; one already there (same
+        /// Writes the sportsmen of a site's request into the activity; one already there (same
         /// external id) is left as it is. Returns whether any was written.
         /// </summary>
-        private bool ImportSportsmans(SQLiteDB db, long activity_id, CompetitionObject comp, IList<long?> activities,
+        private bool ImportSportsmans(SQLiteDB db, long activity_id, RequestObject site, IList<long?> activities,
             bool isTeam, IImportContext importContext)
         {
             if (activities != null && !activities.Contains(activity_id))
                 return false;
 
             int imported = 0;
-            foreach (var sportsman in comp.Requests.Where(r => r != null && r.Sportsmans != null).SelectMany(r => r.Sportsmans))
+            foreach (var sportsman in site.Sportsmans ?? new List<SportsmanObject>())
             {
                 if (IsCancellationPending)
                     break;
