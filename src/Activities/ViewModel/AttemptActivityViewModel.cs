@@ -5,22 +5,19 @@ using System.Collections.Generic;
 using System.Linq;
 using GaldeDex.Activities.Generic.MVVM;
 using GaldeDex.Activities.Generic.ViewModel;
-using GaldeDex.Activities.Model;
-using GaldeDex.Activities.ViewModel.Attempt;
-using GaldeDex.Activities.Validators;
+using GaldeDex.Data;
+using GaldeDex.DataObjects.Logic;
 using GaldeDex.DataObjects.Model;
-using GaldeDex.DialogService.MVVM;
-using GaldeDex.DialogService.ViewModel;
-using GaldeDex.EF.ViewModel;
-using GaldeDex.Localization.Resources;
-using GaldeDex.Models;
+using GaldeDex.Helpers;
+using GaldeDex.Model;
+using GaldeDex.Properties;
 using GaldeDex.ViewModel;
-using ViewModels.Localization.Resources;
+using VgrSoft.Logging;
 
 namespace GaldeDex.Activities.ViewModel
 {
 	using Activities.Attempt.Model;
-	using SortitionMode = DataObjects.CompetitionSortitionMode;
+	using Activities.Attempt.ViewModel;
 
 	public sealed class AttemptActivityViewModel : AttemptActivityViewModelBase<
 		DataObjects.Model.TeamAttributeModel, DataObjects.Model.SportsmanAttributeModel>, IAttemptActivityViewModel
@@ -57,12 +54,12 @@ namespace GaldeDex.Activities.ViewModel
 		public CompetitionAttributeModel Attributes { get; set; }
 
 		private static readonly string AttributesPropertyNameInternal =
-			ExpressionUtils.GetPropertyName<FightActivityViewModel>(vm => vm.Attributes);
+			ExpressionUtils.GetPropertyName<AttemptActivityViewModel>(vm => vm.Attributes);
 		public string AttributesPropertyName { get { return AttributesPropertyNameInternal; } }
 
 		private void Attributes_Modified(object sender, EventArgs e)
 		{
-			Modified = true;
+			RaiseModified();
 		}
 
 		/// <summary>
@@ -87,12 +84,11 @@ namespace GaldeDex.Activities.ViewModel
 		#region IsErrorSport
 
 		/// <summary>
-		/// Export and import are allowed only when the sport flag permits it and the base checks
-		/// also pass.
+		/// Export and import are allowed when the base checks pass.
 		/// </summary>
 		protected override bool CanExportDataSite()
 		{
-			return Sport.IsError && base.CanExportDataSite();
+			return base.CanExportDataSite();
 		}
 
 		#endregion
@@ -101,7 +97,7 @@ namespace GaldeDex.Activities.ViewModel
 
 		protected override bool CanExportFilesSite()
 		{
-			return Sport.IsFile && base.CanExportFilesSite();
+			return base.CanExportFilesSite();
 		}
 
 		#endregion
@@ -112,7 +108,7 @@ namespace GaldeDex.Activities.ViewModel
 
 		protected override bool CanImportFile()
 		{
-			return Sport.IsError && base.CanImportFile();
+			return base.CanImportFile();
 		}
 
 		#endregion
@@ -120,37 +116,17 @@ namespace GaldeDex.Activities.ViewModel
 		#region Sortition
 
 		/// <summary>
-		/// Returns true when every team fits every discipline that has sortition; otherwise passes
+		/// Returns true when the draw of every discipline with teams is right; otherwise passes
 		/// the failing disciplines to errorsAction and returns false.
 		/// </summary>
 		internal bool CheckSortition(Action<IList<IDisciplineModel>> errorsAction)
 		{
-			var errorItems = new List<IDisciplineModel>();
+			var teamDisciplines = Teams.SelectMany(t => t.TeamDisciplines).ToList();
 
-			var sportDisciplines = (from d in Sport.Disciplines
-									where d.Sortition == SortitionMode.Exists
-									select d).ToList();
-			foreach (var team in Source)
-			{
-				var teamDisciplines = (from d in team.TeamDisciplines
-									   where d.Sortition == SortitionMode.Exists
-									   select d).ToList();
-
-				foreach (var sportDisciplineItem in sportDisciplines)
-				{
-					// A discipline is reported once per team whose matching in-limit disciplines
-					// do not equal the sportsman count, so the list can hold the same discipline
-					// several times; limits are inclusive at both ends.
-					if ((from d in teamDisciplines
-						 where d.DisciplineId == sportDisciplineItem.Id
-						 where d.Weight >= sportDisciplineItem.Weight1 &&
-							   d.Weight <= sportDisciplineItem.Weight2 &&
-							   d.Height >= sportDisciplineItem.Height1 &&
-							   d.Height <= sportDisciplineItem.Height2
-						 select d).Count() != team.Sportsmen.Count)
-						errorItems.Add(sportDisciplineItem);
-				}
-			}
+			var errorItems = (from d in SportDisciplineItems
+							  where teamDisciplines.Any(td => td.DisciplineId == d.Id)
+							  where LotValidator.Validate(teamDisciplines, d) != null
+							  select d).ToList();
 
 			var result = errorItems.Count == 0;
 			if (!result)
@@ -165,8 +141,6 @@ namespace GaldeDex.Activities.ViewModel
 		protected override void ClearCollections()
 		{
 			base.ClearCollections();
-			if (Source != null)
-				Source.Clear();
 		}
 
 		#endregion
@@ -177,8 +151,6 @@ namespace GaldeDex.Activities.ViewModel
 							 ref ITeamModel<DataObjects.Model.TeamAttributeModel, DataObjects.Model.SportsmanAttributeModel> original,
 							 bool readOnly, Action<ITeamModel<DataObjects.Model.TeamAttributeModel, DataObjects.Model.SportsmanAttributeModel>> beginAssign = null)
 		{
-			ControlsContainerService.EditGridGroup(this.GetParentViewModel<TeamsViewModel>());
-
 			var originalTeam = original;
 			// Captured as a local because a ref parameter cannot be used inside a lambda; the edit
 			// is copied onto the original only when the dialog reports it done.
@@ -186,10 +158,16 @@ namespace GaldeDex.Activities.ViewModel
 														{
 															originalTeam.Assign(editedTeam);
 															originalTeam.Id = editedTeam.Id;
-															Modified = true;
+															RaiseModified();
 														};
-			// The returned value comes from the edit dialog itself.
-			return team.BeginShowEdit(this, beginAssign, editedAction, readOnly, project: Project);
+			beginAssign?.Invoke(team);
+			// The edit dialog writes the team's entries when applied; the original takes the edit.
+			var viewModel = new EditSportsmanViewModel { Team = team, ReadOnly = readOnly };
+			GaldeDex.MVVM.ViewModelExtensions.SetParentViewModel(viewModel, this);
+			viewModel.Initialize();
+			GetService<IWindowService>("editSportsmanDialog").Show(viewModel);
+			editedAction(team);
+			return true;
 		}
 		#endregion
 
@@ -197,8 +175,8 @@ namespace GaldeDex.Activities.ViewModel
 
 		protected override string GetGroupingBy()
 		{
-			var vm = this.GetParentViewModel<CompetitionViewModel>();
-			return vm == null ? null : vm.Location;
+			var vm = Document;
+			return vm == null || vm.Competition == null ? null : vm.Competition.Location;
 		}
 		#endregion
 
@@ -206,83 +184,33 @@ namespace GaldeDex.Activities.ViewModel
 
 		protected override void OnRefresh()
 		{
-			if (Source == null)
-				Source = new List<ITeamModel<DataObjects.Model.TeamAttributeModel, DataObjects.Model.SportsmanAttributeModel>>();
-
 			var refreshTimeStart = DateTime.Now;
 
-			var competition = (!Id.HasValue) ? null : 
-					Project.Competitions.FirstOrDefault(item => item.Id == Id.Value);
-			var groupByItem = GetGroupingBy();
-			var teamId = !this.Id.HasValue ? default(long?) : 
-				Project.Competitions.FirstOrDefault(c => c.Id == Id.Value).AsNotNull(c => c.TeamId);
-
-			if (competition != null)
+			// The teams' entries in the disciplines, then the attempts, are read from the
+			// activity's database; an entry knows its team and its discipline.
+			var teamDisciplines = Document.DB.GetTeamDisciplineModels(Activity.Id.Value);
+			foreach (var team in Teams)
 			{
-				if (Sport != competition.Sport)
+				team.TeamDisciplines.Assign(teamDisciplines.Where(td => td.TeamId == team.Id));
+				foreach (var td in team.TeamDisciplines)
 				{
-					Sport = competition.Sport;
-				}
-				// A team is kept when it matches the competition's team id (if set) and either the
-				// competition has no team id and the team passes the location filter, or the team
-				// id equals this view model's Id. The location test reads only the first
-				// sportsman, so teams with no sportsmen pass only when no grouping is set.
-				var teams = (from t in competition.Teams
-							 where ((!teamId.HasValue) || (t.Id == teamId.Value)) &&
-							 (((!competition.TeamId.HasValue) && ((string.IsNullOrWhiteSpace(groupByItem)) || 
-							 ((t.Sportsmen.Count > 0) && 
-							 (((DataObjects.Model.SportsmanAttributeModel)t.Sportsmen[0].Attributes).Location == groupByItem)))) || (t.Id == Id))
-							 select t).ToList();
-
-				// Teams that no longer pass the filter are dropped, while teams already present
-				// keep their place so the list is not rebuilt on every refresh.
-				Source.RemoveAll(item => !teams.Contains(item));
-				foreach (var team in teams)
-				{
-					// Handlers are attached on every refresh, including for teams already in
-					// Source.
-					competition.AddTeamChangedHandlers(team,
-													   delegate { ShowAttempts(); },
-													   delegate { ShowTeams(); },
-													   delegate { Modified = true; });
-					if (Source.Contains(team))
-						continue;
-					Source.Add(team);
-				}
-				// A team left with no sportsmen is given the sportsmen of a freshly created team,
-				// so editors always have at least the default roster.
-				foreach (var item in Source)
-				{
-					if (!item.Sportsmen.IsNullOrEmpty())
-						continue;
-					
-					var newTeam = Project.CreateTeam();
-					item.Sportsmen.AddRange(newTeam.Sportsmen);
+					td.TeamModel = team;
+					td.Discipline = SportDisciplineItems.FirstOrDefault(d => d.Id == td.DisciplineId);
 				}
 			}
-
-			Success = (Source.Count > 0);
-
-			Sort();
-
-			// Runs only when no team was loaded, and may replace Source through the ref argument.
-			if(!Success)
-				Sportsman.CheckSportAssignedToLicenses(ref Source, Project);
+			LoadAttempts();
 
 			var refreshTime = DateTime.Now - refreshTimeStart;
 
-			// Slow refreshes over 10 seconds are logged with the team filter id, row count and
-			// elapsed time.
+			// Slow refreshes over 10 seconds are logged with the activity id, row count and elapsed
+			// time.
 			if (refreshTime.TotalSeconds > 10)
 			{
-				Logger.Log(" Activity Refresh is more than 10 seconds. id = {0}, rows = {1}, time = {2}", teamId, Source.Count, refreshTime);
+				Logger.GetInstance().Info(" Activity Refresh is more than 10 seconds. id = {0}, rows = {1}, time = {2}", Activity.Id, Teams.Count, refreshTime);
 			}
 
-			// Selects the first row after sorting, or clears the selection when the list is empty.
-			if (Source != null && Source.Count > 0)
-				SelectedRow = Source[0];
-			else
-				SelectedRow = null;
+			// Selects the first row, or clears the selection when the list is empty.
+			SelectedIndex = Teams.Count > 0 ? 0 : -1;
 
 		}
 
@@ -293,21 +221,14 @@ namespace GaldeDex.Activities.ViewModel
 		internal void OnSoritionErrors(IList<IDisciplineModel> errorItems)
 		{
 			var errorsViewModel = new GaldeDex.ViewModel.ErrorsViewModel();
+			errorsViewModel.Options = new System.Collections.ObjectModel.ObservableCollection<IOptionModel>();
 			foreach (var item in errorItems)
 			{
-				errorsViewModel.ErrorMessages += Environment.NewLine + item;
+				errorsViewModel.Options.Add(new OptionModel<string> { Title = item.Title, Value = Resources.SortitionErrors });
 			}
 
-			ShowDialog(
-				dialogViewModel:
-					new ErrorActivityViewModel()
-						{
-							CompetitionActivityViewModel = this,
-							Header = Messages.SortitionErrors,
-							ErrorsViewModel = errorsViewModel,
-							ErrorMessage = Messages.EditSortitionOrSortitionSettingsIsNeeded,
-							EditSortitionEnabled = false
-						});
+			GaldeDex.MVVM.ViewModelExtensions.SetParentViewModel(errorsViewModel, this);
+			GetService<IWindowService>("errorsDialog").Show(errorsViewModel);
 		}
 
 		#endregion
@@ -316,8 +237,8 @@ namespace GaldeDex.Activities.ViewModel
 
 		protected override void OnSave()
 		{
-			// Saving marks every loaded team ready.
-			Source.ForEach(team => team.TeamAttr.IsReady = true);
+			// Saving writes the attempts.
+			SaveAttempts();
 		}
 		#endregion
 
@@ -325,8 +246,8 @@ namespace GaldeDex.Activities.ViewModel
 
 		protected override void ShowTeams()
 		{
-			EditDocument(type: typeof(CompetitionActivityViewModel).FullName, id: Id,
-				param: this.GetParentViewModel<CompetitionViewModel>().AsNotNull(vm => vm.Id));
+			if (SportsmansViewModel != null)
+				ActivateViewModel(SportsmansViewModel);
 		}
 
 		#endregion
