@@ -69,7 +69,11 @@ namespace GaldeDex.Activities.Generic.ViewModel
         public ObservableCollection<OptionModel<string>> InfoItems { get; set; }
         public ObservableCollection<OptionModel<string>> LocationItems { get; set; }
         public ObservableCollection<OptionModel<string>> RegionItems { get; set; }
-        public int SelectedIndex { get; set; }
+        public int SelectedIndex
+        {
+            get { return GetProperty(() => SelectedIndex); }
+            set { SetProperty(() => SelectedIndex, value, OnSelectedIndexChanged); }
+        }
         public ObservableCollection<ISexModel> SexItems { get; set; }
         public ObservableCollection<IDisciplineModel> SportDisciplineItems { get; set; }
         public ObservableCollection<OptionModel<string>> SportQualifItems { get; set; }
