@@ -75,10 +75,10 @@ namespace GaldeDex.Tests
         }
 
         static readonly string[] RequestHeader = { "request_num", "request_date", "lastname", "firstname", "middlename", "birthdate", "sex_id", "category_code",
-            "agecat", "agecat_id", "agefrom", "ageto", "weightcat", "weight", "hyeong_sport_discipline", "team_num", "team_name" };
+            "agecat", "agecat_id", "agefrom", "ageto", "weightcat", "weight", "hyeong_sport_discipline", "team_num", "team_name", "sport_discipline" };
 
         static string[] Request(string num, string lastname, string sex, string birthdate) =>
-            new[] { num, "2012-03-01", lastname, "Иван", "Петрович", birthdate, sex, "1", "8-9", "1", "от8", "до9", "до 30кг", "28", "хёнг", "7", "Динамо" };
+            new[] { num, "2012-03-01", lastname, "Иван", "Петрович", birthdate, sex, "1", "8-9", "1", "от8", "до9", "до 30кг", "28", "хёнг", "7", "Динамо", "спарринг" };
 
         string Requests(params string[][] requests) =>
             Workbook("requests.rqe", new[] { new[] { "Заявка" }, new[] { "Хёнг" }, RequestHeader }.Concat(requests).ToArray());
@@ -111,6 +111,21 @@ namespace GaldeDex.Tests
             Assert.Equal("1", request["request_id"]);
             Assert.Equal("Динамо", _db.SelectRow("SELECT t.* FROM [Team] t INNER JOIN [sportsman_team] st ON st.[team_id] = t.[id] WHERE st.[sportsman_id] = ?", sportsman["id"])["name"]);
             Assert.Equal(1, Count("[v_team_by_activity] WHERE [activity_id] = ?", activity));
+        }
+
+        [Fact]
+        public void ASparringRequestFindsItsDisciplineThroughItsWeightCategory()
+        {
+            var activity = AddActivity(Kerugi);
+            _db.Insert("INSERT INTO [weight_cat] ([weightcat_id], [caption], [sex_id], [agecat_id]) VALUES ('w2', 'до 30кг', '53', 1)");
+            _import.ImportDictionaries(_db, activity, Kerugi, Workbook("sport_discipline.xlsx", new[] { "Кёруги" }, new[] { "50кг–до 52кг" }, new[] { "Весовые категории (кг)" }));
+            string[] Weighing(string num, string weight) => Request(num, "Иванов", "53", "2003-05-01").Select((v, i) => i == 12 || i == 13 ? weight : v).ToArray();
+
+            // the weight "до 52" gives the category "до 52кг", whose discipline the import made; no category ends in "до 60кг"
+            Assert.True(_import.ImportRequest(_db, Activity(activity), Requests(Weighing("1", "до 52"), Weighing("2", "до 60")), null, new ImportContext()));
+
+            Assert.Equal("1", _db.SelectRow("SELECT * FROM [sportsman_request]")["request_id"]);
+            Assert.Equal(1, Count("[sportsman_request]"));
         }
 
         [Fact]

@@ -567,9 +567,9 @@ namespace GaldeDex.Activities.Fight.Model.Import
     /// </summary>
     protected string ResolveWeightCat(string sex_id, long agecat_id, string sport_discipline, DataTable weightcatTable)
     {
-      // sex_id and agecat_id are put into the filter as they are, so sex_id has to be valid in a
-      // DataTable expression. The caption must end with the discipline text.
-      var rows = weightcatTable.Select("sex_id = " + sex_id + " AND agecat_id = " + agecat_id + " AND caption LIKE '%" + (sport_discipline ?? string.Empty).Replace("'", "''") + "' ");
+      // sex_id is text, like the column, and is quoted in the filter. The caption must end with the
+      // discipline text.
+      var rows = weightcatTable.Select("sex_id = '" + sex_id.Replace("'", "''") + "' AND agecat_id = " + agecat_id + " AND caption LIKE '%" + (sport_discipline ?? string.Empty).Replace("'", "''") + "' ");
       if (rows.Length == 0)
         return null;
 
