@@ -147,6 +147,7 @@ namespace GaldeDex.Model
 					// Single throws unless exactly one entry name contains ".db".
 					String dataBaseName = zip.EntryFileNames.Single(file => file.Contains(".db"));
 					DataBaseName = Path.GetFileName(dataBaseName);
+					InternalName = Path.GetDirectoryName(dataBaseName);
 					// Rejects an entry name such as "..\x.db" that would extract outside the temp
 					// folder.
 					if (!IsInsideFolder(internalDir, dataBaseName)) ThrowInvalidFormatException();
@@ -268,7 +269,11 @@ namespace GaldeDex.Model
 		{
 			InternalDir = Path.Combine( Path.GetTempPath( ), Guid.NewGuid( ).ToString( "N" ) );
 			Directory.CreateDirectory( InternalDir );
-			InternalName = InternalDir.Replace( Path.DirectorySeparatorChar, '_' );
+			// A document read from its file keeps the folder its zip holds the database in.
+			if( IsNew == true )
+				InternalName = InternalDir.Replace( Path.DirectorySeparatorChar, '_' );
+			// The lock in the shared temp folder is given up for the one in the own folder.
+			LockFile?.Dispose( );
 			LockFile = File.OpenWrite( Path.Combine( InternalDir, defaultLockFileName ) );
 			// A document read from its file gets its database extracted into its own folder.
 			if( IsNew == false && File.Exists( FilePath ) )

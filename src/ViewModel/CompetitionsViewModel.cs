@@ -14,7 +14,6 @@ using GaldeDex.Model;
 using GaldeDex.MVVM;
 
 using Task = System.Threading.Tasks.Task;
-using MessageBox = System.Windows.MessageBox;
 
 using ICommand = System.Windows.Input.ICommand;
 
@@ -147,7 +146,7 @@ namespace GaldeDex.ViewModel
 			if (webService == null)
 			{
 				IsRunning = false;
-				MessageBox.Show(GaldeDex.Properties.Resources.Error);
+				GetService<IMessageBoxService>().ShowMessage(GaldeDex.Properties.Resources.Error);
 				return;
 			}
 
@@ -177,7 +176,7 @@ namespace GaldeDex.ViewModel
 
 			if (!string.IsNullOrEmpty(error))
 			{
-				MessageBox.Show(error);
+				GetService<IMessageBoxService>().ShowMessage(error);
 			}
 		}
 

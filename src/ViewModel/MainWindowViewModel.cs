@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
-using System.Windows;
 using System.Windows.Input;
 
 using DevExpress.Mvvm;
@@ -42,7 +41,7 @@ namespace GaldeDex.ViewModel
 			ExitCommand = new DelegateCommand(Exit, CanExit);
 			FeedbackCommand = new DelegateCommand(Feedback, CanFeedback);
 			InstallNewVersionCommand = new DelegateCommand(InstallNewVersion, CanInstallNewVersion);
-			LoadedCommand = new DelegateCommand<RoutedEventArgs>(Loaded);
+			LoadedCommand = new DelegateCommand<EventArgs>(Loaded);
 			LoginCommand = new DelegateCommand(Login);
 			NewCompetitionCommand = new DelegateCommand(NewCompetition, CanNewCompetition);
 			NewFileCommand = new DelegateCommand(NewFile, CanNewFile);
@@ -213,7 +212,7 @@ namespace GaldeDex.ViewModel
 			}
 		}
 
-		private void Loaded(System.Windows.RoutedEventArgs arg)
+		private void Loaded(EventArgs arg)
 		{
 			LoadRecentFiles();
 		}

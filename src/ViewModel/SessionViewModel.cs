@@ -40,7 +40,7 @@ namespace GaldeDex.ViewModel
             SessionService.PropertyChanged += SessionService_PropertyChanged;
         }
 
-        private void Loaded(RoutedEventArgs arg)
+        private void Loaded(EventArgs arg)
         {
             if (SessionService.Errors != null)
             {
@@ -95,9 +95,9 @@ namespace GaldeDex.ViewModel
         {
             base.InternalInitialize();
 
-            LoadedCommand = new DelegateCommand<RoutedEventArgs>(Loaded);
+            LoadedCommand = new DelegateCommand<EventArgs>(Loaded);
             LoginCommand = new DelegateCommand<object>(Login, CanLogin);
-            RequestNavigateCommand = new DelegateCommand<RequestNavigateEventArgs>(RequestNavigate);
+            RequestNavigateCommand = new DelegateCommand<object>(arg => RequestNavigate((RequestNavigateEventArgs)arg));
         }
 
         private void Login(object arg)

@@ -1,0 +1,409 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Collections.Specialized;
+using System.ComponentModel;
+using System.Data.SQLite;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using DevExpress.Mvvm;
+using GaldeDex.Data;
+using GaldeDex.Data.Model;
+using GaldeDex.DataObjects;
+using GaldeDex.Model;
+using GaldeDex.MVVM;
+using GaldeDex.Properties;
+using GaldeDex.Services;
+using GaldeDex.Stubs;
+using GaldeDex.ViewModel;
+using Xunit;
+using Get = GaldeDex.DataObjects.Json.Get;
+using Put = GaldeDex.DataObjects.Json.Put;
+
+namespace GaldeDex.Tests
+{
+    /// <summary>
+    /// The shell as the start joins it: MainWindowViewModel with its DockManagerViewModel and the
+    /// program's services, the views' named services answered by the test.
+    /// </summary>
+    [Collection("Settings")]
+    public class ShellTests : IDisposable
+    {
+        class MessageBox : IMessageBoxService
+        {
+            public MessageResult Answer = MessageResult.No;
+            public int Asked;
+
+            public MessageResult Show(string messageBoxText, string caption, MessageButton button, MessageIcon icon, MessageResult defaultResult)
+            {
+                Asked++;
+                return Answer;
+            }
+        }
+
+        class FileDialog
+        {
+            public string Answer;
+            public string Filter { get; set; }
+            public string Title { get; set; }
+            public string InitialDirectory { get; set; }
+            public string FileName => Answer;
+            public bool ShowDialog(Action<CancelEventArgs> fileOK) => Answer != null;
+        }
+
+        class OpenDialog : FileDialog, IOpenFileDialogService { }
+
+        class SaveDialog : FileDialog, ISaveFileDialogService { }
+
+        class Dialog : IWindowService
+        {
+            public object Shown;
+
+            public void Show(object viewModel, object parameter, object parentViewModel)
+            {
+                ((ISupportParentViewModel)viewModel).ParentViewModel = parentViewModel;
+                Shown = viewModel;
+            }
+        }
+
+        /// <summary>
+        /// The services App.RegisterServices registers at the start (App itself is a WPF type).
+        /// </summary>
+        static ShellTests()
+        {
+            var sessionService = new SessionService();
+            ServiceContainer.Default.RegisterService(EnvironmentService.ServiceName, new EnvironmentService(new string[0]));
+            ServiceContainer.Default.RegisterService(LogService.ServiceName, new LogService());
+            ServiceContainer.Default.RegisterService(SessionService.ServiceName, sessionService);
+            ServiceContainer.Default.RegisterService(WebService.ServiceName, new WebService(sessionService));
+            ServiceContainer.Default.RegisterService(new FeedbackService(sessionService));
+            ServiceContainer.Default.RegisterService(new ActivityService());
+        }
+
+        readonly WebServer server = new WebServer(0);
+        readonly string folder = Path.Combine(Path.GetTempPath(), "GaldeDexTests", Guid.NewGuid().ToString("N"));
+        readonly MessageBox messageBox = new MessageBox();
+        readonly OpenDialog openDialog = new OpenDialog();
+        readonly SaveDialog saveDialog = new SaveDialog();
+        readonly Dictionary<string, Dialog> dialogs = new[] { "aboutDialog", "optionsDialog", "feedbackDialog", "sessionDialog", "competitionsDialog" }.ToDictionary(n => n, n => new Dialog());
+
+        public ShellTests()
+        {
+            Directory.CreateDirectory(folder);
+            Settings.Default["Host"] = server.Url;
+            Settings.Default["WebSite"] = server.Url;
+            Settings.Default.Session = string.Empty;
+            Settings.Default.OpenedFiles = new StringCollection();
+        }
+
+        public void Dispose()
+        {
+            server.Dispose();
+        }
+
+        /// <summary>
+        /// The main window's view model with the services its view declares.
+        /// </summary>
+        MainWindowViewModel Main()
+        {
+            var main = new MainWindowViewModel() { DockManagerViewModel = new DockManagerViewModel() };
+            var services = ((ISupportServices)main).ServiceContainer;
+            services.RegisterService("MessageBoxService", messageBox);
+            services.RegisterService(Constants.OPEN_COMPETITION_DIALOG_SERVICE_NAME, openDialog);
+            services.RegisterService("SaveFileDialogService", saveDialog);
+            foreach (var dialog in dialogs)
+                services.RegisterService(dialog.Key, dialog.Value);
+            return main;
+        }
+
+        string NewPath() => Path.Combine(folder, Guid.NewGuid().ToString("N") + ".zip");
+
+        static DocumentViewModel Active(MainWindowViewModel main) => (DocumentViewModel)main.DockManagerViewModel.ActiveDocument;
+
+        static object Column(DocumentViewModel document, string sql)
+        {
+            using (var db = document.DB.OpenConnection())
+                return db.ExecuteScalar(sql);
+        }
+
+        /// <summary>
+        /// A competition file made and saved through the shell; the document is closed again.
+        /// </summary>
+        string SavedCompetition(string name)
+        {
+            var main = Main();
+            main.NewCompetitionCommand.Execute(null);
+            Active(main).Competition.Name = name;
+            saveDialog.Answer = NewPath();
+            main.SaveFileCommand.Execute(null);
+            main.CloseFileCommand.Execute(null);
+            return saveDialog.Answer;
+        }
+
+        [Fact]
+        public void BlankCompetitionIsCreatedSavedClosedAndOpenedAgainWithItsData()
+        {
+            var main = Main();
+
+            main.NewCompetitionCommand.Execute(null);
+            var document = Active(main);
+            Assert.Same(document, main.DockManagerViewModel.OpenedFiles.Single());
+            document.Competition.Name = "City Cup";
+            Assert.True(document.IsModified);
+            Assert.True(main.SaveFileCommand.CanExecute(null));
+
+            saveDialog.Answer = NewPath();
+            main.SaveFileCommand.Execute(null);
+            Assert.True(File.Exists(saveDialog.Answer));
+            Assert.False(document.IsModified);
+
+            main.CloseFileCommand.Execute(null);
+            Assert.Empty(main.DockManagerViewModel.OpenedFiles);
+            Assert.Null(main.DockManagerViewModel.ActiveDocument);
+
+            openDialog.Answer = saveDialog.Answer;
+            main.OpenFileCommand.Execute(null);
+            var reopened = Active(main);
+            Assert.NotSame(document, reopened);
+            Assert.Equal("City Cup", reopened.Competition.Name);
+            Assert.Equal(saveDialog.Answer, reopened.GetFilePath());
+            Assert.StartsWith(Path.GetFileNameWithoutExtension(saveDialog.Answer), (string)reopened.Title);
+        }
+
+        [Fact]
+        public void SaveAsWritesASecondFileWithTheDocumentsData()
+        {
+            var main = Main();
+            main.NewCompetitionCommand.Execute(null);
+            Active(main).Competition.Name = "Spring Cup";
+            saveDialog.Answer = NewPath();
+            main.SaveFileAsCommand.Execute(null);
+            var first = saveDialog.Answer;
+
+            saveDialog.Answer = NewPath();
+            main.SaveFileAsCommand.Execute(null);
+
+            Assert.True(File.Exists(first));
+            Assert.True(File.Exists(saveDialog.Answer));
+            Assert.Equal(saveDialog.Answer, Active(main).GetFilePath());
+            main.CloseFileCommand.Execute(null);
+            openDialog.Answer = saveDialog.Answer;
+            main.OpenFileCommand.Execute(null);
+            Assert.Equal("Spring Cup", Active(main).Competition.Name);
+        }
+
+        [Fact]
+        public void ModifiedDocumentAsksBeforeItClosesAndCancelKeepsItOpen()
+        {
+            var main = Main();
+            main.NewCompetitionCommand.Execute(null);
+            var document = Active(main);
+            document.Competition.Name = "Unsaved";
+            Assert.False(main.CloseFileCommand.CanExecute(null));
+
+            // The window closes: the save dialog is cancelled, then the question is cancelled too.
+            messageBox.Answer = MessageResult.Cancel;
+            var closing = new CancelEventArgs();
+            main.ClosingCommand.Execute(closing);
+            Assert.True(closing.Cancel);
+            Assert.Equal(1, messageBox.Asked);
+            Assert.Same(document, main.DockManagerViewModel.ActiveDocument);
+
+            messageBox.Answer = MessageResult.No;
+            main.DockManagerViewModel.Close(document);
+            Assert.Equal(2, messageBox.Asked);
+            Assert.Empty(main.DockManagerViewModel.OpenedFiles);
+        }
+
+        [Fact]
+        public void LastOpenedFileIsReopenedAtStart()
+        {
+            var path = SavedCompetition("Autumn Cup");
+            Settings.Default.OpenedFiles = new StringCollection { path };
+            var main = Main();
+
+            main.LoadedCommand.Execute(null);
+
+            Assert.Equal(path, Active(main).GetFilePath());
+            Assert.Equal("Autumn Cup", Active(main).Competition.Name);
+        }
+
+        [Fact]
+        public void ExitSavesAndRemembersTheOpenedFilesAndLogsOut()
+        {
+            var path = SavedCompetition("Winter Cup");
+            var main = Main();
+            openDialog.Answer = path;
+            main.OpenFileCommand.Execute(null);
+            Active(main).Competition.Location = "Riga";
+            Settings.Default.Session = "{}";
+
+            var closing = new CancelEventArgs();
+            main.ClosingCommand.Execute(closing);
+            main.ClosedCommand.Execute(EventArgs.Empty);
+
+            Assert.False(closing.Cancel);
+            Assert.Empty(main.DockManagerViewModel.OpenedFiles);
+            Assert.Equal(path, Settings.Default.OpenedFiles.Cast<string>().Single());
+            Assert.Equal(string.Empty, Settings.Default.Session);
+            Assert.False(GetServiceOf<ISessionService>().IsLogined);
+            var next = Main();
+            next.LoadedCommand.Execute(null);
+            Assert.Equal("Riga", Active(next).Competition.Location);
+        }
+
+        static T GetServiceOf<T>() where T : class => ServiceContainer.Default.GetService<T>();
+
+        [Fact]
+        public void CompetitionPickedFromTheWebListBecomesANewDocument()
+        {
+            var comp = new Put.CompetitionObject();
+            comp.Assign(new DataObjects.Model.CompetitionModel { Name = "Open Cup", Location = "Tallinn", DateFrom = new DateTime(2025, 3, 1) });
+            var id = GetServiceOf<IWebService>().PutData(comp);
+            var main = Main();
+
+            main.NewFileCommand.Execute(null);
+            var list = (CompetitionsViewModel)dialogs["competitionsDialog"].Shown;
+            list.ContentRenderedCommand.Execute(EventArgs.Empty);
+            list.ActiveCompetition = list.Competitions.Single(c => c.Id == id);
+            list.SelectCommand.Execute(null);
+
+            var document = Active(main);
+            Assert.Equal("Open Cup", document.Competition.Name);
+            Assert.Equal(id, document.Competition.ExtId);
+            Assert.Equal("Tallinn", Column(document, "SELECT [location] FROM [Competition]"));
+        }
+
+        [Fact]
+        public void OptionsAppliedAreWrittenToTheSettings()
+        {
+            var highlight = Settings.Default.HighlightNotes;
+            var main = Main();
+
+            main.OptionsCommand.Execute(null);
+            var options = (OptionsViewModel)dialogs["optionsDialog"].Shown;
+            var model = (OptionsModel)options.Model;
+            Assert.Equal(typeof(MainWindowViewModel).Assembly.GetName().Version.ToString(), model[OptionsModel.AppVersion].Value);
+            model["HighlightNotes"].Value = !highlight;
+            options.ApplyCommand.Execute(null);
+
+            Assert.Equal(!highlight, Settings.Default.HighlightNotes);
+            Settings.Default.HighlightNotes = highlight;
+            Settings.Default.Save();
+        }
+
+        [Fact]
+        public void AboutListsTheProgramsNameAndVersion()
+        {
+            var main = Main();
+
+            main.AboutCommand.Execute(null);
+
+            var about = (AboutViewModel)dialogs["aboutDialog"].Shown;
+            Assert.Equal("GaldeDex", about.Title1);
+            Assert.Contains(about.InfoItems, i => i.Title == "Version: " + typeof(MainWindowViewModel).Assembly.GetName().Version);
+            Assert.Contains(about.InfoItems, i => i.Title.StartsWith("Operating System: "));
+        }
+
+        [Fact]
+        public void LanguageMenuListsTheLanguagesAndSelectingOneChangesTheCulture()
+        {
+            var culture = CultureInfo.CurrentUICulture;
+            var main = Main();
+            Assert.Equal(new[] { "ru-RU", "en-US" }, main.Languages.Select(l => (string)l.Tag));
+
+            var english = main.Languages.Single(l => (string)l.Tag == "en-US");
+            english.ItemCommand.Execute(null);
+
+            Assert.Equal("en-US", CultureInfo.CurrentUICulture.Name);
+            Assert.Equal("en-US", Settings.Default.UICulture);
+            Assert.Equal(new[] { false, true }, main.Languages.Select(l => l.IsChecked));
+            CultureInfo.CurrentUICulture = culture;
+            Settings.Default.UICulture = "ru-RU";
+            Settings.Default.Save();
+        }
+
+        [Fact]
+        public void PickersHandOnTheChosenItem()
+        {
+            var received = new List<object>();
+            Messenger.Default.Register<RequestEvent<ObservableCollection<ActivityModelItem>, ObservableCollection<ActivityModelItem>>>(this, e => received.Add(e.Value));
+            Messenger.Default.Register<RequestEvent<IOptionModel, IOptionModel>>(this, e => received.Add(e.Value));
+            var activities = new ActivitiesViewModel();
+            activities.Activities = new ObservableCollection<ActivityModelItem> { new ActivityModelItem { Name = "Kerugi" }, new ActivityModelItem { Name = "Hyeong", IsSelected = true } };
+            var errors = new ErrorsViewModel();
+            errors.Options = new ObservableCollection<IOptionModel> { new OptionModel<int> { Title = "No draw", Value = 1 } };
+
+            Assert.False(errors.SelectCommand.CanExecute(null));
+            activities.SelectCommand.Execute(null);
+            errors.SelectedOption = errors.Options[0];
+            errors.SelectCommand.Execute(null);
+            Messenger.Default.Unregister(this);
+
+            Assert.Equal("Hyeong", ((ObservableCollection<ActivityModelItem>)received[0]).Single().Name);
+            Assert.Same(errors.Options[0], received[1]);
+        }
+
+        [Fact]
+        public void CompetitionLevelAndNameAreWrittenToTheDatabase()
+        {
+            var main = Main();
+            main.NewCompetitionCommand.Execute(null);
+            var document = Active(main);
+
+            document.CompetitionLevel = CompetitionType.Regional;
+            document.Competition.Name = "Club Cup";
+
+            Assert.True(document.IsModified);
+            Assert.Equal((long)CompetitionType.Regional, Column(document, "SELECT [type] FROM [Competition]"));
+            Assert.Equal("Club Cup", Column(document, "SELECT [name] FROM [Competition]"));
+            Assert.Contains(document.CompetitionLevelItems, i => i.Value == CompetitionType.Regional);
+        }
+
+        [Fact]
+        public void CatalogueResolvesTheProgramsActivities()
+        {
+            ActivityString kerugi = "taekwondo.kerugi";
+            ActivityString team = "taekwondo.team.hyeong";
+
+            Assert.True(kerugi.IsKnownActivityString);
+            Assert.Equal(0x10001UL, kerugi.ID);
+            Assert.Equal("taekwondo.team.hyeong", ((ActivityString)team.ID).Value);
+            Assert.False(((ActivityString)"taekwondo.karate").IsKnownActivityString);
+        }
+
+        [Fact]
+        public void OlderDatabaseGainsWhatItsUpdateStepsAdd()
+        {
+            var file = Path.Combine(folder, "old.db");
+            using (var db = new SQLiteDB("Data Source=" + file))
+            {
+                db.ExecuteTransaction(t => db.ExecuteNonQuery("ALTER TABLE [Sportsman] DROP COLUMN [birthdate]; UPDATE [Db] SET [Version] = '1.3.9'"));
+
+                db.ExecuteTransaction(t => db.CheckVersion());
+                db.QuietOpen(out _);
+
+                Assert.Equal(1L, db.ExecuteScalar("SELECT COUNT(*) FROM pragma_table_info('Sportsman') WHERE [name] = 'birthdate'"));
+                Assert.Equal(new Version(1, 3, 15), db.GetDbVersion());
+                Assert.Empty(db.GetUpdates());
+            }
+        }
+
+        [Fact]
+        public void DatabaseWithoutAVersionTableGetsEveryStep()
+        {
+            var file = Path.Combine(folder, "oldest.db");
+            using (var db = new SQLiteDB("Data Source=" + file))
+            {
+                db.ExecuteTransaction(t => db.ExecuteNonQuery("DROP TABLE [Db]; DROP TABLE [sportsman_team]"));
+
+                db.ExecuteTransaction(t => db.CheckVersion());
+                db.QuietOpen(out _);
+
+                Assert.True(db.IsTableExist("sportsman_team"));
+                Assert.Equal(new Version(1, 3, 15), db.GetDbVersion());
+            }
+        }
+    }
+}
