@@ -35,6 +35,7 @@ namespace GaldeDex
             ServiceContainer.Default.RegisterService(WebService.ServiceName, new WebService(sessionService));
             ServiceContainer.Default.RegisterService(UpdateService.ServiceName, new UpdateService(environmentService));
             ServiceContainer.Default.RegisterService(new FeedbackService(sessionService));
+            ServiceContainer.Default.RegisterService(ImportService.ServiceName, new ImportService());
             ServiceContainer.Default.RegisterService(new ActivityService());
         }
     }
