@@ -7,6 +7,8 @@ using System.Data.SQLite;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Security;
+using System.Threading.Tasks;
 using DevExpress.Mvvm;
 using GaldeDex.Data;
 using GaldeDex.Data.Model;
@@ -70,13 +72,28 @@ namespace GaldeDex.Tests
         /// <summary>
         /// The services App.RegisterServices registers at the start (App itself is a WPF type).
         /// </summary>
+        class Password : IHavePassword
+        {
+            public SecureString GetPassword()
+            {
+                var password = new SecureString();
+                foreach (var c in "secret")
+                    password.AppendChar(c);
+                return password;
+            }
+        }
+
+        static readonly string UpdateDir = Path.Combine(Path.GetTempPath(), "GaldeDexTests", Guid.NewGuid().ToString("N"));
+
         static ShellTests()
         {
             var sessionService = new SessionService();
-            ServiceContainer.Default.RegisterService(EnvironmentService.ServiceName, new EnvironmentService(new string[0]));
+            var environment = new EnvironmentService(new string[0]) { UpdateDir = UpdateDir };
+            ServiceContainer.Default.RegisterService(EnvironmentService.ServiceName, environment);
             ServiceContainer.Default.RegisterService(LogService.ServiceName, new LogService());
             ServiceContainer.Default.RegisterService(SessionService.ServiceName, sessionService);
             ServiceContainer.Default.RegisterService(WebService.ServiceName, new WebService(sessionService));
+            ServiceContainer.Default.RegisterService(UpdateService.ServiceName, new UpdateService(environment));
             ServiceContainer.Default.RegisterService(new FeedbackService(sessionService));
             ServiceContainer.Default.RegisterService(new ActivityService());
         }
@@ -254,6 +271,45 @@ namespace GaldeDex.Tests
         }
 
         static T GetServiceOf<T>() where T : class => ServiceContainer.Default.GetService<T>();
+
+        static async Task Until(Func<bool> condition)
+        {
+            for (var i = 0; i < 100 && !condition(); i++)
+                await Task.Delay(50);
+        }
+
+        [Fact]
+        public async Task LogInFromTheSessionDialogOpensTheSession()
+        {
+            var main = Main();
+
+            main.LoginCommand.Execute(null);
+            var login = (SessionViewModel)dialogs["sessionDialog"].Shown;
+            login.Email = "judge@club.example";
+            login.LoginCommand.Execute(new Password());
+
+            await Until(() => login.SessionService.IsLogined);
+            Assert.True(login.SessionService.IsLogined);
+            Assert.Equal("judge@club.example", login.SessionService.Session.User);
+            Assert.False(string.IsNullOrEmpty(Settings.Default.Session));
+        }
+
+        [Fact]
+        public async Task UpdateIsFoundAndInstalledFromTheMenu()
+        {
+            var main = Main();
+            server.Version = "99.2";
+            server.Setup = new byte[] { 77, 90, 3 };
+
+            main.CheckForUpdatesCommand.Execute(null);
+            await Until(() => main.UpdateService.IsUpdateAvailable);
+            Assert.True(main.InstallNewVersionCommand.CanExecute(null));
+            main.InstallNewVersionCommand.Execute(null);
+
+            Assert.Equal("99.2", main.UpdateService.OnlineVersion);
+            Assert.Equal(server.Setup, File.ReadAllBytes(Path.Combine(UpdateDir, "GaldeDexSetup.exe")));
+            Assert.EndsWith("99.2", main.LoadingText);
+        }
 
         [Fact]
         public void CompetitionPickedFromTheWebListBecomesANewDocument()
