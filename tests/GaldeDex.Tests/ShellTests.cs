@@ -461,5 +461,45 @@ namespace GaldeDex.Tests
                 Assert.Equal(new Version(1, 3, 15), db.GetDbVersion());
             }
         }
+
+        [Fact]
+        public void FileThatIsNotACompetitionIsNotOpenedNorRemembered()
+        {
+            var path = NewPath();
+            File.WriteAllText(path, "not a zip");
+            var main = Main();
+            openDialog.Answer = path;
+
+            Assert.ThrowsAny<Exception>(() => main.OpenFileCommand.Execute(null));
+
+            Assert.Empty(main.DockManagerViewModel.OpenedFiles);
+            Assert.Empty(Settings.Default.OpenedFiles);
+        }
+
+        [Fact]
+        public void ActivityOfAKindTheCatalogueCannotOpenIsRefused()
+        {
+            var service = GetServiceOf<IActivityService>();
+
+            Assert.Throws<ArgumentOutOfRangeException>(() => service.CreateActivityViewModel(new DataObjects.Model.ActivityModel { Type = 0x7F7FUL }));
+        }
+
+        [Fact]
+        public void ClosingTheActiveDocumentActivatesTheOtherAndTheTitleFollows()
+        {
+            var main = Main();
+            main.NewCompetitionCommand.Execute(null);
+            var first = Active(main);
+            saveDialog.Answer = NewPath();
+            main.SaveFileAsCommand.Execute(null);
+            main.NewCompetitionCommand.Execute(null);
+            Assert.NotEqual(first.Title, main.Title);
+
+            main.CloseFileCommand.Execute(null);
+
+            Assert.Same(first, main.DockManagerViewModel.ActiveDocument);
+            Assert.Equal(first.Title, main.Title);
+            Assert.Equal(first.Title, main.DockManagerViewModel.Title);
+        }
     }
 }
