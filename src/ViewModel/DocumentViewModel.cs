@@ -496,6 +496,7 @@ namespace GaldeDex.ViewModel
                     activity.Initialize(args);
                     args.Token.ThrowIfCancellationRequested();
                 }
+                SaveAllMoldels();
             }
             // Activities are shown in their stored OrderBy order. SaveActivities writes each list
             // index back into OrderBy, so the order survives a reload.
