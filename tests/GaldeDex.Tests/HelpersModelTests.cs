@@ -13,6 +13,7 @@ using Xunit;
 
 namespace GaldeDex.Tests
 {
+    [Collection("Settings")]
     public class HelpersModelTests
     {
         [Fact]
