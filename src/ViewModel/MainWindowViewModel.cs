@@ -15,7 +15,6 @@ using GaldeDex.Services;
 using GaldeDex.Data;
 using GaldeDex.Model;
 using GaldeDex.DataObjects.Json.Get;
-using SQLiteDBParameter = System.Data.SQLite.SQLiteParameter;
 
 namespace GaldeDex.ViewModel
 {
@@ -313,7 +312,6 @@ namespace GaldeDex.ViewModel
 		private void CreateNewFile(Action<ICompetitionDocumentContent> setup)
 		{
 			var document = new DocumentViewModel() { DocumentFile = new DocumentFileModel() };
-			document.DefaultFileName = document.DocumentFile.FileName;
 			Open(document);
 			setup(document);
 		}
