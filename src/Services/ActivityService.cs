@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using GaldeDex.Activities.Generic.MVVM;
+using GaldeDex.Activities.Generic.ViewModel;
 using GaldeDex.Data.Model;
 using GaldeDex.DataObjects;
 using GaldeDex.DataObjects.Model;
@@ -55,8 +56,8 @@ namespace GaldeDex.Services
             var template = Templates.FirstOrDefault(t => t.ID == model.Type);
             if (template == null)
                 throw new ArgumentOutOfRangeException(nameof(model));
-            var activity = (IActivityDocumentContent)Activator.CreateInstance(template.ViewModelType);
-            template.ViewModelType.GetProperty("Activity").SetValue(activity, model);
+            var activity = (ActivityViewModel)Activator.CreateInstance(template.ViewModelType);
+            activity.Activity = model;
             return activity;
         }
 
