@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using GaldeDex.Activities.Generic.MVVM;
+using GaldeDex.Activities.Generic.ViewModel;
 using GaldeDex.Data.Model;
 using GaldeDex.DataObjects;
 using GaldeDex.DataObjects.Model;
@@ -31,6 +32,8 @@ namespace GaldeDex.Services
         /// </summary>
         private static readonly Tuple<string, Type>[] Programs =
         {
+            Tuple.Create("taekwondo.kerugi", typeof(Activities.ViewModel.FightActivityViewModel)),
+            Tuple.Create("taekwondo.matsogi", typeof(Activities.ViewModel.FightActivityViewModel)),
             Tuple.Create("taekwondo.hyeong", typeof(Activities.ViewModel.AttemptActivityViewModel)),
             Tuple.Create("taekwondo.special_technique", typeof(Activities.ViewModel.AttemptActivityViewModel)),
             Tuple.Create("taekwondo.power_breaking", typeof(Activities.ViewModel.AttemptActivityViewModel)),
@@ -59,8 +62,8 @@ namespace GaldeDex.Services
             var template = Templates.FirstOrDefault(t => t.ID == model.Type);
             if (template == null)
                 throw new ArgumentOutOfRangeException(nameof(model));
-            var activity = (IActivityDocumentContent)Activator.CreateInstance(template.ViewModelType);
-            template.ViewModelType.GetProperty("Activity").SetValue(activity, model);
+            var activity = (ActivityViewModel)Activator.CreateInstance(template.ViewModelType);
+            activity.Activity = model;
             return activity;
         }
 

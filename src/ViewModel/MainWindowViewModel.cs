@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
-using System.Windows;
 using System.Windows.Input;
 
 using DevExpress.Mvvm;
@@ -16,7 +15,6 @@ using GaldeDex.Services;
 using GaldeDex.Data;
 using GaldeDex.Model;
 using GaldeDex.DataObjects.Json.Get;
-using SQLiteDBParameter = System.Data.SQLite.SQLiteParameter;
 
 namespace GaldeDex.ViewModel
 {
@@ -42,7 +40,7 @@ namespace GaldeDex.ViewModel
 			ExitCommand = new DelegateCommand(Exit, CanExit);
 			FeedbackCommand = new DelegateCommand(Feedback, CanFeedback);
 			InstallNewVersionCommand = new DelegateCommand(InstallNewVersion, CanInstallNewVersion);
-			LoadedCommand = new DelegateCommand<RoutedEventArgs>(Loaded);
+			LoadedCommand = new DelegateCommand<EventArgs>(Loaded);
 			LoginCommand = new DelegateCommand(Login);
 			NewCompetitionCommand = new DelegateCommand(NewCompetition, CanNewCompetition);
 			NewFileCommand = new DelegateCommand(NewFile, CanNewFile);
@@ -213,7 +211,7 @@ namespace GaldeDex.ViewModel
 			}
 		}
 
-		private void Loaded(System.Windows.RoutedEventArgs arg)
+		private void Loaded(EventArgs arg)
 		{
 			LoadRecentFiles();
 		}
@@ -314,7 +312,6 @@ namespace GaldeDex.ViewModel
 		private void CreateNewFile(Action<ICompetitionDocumentContent> setup)
 		{
 			var document = new DocumentViewModel() { DocumentFile = new DocumentFileModel() };
-			document.DefaultFileName = document.DocumentFile.FileName;
 			Open(document);
 			setup(document);
 		}

@@ -1,4 +1,5 @@
 using DevExpress.Mvvm;
+using DevExpress.Mvvm.Native;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -227,6 +228,27 @@ namespace GaldeDex.Activities.Generic.ViewModel
 				errorsAction(errorItems);
 
 			return false;
+		}
+
+		/// <summary>
+		/// Calls the action with the entries of each discipline that has any.
+		/// </summary>
+		private void EnumerateAllDisciplines(Action<IEnumerable<ITeamDisciplineModel>, IDisciplineModel> action)
+		{
+			foreach (var discipline in SportDisciplineItems)
+			{
+				var teamDisciplines = Teams.SelectMany(t => t.TeamDisciplines).Where(td => td.Discipline == discipline).ToList();
+				if (teamDisciplines.Any())
+					action(teamDisciplines, discipline);
+			}
+		}
+
+		/// <summary>
+		/// The draw of a discipline is done when every entrant has a lot.
+		/// </summary>
+		private static bool CheckSortition(IEnumerable<ITeamDisciplineModel> teamDisciplines)
+		{
+			return teamDisciplines.All(td => td.Lot.HasValue);
 		}
 
 		protected override void ClearCollections()
@@ -787,6 +809,23 @@ namespace GaldeDex.Activities.Generic.ViewModel
 
 		private void ImportArbitr(string filePath)
 		{
+			var doc = new XmlDocument();
+			doc.Load(filePath);
+			// The fights ExportArbitr wrote are matched to this activity's fights by id, and their
+			// scores and winners come back; a fight the file does not hold keeps its result.
+			foreach (XmlNode fightElement in doc.DocumentElement.SelectNodes("Str458/Str978"))
+			{
+				var fight = Fights.FirstOrDefault(f => f.Id == XmlConvert.ToInt64(fightElement.Attributes["Str979"].Value));
+				if (fight == null)
+					continue;
+				var scoreBlue = fightElement.GetChild("Str984");
+				var scoreRed = fightElement.GetChild("Str985");
+				fight.ScoreBlue = scoreBlue == null ? default(int?) : XmlConvert.ToInt32(scoreBlue);
+				fight.ScoreRed = scoreRed == null ? default(int?) : XmlConvert.ToInt32(scoreRed);
+				var winner = fightElement.GetChild("Str700");
+				fight.WinnerTeamModel = winner == "Str987" ? fight.TeamModelBlue : winner == "Str986" ? fight.TeamModelRed : null;
+				fight.IsDone = fight.WinnerTeamModel != null;
+			}
 		}
 
 		protected abstract void WriteArbitrParameters(XmlDocument doc);

@@ -416,15 +416,6 @@ namespace GaldeDex.Activities.Generic.ViewModel
             }
         }
 
-        protected override void OnInitialized()
-        {
-            base.OnInitialized();
-            if (UpdateService != null && UpdateService.Instance != null)
-            {
-                UpdateService.Instance.PropertyChanged += UpdateService_PropertyChanged;
-            }
-        }
-
         public override void OnDestroy()
         {
             // The handler is removed here so the shared UpdateService does not keep a closed view
