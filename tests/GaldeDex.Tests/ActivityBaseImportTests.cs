@@ -10,6 +10,7 @@ using GaldeDex.Data;
 using GaldeDex.Services;
 using NPOI.XSSF.UserModel;
 using Xunit;
+using Get = GaldeDex.DataObjects.Json.Get;
 
 namespace GaldeDex.Tests
 {
@@ -74,10 +75,10 @@ namespace GaldeDex.Tests
         }
 
         static readonly string[] RequestHeader = { "request_num", "request_date", "lastname", "firstname", "middlename", "birthdate", "sex_id", "category_code",
-            "agecat", "agecat_id", "agefrom", "ageto", "weightcat", "weight", "hyeong_sport_discipline", "team_num", "team_name" };
+            "agecat", "agecat_id", "agefrom", "ageto", "weightcat", "weight", "hyeong_sport_discipline", "team_num", "team_name", "sport_discipline" };
 
         static string[] Request(string num, string lastname, string sex, string birthdate) =>
-            new[] { num, "2012-03-01", lastname, "Иван", "Петрович", birthdate, sex, "1", "8-9", "1", "от8", "до9", "до 30кг", "28", "хёнг", "7", "Динамо" };
+            new[] { num, "2012-03-01", lastname, "Иван", "Петрович", birthdate, sex, "1", "8-9", "1", "от8", "до9", "до 30кг", "28", "хёнг", "7", "Динамо", "спарринг" };
 
         string Requests(params string[][] requests) =>
             Workbook("requests.rqe", new[] { new[] { "Заявка" }, new[] { "Хёнг" }, RequestHeader }.Concat(requests).ToArray());
@@ -110,6 +111,21 @@ namespace GaldeDex.Tests
             Assert.Equal("1", request["request_id"]);
             Assert.Equal("Динамо", _db.SelectRow("SELECT t.* FROM [Team] t INNER JOIN [sportsman_team] st ON st.[team_id] = t.[id] WHERE st.[sportsman_id] = ?", sportsman["id"])["name"]);
             Assert.Equal(1, Count("[v_team_by_activity] WHERE [activity_id] = ?", activity));
+        }
+
+        [Fact]
+        public void ASparringRequestFindsItsDisciplineThroughItsWeightCategory()
+        {
+            var activity = AddActivity(Kerugi);
+            _db.Insert("INSERT INTO [weight_cat] ([weightcat_id], [caption], [sex_id], [agecat_id]) VALUES ('w2', 'до 30кг', '53', 1)");
+            _import.ImportDictionaries(_db, activity, Kerugi, Workbook("sport_discipline.xlsx", new[] { "Кёруги" }, new[] { "50кг–до 52кг" }, new[] { "Весовые категории (кг)" }));
+            string[] Weighing(string num, string weight) => Request(num, "Иванов", "53", "2003-05-01").Select((v, i) => i == 12 || i == 13 ? weight : v).ToArray();
+
+            // the weight "до 52" gives the category "до 52кг", whose discipline the import made; no category ends in "до 60кг"
+            Assert.True(_import.ImportRequest(_db, Activity(activity), Requests(Weighing("1", "до 52"), Weighing("2", "до 60")), null, new ImportContext()));
+
+            Assert.Equal("1", _db.SelectRow("SELECT * FROM [sportsman_request]")["request_id"]);
+            Assert.Equal(1, Count("[sportsman_request]"));
         }
 
         [Fact]
@@ -168,6 +184,26 @@ namespace GaldeDex.Tests
             var activity = AddActivity(0x10005);
 
             Assert.Throws<ArgumentOutOfRangeException>(() => _import.ImportRequest(_db, Activity(activity), Requests(Request("1", "Иванов", "MALE", "2003-05-01")), null, new ImportContext()));
+        }
+
+        [Fact]
+        public void ACompetitionFromTheSiteBringsItsRequestsSportsmenIntoTheActivityOnce()
+        {
+            var activity = AddActivity(Kerugi);
+            var comp = new Get.CompetitionObject
+            {
+                Requests = new List<Get.RequestObject>
+                {
+                    new Get.RequestObject { Sportsmans = new List<Get.SportsmanObject> { new Get.SportsmanObject { Id = 11, Lastname = "Иванов", Firstname = "Иван" } } },
+                    new Get.RequestObject { Sportsmans = new List<Get.SportsmanObject> { new Get.SportsmanObject { Id = 12, Lastname = "Петров", Firstname = "Пётр" } } }
+                }
+            };
+
+            Assert.True(_import.ImportSite(_db, Activity(activity), comp, new List<long?> { activity }, new ImportContext()));
+            Assert.False(_import.ImportSite(_db, Activity(activity), comp, new List<long?> { activity }, new ImportContext()));
+            Assert.False(_import.ImportSite(_db, Activity(activity), comp, new List<long?> { activity + 1 }, new ImportContext()));
+
+            Assert.Equal(new[] { "Иванов", "Петров" }, _db.SelectSportsmanForActivity(activity).Rows.Cast<DataRow>().Select(r => r["lastname"]).OrderBy(n => n));
         }
 
         [Fact]
