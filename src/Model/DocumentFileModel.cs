@@ -120,9 +120,10 @@ namespace GaldeDex.Model
 			DataBaseName = defaultDataBaseName;
 			FileName = OriginalName;
 			FilePath = OriginalName;
-			// Opens the lock file in the shared temp folder, which is made if it does not exist yet.
+			// Opens the lock file in the shared temp folder, which is made if it does not exist yet;
+			// every new document holds it until it gets its own folder, so it is shared.
 			Directory.CreateDirectory(InternalDir);
-			LockFile = File.OpenWrite(Path.Combine(InternalDir, defaultLockFileName));
+			LockFile = new FileStream(Path.Combine(InternalDir, defaultLockFileName), FileMode.OpenOrCreate, FileAccess.Write, FileShare.ReadWrite);
 			OriginalAppVersion = String.Empty;
 			IsInitialized = false;
 			IsNew = true;

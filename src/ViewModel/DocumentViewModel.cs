@@ -573,7 +573,11 @@ namespace GaldeDex.ViewModel
         /// </summary>
         public override void OnDestroy()
         {
-            // The database is disposed before the document's temporary files are deleted.
+            // The activities let go of the services first; the database is disposed before the
+            // document's temporary files are deleted.
+            if(Activities != null)
+                foreach(var activity in Activities)
+                    activity.OnDestroy();
             DB.Dispose();
             DocumentFile.Release();
         }

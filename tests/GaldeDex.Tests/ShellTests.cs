@@ -83,17 +83,14 @@ namespace GaldeDex.Tests
             }
         }
 
-        static readonly string UpdateDir = Path.Combine(Path.GetTempPath(), "GaldeDexTests", Guid.NewGuid().ToString("N"));
-
         static ShellTests()
         {
             var sessionService = new SessionService();
-            var environment = new EnvironmentService(new string[0]) { UpdateDir = UpdateDir };
+            var environment = new EnvironmentService(new string[0]);
             ServiceContainer.Default.RegisterService(EnvironmentService.ServiceName, environment);
             ServiceContainer.Default.RegisterService(LogService.ServiceName, new LogService());
             ServiceContainer.Default.RegisterService(SessionService.ServiceName, sessionService);
             ServiceContainer.Default.RegisterService(WebService.ServiceName, new WebService(sessionService));
-            ServiceContainer.Default.RegisterService(UpdateService.ServiceName, new UpdateService(environment));
             ServiceContainer.Default.RegisterService(new FeedbackService(sessionService));
             ServiceContainer.Default.RegisterService(new ActivityService());
         }
@@ -186,6 +183,38 @@ namespace GaldeDex.Tests
             Assert.Equal("City Cup", reopened.Competition.Name);
             Assert.Equal(saveDialog.Answer, reopened.GetFilePath());
             Assert.StartsWith(Path.GetFileNameWithoutExtension(saveDialog.Answer), (string)reopened.Title);
+        }
+
+        [Fact]
+        public void OpenedCompetitionShowsItsActivitiesAndSwitchesTheCurrentOne()
+        {
+            var main = Main();
+            main.NewCompetitionCommand.Execute(null);
+            var document = Active(main);
+            using (var db = document.DB.OpenConnection())
+            {
+                db.CreateActivity(document.Competition.Id.Value, "Hyeong", ((ActivityString)"taekwondo.hyeong").ID, 1);
+                db.CreateActivity(document.Competition.Id.Value, "Kerugi", ((ActivityString)"taekwondo.kerugi").ID, 0);
+            }
+            saveDialog.Answer = NewPath();
+            main.SaveFileAsCommand.Execute(null);
+            main.CloseFileCommand.Execute(null);
+
+            openDialog.Answer = saveDialog.Answer;
+            main.OpenFileCommand.Execute(null);
+            var reopened = Active(main);
+            Assert.Equal(new[] { "Kerugi", "Hyeong" }, reopened.Activities.Select(a => a.Activity.Name));
+            Assert.IsType<Activities.ViewModel.FightActivityViewModel>(reopened.Activities[0]);
+            Assert.IsType<Activities.ViewModel.AttemptActivityViewModel>(reopened.Activities[1]);
+            Assert.Same(reopened.Activities[0], reopened.CurrentActivity);
+
+            var changed = new List<string>();
+            reopened.PropertyChanged += (sender, e) => changed.Add(e.PropertyName);
+            reopened.CurrentActivity = reopened.Activities[1];
+
+            Assert.Same(reopened.Activities[1], reopened.CurrentActivity);
+            Assert.Contains("CurrentActivity", changed);
+            main.CloseFileCommand.Execute(null);
         }
 
         [Fact]
@@ -298,6 +327,8 @@ namespace GaldeDex.Tests
         public async Task UpdateIsFoundAndInstalledFromTheMenu()
         {
             var main = Main();
+            var updateDir = Path.Combine(folder, "Update");
+            ((ISupportServices)main).ServiceContainer.RegisterService(new UpdateService(new EnvironmentService(new string[0]) { UpdateDir = updateDir }));
             server.Version = "99.2";
             server.Setup = new byte[] { 77, 90, 3 };
 
@@ -307,7 +338,7 @@ namespace GaldeDex.Tests
             main.InstallNewVersionCommand.Execute(null);
 
             Assert.Equal("99.2", main.UpdateService.OnlineVersion);
-            Assert.Equal(server.Setup, File.ReadAllBytes(Path.Combine(UpdateDir, "GaldeDexSetup.exe")));
+            Assert.Equal(server.Setup, File.ReadAllBytes(Path.Combine(updateDir, "GaldeDexSetup.exe")));
             Assert.EndsWith("99.2", main.LoadingText);
         }
 
@@ -427,6 +458,9 @@ namespace GaldeDex.Tests
             Assert.Equal(0x10001UL, kerugi.ID);
             Assert.Equal("taekwondo.team.hyeong", ((ActivityString)team.ID).Value);
             Assert.False(((ActivityString)"taekwondo.karate").IsKnownActivityString);
+            var supported = GetServiceOf<IActivityService>().GetSupportedActivities().ToList();
+            Assert.Contains(supported, a => a.Title == "taekwondo.kerugi" && a.Value == kerugi.ID);
+            Assert.All(supported, a => Assert.Contains(a.Title, Settings.Default.Programs.Cast<string>()));
         }
 
         [Fact]
