@@ -7,6 +7,7 @@ using GaldeDex.Activities.Attempt.Model;
 using GaldeDex.Data;
 using GaldeDex.DataObjects.Logic;
 using GaldeDex.DataObjects.Model;
+using GaldeDex.Helpers;
 using Xunit;
 
 namespace GaldeDex.Tests
@@ -17,25 +18,29 @@ namespace GaldeDex.Tests
     /// </summary>
     public class AttemptTests : IDisposable
     {
-        readonly string _file = Path.Combine(Path.GetTempPath(), "GaldeDexTests", Guid.NewGuid() + ".db");
+        readonly string _file = Path.Combine(Path.GetTempPath(), "GaldeDexTests", Guid.NewGuid().ToString(), "competition.db");
         readonly SQLiteDB _db;
         const long ActivityId = 1;
 
         public AttemptTests()
         {
             _db = new SQLiteDB(new SQLiteConnectionStringBuilder { DataSource = _file, Pooling = false }.ConnectionString);
-            _db.Insert("INSERT INTO [Activity] ([id], [name], [type]) VALUES (?, ?, ?)", ActivityId, "Хьён", 0x010003);
+            _db.Insert("INSERT INTO [Competition] ([id], [name]) VALUES (1, 'Кубок')");
+            _db.Insert("INSERT INTO [Activity] ([id], [competition_id], [name], [type]) VALUES (?, 1, ?, ?)", ActivityId, "Хьён", 0x010003);
             _db.Insert("INSERT INTO [Discipline] ([id], [activity_id], [name], [valueto]) VALUES (1, ?, 'Личный', 10), (2, ?, 'Парный', 10)", ActivityId, ActivityId);
-            for (var team = 1; team <= 4; team++)
-                _db.Insert("INSERT INTO [TeamDiscipline] ([team_id], [discipline_id]) VALUES (?, 1)", team);
-            for (var team = 5; team <= 6; team++)
-                _db.Insert("INSERT INTO [TeamDiscipline] ([team_id], [discipline_id], [lot]) VALUES (?, 2, 7)", team);
+            for (var team = 1; team <= 6; team++)
+            {
+                _db.Insert("INSERT INTO [Team] ([id], [num], [name], [is_active]) VALUES (?, ?, ?, 1)", team, team.ToString(), "Команда " + team);
+                _db.Insert("INSERT INTO [team_activity] ([activity_id], [team_id]) VALUES (?, ?)", ActivityId, team);
+                _db.Insert("INSERT INTO [TeamDiscipline] ([team_id], [discipline_id], [lot]) VALUES (?, ?, ?)", team, team <= 4 ? 1 : 2, team <= 4 ? null : (object)7);
+            }
+            _db.Insert("INSERT INTO [Attempt] ([activity_id], [sport_discipline_id], [team_id], [num]) VALUES (?, 1, 1, 1), (?, 1, 1, 2)", ActivityId, ActivityId);
         }
 
         public void Dispose()
         {
             _db.Dispose();
-            File.Delete(_file);
+            Directory.Delete(Path.GetDirectoryName(_file), true);
         }
 
         List<ITeamDisciplineModel> Load() => _db.GetTeamDisciplineModels(ActivityId);
@@ -86,6 +91,25 @@ namespace GaldeDex.Tests
             Assert.All(Load().Where(td => td.DisciplineId == 1), td => Assert.Null(td.Lot));
             Assert.Contains("4", error);
             Assert.Equal(100, discipline.Error);
+        }
+
+        [Fact]
+        public void PointsEnteredForAnAttemptAreSavedAndReadBack()
+        {
+            var discipline = Discipline(1);
+            discipline.ValueTo = 10;
+            var attempts = _db.SelectAttemptForActivity(ActivityId).Rows.Cast<System.Data.DataRow>()
+                .Select(r => (IAttemptModel)new AttemptModel { Id = r.GetInt64("id"), ActivityId = ActivityId, DisciplineId = 1, TeamId = 1, Num = r.GetInt32("num").Value, Discipline = discipline })
+                .ToList();
+            var row = new AttemptRow(Load()[0], attempts);
+
+            row.AttemptMatrix[0].Points = 8.5;
+            row.AttemptMatrix[1].Points = 11;
+            using (var table = _db.SelectAttemptForActivity(ActivityId))
+                AssignUtils.Assign(_db, Constants.COLUMN_ATTEMPT_ID_NAME, table, attempts, a => a.OrderBy(x => x.Num));
+
+            var saved = _db.SelectAttemptForActivity(ActivityId).Rows.Cast<System.Data.DataRow>().OrderBy(r => r.GetInt32(Constants.COLUMN_ATTEMPT_NUM));
+            Assert.Equal(new double?[] { 8.5, 0 }, saved.Select(r => r.GetDouble(Constants.COLUMN_ATTEMPT_POINTS)));
         }
 
         [Fact]
