@@ -33,6 +33,25 @@ namespace GaldeDex.Activities.ViewModel
 		{
 		}
 
+		/// <summary>
+		/// The activity's pages (the competition, the draw, the attempts) are made once its
+		/// document is its parent, so they find their services; the first refresh fills them.
+		/// </summary>
+		protected override void InternalInitialize(InvokeWithAnimationEventArgs args)
+		{
+			CompetitionViewModel = new CompetitionViewModel();
+			SortitionViewModel = new SortitionViewModel();
+			AttemptsViewModel = new AttemptsViewModel();
+			foreach (var vm in new[] { CompetitionViewModel, SortitionViewModel, AttemptsViewModel })
+			{
+				GaldeDex.MVVM.ViewModelExtensions.SetParentViewModel((ISupportParentViewModel)vm, this);
+				vm.Initialize();
+				ViewModels.Add(vm);
+			}
+
+			base.InternalInitialize(args);
+		}
+
 		#endregion
 
 		#region CompetitionViewModel
