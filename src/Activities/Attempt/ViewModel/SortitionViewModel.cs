@@ -259,25 +259,25 @@ namespace GaldeDex.Activities.Attempt.ViewModel
       var transaction = DatabaseLayer.BeginTransaction();
 
       // Refreshing the team list is put off for the whole loop, so it runs once when the scope is
-      // disposed and not once per discipline and age.
+      // disposed and not once per discipline.
       using (DeferRefreshTeamDisciplines())
       {
-          foreach (var discipline in SportDisciplineItems.Where(IsSupportedDiscipline))
-          {
-            var teamDisciplines = TeamDisciplines
-              .Where(td => td.DisciplineId == discipline.Id)
-              .ToArray();
+        foreach (var discipline in SportDisciplineItems.Where(IsSupportedDiscipline))
+        {
+          var teamDisciplines = TeamDisciplines
+            .Where(td => td.DisciplineId == discipline.Id)
+            .ToArray();
 
-            // Each call gets the full team list as context along with the slice for one discipline
-            // and age that it assigns lots to.
-            LotService.Sort(
-              TeamDisciplines.ToArray(),
-              teamDisciplines);
+          // Each call gets the full team list as context along with the slice for one discipline
+          // that it assigns lots to.
+          LotService.Sort(
+            TeamDisciplines.ToArray(),
+            teamDisciplines);
 
-            DatabaseLayer.UpdateTeamDisciplines(
-              transaction,
-              teamDisciplines);
-          }
+          DatabaseLayer.UpdateTeamDisciplines(
+            transaction,
+            teamDisciplines);
+        }
 
         // This call stays inside the deferral scope, so its refresh request is merged into the
         // single deferred refresh.
