@@ -424,7 +424,7 @@ namespace GaldeDex.Activities.Attempt.ViewModel
 
     void RefreshTeamDisciplines()
     {
-      // The list is emptied before ActualState fills it again.
+      // The list is emptied before the activity's entries fill it again.
       TeamDisciplines.Clear();
 
       foreach (var td in ParentViewModel.Teams.SelectMany(t => t.TeamDisciplines))
