@@ -3,11 +3,17 @@ using System.Collections.Generic;
 using System.Data.SQLite;
 using System.IO;
 using System.Linq;
+using DevExpress.Mvvm;
 using GaldeDex.Activities.Attempt.Model;
+using GaldeDex.Activities.Attempt.ViewModel;
+using GaldeDex.Activities.ViewModel;
 using GaldeDex.Data;
 using GaldeDex.DataObjects.Logic;
 using GaldeDex.DataObjects.Model;
 using GaldeDex.Helpers;
+using GaldeDex.Model;
+using GaldeDex.Services;
+using GaldeDex.ViewModel;
 using Xunit;
 
 namespace GaldeDex.Tests
@@ -34,7 +40,7 @@ namespace GaldeDex.Tests
                 _db.Insert("INSERT INTO [team_activity] ([activity_id], [team_id]) VALUES (?, ?)", ActivityId, team);
                 _db.Insert("INSERT INTO [TeamDiscipline] ([team_id], [discipline_id], [lot]) VALUES (?, ?, ?)", team, team <= 4 ? 1 : 2, team <= 4 ? null : (object)7);
             }
-            _db.Insert("INSERT INTO [Attempt] ([activity_id], [sport_discipline_id], [team_id], [num]) VALUES (?, 1, 1, 1), (?, 1, 1, 2)", ActivityId, ActivityId);
+            _db.Insert("INSERT INTO [Attempt] ([activity_id], [sport_discipline_id], [team_id], [num], [points], [is_done]) VALUES (?, 1, 1, 1, 0, 0), (?, 1, 1, 2, 0, 0)", ActivityId, ActivityId);
         }
 
         public void Dispose()
@@ -45,71 +51,110 @@ namespace GaldeDex.Tests
 
         List<ITeamDisciplineModel> Load() => _db.GetTeamDisciplineModels(ActivityId);
 
-        static DisciplineModel Discipline(long id) => new DisciplineModel { Id = id, Title = "D" + id };
-
-        void Write(IEnumerable<ITeamDisciplineModel> teamDisciplines)
+        /// <summary>
+        /// The test's competition as a competition file, opened as its document opens an activity:
+        /// ActivityService makes the hyeong activity, the document is its parent, and it refreshes.
+        /// </summary>
+        AttemptActivityViewModel Open()
         {
-            var transaction = _db.BeginTransaction();
-            _db.UpdateTeamDisciplines(transaction, teamDisciplines);
-            _db.CommitTransaction(transaction);
+            var zip = Path.Combine(Path.GetDirectoryName(_file), "competition.zip");
+            _db.Insert("INSERT INTO [Info] ([FileName], [FilePath]) VALUES (?, ?)", "competition", zip);
+            using (var file = new Ionic.Zip.ZipFile())
+            {
+                file.AddFile(_file, "");
+                file.Save(zip);
+            }
+            var documentFile = new DocumentFileModel(zip);
+            var document = new DocumentViewModel { DocumentFile = documentFile };
+            documentFile.Initialize();
+            var activity = (AttemptActivityViewModel)new ActivityService().CreateActivityViewModel(document.DB.GetActivityModels(1).Single());
+            ((ISupportParentViewModel)activity).ParentViewModel = document;
+            activity.RefreshCommand.Execute(null);
+            return activity;
         }
+
+        /// <summary>
+        /// The draw as the sortition runs it: lots given, then written in one transaction.
+        /// </summary>
+        static void Draw(AttemptActivityViewModel activity, IEnumerable<ITeamDisciplineModel> teamDisciplines)
+        {
+            var transaction = activity.Document.DB.BeginTransaction();
+            LotService.Sort(activity.Teams.SelectMany(t => t.TeamDisciplines).ToArray(), teamDisciplines.ToArray());
+            activity.Document.DB.UpdateTeamDisciplines(transaction, teamDisciplines);
+            activity.Document.DB.CommitTransaction(transaction);
+        }
+
+        static DisciplineModel Discipline(long id) => new DisciplineModel { Id = id, Title = "D" + id };
 
         [Fact]
         public void DrawOfOneDisciplineGivesItsTeamsDistinctLotsFromOneAndDrawOfAllDoesEveryDiscipline()
         {
-            var all = Load().ToArray();
-            LotService.Sort(all, all.Where(td => td.DisciplineId == 1).ToArray());
-            Write(all.Where(td => td.DisciplineId == 1));
+            var activity = Open();
+            var entries = activity.Teams.SelectMany(t => t.TeamDisciplines).ToList();
+            Assert.Equal(6, entries.Count);
 
-            var loaded = Load();
-            Assert.Equal(new int?[] { 1, 2, 3, 4 }, loaded.Where(td => td.DisciplineId == 1).Select(td => td.Lot).OrderBy(l => l));
-            Assert.All(loaded.Where(td => td.DisciplineId == 2), td => Assert.Equal(7, td.Lot));
+            Draw(activity, entries.Where(td => td.DisciplineId == 1));
+            var saved = activity.Document.DB.GetTeamDisciplineModels(ActivityId);
+            Assert.Equal(new int?[] { 1, 2, 3, 4 }, saved.Where(td => td.DisciplineId == 1).Select(td => td.Lot).OrderBy(l => l));
+            Assert.All(saved.Where(td => td.DisciplineId == 2), td => Assert.Equal(7, td.Lot));
 
-            foreach (var discipline in all.GroupBy(td => td.DisciplineId))
-            {
-                LotService.Sort(all, discipline.ToArray());
-                Write(discipline);
-            }
-            loaded = Load();
-            Assert.Null(LotValidator.Validate(loaded, Discipline(1)));
-            Assert.Null(LotValidator.Validate(loaded, Discipline(2)));
+            foreach (var discipline in entries.GroupBy(td => td.DisciplineId))
+                Draw(activity, discipline);
+            activity.RefreshCommand.Execute(null);
+            Assert.True(activity.CheckSortition(errors => Assert.Empty(errors)));
+            Assert.Equal(new int?[] { 1, 2 }, activity.Teams.SelectMany(t => t.TeamDisciplines).Where(td => td.DisciplineId == 2).Select(td => td.Lot).OrderBy(l => l));
         }
 
         [Fact]
         public void ClearedLotsAreWrittenEmptyAndTheCheckThenReportsThem()
         {
-            var all = Load().ToArray();
-            LotService.Sort(all, all);
-            Write(all);
-            foreach (var td in all.Where(td => td.DisciplineId == 1))
+            var activity = Open();
+            var entries = activity.Teams.SelectMany(t => t.TeamDisciplines).ToList();
+            Draw(activity, entries);
+            foreach (var td in entries.Where(td => td.DisciplineId == 1))
                 td.Lot = null;
-            Write(all);
+            var transaction = activity.Document.DB.BeginTransaction();
+            activity.Document.DB.UpdateTeamDisciplines(transaction, entries);
+            activity.Document.DB.CommitTransaction(transaction);
+            activity.RefreshCommand.Execute(null);
 
-            var discipline = Discipline(1);
-            var error = LotValidator.Validate(Load(), discipline);
+            IList<IDisciplineModel> reported = null;
+            Assert.False(activity.CheckSortition(errors => reported = errors));
 
-            Assert.All(Load().Where(td => td.DisciplineId == 1), td => Assert.Null(td.Lot));
-            Assert.Contains("4", error);
-            Assert.Equal(100, discipline.Error);
+            Assert.All(activity.Teams.SelectMany(t => t.TeamDisciplines).Where(td => td.DisciplineId == 1), td => Assert.Null(td.Lot));
+            Assert.Equal(1, reported.Single().Id);
+            Assert.Equal(100, reported.Single().Error);
+            Assert.Contains("4", LotValidator.Validate(activity.Teams.SelectMany(t => t.TeamDisciplines), reported.Single()));
         }
 
         [Fact]
         public void PointsEnteredForAnAttemptAreSavedAndReadBack()
         {
-            var discipline = Discipline(1);
-            discipline.ValueTo = 10;
-            var attempts = _db.SelectAttemptForActivity(ActivityId).Rows.Cast<System.Data.DataRow>()
-                .Select(r => (IAttemptModel)new AttemptModel { Id = r.GetInt64("id"), ActivityId = ActivityId, DisciplineId = 1, TeamId = 1, Num = r.GetInt32("num").Value, Discipline = discipline })
-                .ToList();
-            var row = new AttemptRow(Load()[0], attempts);
+            var activity = Open();
+            var entry = activity.Teams.Single(t => t.Id == 1).TeamDisciplines.Single();
+            var row = new AttemptRow(entry, activity.Attempts.Where(a => a.TeamId == 1 && a.DisciplineId == 1));
 
             row.AttemptMatrix[0].Points = 8.5;
             row.AttemptMatrix[1].Points = 11;
-            using (var table = _db.SelectAttemptForActivity(ActivityId))
-                AssignUtils.Assign(_db, Constants.COLUMN_ATTEMPT_ID_NAME, table, attempts, a => a.OrderBy(x => x.Num));
+            activity.Save();
+            activity.RefreshCommand.Execute(null);
 
-            var saved = _db.SelectAttemptForActivity(ActivityId).Rows.Cast<System.Data.DataRow>().OrderBy(r => r.GetInt32(Constants.COLUMN_ATTEMPT_NUM));
-            Assert.Equal(new double?[] { 8.5, 0 }, saved.Select(r => r.GetDouble(Constants.COLUMN_ATTEMPT_POINTS)));
+            Assert.Equal(new[] { 8.5, 0 }, activity.Attempts.OrderBy(a => a.Num).Select(a => a.Points));
+            Assert.Equal(8.5, Convert.ToDouble(activity.Document.DB.SelectScalar("SELECT [points] FROM [Attempt] WHERE [num] = 1")));
+        }
+
+        [Fact]
+        public void SportsmanEditedWithOtherDisciplinesIsWrittenBack()
+        {
+            var activity = Open();
+            var dialog = new EditSportsmanViewModel { Team = activity.Teams.Single(t => t.Id == 1) };
+            GaldeDex.MVVM.ViewModelExtensions.SetParentViewModel(dialog, activity);
+
+            dialog.SetDisciplines(activity.SportDisciplineItems.Where(d => d.Id == 2).ToList());
+            dialog.ApplyCommand.Execute(null);
+
+            var saved = activity.Document.DB.GetTeamDisciplineModels(ActivityId).Where(td => td.TeamId == 1);
+            Assert.Equal(new long?[] { 2 }, saved.Select(td => td.DisciplineId));
         }
 
         [Fact]

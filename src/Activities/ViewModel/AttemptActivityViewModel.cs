@@ -103,11 +103,11 @@ namespace GaldeDex.Activities.ViewModel
 		#region IsErrorSport
 
 		/// <summary>
-		/// Export and import are allowed when the base checks pass.
+		/// The attempt activities export their data for the site and import request files.
 		/// </summary>
 		protected override bool CanExportDataSite()
 		{
-			return base.CanExportDataSite();
+			return true;
 		}
 
 		#endregion
@@ -127,7 +127,7 @@ namespace GaldeDex.Activities.ViewModel
 
 		protected override bool CanImportFile()
 		{
-			return base.CanImportFile();
+			return true;
 		}
 
 		#endregion
