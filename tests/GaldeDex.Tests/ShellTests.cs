@@ -193,7 +193,7 @@ namespace GaldeDex.Tests
             var document = Active(main);
             using (var db = document.DB.OpenConnection())
             {
-                db.CreateActivity(document.Competition.Id.Value, "Hyeong", ((ActivityString)"taekwondo.hyeong").ID, 1);
+                db.CreateActivity(document.Competition.Id.Value, "Matsogi", ((ActivityString)"taekwondo.matsogi").ID, 1);
                 db.CreateActivity(document.Competition.Id.Value, "Kerugi", ((ActivityString)"taekwondo.kerugi").ID, 0);
             }
             saveDialog.Answer = NewPath();
@@ -203,9 +203,8 @@ namespace GaldeDex.Tests
             openDialog.Answer = saveDialog.Answer;
             main.OpenFileCommand.Execute(null);
             var reopened = Active(main);
-            Assert.Equal(new[] { "Kerugi", "Hyeong" }, reopened.Activities.Select(a => a.Activity.Name));
-            Assert.IsType<Activities.ViewModel.FightActivityViewModel>(reopened.Activities[0]);
-            Assert.IsType<Activities.ViewModel.AttemptActivityViewModel>(reopened.Activities[1]);
+            Assert.Equal(new[] { "Kerugi", "Matsogi" }, reopened.Activities.Select(a => a.Activity.Name));
+            Assert.All(reopened.Activities, a => Assert.IsType<Activities.ViewModel.FightActivityViewModel>(a));
             Assert.Same(reopened.Activities[0], reopened.CurrentActivity);
 
             var changed = new List<string>();
