@@ -22,7 +22,7 @@ namespace GaldeDex.ViewModel
     public sealed partial class DocumentViewModel : AvalonDocumentViewModel, ICompetitionDocumentContent
     {
         private SQLiteDB _db;
-        private DeferredAction _refreshCompetition;
+        private IDeferrable _refreshCompetition;
         private ICompetitionModel _competition;
         private CompetitionType _competitionLevel;
         private IActivityDocumentContent _currentActivity;
