@@ -17,6 +17,10 @@ namespace GaldeDex.Activities.Generic.Model
         Lo = 2,
         Left = 4,
         Right = 8,
+        Parent = 16,
+        LastChild = 32,
+        Player = 64,
+        Blank = 128,
         /// <summary>
         /// Mask out the direction with NodeType &amp; DirectionMask.
         /// </summary>

@@ -1,13 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
-using GaldeDex;
-using GaldeDex.DataManager.ViewModel;
-using Xceed.Wpf.DataGrid;
-using LantaZo.Logging;
-using Newtonsoft.Json;
-using Xceed.Wpf.DataGrid.Export;
-using Xceed.Wpf.DataGrid.Stats;
-using System.Windows.Controls.Primitives;
+using GaldeDex.MVVM;
 
 namespace GaldeDex.Activities.Generic.View
 {
@@ -21,6 +14,12 @@ namespace GaldeDex.Activities.Generic.View
             // InitializeComponent builds the grid from the XAML; named elements are null and
             // nothing appears until it has run.
             InitializeComponent();
+            // The grid draws its shapes for the canvas it is handed.
+            DataContextChanged += (sender, e) =>
+            {
+                if (DataContext is ICanvasViewModel vm)
+                    vm.Canvas = canvas;
+            };
         }
     }
 }

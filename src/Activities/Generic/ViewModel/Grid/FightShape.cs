@@ -52,11 +52,13 @@ namespace GaldeDex.Activities.Generic.ViewModel.Grid
     {
         IFightModel Fight { get; set; }
         FightShapeNodeType NodeType { get; set; }
+        ShapeGroupFlags GroupFlags { get; }
         IFightViewModel Node { get; }
         ShapeCollection Owner { get; set; }
         System.Windows.Rect Rect { get; }
         string Stroke { get; }
         bool ThirdPlace { get; }
+        Visibility Visibility { get; set; }
     }
 
 }

@@ -2,11 +2,6 @@ using GaldeDex.DataObjects.Model;
 using GaldeDex.Activities.Generic.MVVM;
 using System.ComponentModel;
 using System.Windows;
-using TkdSource.View.MainWindow;
-using GaldeDex.Managers;
-using GaldeDex.DataObjects.DAL;
-using GaldeDex.Activities.Fights.Model;
-using GaldeDex.Converters;
 
 namespace GaldeDex.Activities.Generic.ViewModel.Grid
 {
@@ -26,7 +21,7 @@ namespace GaldeDex.Activities.Generic.ViewModel.Grid
         private void Init()
         {
             //Setting up NumRoundLabel properties
-            this.Text = Managers.DataManager.NumberOfRounds.ToString();
+            this.Text = Fight?.TotalRounds.ToString();
             this.FontSize = 4;
             this.FontWeight = FontWeights.Bold;
             this.XAlign = "Center";
@@ -35,8 +30,8 @@ namespace GaldeDex.Activities.Generic.ViewModel.Grid
 
             // Removing before adding keeps the handler attached exactly once even if Init runs
             // more than once on the same instance.
-            this.MouseDoubleClickAction -= ((IActionable)this).ExecAction;
-            this.MouseDoubleClickAction += ((IActionable)this).ExecAction;
+            this.MouseDoubleClickAction -= OnMouseDoubleClick;
+            this.MouseDoubleClickAction += OnMouseDoubleClick;
 
         }
 
@@ -69,7 +64,7 @@ namespace GaldeDex.Activities.Generic.ViewModel.Grid
         {
             if (Group.GroupFlags.HasFlag(ShapeGroupFlags.IsInfoLabel))
             {
-                ((BracketViewModel)this.ParentViewModel).MoveUp();
+                this.OwnerCanvas.MoveUp();
             }
         }
     }

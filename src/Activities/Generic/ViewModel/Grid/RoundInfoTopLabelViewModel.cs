@@ -1,6 +1,5 @@
 using GaldeDex.DataObjects.Model;
 using System.ComponentModel;
-using GaldeDex.DataObjects.DAL;
 
 namespace GaldeDex.Activities.Generic.ViewModel.Grid
 {
@@ -40,7 +39,7 @@ namespace GaldeDex.Activities.Generic.ViewModel.Grid
         {
             try
             {
-                Text = ((IFightModel)Fight).GetRoundInfo(Round);
+                Text = ((IFightModel)Fight).WinnerTeamModel?.Name;
             }
             catch
             {

@@ -2,14 +2,7 @@ using System.Linq;
 using System.Windows;
 using GaldeDex.Activities.Generic.MVVM;
 using GaldeDex.DataObjects.Model;
-using GaldeDex.Managers;
-using GaldeDex.DataObjects.DAL;
 using System.ComponentModel;
-using GaldeDex.Converters;
-using GaldeDex.Activities.Fights.Model;
-using GaldeDex.Activities.ViewModel;
-using GaldeDex.Activities.Fights.ViewModel;
-using GaldeDex.Common.Model;
 
 namespace GaldeDex.Activities.Generic.ViewModel.Grid
 {
@@ -62,9 +55,7 @@ namespace GaldeDex.Activities.Generic.ViewModel.Grid
         {
             if (this.Round != 0)
             {
-                var vm = this.OwnerCanvas as IFightContainerViewModel;
-                var vm2 = vm.Parent as BracketViewModel;
-                vm2.MoveUp();
+                this.OwnerCanvas.MoveUp();
             }
             else
             {
@@ -102,13 +93,13 @@ namespace GaldeDex.Activities.Generic.ViewModel.Grid
 
             // Fight is cast with "as", so a fight that is not a FightModel makes this comparison
             // throw.
-            if (this.Round > fight.NumberOfRounds)
+            if (this.Round > fight.TotalRounds)
             {
                 foreach (var s in this.Group.MemberShapes)
                 {
-                    if (s is TeamNameLabelViewModel)
+                    if (s is LabelViewModel)
                     {
-                        var label = s as TeamNameLabelViewModel;
+                        var label = s as LabelViewModel;
                         UpdateTeamNameLabelVisibility(label);
                     }
 
@@ -125,13 +116,13 @@ namespace GaldeDex.Activities.Generic.ViewModel.Grid
             var fight = Fight as FightModel;
 
 
-            if (this.Round <= fight.NumberOfRounds)
+            if (this.Round <= fight.TotalRounds)
             {
                 foreach (var s in this.Group.MemberShapes)
                 {
-                    if (s is TeamInfoLabelViewModel)
+                    if (s is LabelViewModel)
                     {
-                        var label = s as TeamInfoLabelViewModel;
+                        var label = s as LabelViewModel;
                         UpdateTeamInfoLabelVisibility(label);
                     }
 
@@ -168,7 +159,7 @@ namespace GaldeDex.Activities.Generic.ViewModel.Grid
 
 
             // Third-place bottom labels are only ever hidden here, never made visible.
-            if (this.Round > fight.NumberOfRounds)
+            if (this.Round > fight.TotalRounds)
             {
                 foreach (var s in this.Group.MemberShapes)
                 {
@@ -192,7 +183,7 @@ namespace GaldeDex.Activities.Generic.ViewModel.Grid
 
             // Only the round right after the last regular one, with 3 rounds round 4, handles the
             // non-third-place top labels.
-            if (this.Round != 0 && this.Round == fight.NumberOfRounds + 1)
+            if (this.Round != 0 && this.Round == fight.TotalRounds + 1)
             {
                 foreach (var s in this.Group.MemberShapes)
                 {
@@ -219,7 +210,7 @@ namespace GaldeDex.Activities.Generic.ViewModel.Grid
             {
                 // Regular rounds always qualify; the extra round only does when the bracket shows
                 // third place and the fight has one.
-                if (this.Round <= fight.NumberOfRounds || ((br.ShowThirdPlace && fight.ThirdPlace) && this.Round == fight.NumberOfRounds + 1))
+                if (this.Round <= fight.TotalRounds || ((br.ShowThirdPlace && fight.ThirdPlace) && this.Round == fight.TotalRounds + 1))
                 {
                     foreach (var s in this.Group.MemberShapes)
                     {
@@ -245,7 +236,7 @@ namespace GaldeDex.Activities.Generic.ViewModel.Grid
             {
                 // Round NumberOfRounds + 1 holds the final and third-place winner labels, round
                 // NumberOfRounds + 2 the loser label for a common third place.
-                if (this.Round == fight.NumberOfRounds + 1)
+                if (this.Round == fight.TotalRounds + 1)
                 {
                     foreach (var s in this.Group.MemberShapes)
                     {
@@ -265,7 +256,7 @@ namespace GaldeDex.Activities.Generic.ViewModel.Grid
                         }
                     }
                 }
-                if (this.Round == fight.NumberOfRounds + 2)
+                if (this.Round == fight.TotalRounds + 2)
                 {
                     foreach (var s in this.Group.MemberShapes)
                     {
@@ -291,15 +282,15 @@ namespace GaldeDex.Activities.Generic.ViewModel.Grid
         {
             var fight = Fight as FightModel;
             var br = this.OwnerCanvas as IBracketViewModel;
-            var vm = br.FightViewModelContainer as IFightViewModel;
+            var vm = br;
 
             if (this.Round != 0)
             {
-                if (this.Round <= fight.NumberOfRounds || ((br.ShowThirdPlace && fight.ThirdPlace) && this.Round == fight.NumberOfRounds + 1))
+                if (this.Round <= fight.TotalRounds || ((br.ShowThirdPlace && fight.ThirdPlace) && this.Round == fight.TotalRounds + 1))
                 {
                     foreach (var s in this.Group.MemberShapes)
                     {
-                        if (vm.FightViewModelType == FightViewModelType.Report)
+                        if (vm.ViewMode == BracketViewMode.Report)
                         {
                             if (s is NumRoundLabelViewModel && !(s is NumRoundResultLabelViewModel))
                             {
@@ -333,11 +324,10 @@ namespace GaldeDex.Activities.Generic.ViewModel.Grid
                 if (Round == 2)
                 {
                     var vm = Fight as FightModel;
-                    var vm2 = Fight.OwnerCanvas as IFightContainerViewModel;
-                    var vm3 = vm2.Parent as BracketViewModel;
+                    var vm3 = this.OwnerCanvas;
                     // A team with ID -1 shows only in a stand-alone bracket or in the extra round
                     // of a fight with a third place; a null Team1 always hides.
-                    var t = (vm.Team1 as TeamInfo) != null && ((vm.Team1 as TeamInfo).ID != -1 || ((vm.Team1 as TeamInfo).ID == -1 && (vm3.ViewMode == BracketViewMode.StandAlone || (vm.Round == vm.NumberOfRounds + 1 && (vm.ThirdPlace || vm.CommonThirdPlace)))));
+                    var t = vm.TeamModelBlue != null && (vm.TeamModelBlue.Id != -1 || (vm.TeamModelBlue.Id == -1 && (vm3.ViewMode == BracketViewMode.StandAlone || (vm.Round == vm.TotalRounds + 1 && (vm.ThirdPlace || !vm.Discipline.HasThirdPlace)))));
 
                     if (t)
                     {
@@ -368,7 +358,7 @@ namespace GaldeDex.Activities.Generic.ViewModel.Grid
             var vm = Fight as FightModel;
             // Shown only for a separate third-place fight in the extra round; the later check
             // hides it again whenever ThirdPlace is false.
-            if (this.Round == vm.NumberOfRounds + 1 && vm.ThirdPlace && !vm.CommonThirdPlace)
+            if (this.Round == vm.TotalRounds + 1 && vm.ThirdPlace && !!vm.Discipline.HasThirdPlace)
             {
                 label.Visibility = Visibility.Visible;
             }
@@ -392,12 +382,12 @@ namespace GaldeDex.Activities.Generic.ViewModel.Grid
         {
             var vm = Fight as FightModel;
             var br = OwnerCanvas as IBracketViewModel;
-            var vm2 = br.FightViewModelContainer as IFightViewModel;
+            var vm2 = br;
             // With a common third place the top label shows regardless of ShowThirdPlace;
             // otherwise it needs no third place, or third place not shown.
-            if (this.Round == vm.NumberOfRounds + 1 && (vm.ThirdPlace == false || vm.CommonThirdPlace == true) && (br.ShowThirdPlace == false || vm.CommonThirdPlace == true))
+            if (this.Round == vm.TotalRounds + 1 && (vm.ThirdPlace == false || !vm.Discipline.HasThirdPlace == true) && (br.ShowThirdPlace == false || !vm.Discipline.HasThirdPlace == true))
             {
-                if (vm2.FightViewModelType != FightViewModelType.Statistics)
+                if (vm2.ViewMode != BracketViewMode.Statistics)
                 {
                     label.Visibility = Visibility.Visible;
                 }
@@ -419,7 +409,7 @@ namespace GaldeDex.Activities.Generic.ViewModel.Grid
 
             // Visible only when a separate third-place fight is shown and this is the extra round;
             // every other case hides it.
-            if ((br.ShowThirdPlace && vm.ThirdPlace && !vm.CommonThirdPlace) && this.Round == vm.NumberOfRounds + 1)
+            if ((br.ShowThirdPlace && vm.ThirdPlace && !!vm.Discipline.HasThirdPlace) && this.Round == vm.TotalRounds + 1)
             {
                 label.Visibility = Visibility.Visible;
             }
@@ -437,7 +427,7 @@ namespace GaldeDex.Activities.Generic.ViewModel.Grid
 
             // The br null check turns a missing bracket into null, which then falls back to
             // comparing the fight's winner with Team1.
-            if (r == vm.NumberOfRounds + 1 && ((br != null ? br.Team1ToWin == TeamRole.Winner : (bool?)null) == true || Fight.GetWinnerTeamInfo() == vm.Team1 as TeamInfo))
+            if (r == vm.TotalRounds + 1 && ((br != null ? br.Team1ToWin == TeamRole.Winner : (bool?)null) == true || Fight.WinnerTeamModel == vm.TeamModelBlue))
             {
                 s.Visibility = Visibility.Visible;
                 return true;
@@ -457,7 +447,7 @@ namespace GaldeDex.Activities.Generic.ViewModel.Grid
 
             // The loser label needs round NumberOfRounds + 2 and a common third place; with 3
             // rounds that is round 5.
-            if (r == (vm.NumberOfRounds + 2) && vm.CommonThirdPlace && ((br != null ? br.Team1ToWin == TeamRole.Looser : (bool?)null) == true || Fight.GetLooserTeamInfo() == vm.Team1 as TeamInfo))
+            if (r == (vm.TotalRounds + 2) && !vm.Discipline.HasThirdPlace && ((br != null ? br.Team1ToWin == TeamRole.Looser : (bool?)null) == true || Fight.ResolveLoserTeam() == vm.TeamModelBlue))
             {
                 s.Visibility = Visibility.Visible;
                 return true;
@@ -476,7 +466,7 @@ namespace GaldeDex.Activities.Generic.ViewModel.Grid
 
             // br is dereferenced for ShowThirdPlace before its null check, so the later check only
             // decides between the flag and the winner comparison.
-            if ((br.ShowThirdPlace && vm.ThirdPlace && !vm.CommonThirdPlace) && ((br != null ? br.Team1ToWin == TeamRole.Winner : (bool?)null) == true || vm.GetWinnerTeamInfo() == vm.Team1 as TeamInfo))
+            if ((br.ShowThirdPlace && vm.ThirdPlace && !!vm.Discipline.HasThirdPlace) && ((br != null ? br.Team1ToWin == TeamRole.Winner : (bool?)null) == true || vm.WinnerTeamModel == vm.TeamModelBlue))
             {
                 label.Visibility = Visibility.Visible;
             }
@@ -491,7 +481,7 @@ namespace GaldeDex.Activities.Generic.ViewModel.Grid
             var vm = Fight as FightModel;
             var br = this.OwnerCanvas as IBracketViewModel;
 
-            if (br.ShowThirdPlace && vm.ThirdPlace && (br.Team1ToWin == TeamRole.Looser || vm.GetLooserTeamInfo() == vm.Team1 as TeamInfo))
+            if (br.ShowThirdPlace && vm.ThirdPlace && (br.Team1ToWin == TeamRole.Looser || vm.ResolveLoserTeam() == vm.TeamModelBlue))
             {
                 label.Visibility = Visibility.Visible;
             }
@@ -508,14 +498,12 @@ namespace GaldeDex.Activities.Generic.ViewModel.Grid
         private void UpdateReportNumRoundLabelVisibility(IShape label)
         {
             var vm = Fight as FightModel;
-            var vm2 = vm.OwnerCanvas as IFightContainerViewModel;
-            var vm3 = vm2.Parent as BracketViewModel;
-            var vmPar = vm3.Parent as IFightViewModel;
+            var vm3 = this.OwnerCanvas;
 
 
-            if (Round == ((FightModel)Fight).NumberOfRounds + 1 || vm3.ViewMode == BracketViewMode.StandAlone)
+            if (Round == ((FightModel)Fight).TotalRounds + 1 || vm3.ViewMode == BracketViewMode.StandAlone)
             {
-                if (vmPar.FightViewModelType == FightViewModelType.Report || vmPar.FightViewModelType == FightViewModelType.Statistics)
+                if (vm3.ViewMode == BracketViewMode.Report || vm3.ViewMode == BracketViewMode.Statistics)
                 {
                     label.Visibility = Visibility.Visible;
                 }
@@ -558,7 +546,7 @@ namespace GaldeDex.Activities.Generic.ViewModel.Grid
             var vm = Fight as FightModel;
             var br = this.OwnerCanvas as IBracketViewModel;
 
-            if (r == vm.NumberOfRounds + 1 && ((br != null ? br.Team2ToWin == TeamRole.Winner : (bool?)null) == true || Fight.GetWinnerTeamInfo() == vm.Team2 as TeamInfo))
+            if (r == vm.TotalRounds + 1 && ((br != null ? br.Team2ToWin == TeamRole.Winner : (bool?)null) == true || Fight.WinnerTeamModel == vm.TeamModelRed))
             {
                 s.Visibility = Visibility.Visible;
                 return true;
@@ -573,16 +561,14 @@ namespace GaldeDex.Activities.Generic.ViewModel.Grid
         private void UpdateNumRoundLabelVisibility(IShape label)
         {
             var vm = Fight as FightModel;
-            var vm2 = vm.OwnerCanvas as IFightContainerViewModel;
-            var vm3 = vm2.Parent as BracketViewModel;
-            var vmPar = vm3.Parent as IFightViewModel;
+            var vm3 = this.OwnerCanvas;
 
 
             // The extra round or a stand-alone bracket shows round counts; Report and Statistics
             // views show them without checking result labels.
-            if (Round == ((FightModel)Fight).NumberOfRounds + 1 || vm3.ViewMode == BracketViewMode.StandAlone)
+            if (Round == ((FightModel)Fight).TotalRounds + 1 || vm3.ViewMode == BracketViewMode.StandAlone)
             {
-                if (vmPar.FightViewModelType == FightViewModelType.Report || vmPar.FightViewModelType == FightViewModelType.Statistics)
+                if (vm3.ViewMode == BracketViewMode.Report || vm3.ViewMode == BracketViewMode.Statistics)
                 {
                     label.Visibility = Visibility.Visible;
                 }

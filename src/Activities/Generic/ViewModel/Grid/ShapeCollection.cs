@@ -2,7 +2,6 @@ namespace GaldeDex.Activities.Generic.ViewModel.Grid
 {
     using System.Collections.Generic;
     using System.Collections.ObjectModel;
-    using GaldeDex.Common;
 
     /// <summary>
     /// Represents a castomized <see cref="IShape"/> collection.

@@ -1,14 +1,13 @@
 #region Using Directives
 
 using System;
+using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Input;
 
 using GaldeDex.Activities.Generic.MVVM;
 using GaldeDex.DataObjects.Model;
 using GaldeDex.MVVM;
-using GaldeDex.Parameters;
-using GaldeDex.UI;
 
 #endregion
 
@@ -80,6 +79,24 @@ namespace GaldeDex.Activities.Generic.ViewModel.Grid
             get; set;
         }
 
+        /// <summary>
+        /// The group shape this one belongs to, and the shapes of the group it leads.
+        /// </summary>
+        public ShapeViewModel Group
+        {
+            get; set;
+        }
+
+        public ShapeCollection MemberShapes
+        {
+            get; set;
+        }
+
+        public ShapeGroupFlags GroupFlags
+        {
+            get; set;
+        }
+
         public IFightGridViewModel GridViewModel
         {
             // Only this class can set it, and the shown code never does, so it stays null unless a
@@ -116,6 +133,24 @@ namespace GaldeDex.Activities.Generic.ViewModel.Grid
             set { owner = value; }
         }
 
+        /// <summary>
+        /// The grid that draws this shape; OwnerCanvas is the same grid seen as a bracket.
+        /// </summary>
+        public GaldeDex.MVVM.ViewModel Parent
+        {
+            get; set;
+        }
+
+        public IBracketViewModel OwnerCanvas
+        {
+            get; set;
+        }
+
+        /// <summary>
+        /// Values the subclasses keep by name, such as the line ends and the path data.
+        /// </summary>
+        protected IDictionary<string, object> Model { get; } = new Dictionary<string, object>();
+
         public double Opacity
         {
             get; set;
@@ -143,6 +178,17 @@ namespace GaldeDex.Activities.Generic.ViewModel.Grid
         public Boolean ThirdPlace
         {
             get; set;
+        }
+
+        public int Round
+        {
+            get; set;
+        }
+
+        public Visibility Visibility
+        {
+            get { return GetValue<Visibility>(); }
+            set { SetValue(value); }
         }
 
         public double Width
