@@ -23,6 +23,55 @@ namespace GaldeDex.Activities.FightTeam.Model
 		{
 		}
 
+		private void Init()
+		{
+		}
+
+		protected override void InternalInitialize()
+		{
+		}
+
+		public void Detach()
+		{
+			IsDetached = true;
+		}
+
+		void GaldeDex.Model.IAssignable<CompetitionAttributeModel>.Assign(CompetitionAttributeModel model)
+		{
+			CourtCount = model.CourtCount;
+			DayCount = model.DayCount;
+			FightBreak = model.FightBreak;
+			InvertColors = model.InvertColors;
+			NumberingType = model.NumberingType;
+			RoundBreak = model.RoundBreak;
+			RoundCount = model.RoundCount;
+			RoundDuration = model.RoundDuration;
+			ThirdPlace = model.ThirdPlace;
+			OnPropertyChanged(CourtCountPropertyNameInternal);
+			OnPropertyChanged(DayCountPropertyNameInternal);
+			OnPropertyChanged(InvertColorsPropertyNameInternal);
+		}
+
+		object GaldeDex.Data.IDataTransferObject.GetFieldValue(string fieldName)
+		{
+			return _dtoFactory.GetFieldValue(this, fieldName);
+		}
+
+		void GaldeDex.Data.IDataTransferObject.SetFieldValue(string fieldName, object value)
+		{
+			_dtoFactory.SetFieldValue(this, fieldName, value);
+		}
+
+		string System.ComponentModel.IDataErrorInfo.Error
+		{
+			get { return null; }
+		}
+
+		string System.ComponentModel.IDataErrorInfo.this[string columnName]
+		{
+			get { return null; }
+		}
+
 		[System.Runtime.Serialization.DataMember]
 		[GaldeDex.Data.DataField("courts")]
 		public int CourtCount
