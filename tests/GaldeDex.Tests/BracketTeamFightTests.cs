@@ -52,5 +52,27 @@ namespace GaldeDex.Tests
             Assert.True(final.NodeArray[1][0].IsBlue && final.NodeArray[1][0].IsLeft && final.NodeArray[1][1].IsRed && final.NodeArray[1][1].IsRight);
             Assert.False(grid.HasErrors);
         }
+    
+        [Fact]
+        public void ByesLeaveTheirSlotsEmptyAndThirdPlaceSitsUnderTheFinal()
+        {
+            // Six teams: teams 1 and 2 enter the semi-finals directly, the others fight first.
+            var first = new FightModel { Round = 1, Denominator = 4, IsActive = true, TeamModelBlue = Team(3), TeamModelRed = Team(4) };
+            var second = new FightModel { Round = 1, Denominator = 4, IsActive = true, TeamModelBlue = Team(5), TeamModelRed = Team(6) };
+            var semi1 = new FightModel { Round = 2, Denominator = 2, IsActive = true, TeamModelBlue = Team(1), FightModelRed = first };
+            var semi2 = new FightModel { Round = 2, Denominator = 2, IsActive = true, TeamModelBlue = Team(2), FightModelRed = second };
+            var final = new FightModel { Round = 3, Denominator = 1, IsActive = true, FightModelBlue = semi1, FightModelRed = semi2 };
+            var third = new FightModel { Round = 3, Denominator = 1, IsActive = true, ThirdPlace = true };
+            var grid = new FightTeamGridViewModel { Fights = new List<IFightModel> { third, first, semi1, second, final, semi2 } };
+
+            Assert.Same(final, ((FightGridNode)grid.FightViewModel).Fight);
+            Assert.Equal(6, grid.FightViewModel.Count);
+            Assert.Equal(new[] { 3, 7 }, grid.FightViewModel.NodeArray[2].Select(n => n.YIndex));
+            Assert.Equal(new[] { 1, 1 }, grid.FightViewModel.NodeArray[2].Select(n => ((GridNode)n).X));
+            Assert.True(grid.ShowThirdPlace);
+            var thirdNode = (GridNode)grid.ThirdPlaceViewModel;
+            Assert.Equal(3, thirdNode.X);
+            Assert.Equal(6, thirdNode.Y);
+        }
     }
 }
