@@ -74,5 +74,20 @@ namespace GaldeDex.Tests
             Assert.Equal(3, thirdNode.X);
             Assert.Equal(6, thirdNode.Y);
         }
+    
+        [Fact]
+        public void EditedTeamIsWrittenBackOnApply()
+        {
+            var original = Team(1);
+            var edited = ((GaldeDex.DataObjects.ICloneable<ITeamModel<TeamAttributeModel, SportsmanAttributeModel>>)original).Clone();
+            edited.Name = "Renamed";
+            var dialog = new EditTeamViewModel { Team = edited };
+            ((DevExpress.Mvvm.ISupportParameter)dialog).Parameter = original;
+
+            dialog.ApplyCommand.Execute(null);
+
+            Assert.Equal("Renamed", original.Name);
+            Assert.True(dialog.IsModified);
+        }
     }
 }

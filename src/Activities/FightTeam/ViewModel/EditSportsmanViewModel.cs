@@ -31,13 +31,16 @@ namespace GaldeDex.Activities.FightTeam.ViewModel
             }
         }
 
+		private bool readOnly;
+		private ISportsmanModel<SportsmanAttributeModel> sportsman;
+
 		private string OriginalTitle { get; set; }
 
-		public SingleActivityViewModel ParentViewModel
+		public GaldeDex.MVVM.ViewModel ParentViewModel
 		{
 			get
 			{
-				return (SingleActivityViewModel)DocumentOwnerViewModel;
+				return (GaldeDex.MVVM.ViewModel)DocumentOwnerViewModel;
 			}
 		}
 
@@ -97,8 +100,8 @@ namespace GaldeDex.Activities.FightTeam.ViewModel
 
 			switch (e.PropertyName)
 			{
-				case "FamilyName":
-				case "Name":
+				case "Surname":
+				case "Firstname":
 					BuildTitle();
 					break;
 			}
@@ -109,9 +112,9 @@ namespace GaldeDex.Activities.FightTeam.ViewModel
 			string newTitle;
 			// Without a family name the title falls back to the one captured in
 			// InternalInitialize.
-			if (Sportsman != null && Sportsman.FamilyName != null)
+			if (Sportsman != null && Sportsman.Surname != null)
 			{
-				newTitle = $"{Sportsman.FamilyName} {Sportsman.Name}";
+				newTitle = $"{Sportsman.Surname} {Sportsman.Firstname}";
 			}
 			else
 			{
@@ -134,6 +137,15 @@ namespace GaldeDex.Activities.FightTeam.ViewModel
 			{
 				throw;
 			}
+		}
+
+		/// <summary>
+		/// Writes the edited sportsman back to the one the dialog was opened for (its Parameter).
+		/// </summary>
+		protected override void Apply()
+		{
+			((GaldeDex.Model.IAssignable<ISportsmanModel<SportsmanAttributeModel>>)Parameter).Assign(Sportsman);
+			IsModified = true;
 		}
 
 		protected override void InternalInitialize()

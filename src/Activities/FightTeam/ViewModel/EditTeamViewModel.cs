@@ -1,4 +1,5 @@
 using System.ComponentModel;
+using System.Linq;
 using System.Data.SQLite;
 using System.Windows;
 using System.Windows.Data;
@@ -32,13 +33,18 @@ namespace GaldeDex.Activities.FightTeam.ViewModel
             }
         }
 
+		private bool readOnly;
+		private ITeamModel<TeamAttributeModel, SportsmanAttributeModel> team;
+		private AnyBindingProxy<IDisciplineModel> weightItemProxy;
+		private ListCollectionView weight_itemsView;
+
 		private string OriginalTitle { get; set; }
 
-		public SingleActivityViewModel ParentViewModel
+		public GaldeDex.MVVM.ViewModel ParentViewModel
 		{
 			get
 			{
-				return (SingleActivityViewModel)DocumentOwnerViewModel;
+				return (GaldeDex.MVVM.ViewModel)DocumentOwnerViewModel;
 			}
 		}
 
@@ -65,7 +71,11 @@ namespace GaldeDex.Activities.FightTeam.ViewModel
             {
                 if (weightItemProxy != value)
                 {
+                    if (weightItemProxy != null)
+                        weightItemProxy.PropertyChanged -= SportDisciplineItemProxy_PropertyChanged;
                     weightItemProxy = value;
+                    if (weightItemProxy != null)
+                        weightItemProxy.PropertyChanged += SportDisciplineItemProxy_PropertyChanged;
                     RaisePropertyChanged();
                 }
             }
@@ -109,8 +119,8 @@ namespace GaldeDex.Activities.FightTeam.ViewModel
 		{
 			try
 			{
-				// Only SportsmanDisciplineItemViewModel entries pass the filter.
-				return obj is SportsmanDisciplineItemViewModel;
+				// Only discipline entries pass the filter.
+				return obj is IDisciplineModel;
 			}
 			catch
 			{
@@ -137,40 +147,27 @@ namespace GaldeDex.Activities.FightTeam.ViewModel
 		{
 			switch (e.PropertyName)
 			{
-				case "SelectedItem":
+				case "Data":
 					{
-						// An item that is not a DisciplineItemModel clears the discipline id and
-						// name but leaves the rule, prefix and age category as they were.
-						var disciplineItem = SportDisciplineItemProxy.SelectedItem as DisciplineItemModel;
+						// The chosen discipline becomes the team's discipline entry; no choice clears
+						// the entry's discipline.
+						var disciplineItem = SportDisciplineItemProxy.Data;
+						var teamDiscipline = Team.TeamDisciplines.FirstOrDefault();
 						if (disciplineItem != null)
 						{
-							Team.SportDisciplineId = disciplineItem.DisciplineId;
-							Team.SportDisciplineName = disciplineItem.Name;
-							Team.RuleSetId = disciplineItem.RuleId;
-							Team.RuleSetName = disciplineItem.Rule;
-
-							Team.SportDisciplinePrefix = disciplineItem.Prefix;
-							Team.AgecatName = disciplineItem.Agecat;
+							if (teamDiscipline == null)
+							{
+								teamDiscipline = new TeamDisciplineModel { TeamModel = Team, TeamId = Team.Id };
+								Team.TeamDisciplines.Add(teamDiscipline);
+							}
+							teamDiscipline.Discipline = disciplineItem;
+							teamDiscipline.DisciplineId = disciplineItem.Id;
 						}
-						else
+						else if (teamDiscipline != null)
 						{
-							Team.SportDisciplineId = null;
-							Team.SportDisciplineName = null;
+							teamDiscipline.Discipline = null;
+							teamDiscipline.DisciplineId = null;
 						}
-						
-						Team.SportDisciplineItemId = disciplineItem?.Id;
-						Team.SportWeightName = disciplineItem?.Weight;
-
-                        // The name is extended with the discrimination weight and then the weight,
-                        // so "Forms" can become "Forms A 54".
-                        if (Team.SportDisciminationWeightName != null)
-                        { 
-                            Team.SportDisciplineName += ' ' + Team.SportDisciminationWeightName; 
-                        }
-                        if (Team.SportWeightName != null)
-                        {
-                            Team.SportDisciplineName += ' ' + Team.SportWeightName;
-                        }
 					}
 					break;
 			}
@@ -216,6 +213,15 @@ namespace GaldeDex.Activities.FightTeam.ViewModel
 			{
 				throw;
 			}
+		}
+
+		/// <summary>
+		/// Writes the edited team back to the one the dialog was opened for (its Parameter).
+		/// </summary>
+		protected override void Apply()
+		{
+			((GaldeDex.Model.IAssignable<ITeamModel<TeamAttributeModel, SportsmanAttributeModel>>)Parameter).Assign(Team);
+			IsModified = true;
 		}
 
 		protected override void InternalInitialize()
