@@ -7,6 +7,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using GaldeDex.Data.Functions;
 using GaldeDex.DataObjects.Model;
 using GaldeDex.Model;
@@ -129,7 +130,7 @@ namespace GaldeDex.Data
 
         #region Свойства
 
-        internal System.Data.Common.DbConnection Connection {
+        internal SQLiteConnection Connection {
             get { return this._conn; }
         }
         internal bool IsOpened {
@@ -149,6 +150,13 @@ namespace GaldeDex.Data
         /// </summary>
         internal string TableName {
             get { return "_ATTRIBUTE_NAME"; }
+        }
+
+        /// <summary>
+        /// The ADO.NET provider of the connection ("System.Data.SQLite").
+        /// </summary>
+        internal string ProviderName {
+            get { return this._conn.GetType().Namespace; }
         }
 
         internal long LastInsertRowId {
@@ -473,11 +481,28 @@ namespace GaldeDex.Data
             return BitConverter.ToInt64(Guid.NewGuid().ToByteArray(), 0);
         }
 
+        /// <summary>
+        /// The values go in order to the ? placeholders, or to the named ones (@name) in the order
+        /// they first appear; values beyond the placeholders are left out.
+        /// </summary>
         private static SQLiteCommand Bind(SQLiteCommand command, object[] values) {
             command.Parameters.Clear();
-            foreach(var value in values)
-                command.Parameters.Add(new SQLiteParameter { Value = value ?? DBNull.Value });
+            var names = Regex.Matches(command.CommandText, @"[@:$]\w+").Cast<Match>().Select(m => m.Value).Distinct().ToList();
+            for(int i = 0; i < values.Length; i++)
+                command.Parameters.Add(new SQLiteParameter { ParameterName = i < names.Count ? names[i] : null, Value = values[i] ?? DBNull.Value });
             return command;
+        }
+
+        internal DataTable Select(string sql, params object[] values) {
+            using(var command = Bind(this.CreateCommand(sql), values))
+                return this.Select(command);
+        }
+
+        /// <summary>
+        /// The rows of the command with the values bound, to be read one by one.
+        /// </summary>
+        internal DataTableReader Select(SQLiteCommand command, params object[] values) {
+            return this.Select(Bind(command, values)).CreateDataReader();
         }
 
         internal void Fill(SQLiteDataAdapter adapter, DataTable table) {
@@ -606,12 +631,51 @@ namespace GaldeDex.Data
             return ReadModels<ActivityModel, IActivityModel>(this.Select("SELECT * FROM [Activity] WHERE [competition_id] = @competitionId", new SQLiteParameter("@competitionId", competitionId)));
         }
 
+        /// <summary>
+        /// The document's competition (its one Competition row), or null in a new database.
+        /// </summary>
+        internal ICompetitionModel GetCompetitionModel() {
+            return ReadModels<CompetitionModel, ICompetitionModel>(this.Select("SELECT * FROM [Competition] ORDER BY [id] LIMIT 1")).FirstOrDefault();
+        }
+
+        internal void UpdateOrInsertCompetition(ICompetitionModel model) {
+            model.Id = UpdateOrInsert("Competition", model, model.Id);
+        }
+
+        internal void UpdateOrInsertActivity(IActivityModel model) {
+            model.Id = UpdateOrInsert("Activity", model, model.Id);
+        }
+
+        /// <summary>
+        /// Writes every [DataField] of the model but the id to its row: a new row when id is null.
+        /// Returns the row's id.
+        /// </summary>
+        private long UpdateOrInsert(string tableName, object model, long? id) {
+            var fields = model.GetType().GetProperties(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)
+                .SelectMany(p => p.GetCustomAttributes<DataFieldAttribute>(false).Select(a => new { Column = a.FieldName, Property = p }))
+                .Where(f => f.Column != "id").ToList();
+            var parameters = fields.Select(f => new SQLiteParameter("@" + f.Column, f.Property.GetValue(model) ?? DBNull.Value)).ToList();
+            parameters.Add(new SQLiteParameter("@id", (object)id ?? DBNull.Value));
+            if(id == null) {
+                this.ExecuteNonQuery(String.Format("INSERT INTO [{0}] ({1}) VALUES ({2})", tableName,
+                    String.Join(", ", fields.Select(f => "[" + f.Column + "]")), String.Join(", ", fields.Select(f => "@" + f.Column))), parameters.ToArray());
+                return this.LastInsertRowId;
+            }
+            this.ExecuteNonQuery(String.Format("UPDATE [{0}] SET {1} WHERE [id] = @id", tableName,
+                String.Join(", ", fields.Select(f => "[" + f.Column + "] = @" + f.Column))), parameters.ToArray());
+            return id.Value;
+        }
+
         internal List<IFightModel> GetFightModels(long activity_id) {
             return ReadModels<FightModel, IFightModel>(this.SelectFightForActivity(activity_id));
         }
 
         internal List<ITeamModel> GetTeamModels(long activity_id) {
             return ReadModels<TeamModel, ITeamModel>(this.SelectTeamForActivity(activity_id));
+        }
+
+        internal List<ITeamDisciplineModel> GetTeamDisciplineModels(long activity_id) {
+            return ReadModels<TeamDisciplineModel, ITeamDisciplineModel>(this.SelectTeamDisciplinesForActivity(activity_id));
         }
 
         internal List<ISportsmanModel> GetSportsmanModels(long activity_id) {
