@@ -9,14 +9,11 @@ namespace GaldeDex.Activities.FightTeam.ViewModel {
     using System.Windows.Input;
 
     using DevExpress.Mvvm;
+    using DevExpress.Mvvm.Native;
 
     using GaldeDex.Activities.Generic.Model;
-    using GaldeDex.Activities.Generic.Resources;
     using GaldeDex.Activities.Generic.ViewModel;
     using GaldeDex.Activities.ViewModel;
-    using GaldeDex.Application.ApplicationCore.Commands;
-    using GaldeDex.Application.Commands.Messaging;
-    using GaldeDex.Common.Configuration;
     using GaldeDex.Data;
     using GaldeDex.DataObjects.Model;
 
@@ -27,6 +24,7 @@ namespace GaldeDex.Activities.FightTeam.ViewModel {
     using GaldeDex.MVVM;
     using GaldeDex.Activities.Generic.MVVM;
     using GaldeDex.Data.Model;
+    using GaldeDex.Properties;
 
     public sealed class ResultsViewModel : SubDocumentViewModel, ISubDocumentViewModel<FightTeamActivityViewModel>, IResultsViewModel, IDisciplineViewModel {
 
@@ -288,7 +286,7 @@ namespace GaldeDex.Activities.FightTeam.ViewModel {
 
                         public FightTeamActivityViewModel ParentViewModel {
                             get {
-                                return GetParentViewModel<FightTeamActivityViewModel>();
+                                return ParentUntil<FightTeamActivityViewModel>();
                             }
                         }
                         #endregion
@@ -440,8 +438,12 @@ namespace GaldeDex.Activities.FightTeam.ViewModel {
 
         #region Methods
 
+        /// <summary>
+        /// The team of the row is shown in the team dialog, read only.
+        /// </summary>
         private void MouseDoubleClick(object row) {
-            OnMouseDoubleClick();
+            if (row is IRankModel rank && rank.TeamModel is ITeamModel<TeamAttributeModel, SportsmanAttributeModel> team)
+                ParentViewModel.EditTeam(team, ref team, true);
         }
 
         public override void OnActivate() {
@@ -465,7 +467,7 @@ namespace GaldeDex.Activities.FightTeam.ViewModel {
             var result = false;
             var ageItem = obj as IAgeModel;
             if (ageItem != null) {
-                result = GroupAgeItem.Name == Names.AgeAll || ageItem.Code == GroupAgeItem.Code;
+                result = GroupAgeItem.Name == Resources.All || ageItem == GroupAgeItem;
             }
             return result;
         }
@@ -478,8 +480,8 @@ namespace GaldeDex.Activities.FightTeam.ViewModel {
             var result = false;
             var sexItem = obj as ISexModel;
             if (sexItem != null) {
-                result = GroupSexItem.Name == Names.SexAll || sexItem.Value == GroupSexItem.Value;
-                if (sexItem.Value == 2) {
+                result = GroupSexItem.Name == Resources.All || sexItem.Id == GroupSexItem.Id;
+                if (sexItem.Id == SexConvert.Man) {
                     IsVisibleM = result;
                 }
             }
@@ -493,8 +495,8 @@ namespace GaldeDex.Activities.FightTeam.ViewModel {
             var result = false;
             var sexItem = obj as ISexModel;
             if (sexItem != null) {
-                result = GroupSexItem.Name == Names.SexAll || sexItem.Value == GroupSexItem.Value;
-                if (sexItem.Value == 1) {
+                result = GroupSexItem.Name == Resources.All || sexItem.Id == GroupSexItem.Id;
+                if (sexItem.Id == SexConvert.Woman) {
                     IsVisibleF = result;
                 }
             }
@@ -502,15 +504,15 @@ namespace GaldeDex.Activities.FightTeam.ViewModel {
         }
 
         /// <summary>
-        /// It needs ActiveSportDisciplineItem to be set. Male disciplines (SexValue 2) also drive
+        /// It needs ActiveSportDisciplineItem to be set. Men's disciplines (Sex M) also drive
         /// IsVisibleM.
         /// </summary>
         private bool OnFilterSportDisciplineItemsM(object obj) {
             var result = false;
             var sportDisciplineItem = obj as IDisciplineModel;
             if (sportDisciplineItem != null) {
-                result = ActiveSportDisciplineItem.Name == Names.SportDisciplineAll || sportDisciplineItem.Code == ActiveSportDisciplineItem.Code;
-                if (sportDisciplineItem.SexValue == 2) {
+                result = ActiveSportDisciplineItem.Name == Resources.All || sportDisciplineItem == ActiveSportDisciplineItem;
+                if (sportDisciplineItem.Sex == SexConvert.Man) {
                     IsVisibleM = result;
 
                 }
@@ -519,14 +521,14 @@ namespace GaldeDex.Activities.FightTeam.ViewModel {
         }
 
         /// <summary>
-        /// Female disciplines (SexValue 1) drive IsVisibleF. The last one tested wins.
+        /// Women's disciplines (Sex F) drive IsVisibleF. The last one tested wins.
         /// </summary>
         private bool OnFilterSportDisciplineItemsF(object obj) {
             var result = false;
             var sportDisciplineItem = obj as IDisciplineModel;
             if (sportDisciplineItem != null) {
-                result = ActiveSportDisciplineItem.Name == Names.SportDisciplineAll || sportDisciplineItem.Code == ActiveSportDisciplineItem.Code;
-                if (sportDisciplineItem.SexValue == 1) {
+                result = ActiveSportDisciplineItem.Name == Resources.All || sportDisciplineItem == ActiveSportDisciplineItem;
+                if (sportDisciplineItem.Sex == SexConvert.Woman) {
                     IsVisibleF = result;
                 }
             }
@@ -553,25 +555,11 @@ namespace GaldeDex.Activities.FightTeam.ViewModel {
         /// rebuilt.
         /// </summary>
         private void ClickSex(ISexModel item) {
-            Messenger.Default.Send(new FocusMessageCommand(FocusMessages.FocusResultsView));
             GroupSexItem = item;
         }
 
         private void ClickSportDiscipline(IDisciplineModel item) {
-            Messenger.Default.Send(new FocusMessageCommand(FocusMessages.FocusResultsView));
             ActiveSportDisciplineItem = item;
-        }
-
-        /// <summary>
-        /// The refresh is deferred by pushing the busy indicator. The caller must dispose the
-        /// returned object to pop it.
-        /// </summary>
-        private IDisposable DeferRefreshResults() {
-            return GetService<ISupportBusyIndicatorService>().BusyIndicator.Push();
-        }
-
-        internal string GetGroupingBy() {
-             return Parameters.GetAsString(TkdParameters.ResultsGroupingBy, ResultGrouping.Place.ToString());
         }
 
         protected override void InternalInitialize() {
@@ -591,14 +579,13 @@ namespace GaldeDex.Activities.FightTeam.ViewModel {
         /// is added first. ResetActiveGroup relies on that by taking FirstOrDefault.
         /// </summary>
         private void RefreshDisciplineItems() {
-            var fights = GetParentViewModel<FightTeamActivityViewModel>().GetFights();
+            var fights = ParentUntil<FightTeamActivityViewModel>().Fights;
 
-            IDisciplineModel allDisciplines = new DisciplineModel { Code = DisciplineModel.CodeNoNameValue, Name = Names.SportDisciplineAll, SexValue = SexModel.GenderNoNameValue };
+            IDisciplineModel allDisciplines = new DisciplineModel { Name = Resources.All };
             SportDisciplineItems.Add(allDisciplines);
-            // Disciplines with CodeNoNameValue are excluded because that code marks the "all"
-            // entry. Duplicates are removed with DisciplineModelComparer.
-            var disciplines = fights.Select(f => f.Discipline).Where(d => d.Code != DisciplineModel.CodeNoNameValue).Distinct(new DisciplineModelComparer());
-            disciplines.Output(sd => SportDisciplineItems.Add(sd));
+            // Each discipline with fights once.
+            var disciplines = fights.Select(f => f.Discipline).Where(d => d != null).Distinct();
+            disciplines.ForEach(sd => SportDisciplineItems.Add(sd));
             // Setting the active item refreshes results, because the setter calls RefreshResults
             // on change.
             ActiveSportDisciplineItem = allDisciplines;
@@ -606,146 +593,41 @@ namespace GaldeDex.Activities.FightTeam.ViewModel {
         }
 
         private void RefreshResults() {
-            // Rebuilds Results from scratch on every filter change. The collection is cleared and
-            // refilled, not replaced, so bindings to Results keep working.
-            DoBusyZip(false, () => {
-                // Grouping by place is the default when the parameter is not set. Only in this
-                // mode are combined entries and defeated teams added.
-                var resultsGrouping = ((ResultGrouping.Place.ToString() == GetGroupingBy()));
-
-                var results = new ObservableCollection<IRankModel>();
-                var points = GetPoints();
-                foreach (var point in points) {                    
-                    // Only the first point of each place makes a rank. For example, points with
-                    // places 1, 2, 3, 3 give three ranks, and the second place-3 point is reached
-                    // later through PointCollection.
-                    if (results.Count(r => r.PlaceInt == point.PlaceInt) == 0) {
-                        // Every rank gets the same points list as PointCollection. Later steps
-                        // look up a rank's points by PlaceInt in that list.
-                        var rankModel = new RankModel(point) {
-                            PointCollection = points,
-                            Name1 = point.Athlete1,
-                            Region1 = point.Region1,
-                            Name2 = point.Athlete2,
-                            Region2 = point.Region2
-                        };
-                        results.Add(rankModel);
-                    }
-                }
-
-                var rankList = new List<IRankModel>();
-                if (resultsGrouping) {
-                    foreach (var rank in results) {
-                        // These are all points that share this rank's place, not just the one the
-                        // rank was built from.
-                        var points0 = rank.PointCollection.Where(p => p.PlaceInt == rank.PlaceInt).ToList();
-                        var combineAthleteHasPoints = false;
-                        foreach (var point in points0) {
-                            // Takes the points of the same fight that belong to a completed fight
-                            // whose athlete is combined for that medal color. The query is lazy,
-                            // so it runs again in the loop below.
-                            var combineAthletePoints =
-                                from p in ParentViewModel.GetPoints(point.FightKey) 
-                                let fight = ParentViewModel.GetFight(p.FightKey)
-                                where ParentViewModel.FightIsComplete(p.FightKey)
-                                where FightTeamActivityViewModel.AthleteIsCombined(ParentViewModel, fight, p.MedalColor)
-                                select p;
-                            // This is reassigned for each point of the place. After the loop it
-                            // holds the result for the last point only, and that result decides
-                            // whether defeated teams are added.
-                            combineAthleteHasPoints = combineAthletePoints.When();
-                            if (combineAthleteHasPoints) {
-                                foreach (var p in combineAthletePoints) {
-                                    // A combined point is matched by medal color alone. If none is
-                                    // found, it is added to the points list so later ranks can
-                                    // find it too.
-                                    var combinePoint = rank.PointCollection.FirstOrDefault(pp => pp.MedalColor == p.MedalColor);
-                                    if (combinePoint == null) {
-                                        rank.PointCollection.Add(p);
-                                        combinePoint = p;
-                                    }
-                                    var combineRank = new RankModel(combinePoint) {
-                                        Name1 = p.Athlete1,
-                                        Region1 = p.Region1,
-                                        Region2 = p.Region2,
-                                        Name2 = p.Athlete2,
-                                        IsCombine = point.PlaceInt == combinePoint.PlaceInt,
-                                        PointCollection = null
-                                    };
-                                    rankList.Add(combineRank);
-                                }
-                            }
-                        }
-                        // A place that produced combined entries gets no defeated-team rows, and
-                        // its plain rank is not added to rankList either.
-                        if (combineAthleteHasPoints) {
-                            continue;
-                        }
-                        // Defeated-team rows come from fights that are complete, were executed,
-                        // and have no loser set by GetLoser. The fight's sex and age codes must
-                        // also be outside the comma-separated exception lists. An empty parameter
-                        // is turned into an empty string before it is split.
-                        var ranksInDenominator = (
-                            from point in rank.PointCollection
-                            let fight = ParentViewModel.GetFight(point.FightKey)
-                            where point.PlaceInt == rank.PlaceInt
-                            where ParentViewModel.FightIsComplete(fight.Number)
-                            let notExecuteFight = FightTeamActivityViewModel.GetFightNotExecute(GetParentViewModel<FightTeamActivityViewModel>(), fight)
-                            where notExecuteFight == null
-                            let loser = GetLoser(fight)
-                            where loser == null
-                            where fight.Sex.Code.Intersect2(Parameters.GetAsString(TkdParameters.ExceptInSexCode).GetEmptyString().Split(',').Select(BasicExtension.ToInt)).None()
-                            where fight.Age.Code.Intersect2(Parameters.GetAsString(TkdParameters.ExceptInAgeCode).GetEmptyString().Split(',').Select(BasicExtension.ToInt)).None()
-                            let loserTeam = fight.Teams.Where(t => t.IsSelect == false).FirstOrDefault()
-                            where loserTeam != null
-                            select GetPoints(loserTeam)).Where();
-                        foreach (var points1 in ranksInDenominator) {
-                            // Each row is built from the first point of the defeated team's points
-                            // and keeps the whole list.
-                            var r = new RankModel(points1.FirstOrDefault()) { PointCollection = points1, IsDenominator = true };
-                            rankList.Add(r);
-                        }
-                    }
-                }
-                Results.Clear();
-                // In place-grouping mode, only rankList is shown. The discipline and age filters
-                // are not applied here.
-                if (resultsGrouping) {
-                    (from r in rankList
-                     orderby r.PlaceInt, r.Age.Index, r.Sex.Value, r.Weight.Value, r.Discipline.Code, r.FightInt descending, r.IsDenominator ascending
-                     select r).Each(r => Results.Add(r));
-
-                } else {
-                    (from r in results orderby r.PlaceInt, 
-                     r.Sex.Value,
-                     r.Age.Index, 
-                     r.Weight.Value,
-                     r.Discipline.Code
-                     where ActiveSportDisciplineItem.Code == DisciplineModel.CodeNoNameValue || r.Discipline.Code == ActiveSportDisciplineItem.Code
-                     where FitlerAge(ParentViewModel, r.Age)
-                     select r).Each(r => Results.Add(r));
-                }
-            });
+            // Rebuilds Results from the places and points the ranking gave the teams of the
+            // disciplines that pass the filters. The collection is cleared and refilled, not
+            // replaced, so bindings to Results keep working.
+            var parent = ParentViewModel;
+            if (parent == null || ActiveSportDisciplineItem == null || GroupSexItem == null)
+                return;
+            var ranks = from t in parent.Teams
+                        from td in t.TeamDisciplines
+                        let d = td.Discipline
+                        where td.PlaceFrom > 0 && d != null
+                        where ActiveSportDisciplineItem.Name == Resources.All || d == ActiveSportDisciplineItem
+                        where GroupSexItem.Name == Resources.All || d.Sex == GroupSexItem.Id
+                        where ActiveAgeItemModel == null || ActiveAgeItemModel == _allAges || d.AgeModel == ActiveAgeItemModel
+                        orderby td.PlaceFrom, d.Title
+                        select new RankModel { Discipline = d, TeamModel = t, PlaceFrom = td.PlaceFrom, PlaceTo = td.PlaceTo, Points = (int)td.Points };
+            Results.Clear();
+            foreach (var r in ranks)
+                Results.Add(r);
         }
 
         /// <summary>
-        /// Sex values are 2 for male, 1 for female and 0 for all. The filters below test for 2 and
-        /// 1. Items are appended, so repeated calls add duplicates.
+        /// Sex ids are M for men, F for women and none for all. The filters below test for M and
+        /// F. Items are appended, so repeated calls add duplicates.
         /// </summary>
         private void RefreshSexItems() {
-            var fights = GetParentViewModel<FightTeamActivityViewModel>().GetFights();
-
-            ISexModel sexM = new SexModel { Value = 2, Name = Names.SexMale };
-            ISexModel sexF = new SexModel { Value = 1, Name = Names.SexFemale };
-            ISexModel sexA = new SexModel { Value = 0, Name = Names.SexAll };
+            ISexModel sexM = new SexModel { Id = SexConvert.Man, Name = Resources.Men };
+            ISexModel sexF = new SexModel { Id = SexConvert.Woman, Name = Resources.Women };
+            ISexModel sexA = new SexModel { Name = Resources.All };
             SexItems.Add(sexM);
             SexItems.Add(sexF);
             SexItems.Add(sexA);
             // Selecting "all" triggers a refresh through the setter when the value changes.
             GroupSexItem = sexA;
             _allAges = new AgeModel {
-                Code = AgeModel.CodeNoNameValue,
-                Name = Names.AgeAll
+                Name = Resources.All
             };
 
             AgeItems.Add(_allAges);
@@ -758,7 +640,7 @@ namespace GaldeDex.Activities.FightTeam.ViewModel {
         private void ResetActiveGroup() {
             ActiveAgeItemModel = AgeItems.FirstOrDefault();
             ActiveSportDisciplineItem = SportDisciplineItems.FirstOrDefault();
-            GroupSexItem = SexItems.Where(s => s.Name == Names.SexAll).FirstOrDefault();
+            GroupSexItem = SexItems.Where(s => s.Name == Resources.All).FirstOrDefault();
         }
 
         /// <summary>
