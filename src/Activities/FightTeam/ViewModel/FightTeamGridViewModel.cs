@@ -15,7 +15,7 @@ namespace GaldeDex.Activities.FightTeam.ViewModel
         protected override LabelViewModel CreateTeamInfoBottomLabelViewModel()
         {
             // The grid hands each label its fight and the name of the team it shows.
-            return new LabelViewModel();
+            return new Grid.TeamInfoBottomLabelViewModel();
         }
 
         protected override LabelViewModel CreateTeamInfoTopLabelViewModel()

@@ -1,5 +1,6 @@
 using System;
 using GaldeDex.Activities.Generic.MVVM;
+using GaldeDex.Activities.Generic.ViewModel;
 using GaldeDex.Activities.Generic.ViewModel.Grid;
 using GaldeDex.DataObjects.Model;
 
@@ -18,7 +19,6 @@ namespace GaldeDex.Activities.FightTeam.ViewModel.Grid
 
         private void Init()
         {
-            this.PropertyChanged += this.OnPropertyChanged;
             // Routes property changes to resubscription helpers. Assigning ParentViewModel
             // re-reads the fight from the new parent.
             this.PropertyChanged += (sender, args) =>
@@ -36,7 +36,7 @@ namespace GaldeDex.Activities.FightTeam.ViewModel.Grid
         /// <summary>
         ///     Parent model
         /// </summary>
-        protected IFightGridViewModel ParentViewModel => this.RootParent as IFightGridViewModel;
+        protected IFightGridViewModel ParentViewModel => this.Parent as IFightGridViewModel;
 
         /// <summary>
         /// Holds the team whose PropertyChanged this label is subscribed to, so the handler can be
@@ -46,8 +46,8 @@ namespace GaldeDex.Activities.FightTeam.ViewModel.Grid
 
         private void Fight_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
-            if (e.PropertyName.Equals(nameof(IFightModel<ITeamModel>.Team1))
-                || e.PropertyName.Equals(nameof(IFightModel<ITeamModel>.Team2)))
+            if (e.PropertyName.Equals(nameof(IFightModel.TeamModelBlue))
+                || e.PropertyName.Equals(nameof(IFightModel.TeamModelRed)))
                 this.UpdateBottomInfo();
         }
 
@@ -76,7 +76,7 @@ namespace GaldeDex.Activities.FightTeam.ViewModel.Grid
         protected override void InternalInitialize()
         {
             if (this.ParentViewModel != null)
-                this.Fight = this.ParentViewModel.Fight;
+                this.Fight = (this.Node as FightGridNode)?.Fight;
         }
 
         private void UpdateBottomInfo()
@@ -92,11 +92,11 @@ namespace GaldeDex.Activities.FightTeam.ViewModel.Grid
                 return;
             }
 
-            // Index 0 shows Team2 and any other index shows Team1.
-            this.TeamModel = this.Index == 0 ? this.Fight.Team2 : this.Fight.Team1;
+            // Index 0 shows the red team and any other index the blue one.
+            this.TeamModel = this.Index == 0 ? this.Fight.TeamModelRed : this.Fight.TeamModelBlue;
             // Missing team or discipline yields empty strings, never null.
             this.Text = this.TeamModel?.Name ?? "";
-            this.Header = this.TeamModel?.Discipline?.Name ?? "";
+            this.Header = this.Fight.Discipline?.Name ?? "";
         }
     }
 }

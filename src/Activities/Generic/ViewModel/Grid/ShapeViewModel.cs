@@ -76,7 +76,8 @@ namespace GaldeDex.Activities.Generic.ViewModel.Grid
 
         public IFightModel Fight
         {
-            get; set;
+            get { return GetValue<IFightModel>(); }
+            set { SetValue(value); }
         }
 
         /// <summary>
@@ -264,8 +265,8 @@ namespace GaldeDex.Activities.Generic.ViewModel.Grid
         #region Methods
 
         /// <summary>
-        /// Hook for subclasses. The base does nothing and the Fight setter never calls it, so a
-        /// caller must invoke it after changing Fight.
+        /// Hook for subclasses. The base does nothing and the Fight setter never calls it; a
+        /// subclass calls it when the Fight property reports its change.
         /// </summary>
         protected virtual void OnFightChanged(IFightModel oldFight)
         {
