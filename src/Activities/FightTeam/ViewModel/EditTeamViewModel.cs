@@ -40,11 +40,11 @@ namespace GaldeDex.Activities.FightTeam.ViewModel
 
 		private string OriginalTitle { get; set; }
 
-		public GaldeDex.MVVM.ViewModel ParentViewModel
+		public SingleActivityViewModel ParentViewModel
 		{
 			get
 			{
-				return (GaldeDex.MVVM.ViewModel)DocumentOwnerViewModel;
+				return (SingleActivityViewModel)DocumentOwnerViewModel;
 			}
 		}
 
