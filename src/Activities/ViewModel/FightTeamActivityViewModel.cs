@@ -122,8 +122,25 @@ namespace GaldeDex.Activities.ViewModel
 		{
 			doc.DocumentElement.CreateAttribute<int>("courts", Attributes.CourtCount);
 			doc.DocumentElement.CreateAttribute<int>("days", Attributes.DayCount);
-			doc.DocumentElement.CreateAttribute<int?>("rounds", Attributes.RoundCount);
-			doc.DocumentElement.CreateAttribute<int?>("round_duration", Attributes.RoundDuration);
+			doc.DocumentElement.CreateAttribute<int>("rounds", Attributes.RoundCount);
+			doc.DocumentElement.CreateAttribute<int>("round_duration", Attributes.RoundDuration);
+		}
+
+		/// <summary>
+		/// Reports are grouped by the activity's kind.
+		/// </summary>
+		protected override string GetGroupingBy()
+		{
+			return Activity?.ActivityString.Value;
+		}
+
+		/// <summary>
+		/// The teams show in the results; there is no sub-document of their own.
+		/// </summary>
+		protected override void ShowTeams()
+		{
+			if (ResultsViewModel != null)
+				ActivateViewModel(ResultsViewModel);
 		}
 
 		protected override void OnRefresh()
