@@ -8,6 +8,7 @@ using GaldeDex.Activities.FightTeam.Model;
 using GaldeDex.Activities.FightTeam.ViewModel;
 using GaldeDex.Activities.Generic.MVVM;
 using GaldeDex.Activities.Generic.ViewModel;
+using GaldeDex.Data;
 using GaldeDex.DataObjects;
 using GaldeDex.DataObjects.Model;
 using GaldeDex.Helpers;
@@ -50,7 +51,20 @@ namespace GaldeDex.Activities.ViewModel
 		public CompetitionAttributeModel Attributes
 		{
 			get { return GetProperty(() => Attributes); }
-			set { SetProperty(() => Attributes, value); }
+			set { SetProperty(() => Attributes, value, OnAttributesChanged); }
+		}
+
+		private void OnAttributesChanged(CompetitionAttributeModel oldAttributes)
+		{
+			if (oldAttributes != null)
+				oldAttributes.Modified -= Attributes_Modified;
+			if (Attributes != null)
+				Attributes.Modified += Attributes_Modified;
+		}
+
+		private void Attributes_Modified(object sender, EventArgs e)
+		{
+			RaiseModified();
 		}
 
 		/// <summary>
@@ -143,14 +157,37 @@ namespace GaldeDex.Activities.ViewModel
 				ActivateViewModel(ResultsViewModel);
 		}
 
+		/// <summary>
+		/// The teams' entries in the disciplines are read before the fights: the ranking writes to
+		/// them.
+		/// </summary>
 		protected override void OnRefresh()
 		{
+			var teamDisciplines = Document.DB.GetTeamDisciplineModels(Activity.Id.Value);
+			foreach (var team in Teams)
+			{
+				team.TeamDisciplines.Assign(teamDisciplines.Where(td => td.TeamId == team.Id));
+				foreach (var td in team.TeamDisciplines)
+				{
+					td.TeamModel = team;
+					td.Discipline = SportDisciplineItems.FirstOrDefault(d => d.Id == td.DisciplineId);
+				}
+			}
 			LoadFights();
 		}
 
+		/// <summary>
+		/// The fights are written, and the places and points the ranking gave the teams.
+		/// </summary>
 		protected override void OnSave()
 		{
 			SaveFights();
+			var db = Document.DB;
+			using (var table = db.SelectTeamDisciplinesForActivity(Activity.Id.Value))
+			{
+				table.TableName = "TeamDiscipline";
+				AssignUtils.Assign(db, "id", table, Teams.SelectMany(t => t.TeamDisciplines).ToList(), teamDisciplines => teamDisciplines);
+			}
 		}
 
 		#endregion

@@ -1,4 +1,5 @@
 using DevExpress.Mvvm;
+using DevExpress.Mvvm.Native;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -227,6 +228,27 @@ namespace GaldeDex.Activities.Generic.ViewModel
 				errorsAction(errorItems);
 
 			return false;
+		}
+
+		/// <summary>
+		/// Calls the action with the entries of each discipline that has any.
+		/// </summary>
+		private void EnumerateAllDisciplines(Action<IEnumerable<ITeamDisciplineModel>, IDisciplineModel> action)
+		{
+			foreach (var discipline in SportDisciplineItems)
+			{
+				var teamDisciplines = Teams.SelectMany(t => t.TeamDisciplines).Where(td => td.Discipline == discipline).ToList();
+				if (teamDisciplines.Any())
+					action(teamDisciplines, discipline);
+			}
+		}
+
+		/// <summary>
+		/// The draw of a discipline is done when every entrant has a lot.
+		/// </summary>
+		private static bool CheckSortition(IEnumerable<ITeamDisciplineModel> teamDisciplines)
+		{
+			return teamDisciplines.All(td => td.Lot.HasValue);
 		}
 
 		protected override void ClearCollections()
