@@ -262,13 +262,14 @@ namespace GaldeDex.Model
 
 		/// <summary>
 		/// Gives this instance its own temp folder named by a fresh Guid, so two open documents do
-		/// not share files. The lock file from the constructor stays open.
+		/// not share files. The lock file of the shared folder is let go for the folder's own.
 		/// </summary>
 		public void Initialize()
 		{
 			InternalDir = Path.Combine( Path.GetTempPath( ), Guid.NewGuid( ).ToString( "N" ) );
 			Directory.CreateDirectory( InternalDir );
 			InternalName = InternalDir.Replace( Path.DirectorySeparatorChar, '_' );
+			LockFile?.Dispose( );
 			LockFile = File.OpenWrite( Path.Combine( InternalDir, defaultLockFileName ) );
 			// A document read from its file gets its database extracted into its own folder.
 			if( IsNew == false && File.Exists( FilePath ) )

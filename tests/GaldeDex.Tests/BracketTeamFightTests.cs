@@ -1,66 +1,229 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using DevExpress.Mvvm;
 using GaldeDex.Activities.FightTeam.ViewModel;
 using GaldeDex.Activities.Generic.Model;
+using GaldeDex.Activities.Generic.MVVM;
 using GaldeDex.Activities.Generic.ViewModel;
-using GaldeDex.Activities.Generic.ViewModel.Grid;
+using GaldeDex.Activities.ViewModel;
+using GaldeDex.Data;
 using GaldeDex.DataObjects.Model;
+using GaldeDex.Model;
+using GaldeDex.Services;
+using GaldeDex.ViewModel;
 using Xunit;
 
 namespace GaldeDex.Tests
 {
-    public class BracketTeamFightTests
+    /// <summary>
+    /// The team fight activity (team kerugi) as ActivityService creates it for a competition
+    /// document, on a database the test fills: eight teams in "юноши" with a full bracket of four
+    /// quarter-finals, two semi-finals and a final; two teams in "девушки" with one fight. The
+    /// bracket drawn from a discipline's fights; the views' named services answered by the test.
+    /// </summary>
+    public class BracketTeamFightTests : IClassFixture<BracketTeamFightTests.Competition>
     {
-        static TeamModel<TeamAttributeModel, SportsmanAttributeModel> Team(long id)
+        /// <summary>
+        /// One competition document for the class: a new document takes the lock file of the
+        /// shared temp folder, which a document made before it may hold until it is collected.
+        /// </summary>
+        public class Competition : IDisposable
         {
-            return new TeamModel<TeamAttributeModel, SportsmanAttributeModel> { Id = id, Num = id.ToString(), Name = "Team " + id, IsTeam = true, IsActive = true };
+            public readonly DocumentViewModel Document = new DocumentViewModel();
+
+            public Competition()
+            {
+                for (var attempt = 0; Document.DocumentFile == null; attempt++)
+                {
+                    try
+                    {
+                        Document.DocumentFile = new DocumentFileModel();
+                    }
+                    catch (IOException) when (attempt < 50)
+                    {
+                        GC.Collect();
+                        GC.WaitForPendingFinalizers();
+                        System.Threading.Thread.Sleep(100);
+                    }
+                }
+                Document.Initialize(new InvokeWithAnimationEventArgs());
+            }
+
+            public void Dispose()
+            {
+                Document.DB.Dispose();
+            }
         }
 
-        /// <summary>
-        /// A bracket of fights: each fight of the first round takes two teams, each later fight the
-        /// winners of two fights of the round before.
-        /// </summary>
-        static List<IFightModel> Bracket(int teams)
+        class Dialog : IWindowService
         {
-            var fights = new List<IFightModel>();
-            var round = new List<IFightModel>();
-            for (var i = 0; i < teams; i += 2)
-                round.Add(new FightModel { Round = 1, Denominator = teams / 2, IsActive = true, TeamModelBlue = Team(i + 1), TeamModelRed = Team(i + 2) });
-            fights.AddRange(round);
-            for (var r = 2; round.Count > 1; r++)
+            public Action<object> OnShow = viewModel => { };
+
+            public void Show(object viewModel, object parameter, object parentViewModel)
             {
-                round = Enumerable.Range(0, round.Count / 2).Select(i => (IFightModel)new FightModel { Round = r, Denominator = round.Count / 4 == 0 ? 1 : round.Count / 4, IsActive = true, FightModelBlue = round[2 * i], FightModelRed = round[2 * i + 1] }).ToList();
-                fights.AddRange(round);
+                OnShow(viewModel);
             }
-            return fights;
+        }
+
+        const ulong TeamKerugi = 0x10006;
+
+        static BracketTeamFightTests()
+        {
+            ServiceContainer.Default.RegisterService(LogService.ServiceName, new LogService());
+            ServiceContainer.Default.RegisterService(new ActivityService());
+        }
+
+        readonly DocumentViewModel _document;
+        readonly Dictionary<string, Dialog> _dialogs = new[] { "editTeamDialog", "editFightDialog" }.ToDictionary(n => n, n => new Dialog());
+        readonly SQLiteDB _db;
+        readonly long _activityId;
+        // every test has its own activity, and its rows take ids from _id + 1
+        readonly long _id;
+
+        public BracketTeamFightTests(Competition competition)
+        {
+            _document = competition.Document;
+            _db = _document.DB;
+            _db.QuietOpen(out _);
+            _activityId = _db.CreateActivity(_document.Competition.Id.Value, "Командные кёруги", TeamKerugi, 1);
+            _id = _activityId * 100;
+            _db.Insert("INSERT INTO [Discipline] ([id], [activity_id], [name], [sex_id]) VALUES (?, ?, 'юноши', 'M'), (?, ?, 'девушки', 'F')", _id + 1, _activityId, _id + 2, _activityId);
+            for (var team = 1; team <= 10; team++)
+            {
+                _db.Insert("INSERT INTO [Team] ([id], [num], [name], [is_team], [is_active]) VALUES (?, ?, ?, 1, 1)", _id + team, team.ToString(), "Команда " + team);
+                _db.Insert("INSERT INTO [team_activity] ([activity_id], [team_id]) VALUES (?, ?)", _activityId, _id + team);
+                _db.Insert("INSERT INTO [TeamDiscipline] ([team_id], [discipline_id], [lot]) VALUES (?, ?, ?)", _id + team, _id + (team <= 8 ? 1 : 2), team);
+            }
+            // quarter-finals 1-4 of teams 1-8, semi-finals 5 and 6 of their winners (teams 1, 3, 5
+            // and 7 as the fights sheet has them), final 7 of teams 3 and 5
+            for (var fight = 1; fight <= 4; fight++)
+                Fight(fight, 1, 2 * fight - 1, 2 * fight, null, null, 1, 4);
+            Fight(5, 1, 1, 3, 1, 2, 2, 2);
+            Fight(6, 1, 5, 7, 3, 4, 2, 2);
+            Fight(7, 1, 3, 5, 5, 6, 3, 1);
+            Fight(8, 2, 9, 10, null, null, 1, 1);
+        }
+
+        void Fight(long id, long discipline, long? blue, long? red, long? fightBlue, long? fightRed, int round, int denominator) =>
+            _db.Insert("INSERT INTO [Fight] ([id], [activity_id], [sport_discipline_id], [teamblue], [teamred], [fightblue], [fightred], [absenceblue], [absencered], [day], [court], [round], [rounds], [denominator], [numround], [num], [thirdplace], [is_done], [is_active]) " +
+                "VALUES (?, ?, ?, ?, ?, ?, ?, 0, 0, 1, 0, ?, 3, ?, 1, ?, 0, 0, 1)", _id + id, _activityId, _id + discipline, _id + blue, _id + red, _id + fightBlue, _id + fightRed, round, denominator, id.ToString());
+
+        /// <summary>
+        /// The activity as the document opens it: ActivityService makes it for its kind, the
+        /// document is its parent, and its view's services are the test's.
+        /// </summary>
+        FightTeamActivityViewModel Open()
+        {
+            var model = _db.GetActivityModels(_document.Competition.Id).Single(a => a.Id == _activityId);
+            var activity = (FightTeamActivityViewModel)ServiceContainer.Default.GetService<IActivityService>().CreateActivityViewModel(model);
+            ((ISupportParentViewModel)activity).ParentViewModel = _document;
+            var services = ((ISupportServices)activity).ServiceContainer;
+            foreach (var dialog in _dialogs)
+                services.RegisterService(dialog.Key, dialog.Value);
+            activity.Initialize(new InvokeWithAnimationEventArgs());
+            return activity;
+        }
+
+        IFightModel Fight(FightTeamActivityViewModel activity, long id) => activity.Fights.Single(f => f.Id == _id + id);
+
+        ITeamDisciplineModel Entry(FightTeamActivityViewModel activity, long team) => activity.Teams.Single(t => t.Id == _id + team).TeamDisciplines.Single();
+
+        /// <summary>
+        /// The winner as the fight dialog sets it: the team with the higher score.
+        /// </summary>
+        static void Win(IFightModel fight, bool blue)
+        {
+            fight.ScoreBlue = blue ? 5 : 1;
+            fight.ScoreRed = blue ? 1 : 5;
+            fight.WinnerTeamModel = blue ? fight.TeamModelBlue : fight.TeamModelRed;
+            fight.IsDone = true;
         }
 
         [Fact]
-        public void BracketOfEightTeamsPlacesEachFightByItsRound()
+        public void BracketOfADisciplineOfEightTeamsPlacesEachFightByItsRound()
         {
-            var fights = Bracket(8);
-            var grid = new FightTeamGridViewModel { Fights = fights };
+            var activity = Open();
 
-            var final = grid.FightViewModel;
+            activity.GridDiscipline = Fight(activity, 7).Discipline;
+
+            var final = activity.GridViewModel.FightViewModel;
+            Assert.Same(Fight(activity, 7), ((FightGridNode)final).Fight);
             Assert.Equal(8, final.Count);
             Assert.Equal(new[] { 1, 2, 4 }, final.NodeArray.Select(l => l.Length));
             Assert.Equal(new[] { 1, 3, 5, 7 }, final.NodeArray[2].Select(n => n.YIndex));
             Assert.Equal(new[] { 2, 6 }, final.NodeArray[1].Select(n => n.YIndex));
             Assert.Equal(4, final.YIndex);
-            Assert.All(final.NodeArray[2], n => Assert.Equal(1, n.Round));
-            Assert.Equal(new[] { 1, 2, 3 }, final.NodeArray.Select(l => ((GridNode)l[0]).X).Reverse());
+            Assert.Equal(new[] { 3, 2, 1 }, final.NodeArray.Select(l => l[0].Round));
+            Assert.Equal(new[] { 3, 2, 1 }, final.NodeArray.Select(l => ((GridNode)l[0]).X));
             Assert.True(final.NodeArray[1][0].IsBlue && final.NodeArray[1][0].IsLeft && final.NodeArray[1][1].IsRed && final.NodeArray[1][1].IsRight);
-            Assert.False(grid.HasErrors);
+            Assert.False(activity.GridViewModel.HasErrors);
         }
-    
+
+        [Fact]
+        public void TeamFightResultsRankTheTeamsAndAreSavedWithTheirPlaces()
+        {
+            var activity = Open();
+
+            for (var fight = 1; fight <= 4; fight++)
+                Win(Fight(activity, fight), true);
+            Win(Fight(activity, 5), false);
+            Win(Fight(activity, 6), true);
+            Win(Fight(activity, 7), true);
+
+            // team 3 won the final, team 5 lost it, the semi-final losers share third place
+            Assert.Equal(1, Entry(activity, 3).PlaceFrom);
+            Assert.Equal(2, Entry(activity, 5).PlaceFrom);
+            Assert.Equal(new[] { 3, 3 }, new[] { Entry(activity, 1).PlaceFrom, Entry(activity, 7).PlaceFrom });
+            Assert.Equal(0, Entry(activity, 9).PlaceFrom);
+
+            activity.Save();
+            var reopened = Open();
+            Assert.Equal(1, Entry(reopened, 3).PlaceFrom);
+            Assert.Equal(new[] { 3, 3 }, new[] { Entry(reopened, 7).PlaceFrom, Entry(reopened, 7).PlaceTo });
+            Assert.Same(Fight(reopened, 2).TeamModelBlue, Fight(reopened, 7).WinnerTeamModel);
+        }
+
+        [Fact]
+        public void TeamResultsAreShownByDiscipline()
+        {
+            var activity = Open();
+            Win(Fight(activity, 8), false);
+            Win(Fight(activity, 1), true);
+            var results = new ResultsViewModel();
+            ((ISupportParentViewModel)results).ParentViewModel = activity;
+
+            results.Refresh();
+            Assert.Equal(new long?[] { _id + 10, _id + 9 }, results.Results.Where(r => r.Discipline.Id == _id + 2).Select(r => r.TeamModel.Id));
+
+            results.ClickSportDisciplineCommand.Execute(Fight(activity, 1).Discipline);
+            Assert.Equal(new[] { "5-8" }, results.Results.Select(r => r.Place));
+            Assert.Equal(_id + 2, results.Results.Single().TeamModel.Id);
+        }
+
+        [Fact]
+        public void EditedTeamIsWrittenBackOnApply()
+        {
+            var activity = Open();
+            var original = activity.Teams.Single(t => t.Id == _id + 1);
+            var edited = ((GaldeDex.DataObjects.ICloneable<ITeamModel<TeamAttributeModel, SportsmanAttributeModel>>)original).Clone();
+            edited.Name = "Тигры";
+            _dialogs["editTeamDialog"].OnShow = viewModel => ((EditTeamViewModel)viewModel).ApplyCommand.Execute(null);
+
+            Assert.True(activity.EditTeam(edited, ref original, false));
+
+            Assert.Equal("Тигры", activity.Teams.Single(t => t.Id == _id + 1).Name);
+        }
+
         [Fact]
         public void ByesLeaveTheirSlotsEmptyAndThirdPlaceSitsUnderTheFinal()
         {
             // Six teams: teams 1 and 2 enter the semi-finals directly, the others fight first.
-            var first = new FightModel { Round = 1, Denominator = 4, IsActive = true, TeamModelBlue = Team(3), TeamModelRed = Team(4) };
-            var second = new FightModel { Round = 1, Denominator = 4, IsActive = true, TeamModelBlue = Team(5), TeamModelRed = Team(6) };
-            var semi1 = new FightModel { Round = 2, Denominator = 2, IsActive = true, TeamModelBlue = Team(1), FightModelRed = first };
-            var semi2 = new FightModel { Round = 2, Denominator = 2, IsActive = true, TeamModelBlue = Team(2), FightModelRed = second };
+            var first = new FightModel { Round = 1, Denominator = 4, IsActive = true, TeamModelBlue = new TeamModel { Id = 3 }, TeamModelRed = new TeamModel { Id = 4 } };
+            var second = new FightModel { Round = 1, Denominator = 4, IsActive = true, TeamModelBlue = new TeamModel { Id = 5 }, TeamModelRed = new TeamModel { Id = 6 } };
+            var semi1 = new FightModel { Round = 2, Denominator = 2, IsActive = true, TeamModelBlue = new TeamModel { Id = 1 }, FightModelRed = first };
+            var semi2 = new FightModel { Round = 2, Denominator = 2, IsActive = true, TeamModelBlue = new TeamModel { Id = 2 }, FightModelRed = second };
             var final = new FightModel { Round = 3, Denominator = 1, IsActive = true, FightModelBlue = semi1, FightModelRed = semi2 };
             var third = new FightModel { Round = 3, Denominator = 1, IsActive = true, ThirdPlace = true };
             var grid = new FightTeamGridViewModel { Fights = new List<IFightModel> { third, first, semi1, second, final, semi2 } };
@@ -73,21 +236,6 @@ namespace GaldeDex.Tests
             var thirdNode = (GridNode)grid.ThirdPlaceViewModel;
             Assert.Equal(3, thirdNode.X);
             Assert.Equal(6, thirdNode.Y);
-        }
-    
-        [Fact]
-        public void EditedTeamIsWrittenBackOnApply()
-        {
-            var original = Team(1);
-            var edited = ((GaldeDex.DataObjects.ICloneable<ITeamModel<TeamAttributeModel, SportsmanAttributeModel>>)original).Clone();
-            edited.Name = "Renamed";
-            var dialog = new EditTeamViewModel { Team = edited };
-            ((DevExpress.Mvvm.ISupportParameter)dialog).Parameter = original;
-
-            dialog.ApplyCommand.Execute(null);
-
-            Assert.Equal("Renamed", original.Name);
-            Assert.True(dialog.IsModified);
         }
     }
 }

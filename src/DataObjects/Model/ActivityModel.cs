@@ -252,6 +252,9 @@ namespace GaldeDex.DataObjects.Model
             {
                 #region Тело метода
 
+                // The activity string (sport, kind and its points table) follows the type.
+                if (_activityString == null && _type != 0)
+                    ActivityString = (ActivityString)_type;
                 return _activityString;
 
                 #endregion
