@@ -1,14 +1,13 @@
 #region Using Directives
 
 using System;
+using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Input;
 
 using GaldeDex.Activities.Generic.MVVM;
 using GaldeDex.DataObjects.Model;
 using GaldeDex.MVVM;
-using GaldeDex.Parameters;
-using GaldeDex.UI;
 
 #endregion
 
@@ -77,6 +76,25 @@ namespace GaldeDex.Activities.Generic.ViewModel.Grid
 
         public IFightModel Fight
         {
+            get { return GetValue<IFightModel>(); }
+            set { SetValue(value); }
+        }
+
+        /// <summary>
+        /// The group shape this one belongs to, and the shapes of the group it leads.
+        /// </summary>
+        public ShapeViewModel Group
+        {
+            get; set;
+        }
+
+        public ShapeCollection MemberShapes
+        {
+            get; set;
+        }
+
+        public ShapeGroupFlags GroupFlags
+        {
             get; set;
         }
 
@@ -116,6 +134,24 @@ namespace GaldeDex.Activities.Generic.ViewModel.Grid
             set { owner = value; }
         }
 
+        /// <summary>
+        /// The grid that draws this shape; OwnerCanvas is the same grid seen as a bracket.
+        /// </summary>
+        public GaldeDex.MVVM.ViewModel Parent
+        {
+            get; set;
+        }
+
+        public IBracketViewModel OwnerCanvas
+        {
+            get; set;
+        }
+
+        /// <summary>
+        /// Values the subclasses keep by name, such as the line ends and the path data.
+        /// </summary>
+        protected IDictionary<string, object> Model { get; } = new Dictionary<string, object>();
+
         public double Opacity
         {
             get; set;
@@ -143,6 +179,17 @@ namespace GaldeDex.Activities.Generic.ViewModel.Grid
         public Boolean ThirdPlace
         {
             get; set;
+        }
+
+        public int Round
+        {
+            get; set;
+        }
+
+        public Visibility Visibility
+        {
+            get { return GetValue<Visibility>(); }
+            set { SetValue(value); }
         }
 
         public double Width
@@ -218,8 +265,8 @@ namespace GaldeDex.Activities.Generic.ViewModel.Grid
         #region Methods
 
         /// <summary>
-        /// Hook for subclasses. The base does nothing and the Fight setter never calls it, so a
-        /// caller must invoke it after changing Fight.
+        /// Hook for subclasses. The base does nothing and the Fight setter never calls it; a
+        /// subclass calls it when the Fight property reports its change.
         /// </summary>
         protected virtual void OnFightChanged(IFightModel oldFight)
         {
