@@ -120,9 +120,10 @@ namespace GaldeDex.Model
 			DataBaseName = defaultDataBaseName;
 			FileName = OriginalName;
 			FilePath = OriginalName;
-			// Opens the lock file in the shared temp folder, which is made if it does not exist yet.
+			// Opens the lock file in the shared temp folder, which is made if it does not exist yet;
+			// every new document holds it until it gets its own folder, so it is shared.
 			Directory.CreateDirectory(InternalDir);
-			LockFile = File.OpenWrite(Path.Combine(InternalDir, defaultLockFileName));
+			LockFile = new FileStream(Path.Combine(InternalDir, defaultLockFileName), FileMode.OpenOrCreate, FileAccess.Write, FileShare.ReadWrite);
 			OriginalAppVersion = String.Empty;
 			IsInitialized = false;
 			IsNew = true;
@@ -263,7 +264,7 @@ namespace GaldeDex.Model
 
 		/// <summary>
 		/// Gives this instance its own temp folder named by a fresh Guid, so two open documents do
-		/// not share files. The lock file from the constructor stays open.
+		/// not share files. The lock file of the shared folder is let go for the folder's own.
 		/// </summary>
 		public void Initialize()
 		{
@@ -272,7 +273,6 @@ namespace GaldeDex.Model
 			// A document read from its file keeps the folder its zip holds the database in.
 			if( IsNew == true )
 				InternalName = InternalDir.Replace( Path.DirectorySeparatorChar, '_' );
-			// The lock in the shared temp folder is given up for the one in the own folder.
 			LockFile?.Dispose( );
 			LockFile = File.OpenWrite( Path.Combine( InternalDir, defaultLockFileName ) );
 			// A document read from its file gets its database extracted into its own folder.

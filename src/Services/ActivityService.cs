@@ -34,6 +34,8 @@ namespace GaldeDex.Services
         {
             Tuple.Create("taekwondo.kerugi", typeof(Activities.ViewModel.FightActivityViewModel)),
             Tuple.Create("taekwondo.matsogi", typeof(Activities.ViewModel.FightActivityViewModel)),
+            Tuple.Create("taekwondo.team.kerugi", typeof(Activities.ViewModel.FightTeamActivityViewModel)),
+            Tuple.Create("taekwondo.team.matsogi", typeof(Activities.ViewModel.FightTeamActivityViewModel)),
             Tuple.Create("taekwondo.hyeong", typeof(Activities.ViewModel.AttemptActivityViewModel)),
             Tuple.Create("taekwondo.special_technique", typeof(Activities.ViewModel.AttemptActivityViewModel)),
             Tuple.Create("taekwondo.power_breaking", typeof(Activities.ViewModel.AttemptActivityViewModel)),

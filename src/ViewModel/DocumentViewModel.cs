@@ -22,7 +22,7 @@ namespace GaldeDex.ViewModel
     public sealed partial class DocumentViewModel : AvalonDocumentViewModel, ICompetitionDocumentContent
     {
         private SQLiteDB _db;
-        private DeferredAction _refreshCompetition;
+        private IDeferrable _refreshCompetition;
         private ICompetitionModel _competition;
         private CompetitionType _competitionLevel;
         private IActivityDocumentContent _currentActivity;
@@ -573,7 +573,11 @@ namespace GaldeDex.ViewModel
         /// </summary>
         public override void OnDestroy()
         {
-            // The database is disposed before the document's temporary files are deleted.
+            // The activities let go of the services first; the database is disposed before the
+            // document's temporary files are deleted.
+            if(Activities != null)
+                foreach(var activity in Activities)
+                    activity.OnDestroy();
             DB.Dispose();
             DocumentFile.Release();
         }

@@ -33,6 +33,25 @@ namespace GaldeDex.Activities.ViewModel
 		{
 		}
 
+		/// <summary>
+		/// The activity's pages (the competition, the draw, the attempts) are made once its
+		/// document is its parent, so they find their services; the first refresh fills them.
+		/// </summary>
+		protected override void InternalInitialize(InvokeWithAnimationEventArgs args)
+		{
+			CompetitionViewModel = new CompetitionViewModel();
+			SortitionViewModel = new SortitionViewModel();
+			AttemptsViewModel = new AttemptsViewModel();
+			foreach (var vm in new[] { CompetitionViewModel, SortitionViewModel, AttemptsViewModel })
+			{
+				GaldeDex.MVVM.ViewModelExtensions.SetParentViewModel((ISupportParentViewModel)vm, this);
+				vm.Initialize();
+				ViewModels.Add(vm);
+			}
+
+			base.InternalInitialize(args);
+		}
+
 		#endregion
 
 		#region CompetitionViewModel
@@ -84,11 +103,11 @@ namespace GaldeDex.Activities.ViewModel
 		#region IsErrorSport
 
 		/// <summary>
-		/// Export and import are allowed when the base checks pass.
+		/// The attempt activities export their data for the site and import request files.
 		/// </summary>
 		protected override bool CanExportDataSite()
 		{
-			return base.CanExportDataSite();
+			return true;
 		}
 
 		#endregion
@@ -108,7 +127,7 @@ namespace GaldeDex.Activities.ViewModel
 
 		protected override bool CanImportFile()
 		{
-			return base.CanImportFile();
+			return true;
 		}
 
 		#endregion
