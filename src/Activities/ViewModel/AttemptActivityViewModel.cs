@@ -34,35 +34,47 @@ namespace GaldeDex.Activities.ViewModel
 		}
 
 		/// <summary>
-		/// The activity's pages (the competition, the draw, the attempts) are made once its
-		/// document is its parent, so they find their services; the first refresh fills them.
+		/// A page (the competition, the draw, the attempts) is made when its view first asks for
+		/// it: it becomes a page of this activity, which then refreshes it with the others.
 		/// </summary>
-		protected override void InternalInitialize(InvokeWithAnimationEventArgs args)
+		private ISubDocumentViewModel Page(ref ISubDocumentViewModel page, Func<ISubDocumentViewModel> create)
 		{
-			CompetitionViewModel = new CompetitionViewModel();
-			SortitionViewModel = new SortitionViewModel();
-			AttemptsViewModel = new AttemptsViewModel();
-			foreach (var vm in new[] { CompetitionViewModel, SortitionViewModel, AttemptsViewModel })
+			if (page == null)
 			{
-				GaldeDex.MVVM.ViewModelExtensions.SetParentViewModel((ISupportParentViewModel)vm, this);
-				vm.Initialize();
-				ViewModels.Add(vm);
+				page = create();
+				GaldeDex.MVVM.ViewModelExtensions.SetParentViewModel((ISupportParentViewModel)page, this);
+				page.Initialize();
+				ViewModels.Add(page);
+				page.Refresh();
 			}
-
-			base.InternalInitialize(args);
+			return page;
 		}
 
 		#endregion
 
 		#region CompetitionViewModel
 
-		public ISubDocumentViewModel CompetitionViewModel { get; set; }
+		private ISubDocumentViewModel _competitionViewModel, _sortitionViewModel, _attemptsViewModel;
+
+		public ISubDocumentViewModel CompetitionViewModel
+		{
+			get { return Page(ref _competitionViewModel, () => new CompetitionViewModel()); }
+			set { _competitionViewModel = value; }
+		}
 
 		public ISubDocumentViewModel SportsmansViewModel { get; set; }
 
-		public ISubDocumentViewModel SortitionViewModel { get; set; }
+		public ISubDocumentViewModel SortitionViewModel
+		{
+			get { return Page(ref _sortitionViewModel, () => new SortitionViewModel()); }
+			set { _sortitionViewModel = value; }
+		}
 
-		public ISubDocumentViewModel AttemptsViewModel { get; set; }
+		public ISubDocumentViewModel AttemptsViewModel
+		{
+			get { return Page(ref _attemptsViewModel, () => new AttemptsViewModel()); }
+			set { _attemptsViewModel = value; }
+		}
 
 		public ISubDocumentViewModel ResultsViewModel { get; set; }
 
