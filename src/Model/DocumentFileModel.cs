@@ -264,7 +264,7 @@ namespace GaldeDex.Model
 
 		/// <summary>
 		/// Gives this instance its own temp folder named by a fresh Guid, so two open documents do
-		/// not share files. The lock file of the shared folder is let go for the folder's own.
+		/// not share files. The lock file from the constructor stays open.
 		/// </summary>
 		public void Initialize()
 		{
@@ -273,6 +273,7 @@ namespace GaldeDex.Model
 			// A document read from its file keeps the folder its zip holds the database in.
 			if( IsNew == true )
 				InternalName = InternalDir.Replace( Path.DirectorySeparatorChar, '_' );
+			// The lock in the shared temp folder is given up for the one in the own folder.
 			LockFile?.Dispose( );
 			LockFile = File.OpenWrite( Path.Combine( InternalDir, defaultLockFileName ) );
 			// A document read from its file gets its database extracted into its own folder.
