@@ -373,7 +373,7 @@ namespace GaldeDex.Tests
         }
 
         [Fact]
-        public void ResultsOfADisciplineListItsRankingInPlaceOrder()
+        public void ResultsOfTheWomensDisciplinesListTheirRankingInPlaceOrder()
         {
             var activity = Open();
             Points(activity);
@@ -382,7 +382,7 @@ namespace GaldeDex.Tests
             var results = new Activities.Fight.ViewModel.ResultsViewModel();
             results.SetParentViewModel(activity);
 
-            results.ClickSportDisciplineCommand.Execute(activity.SportDisciplineItems.Single(d => d.Id == 2));
+            results.ClickSexCommand.Execute(new SexModel { Id = "F" });
 
             Assert.Equal(new[] { "Попова", "Смирнова" }, results.Results.Select(r => r.TeamModel.Name));
             Assert.Equal(new[] { "1", "2" }, results.Results.Select(r => r.Place));
