@@ -31,7 +31,9 @@ namespace GaldeDex.Activities.ViewModel
 
 		private void Init()
 		{
-			Attributes = new CompetitionAttributeModel();
+			// Two courts on four days, as the fights dialog starts, until the competition says
+			// otherwise.
+			Attributes = new CompetitionAttributeModel { CourtCount = 2, DayCount = 4 };
 			DisciplineItems = new ObservableCollection<DisciplineItemViewModel>();
 		}
 
