@@ -124,8 +124,9 @@ namespace GaldeDex.Activities.Fight.ViewModel
         /// <param name="row">The row.</param>
         private void MouseDoubleClick(object row)
         {
-            // The row argument is ignored, and the edit always applies to ActiveFight.
-            EditFight();
+            // The row argument is ignored, and the edit always applies to ActiveFight: its result
+            // is entered in the fight dialog.
+            ParentViewModel.EditFight(ActiveFight, ActiveFight);
         }
 
         /// <summary>
