@@ -1,13 +1,19 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Data;
 using System.Data.SQLite;
 using System.IO;
 using System.Linq;
 using DevExpress.Mvvm;
 using GaldeDex.Activities.Generic.Model;
+using GaldeDex.Activities.Generic.ViewModel;
+using GaldeDex.Activities.ViewModel;
 using GaldeDex.Data;
+using GaldeDex.Model;
+using GaldeDex.MVVM;
 using GaldeDex.Services;
+using GaldeDex.ViewModel;
 using NPOI.XSSF.UserModel;
 using Xunit;
 using Get = GaldeDex.DataObjects.Json.Get;
@@ -56,9 +62,11 @@ namespace GaldeDex.Tests
         /// <summary>
         /// A workbook of one sheet whose rows are the given cells, as text.
         /// </summary>
-        string Workbook(string name, params string[][] rows)
+        string Workbook(string name, params string[][] rows) => Workbook(_folder, name, rows);
+
+        internal static string Workbook(string folder, string name, params string[][] rows)
         {
-            var path = Path.Combine(_folder, name);
+            var path = Path.Combine(folder, name);
             using (var workbook = new XSSFWorkbook())
             {
                 var sheet = workbook.CreateSheet("Лист1");
@@ -74,10 +82,10 @@ namespace GaldeDex.Tests
             return path;
         }
 
-        static readonly string[] RequestHeader = { "request_num", "request_date", "lastname", "firstname", "middlename", "birthdate", "sex_id", "category_code",
+        internal static readonly string[] RequestHeader = { "request_num", "request_date", "lastname", "firstname", "middlename", "birthdate", "sex_id", "category_code",
             "agecat", "agecat_id", "agefrom", "ageto", "weightcat", "weight", "hyeong_sport_discipline", "team_num", "team_name", "sport_discipline" };
 
-        static string[] Request(string num, string lastname, string sex, string birthdate) =>
+        internal static string[] Request(string num, string lastname, string sex, string birthdate) =>
             new[] { num, "2012-03-01", lastname, "Иван", "Петрович", birthdate, sex, "1", "8-9", "1", "от8", "до9", "до 30кг", "28", "хёнг", "7", "Динамо", "спарринг" };
 
         string Requests(params string[][] requests) =>
@@ -217,6 +225,171 @@ namespace GaldeDex.Tests
             Assert.Equal(new[] { "50кг", "52кг" }, _db.Select("SELECT [caption] FROM [weight_cat] WHERE [weightcat_id] <> 'w1' ORDER BY [caption]").Rows.Cast<DataRow>().Select(r => r[0]));
             Assert.Equal(2, Count("[sport_discipline] sd INNER JOIN [weight_cat] wc ON wc.[weightcat_id] = sd.[weightcat_id] WHERE sd.[agecat_id] = 1"));
             Assert.Equal(new[] { "KO", "PTF" }, _db.Select("SELECT [code] FROM [win_reason] ORDER BY [code]").Rows.Cast<DataRow>().Select(r => r[0]));
+        }
+    }
+
+    /// <summary>
+    /// The jobs every activity has, on the kerugi activity as the competition document opens it;
+    /// the views' named services answered by the test.
+    /// </summary>
+    [Collection("Settings")]
+    public class ActivityBaseTests : IDisposable
+    {
+        class Answers : IMessageBoxService
+        {
+            // No to the mat plan question, yes to every confirmation
+            public MessageResult Show(string text, string caption, MessageButton button, MessageIcon icon, MessageResult defaultResult) =>
+                caption == "Вопрос" ? MessageResult.No : MessageResult.Yes;
+        }
+
+        class Dialog : IWindowService
+        {
+            public object Shown;
+            public void Show(object viewModel, object parameter, object parentViewModel) => Shown = viewModel;
+        }
+
+        class OpenFile : IOpenFileDialogService
+        {
+            public string FileName { get; set; }
+            public string Filter { get; set; }
+            public string Title { get; set; }
+            public string InitialDirectory { get; set; }
+            public bool ShowDialog(Action<CancelEventArgs> fileOK) => FileName != null;
+        }
+
+        const ulong Kerugi = 0x10001;
+        readonly string _folder = Path.Combine(Path.GetTempPath(), "GaldeDexTests", Guid.NewGuid().ToString("N"));
+        readonly DocumentViewModel _document = new DocumentViewModel { DocumentFile = new DocumentFileModel() };
+        readonly Dialog _ages = new Dialog();
+        readonly OpenFile _openFile = new OpenFile();
+        readonly SQLiteDB _db;
+        readonly long _activityId;
+
+        public ActivityBaseTests()
+        {
+            ServiceContainer.Default.RegisterService(EnvironmentService.ServiceName, new EnvironmentService(new string[0]));
+            ServiceContainer.Default.RegisterService(LogService.ServiceName, new LogService());
+            ServiceContainer.Default.RegisterService(new ActivityService());
+            ServiceContainer.Default.RegisterService(ImportService.ServiceName, new ImportService());
+            Directory.CreateDirectory(_folder);
+            _document.Initialize(new InvokeWithAnimationEventArgs());
+            _db = _document.DB;
+            _db.QuietOpen(out _);
+            _activityId = _db.CreateActivity(_document.Competition.Id.Value, "Кёруги", Kerugi, 1);
+            _db.Query("UPDATE [Activity] SET [agecat_id] = 1 WHERE [id] = ?", _activityId);
+            _db.Insert("INSERT INTO [WinReason] ([activity_id], [name], [is_default]) VALUES (?, 'по очкам', 1)", _activityId);
+        }
+
+        public void Dispose()
+        {
+            _db.Dispose();
+            Directory.Delete(_folder, true);
+        }
+
+        /// <summary>
+        /// The activity as the document opens it: ActivityService makes it for its kind, the
+        /// document is its parent, and its view's services are the test's.
+        /// </summary>
+        FightActivityViewModel Open()
+        {
+            var model = _db.GetActivityModels(_document.Competition.Id).Single(a => a.Id == _activityId);
+            var activity = (FightActivityViewModel)ServiceContainer.Default.GetService<IActivityService>().CreateActivityViewModel(model);
+            ((ISupportParentViewModel)activity).ParentViewModel = _document;
+            var services = ((ISupportServices)activity).ServiceContainer;
+            services.RegisterService("MessageBoxService", new Answers());
+            services.RegisterService("AgeDirectoryDialogService", _ages);
+            services.RegisterService("ImportFileDialogService", _openFile);
+            activity.Initialize(new InvokeWithAnimationEventArgs());
+            return activity;
+        }
+
+        [Fact]
+        public void AgesAreAddedAndChangedInTheDirectoryDialog()
+        {
+            var activity = Open();
+            activity.Directories[0].ItemCommand.Execute(null);
+            var ages = (AgeDirectoryViewModel)_ages.Shown;
+
+            ages.AddCommand.Execute(null);
+            ages.SelectedItem.Name = "Юноши";
+            ages.SelectedItem.AgeFrom = 12;
+            ages.ApplyCommand.Execute(null);
+            Assert.Equal("Юноши", _db.SelectScalar("SELECT [name] FROM [Age] WHERE [activity_id] = ? AND [agefrom] = 12", _activityId));
+            Assert.Contains(ages.SelectedItem, activity.AgeItems);
+            Assert.False(ages.ApplyCommand.CanExecute(null));
+
+            ages.SelectedItem.Name = "Кадеты";
+            ages.ApplyCommand.Execute(null);
+            Assert.Equal("Кадеты", _db.SelectScalar("SELECT [name] FROM [Age] WHERE [activity_id] = ?", _activityId));
+        }
+
+        /// <summary>
+        /// The owner's answer to CancelDelete is the test's (the activity's own asks through WPF's
+        /// message box types).
+        /// </summary>
+        [Fact]
+        public void ADeletionTheOwnerCancelsKeepsTheRowAndAnAllowedOneTakesItFromTheTable()
+        {
+            _db.Insert("INSERT INTO [WinReason] ([activity_id], [name]) VALUES (?, 'нокаут')", _activityId);
+            var activity = Open();
+            var reasons = new WinReasonDirectoryViewModel();
+            reasons.SetParentViewModel(activity);
+            var cancel = true;
+            reasons.CancelDelete += (s, e) => e.Cancel = cancel && e.Items.Single().Name == "нокаут";
+            reasons.Initialize();
+
+            reasons.SelectedItem = reasons.Items.Single(r => r.Name == "нокаут");
+            reasons.DeleteCommand.Execute(null);
+            Assert.Equal(2, reasons.Items.Count);
+
+            cancel = false;
+            reasons.DeleteCommand.Execute(null);
+            reasons.ApplyCommand.Execute(null);
+            Assert.Equal(new[] { "по очкам" }, _db.Select("SELECT [name] FROM [WinReason] WHERE [activity_id] = ?", _activityId).Rows.Cast<DataRow>().Select(r => r[0]));
+            Assert.Equal(new[] { "по очкам" }, activity.WinReasonItems.Select(w => w.Name));
+        }
+
+        [Fact]
+        public void RequestsImportedFromAFileLandInTheActivityWithTheirHistory()
+        {
+            _db.Insert("INSERT INTO [agecat] ([agecat_id], [agefrom], [ageto], [is_date_related]) VALUES (1, 8, 9, 1)");
+            _db.Insert("INSERT INTO [weight_cat] ([weightcat_id], [caption], [sex_id], [agecat_id]) VALUES ('w2', 'до 30кг', '53', 1)");
+            ServiceContainer.Default.GetService<IImportService>(ImportService.ServiceName).ImportDictionaries(_db, _activityId, Kerugi,
+                ActivityBaseImportTests.Workbook(_folder, "sport_discipline.xlsx", new[] { "Кёруги" }, new[] { "50кг–до 52кг" }, new[] { "Весовые категории (кг)" }));
+            var activity = Open();
+            var request = ActivityBaseImportTests.Request("1", "Иванов", "53", "2003-05-01").Select((v, i) => i == 12 || i == 13 ? "до 52" : v).ToArray();
+            _openFile.FileName = ActivityBaseImportTests.Workbook(_folder, "requests.rqe", new[] { "Заявка" }, new[] { "Кёруги" }, ActivityBaseImportTests.RequestHeader, request);
+
+            activity.ImportFileCommand.Execute(null);
+
+            Assert.Equal(_activityId, _db.SelectRow("SELECT * FROM [sportsman_request]")["activity_id"]);
+            Assert.Equal("ИВАНОВ", _db.SelectScalar("SELECT [lastname] FROM [Sportsman]"));
+            Assert.Equal("requests.rqe", _db.SelectScalar("SELECT [file] FROM [ImportHistory]"));
+        }
+
+        [Fact]
+        public void RefreshReadsTheActivitysReferenceListsAgain()
+        {
+            var activity = Open();
+            Assert.Equal(new[] { "по очкам" }, activity.WinReasonItems.Select(w => w.Name));
+
+            _db.Insert("INSERT INTO [WinReason] ([activity_id], [name]) VALUES (?, 'нокаут')", _activityId);
+            activity.RefreshCommand.Execute(null);
+
+            Assert.Equal(new[] { "по очкам", "нокаут" }, activity.WinReasonItems.Select(w => w.Name));
+        }
+
+        [Fact]
+        public void TheDisciplineHeaderTakesTheEnteredTitleAndEscapeRestoresTheDefault()
+        {
+            var activity = Open();
+            var defaultTitle = activity.SportDisciplineTitle;
+
+            Assert.False(activity.HeaderEnterCommand.CanExecute(""));
+            activity.HeaderEnterCommand.Execute("Весовые категории");
+            Assert.Equal("Весовые категории", activity.SportDisciplineTitle);
+            activity.HeaderEscapeCommand.Execute(null);
+            Assert.Equal(defaultTitle, activity.SportDisciplineTitle);
         }
     }
 }

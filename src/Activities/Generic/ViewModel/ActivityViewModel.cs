@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
-using System.Data.SQLite;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -303,7 +302,7 @@ namespace GaldeDex.Activities.Generic.ViewModel
 
 		protected virtual bool CanExportDataSite()
 		{
-			return false;
+			return Activity != null;
 		}
 
 		protected virtual bool CanExportFilesSite()
@@ -322,12 +321,12 @@ namespace GaldeDex.Activities.Generic.ViewModel
 
 		protected virtual bool CanImportFile()
 		{
-			return false;
+			return Activity != null;
 		}
 
 		protected virtual bool CanImportSite()
 		{
-			return false;
+			return Activity != null;
 		}
 
 		private bool Confirm(string message)
@@ -393,19 +392,9 @@ namespace GaldeDex.Activities.Generic.ViewModel
 						if (MessageBoxService.ShowMessage("Выбрать шаблон распределения участников по ковру?",
 							"Вопрос", MessageButton.YesNo, MessageIcon.Question) == MessageResult.Yes)
 						{
-							OpenFileDialog openTemplateFileDialog = new OpenFileDialog()
-							{
-								CheckFileExists = true,
-								CheckPathExists = true,
-								DefaultExt = "rqt",
-								Filter = "Файлы данных (*.rqt)|*.rqt",
-								InitialDirectory = EnvironmentService.TemplatesDir,
-								Title = Resources.ImportRequestExcel
-							};
-							bool? dialogResult = openTemplateFileDialog.ShowDialog();
-							if (dialogResult != true)
+							requestTemplateFilePath = OpenTemplateFile();
+							if (requestTemplateFilePath == null)
 								return;
-							requestTemplateFilePath = openTemplateFileDialog.FileName;
 						}
 					}
 					if (Confirm(Resources.ConfirmDeletion))
@@ -423,6 +412,24 @@ namespace GaldeDex.Activities.Generic.ViewModel
 				LogService.LogError(GetType(), ex);
 				MessageBoxService.ShowMessage($"{GetType().Name}.Import error: {ex.Message}");
 			}
+		}
+
+		/// <summary>
+		/// The mat distribution template the user picks, or null.
+		/// </summary>
+		private string OpenTemplateFile()
+		{
+			OpenFileDialog openTemplateFileDialog = new OpenFileDialog()
+			{
+				CheckFileExists = true,
+				CheckPathExists = true,
+				DefaultExt = "rqt",
+				Filter = "Файлы данных (*.rqt)|*.rqt",
+				InitialDirectory = EnvironmentService.TemplatesDir,
+				Title = Resources.ImportRequestExcel
+			};
+			bool? dialogResult = openTemplateFileDialog.ShowDialog();
+			return dialogResult == true ? openTemplateFileDialog.FileName : null;
 		}
 
 		/// <summary>
@@ -458,8 +465,8 @@ namespace GaldeDex.Activities.Generic.ViewModel
 		private void WriteImportHistory(string filePath)
 		{
 			FileInfo file = new FileInfo(filePath);
-			Document.DB.ExecuteNonQuery("INSERT INTO [ImportHistory] ([file], [activity_unid]) VALUES (@file, @activity_unid)",
-				new SQLiteParameter("@file", file.Name), new SQLiteParameter("@activity_unid", Convert.ToString(Activity.ExtId ?? Activity.Id)));
+			Document.DB.Query("INSERT INTO [ImportHistory] ([file], [activity_unid]) VALUES (@file, @activity_unid)",
+				file.Name, Convert.ToString(Activity.ExtId ?? Activity.Id));
 			Info($"{Resources.Import} {file.Name} {Resources.Done}!");
 		}
 
