@@ -213,6 +213,9 @@ namespace GaldeDex.Tests
 
             Assert.Same(reopened.Activities[1], reopened.CurrentActivity);
             Assert.Contains("CurrentActivity", changed);
+            reopened.Activities.Move(1, 0);
+            reopened.SaveToDataBase();
+            Assert.Equal(0L, Column(reopened, "SELECT [orderby] FROM [Activity] WHERE [name] = 'Matsogi'"));
             main.CloseFileCommand.Execute(null);
         }
 
