@@ -262,13 +262,14 @@ namespace GaldeDex.Model
 
 		/// <summary>
 		/// Gives this instance its own temp folder named by a fresh Guid, so two open documents do
-		/// not share files. The lock file of the shared folder is let go for the folder's own.
+		/// not share files. The lock file from the constructor stays open.
 		/// </summary>
 		public void Initialize()
 		{
 			InternalDir = Path.Combine( Path.GetTempPath( ), Guid.NewGuid( ).ToString( "N" ) );
 			Directory.CreateDirectory( InternalDir );
 			InternalName = InternalDir.Replace( Path.DirectorySeparatorChar, '_' );
+			// The lock of the shared folder is let go, so the next new document can take it.
 			LockFile?.Dispose( );
 			LockFile = File.OpenWrite( Path.Combine( InternalDir, defaultLockFileName ) );
 			// A document read from its file gets its database extracted into its own folder.

@@ -23,6 +23,7 @@ namespace GaldeDex.Tests
     /// bronze fight and a final, two entrants in "до 35кг" with one fight; the views' named
     /// services answered by the test.
     /// </summary>
+    [Collection("Settings")]
     public class FightTests : IDisposable
     {
         class MessageBox : IMessageBoxService
@@ -80,6 +81,8 @@ namespace GaldeDex.Tests
         public FightTests()
         {
             Directory.CreateDirectory(_folder);
+            // the main window runs what the document hands it
+            _document.InvokeWithAnimation += (sender, e) => e.Action();
             _document.Initialize(new InvokeWithAnimationEventArgs());
             _db = _document.DB;
             _db.QuietOpen(out _);
@@ -152,6 +155,220 @@ namespace GaldeDex.Tests
             Assert.Equal(1, Fight(reopened, 5).Court);
             Assert.Equal(7, Fight(reopened, 5).ScoreBlue);
             Assert.Equal(5, reopened.Fights.Count);
+        }
+
+        /// <summary>
+        /// The points table of kerugi: places 1, 2 and 3, and one point a win.
+        /// </summary>
+        static void Points(FightActivityViewModel activity)
+        {
+            var points = activity.Activity.ActivityString.ActivityItem.Points;
+            points.Clear();
+            points.Add(new ActivityPoint { Place = 1, Value = 10 });
+            points.Add(new ActivityPoint { Place = 2, Value = 7 });
+            points.Add(new ActivityPoint { Place = 3, Value = 5 });
+            points.WinPoints = 1;
+        }
+
+        /// <summary>
+        /// The fight dialog as the activity opens it for the fight.
+        /// </summary>
+        EditFightViewModel EditFight(FightActivityViewModel activity, long id)
+        {
+            activity.EditFight(Fight(activity, id), Fight(activity, id));
+            return (EditFightViewModel)_dialogs["editFightDialog"].Shown;
+        }
+
+        /// <summary>
+        /// The result of a fight entered in its dialog: the scores, then the win reason.
+        /// </summary>
+        void Result(FightActivityViewModel activity, long id, int blue, int red, long winReason = 1)
+        {
+            var dialog = EditFight(activity, id);
+            dialog.ChangeBlueScoreCommand.Execute(blue.ToString());
+            dialog.ChangeRedScoreCommand.Execute(red.ToString());
+            dialog.SetWinnerCommand.Execute(activity.WinReasonItems.Single(w => w.Id == winReason));
+        }
+
+        [Fact]
+        public void ResultOfAFinalEnteredInTheFightDialogGivesPlacesOneAndTwoAndTheirPoints()
+        {
+            var activity = Open();
+            Points(activity);
+
+            Result(activity, 5, 3, 8, 2);
+
+            var fight = Fight(activity, 5);
+            Assert.Equal(new int?[] { 3, 8 }, new[] { fight.ScoreBlue, fight.ScoreRed });
+            Assert.Equal("Попова", fight.WinnerTeamModel.Name);
+            Assert.Equal("нокаут", fight.WinReasonModel.Name);
+            Assert.True(fight.IsDone && fight.RedWon);
+            Assert.Equal(new[] { 1, 1, 11.0 }, new[] { Entry(activity, 6).PlaceFrom, Entry(activity, 6).PlaceTo, Entry(activity, 6).Points });
+            Assert.Equal(new[] { 2, 2, 7.0 }, new[] { Entry(activity, 5).PlaceFrom, Entry(activity, 5).PlaceTo, Entry(activity, 5).Points });
+
+            activity.Save();
+            var reopened = Open();
+            Assert.Equal(1, Entry(reopened, 6).PlaceFrom);
+            Assert.Equal(11.0, Entry(reopened, 6).Points);
+            Assert.Equal("Попова", Fight(reopened, 5).WinnerTeamModel.Name);
+        }
+
+        [Fact]
+        public void TiedScoresGiveNoWinnerAndOnlyAnUnfinishedFightIsCleared()
+        {
+            var activity = Open();
+            var dialog = EditFight(activity, 5);
+            dialog.ChangeBlueScoreCommand.Execute("4");
+            dialog.ChangeRedScoreCommand.Execute("4");
+            Assert.False(dialog.SetWinnerCommand.CanExecute(activity.WinReasonItems[0]));
+
+            dialog.ClearCommand.Execute(null);
+            Assert.Null(Fight(activity, 5).ScoreBlue);
+
+            dialog.ChangeBlueScoreCommand.Execute("4");
+            dialog.ChangeRedScoreCommand.Execute("5");
+            dialog.SetWinnerCommand.Execute(activity.WinReasonItems[0]);
+            Assert.Equal(1, Entry(activity, 6).PlaceFrom);
+            Assert.False(dialog.ClearCommand.CanExecute(null));
+            Assert.Equal("Gold", dialog.ColorRed);
+        }
+
+        [Fact]
+        public void BronzeFightPlacesThirdAndFourthAndASemifinalWinGivesAWinPoint()
+        {
+            var activity = Open();
+            Points(activity);
+            Result(activity, 1, 5, 2);
+            Result(activity, 2, 1, 6);
+            var final = Fight(activity, 4);
+            final.TeamModelBlue = Fight(activity, 1).WinnerTeamModel;
+            final.TeamModelRed = Fight(activity, 2).WinnerTeamModel;
+            var bronze = Fight(activity, 3);
+            bronze.TeamModelBlue = Fight(activity, 1).ResolveLoserTeam();
+            bronze.TeamModelRed = Fight(activity, 2).ResolveLoserTeam();
+            final.TeamBlue = final.TeamModelBlue.Id;
+            final.TeamRed = final.TeamModelRed.Id;
+            bronze.TeamBlue = bronze.TeamModelBlue.Id;
+            bronze.TeamRed = bronze.TeamModelRed.Id;
+
+            Result(activity, 3, 2, 3);
+            Result(activity, 4, 9, 1);
+
+            // Иванов won his semifinal and the final, Козлов his semifinal; Сидоров won bronze
+            Assert.Equal(new[] { 1, 2, 3, 4 }, new long[] { 1, 4, 3, 2 }.Select(t => Entry(activity, t).PlaceFrom));
+            Assert.Equal(new[] { 12.0, 8.0, 6.0, 0.0 }, new long[] { 1, 4, 3, 2 }.Select(t => Entry(activity, t).Points));
+        }
+
+        [Fact]
+        public void WithoutABronzeFightBothSemifinalLosersShareThirdPlace()
+        {
+            _db.Query("DELETE FROM [Fight] WHERE [id] = 3");
+            var activity = Open();
+            Result(activity, 1, 5, 2);
+            Result(activity, 2, 1, 6);
+
+            Assert.All(new long[] { 2, 3 }, t => Assert.Equal(new[] { 3, 3 }, new[] { Entry(activity, t).PlaceFrom, Entry(activity, t).PlaceTo }));
+        }
+
+        [Fact]
+        public void ProcessingGivesAByeItsWinnerAndMarksAFightFedByOneFightInactive()
+        {
+            Fight(6, 2, 5, null, null, null, 2, false, "6");
+            Fight(7, 2, null, null, 6, null, 1, false, "7");
+            var activity = Open();
+
+            activity.Tools[2].ItemCommand.Execute(null);
+
+            var bye = Fight(activity, 6);
+            Assert.Equal("Смирнова", bye.WinnerTeamModel.Name);
+            Assert.True(bye.IsDone);
+            Assert.False(bye.IsActive);
+            Assert.Equal("по очкам", bye.WinReasonModel.Name);
+            Assert.True(bye.ScoreBlue > bye.ScoreRed);
+            Assert.False(Fight(activity, 7).IsActive);
+            Assert.Null(Fight(activity, 5).WinnerTeamModel);
+            Assert.True(Fight(activity, 5).IsActive);
+        }
+
+        [Fact]
+        public void FightsExportedToArbitrAndImportedAgainKeepTheirScoresAndWinners()
+        {
+            var activity = Open();
+            Result(activity, 1, 5, 2);
+            Result(activity, 5, 1, 4);
+            _saveDialog.Answer = Path.Combine(_folder, "arbitr.xml");
+            activity.Tools[0].ItemCommand.Execute(null);
+            Assert.True(File.Exists(_saveDialog.Answer));
+
+            var other = Open();
+            Assert.Null(Fight(other, 1).WinnerTeamModel);
+            _openDialog.Answer = _saveDialog.Answer;
+            other.Tools[1].ItemCommand.Execute(null);
+
+            Assert.Equal(new int?[] { 5, 2 }, new[] { Fight(other, 1).ScoreBlue, Fight(other, 1).ScoreRed });
+            Assert.Equal("Иванов", Fight(other, 1).WinnerTeamModel.Name);
+            Assert.Equal("Попова", Fight(other, 5).WinnerTeamModel.Name);
+            Assert.Null(Fight(other, 2).ScoreBlue);
+            Assert.Equal(2, Entry(other, 5).PlaceFrom);
+        }
+
+        [Fact]
+        public void FightsArePlannedOnlyWhenEveryEntrantIsDrawnAndTheCheckNamesTheDiscipline()
+        {
+            _db.Query("UPDATE [TeamDiscipline] SET [lot] = NULL WHERE [team_id] = 5");
+            var activity = Open();
+
+            activity.EditFights();
+
+            Assert.Equal("до 35кг", _messageBox.Text);
+            Assert.Null(_dialogs["editFightsDialog"].Shown);
+        }
+
+        [Fact]
+        public void AnEntrantWithNoFightFailsTheCheckOfItsDiscipline()
+        {
+            _db.Query("DELETE FROM [Fight] WHERE [id] = 2");
+            var activity = Open();
+
+            Assert.False(activity.CheckSortition(errors => Assert.Equal(new[] { "до 30кг" }, errors.Select(d => d.Name))));
+            Assert.True(activity.CheckFights(Entries(activity, 2), activity.SportDisciplineItems.Single(d => d.Id == 2)));
+        }
+
+        static IEnumerable<ITeamDisciplineModel> Entries(FightActivityViewModel activity, long discipline) =>
+            activity.Teams.SelectMany(t => t.TeamDisciplines).Where(td => td.DisciplineId == discipline).ToList();
+
+        [Fact]
+        public void RemovedFightsLeaveTheActivityAndTheirDisciplinesPlaces()
+        {
+            var activity = Open();
+            Result(activity, 5, 1, 4);
+
+            activity.RemoveFights(new List<IFightModel> { Fight(activity, 5) });
+            activity.Save();
+
+            Assert.Equal(0, Entry(activity, 6).PlaceFrom);
+            Assert.Equal(new long?[] { 1, 2, 3, 4 }, Open().Fights.Select(f => f.Id).OrderBy(i => i));
+        }
+
+        [Fact]
+        public void FightsDialogPlansADisciplinesFightsOnACourtOfTheChosenDays()
+        {
+            var activity = Open();
+            activity.Attributes.CourtCount = 4;
+            activity.EditFights();
+            var dialog = (EditFightsViewModel)_dialogs["editFightsDialog"].Shown;
+
+            dialog.SelectedDayItem = dialog.DayItems[1];
+            Assert.Equal(new[] { false, false, true, true }, dialog.CourtItems.Select(c => c.IsEnabled));
+            dialog.SelectedCourtItem = dialog.CourtItems[3];
+            dialog.SelectedDisciplineItem = activity.DisciplineItems.Single(d => d.Title == "до 30кг");
+            dialog.AddCommand.Execute(null);
+            activity.Save();
+
+            var reopened = Open();
+            Assert.All(reopened.Fights.Where(f => f.DisciplineId == 1), f => Assert.Equal(new[] { 3, 3 }, new[] { f.Day, f.Court }));
+            Assert.Equal(new[] { 1, 0 }, new[] { Fight(reopened, 5).Day, Fight(reopened, 5).Court });
+            Assert.Equal(4, dialog.CourtItems[3].FightCount);
         }
     }
 }
