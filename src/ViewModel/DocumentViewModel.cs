@@ -22,7 +22,7 @@ namespace GaldeDex.ViewModel
     public sealed partial class DocumentViewModel : AvalonDocumentViewModel, ICompetitionDocumentContent
     {
         private SQLiteDB _db;
-        private DeferredAction _refreshCompetition;
+        private IDeferrable _refreshCompetition;
         private ICompetitionModel _competition;
         private CompetitionType _competitionLevel;
         private IActivityDocumentContent _currentActivity;
@@ -496,6 +496,7 @@ namespace GaldeDex.ViewModel
                     activity.Initialize(args);
                     args.Token.ThrowIfCancellationRequested();
                 }
+                SaveAllMoldels();
             }
             // Activities are shown in their stored OrderBy order. SaveActivities writes each list
             // index back into OrderBy, so the order survives a reload.
@@ -572,7 +573,11 @@ namespace GaldeDex.ViewModel
         /// </summary>
         public override void OnDestroy()
         {
-            // The database is disposed before the document's temporary files are deleted.
+            // The activities let go of the services first; the database is disposed before the
+            // document's temporary files are deleted.
+            if(Activities != null)
+                foreach(var activity in Activities)
+                    activity.OnDestroy();
             DB.Dispose();
             DocumentFile.Release();
         }
