@@ -1,7 +1,6 @@
 using System.ComponentModel;
 using System.Linq;
 using GaldeDex.Activities.Generic.MVVM;
-using GaldeDex.Activities.Generic.Enums;
 using GaldeDex.Activities.Generic.ViewModel.Grid;
 using GaldeDex.DataObjects.Model;
 
@@ -19,7 +18,7 @@ namespace GaldeDex.Activities.Fight.ViewModel.Grid
 
         protected IFightGridViewModel ParentViewModel
         {
-            get { return DataContext as IFightGridViewModel; }
+            get { return Parent as IFightGridViewModel; }
         }
 
         private ITeamModel TeamModel { get; set; }
@@ -79,9 +78,8 @@ namespace GaldeDex.Activities.Fight.ViewModel.Grid
         private void UpdateBottomInfo()
         {
             if (Fight == null) return;
-            // The bottom label always matches on CodeTeam1, whatever slot it sits in; TeamModel
-            // becomes null when no listed team has that code.
-            TeamModel = ParentViewModel.TeamList.OfType<ITeamModel>().FirstOrDefault(t => t.ListingCode == Fight.CodeTeam1);
+            // The bottom label always shows the blue team, whatever slot it sits in.
+            TeamModel = Fight.TeamModelBlue;
         }
     }
 }
