@@ -191,10 +191,11 @@ namespace GaldeDex.Tests
             var activity = Open();
             Win(Fight(activity, 8), false);
             Win(Fight(activity, 1), true);
+            // the results page as the activity makes it, short of its view's start (WPF)
             var results = new ResultsViewModel();
             ((ISupportParentViewModel)results).ParentViewModel = activity;
-
             results.Refresh();
+
             Assert.Equal(new long?[] { _id + 10, _id + 9 }, results.Results.Where(r => r.Discipline.Id == _id + 2).Select(r => r.TeamModel.Id));
 
             results.ClickSportDisciplineCommand.Execute(Fight(activity, 1).Discipline);

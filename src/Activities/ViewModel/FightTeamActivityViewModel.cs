@@ -40,9 +40,35 @@ namespace GaldeDex.Activities.ViewModel
 
 		#region CompetitionViewModel
 
-		public ISubDocumentViewModel CompetitionViewModel { get; set; }
+		private ISubDocumentViewModel _competitionViewModel, _resultsViewModel;
 
-		public ISubDocumentViewModel ResultsViewModel { get; set; }
+		public ISubDocumentViewModel CompetitionViewModel
+		{
+			get { return Page(ref _competitionViewModel, () => new CompetitionViewModel()); }
+			set { _competitionViewModel = value; }
+		}
+
+		public ISubDocumentViewModel ResultsViewModel
+		{
+			get { return Page(ref _resultsViewModel, () => new ResultsViewModel()); }
+			set { _resultsViewModel = value; }
+		}
+
+		/// <summary>
+		/// A page is made when its view first asks for it, as a page of this activity.
+		/// </summary>
+		private ISubDocumentViewModel Page(ref ISubDocumentViewModel page, Func<ISubDocumentViewModel> create)
+		{
+			if (page == null)
+			{
+				page = create();
+				GaldeDex.MVVM.ViewModelExtensions.SetParentViewModel((ISupportParentViewModel)page, this);
+				page.Initialize();
+				ViewModels.Add(page);
+				page.Refresh();
+			}
+			return page;
+		}
 
 		#endregion
 
