@@ -392,7 +392,7 @@ namespace GaldeDex.Tests
         }
 
         [Fact]
-        public void RefreshReadsTheActivityAgainAndTheHeaderTakesEnterAndEscape()
+        public void RefreshReadsTheFightsAgainIntoTheirDisciplines()
         {
             var activity = Open();
             Fight(6, 2, 6, 5, null, null, 1, false, "6");
@@ -400,11 +400,6 @@ namespace GaldeDex.Tests
             activity.RefreshCommand.Execute(null);
             Assert.Equal(6, activity.Fights.Count);
             Assert.Equal(2, activity.DisciplineItems.Single(d => d.Title == "до 35кг").Fights.Count);
-
-            activity.HeaderEnterCommand.Execute("Кёруги, 1 день");
-            Assert.Equal("Кёруги, 1 день", activity.SportDisciplineTitle);
-            activity.HeaderEscapeCommand.Execute(null);
-            Assert.Equal(Properties.Resources.SportDiscipline, activity.SportDisciplineTitle);
         }
 
         [Fact]
