@@ -131,8 +131,8 @@ namespace GaldeDex.Activities.Generic.ViewModel
         {
             var court = (CourtViewModel)obj;
 
-            // Courts whose Index is CourtCount or higher stay in CourtItems but are hidden from
-            // the view.
+            // Courts numbered CourtCount or higher stay in CourtItems but are hidden from the
+            // view.
             return court.Court < CourtCount;
         }
 
@@ -221,7 +221,7 @@ namespace GaldeDex.Activities.Generic.ViewModel
 
             ThirdPlace = ParentViewModel.Attributes.ThirdPlace;
 
-            // CourtCount is set last, after the filtered views exist.
+            // CourtCount is set last: it builds the courts.
             CourtCount = ParentViewModel.Attributes.CourtCount;
         }
 
