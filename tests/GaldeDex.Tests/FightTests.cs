@@ -212,6 +212,7 @@ namespace GaldeDex.Tests
             Assert.Equal(1, Entry(reopened, 6).PlaceFrom);
             Assert.Equal(11.0, Entry(reopened, 6).Points);
             Assert.Equal("Попова", Fight(reopened, 5).WinnerTeamModel.Name);
+            Assert.Equal("нокаут", Fight(reopened, 5).WinReasonModel.Name);
         }
 
         [Fact]
@@ -247,10 +248,6 @@ namespace GaldeDex.Tests
             var bronze = Fight(activity, 3);
             bronze.TeamModelBlue = Fight(activity, 1).ResolveLoserTeam();
             bronze.TeamModelRed = Fight(activity, 2).ResolveLoserTeam();
-            final.TeamBlue = final.TeamModelBlue.Id;
-            final.TeamRed = final.TeamModelRed.Id;
-            bronze.TeamBlue = bronze.TeamModelBlue.Id;
-            bronze.TeamRed = bronze.TeamModelRed.Id;
 
             Result(activity, 3, 2, 3);
             Result(activity, 4, 9, 1);

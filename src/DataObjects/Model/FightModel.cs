@@ -691,6 +691,9 @@ namespace GaldeDex.DataObjects.Model
 
 				ITeamModel oldTeamModelBlue = _teamModelBlue;
 				_teamModelBlue = value;
+				// The ids are what is saved and what ResolveLoserTeam compares, so they follow the
+				// models.
+				TeamBlue = value?.Id;
 
 				OnPropertyChanged(TeamModelBluePropertyNameInternal);
 				OnTeamModelBlueChanged(oldTeamModelBlue);
@@ -711,6 +714,7 @@ namespace GaldeDex.DataObjects.Model
 
 				ITeamModel oldTeamModelRed = _teamModelRed;
 				_teamModelRed = value;
+				TeamRed = value?.Id;
 
 				OnPropertyChanged(TeamModelRedPropertyNameInternal);
 				OnTeamModelRedChanged(oldTeamModelRed);
@@ -731,7 +735,6 @@ namespace GaldeDex.DataObjects.Model
 
 				ITeamModel oldWinnerTeamModel = _winnerTeamModel;
 				_winnerTeamModel = value;
-				// The id is what is saved and what ResolveLoserTeam compares, so it follows the model.
 				WinnerTeam = value?.Id;
 
 				OnPropertyChanged(WinnerTeamModelPropertyNameInternal);
@@ -755,6 +758,7 @@ namespace GaldeDex.DataObjects.Model
 
 				IWinReasonModel oldWinReasonModel = _winReasonModel;
 				_winReasonModel = value;
+				WinReasonId = value?.Id;
 
 				OnPropertyChanged(WinReasonIdPropertyNameInternal);
 				OnWinReasonModelChanged(oldWinReasonModel);
