@@ -63,7 +63,7 @@ namespace GaldeDex.Activities.Fight.ViewModel
             CourtsProxy = new AnyBindingProxy<int>();
             CourtsProxy.PropertyChanged += CourtsProxy_PropertyChanged;
 
-            DaysProxy = new AnyBindingProxy<int>();
+            DaysProxy = new AnyBindingProxy<int> { Data = 1 };
             DaysProxy.PropertyChanged += DaysProxy_PropertyChanged;
         }
 
