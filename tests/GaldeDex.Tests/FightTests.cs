@@ -258,6 +258,33 @@ namespace GaldeDex.Tests
         }
 
         [Fact]
+        public void QuarterfinalLosersArePlacedByThePlaceOfTheirWinner()
+        {
+            for (var team = 7; team <= 10; team++)
+            {
+                _db.Insert("INSERT INTO [Team] ([id], [num], [name], [is_active]) VALUES (?, ?, ?, 1)", team, team.ToString(), "Участник " + team);
+                _db.Insert("INSERT INTO [team_activity] ([activity_id], [team_id]) VALUES (?, ?)", _activityId, team);
+                _db.Insert("INSERT INTO [TeamDiscipline] ([team_id], [discipline_id], [lot]) VALUES (?, 1, ?)", team, team);
+                Fight(team + 4, 1, team - 6, team, null, null, 4, false, (team + 4).ToString());
+            }
+            var activity = Open();
+            foreach (var quarterfinal in new long[] { 11, 12, 13, 14 })
+                Result(activity, quarterfinal, 3, 1);
+            Result(activity, 1, 5, 2);
+            Result(activity, 2, 1, 6);
+            Fight(activity, 4).TeamModelBlue = Fight(activity, 1).WinnerTeamModel;
+            Fight(activity, 4).TeamModelRed = Fight(activity, 2).WinnerTeamModel;
+            Fight(activity, 3).TeamModelBlue = Fight(activity, 1).ResolveLoserTeam();
+            Fight(activity, 3).TeamModelRed = Fight(activity, 2).ResolveLoserTeam();
+            Result(activity, 3, 2, 3);
+            Result(activity, 4, 9, 1);
+
+            // the losers to the champion, the runner-up, the bronze winner and the fourth
+            Assert.Equal(new[] { 5, 6, 7, 8 }, new long[] { 7, 10, 9, 8 }.Select(t => Entry(activity, t).PlaceFrom));
+            Assert.Equal(new[] { 1, 2, 3, 4 }, new long[] { 1, 4, 3, 2 }.Select(t => Entry(activity, t).PlaceFrom));
+        }
+
+        [Fact]
         public void WithoutABronzeFightBothSemifinalLosersShareThirdPlace()
         {
             _db.Query("DELETE FROM [Fight] WHERE [id] = 3");
