@@ -236,18 +236,14 @@ namespace GaldeDex.Tests
         }
 
         [Fact]
-        public void BronzeFightPlacesThirdAndFourthAndASemifinalWinGivesAWinPoint()
+        public void SemifinalWinnersGoToTheFinalAndLosersToTheBronzeFightWhichPlacesThirdAndFourth()
         {
             var activity = Open();
             Points(activity);
             Result(activity, 1, 5, 2);
             Result(activity, 2, 1, 6);
-            var final = Fight(activity, 4);
-            final.TeamModelBlue = Fight(activity, 1).WinnerTeamModel;
-            final.TeamModelRed = Fight(activity, 2).WinnerTeamModel;
-            var bronze = Fight(activity, 3);
-            bronze.TeamModelBlue = Fight(activity, 1).ResolveLoserTeam();
-            bronze.TeamModelRed = Fight(activity, 2).ResolveLoserTeam();
+            Assert.Equal(new[] { "Иванов", "Козлов" }, new[] { Fight(activity, 4).TeamModelBlue.Name, Fight(activity, 4).TeamModelRed.Name });
+            Assert.Equal(new[] { "Петров", "Сидоров" }, new[] { Fight(activity, 3).TeamModelBlue.Name, Fight(activity, 3).TeamModelRed.Name });
 
             Result(activity, 3, 2, 3);
             Result(activity, 4, 9, 1);
@@ -272,10 +268,6 @@ namespace GaldeDex.Tests
                 Result(activity, quarterfinal, 3, 1);
             Result(activity, 1, 5, 2);
             Result(activity, 2, 1, 6);
-            Fight(activity, 4).TeamModelBlue = Fight(activity, 1).WinnerTeamModel;
-            Fight(activity, 4).TeamModelRed = Fight(activity, 2).WinnerTeamModel;
-            Fight(activity, 3).TeamModelBlue = Fight(activity, 1).ResolveLoserTeam();
-            Fight(activity, 3).TeamModelRed = Fight(activity, 2).ResolveLoserTeam();
             Result(activity, 3, 2, 3);
             Result(activity, 4, 9, 1);
 

@@ -124,6 +124,15 @@ namespace GaldeDex.Activities.Generic.ViewModel
 			// of that discipline, not just this one.
 			if (e.PropertyName == fight.WinnerTeamModelPropertyName)
 			{
+				// The winner goes on to the fights this one feeds, and the loser to a bronze fight.
+				foreach (var next in Fights.Where(f => f.FightModelBlue == fight || f.FightModelRed == fight).ToList())
+				{
+					var team = next.ThirdPlace ? fight.ResolveLoserTeam() : fight.WinnerTeamModel;
+					if (next.FightModelBlue == fight)
+						next.TeamModelBlue = team;
+					else
+						next.TeamModelRed = team;
+				}
 				var fightsInDiscipline = Fights.Where(f => f.Discipline == fight.Discipline);
 				this.UpdateRanking(fight.Discipline, fightsInDiscipline);
 			}
