@@ -5,6 +5,7 @@ using System.ComponentModel;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using System.Windows.Input;
 using GaldeDex.Activities.Generic.Model;
 using GaldeDex.Activities.Generic.MVVM;
@@ -336,27 +337,41 @@ namespace GaldeDex.Activities.Generic.ViewModel
 			return (MessageBoxService == null) || (MessageBoxService.ShowMessage(message, Resources.Confirm, MessageButton.YesNo, MessageIcon.Question) == MessageResult.Yes);
 		}
 
-		/// <summary>
-		/// The activity's data as the site takes it (the competition object the upload sends) is
-		/// written to the requests folder, named after the activity's external id; a second export
-		/// overwrites the first.
-		/// </summary>
 		private void ExportDataSite()
 		{
 			var competition = new CompetitionObject { Activities = CreateActivityObject(), Dictionaries = CreateDictionaryObject() };
 			CollectData(competition);
-			string filename = System.IO.Path.Combine(EnvironmentService.RequestsDir, string.Concat(Activity.ExtId ?? Activity.Id, ".", Activity.IsTeam ? "rqt" : "rqw"));
-			try
-			{
-				Directory.CreateDirectory(EnvironmentService.RequestsDir);
-				File.WriteAllText(filename, JsonConvert.SerializeObject(competition));
-				Info($"{Resources.ExportDataSite} {Resources.File}: {filename}");
-			}
-			catch (Exception ex)
-			{
-				LogService.LogError(this.GetType(), ex);
-				MessageBoxService.ShowMessage($"{this.GetType().Name}.Export error: {ex.Message}");
-			}
+				var environmentService = GetService<IEnvironmentService>(GaldeDex.Services.EnvironmentService.ServiceName);
+				// The extension depends on the activity: single activities write "rqw", team activities
+				// write "rqt".
+				string ext = null;
+				if (!Activity.IsTeam)
+				{
+					ext = "rqw";
+				}
+				if (Activity.IsTeam)
+				{
+					ext = "rqt";
+				}
+				// The file is named after the activity's external id inside the requests folder, so a second
+				// export of the same activity overwrites the earlier file.
+				string filename = System.IO.Path.Combine(environmentService.RequestsDir, string.Concat(Activity.ExtId ?? Activity.Id, ".", ext));
+				ExecuteAsync(
+					() =>
+					{
+						Directory.CreateDirectory(environmentService.RequestsDir);
+						File.WriteAllText(filename, JsonConvert.SerializeObject(competition));
+					},
+					() =>
+					{
+						Info($"{Resources.ExportDataSite} {Resources.File}:");
+						Info(filename);
+					},
+					it =>
+					{
+						LogService.LogError(this.GetType(), it.Exception);
+						MessageBoxService.ShowMessage($"{this.GetType().Name}.Export error: {it.Exception.Message}");
+					});
 		}
 
 		private void ExportFilesSite()
@@ -386,24 +401,106 @@ namespace GaldeDex.Activities.Generic.ViewModel
 				ImportFileDialogService.Title = Resources.ImportRequestExcel;
 				if (ImportFileDialogService.ShowDialog())
 				{
-					string requestTemplateFilePath = null;
 					if (MessageBoxService != null)
 					{
 						if (MessageBoxService.ShowMessage("Выбрать шаблон распределения участников по ковру?",
 							"Вопрос", MessageButton.YesNo, MessageIcon.Question) == MessageResult.Yes)
 						{
-							requestTemplateFilePath = OpenTemplateFile();
-							if (requestTemplateFilePath == null)
-								return;
+							// In its own method, so the dialog type is loaded only when a template is asked for.
+							ImportWithTemplate();
+							void ImportWithTemplate()
+							{
+							OpenFileDialog openTemplateFileDialog = new OpenFileDialog()
+							{
+								CheckFileExists = true,
+								CheckPathExists = true,
+								DefaultExt = "rqt",
+								Filter = "Файлы данных (*.rqt)|*.rqt",
+								InitialDirectory = EnvironmentService.TemplatesDir,
+								Title = Resources.ImportRequestExcel
+							};
+							bool? dialogResult = openTemplateFileDialog.ShowDialog();
+							if (dialogResult == true)
+							{
+								if (MessageBoxService.ShowMessage(Resources.ConfirmDeletion, Resources.Confirm, MessageButton.YesNo, MessageIcon.Question) == MessageResult.Yes)
+								{
+									var filePath = ImportFileDialogService.GetFullFileName();
+									var requestTemplateFilePath = openTemplateFileDialog.FileName;
+												SQLiteDB db = null;
+												var context = new ImportContext();
+												string unid = null;
+												Action<Dictionary<string, object>> action = null;
+												ExecuteAsync(
+													() =>
+													{
+														var importService = GetService<IImportService>(ImportService.ServiceName);
+														unid = Convert.ToString(Activity.ExtId ?? Activity.Id);
+														db = Document.DB;
+														// The import writes the file in its own transaction.
+														PutActivity(Activity, importService, filePath, context);
+															Activity.ResetModified();
+													},
+													() =>
+													{
+														FileInfo file = new FileInfo(filePath);
+														action = transaction =>
+														{
+															transaction["file"] = file.Name;
+															transaction["activity_unid"] = unid;
+														};
+														Info($"{Resources.Import} {file.Name} {Resources.Done}!");
+														InsertRow(db, "ImportHistory", action);
+														RefreshAll();
+													},
+													it2 =>
+													{
+														LogService.LogError(GetType(), it2.Exception);
+														MessageBoxService.ShowMessage($"{GetType().Name}.Import error: {it2.Exception.Message}");
+													});
+								}
+							}
+							}
 						}
-					}
-					if (Confirm(Resources.ConfirmDeletion))
-					{
-						var filePath = ImportFileDialogService.GetFullFileName();
-						var importService = GetService<IImportService>(ImportService.ServiceName);
-						importService.ImportRequest(Document.DB, Activity, filePath, requestTemplateFilePath, new ImportContext());
-						WriteImportHistory(filePath);
-						RefreshAll();
+						else
+						{
+							if (MessageBoxService.ShowMessage(Resources.ConfirmDeletion, Resources.Confirm, MessageButton.YesNo, MessageIcon.Question) == MessageResult.Yes)
+							{
+								SQLiteDB db = null;
+								var context = new ImportContext();
+								var filePath = ImportFileDialogService.GetFullFileName();
+								string unid = null;
+								Action<Dictionary<string, object>> action = null;
+								ExecuteAsync(
+									() =>
+									{
+										var importService = GetService<IImportService>("ImportService");
+											unid = Convert.ToString(Activity.ExtId ?? Activity.Id);
+											db = Document.DB;
+											// The import writes the file in its own transaction.
+											PutActivity(Activity, importService, filePath, context);
+									},
+									() =>
+									{
+										FileInfo file = new FileInfo(filePath);
+										action = transaction =>
+										{
+											transaction["file"] = file.Name;
+											transaction["activity_unid"] = unid;
+										};
+										Info($"{Resources.Import} {file.Name} {Resources.Done}!");
+										InsertRow(db, "ImportHistory", action);
+
+											Activity.ResetModified();
+
+                                        RefreshAll();
+									},
+									it =>
+									{
+										LogService.LogError(GetType(), it.Exception);
+										MessageBoxService.ShowMessage($"{GetType().Name}.Import error: {it.Exception.Message}");
+									});
+							}
+						}
 					}
 				}
 			}
@@ -415,24 +512,7 @@ namespace GaldeDex.Activities.Generic.ViewModel
 		}
 
 		/// <summary>
-		/// The mat distribution template the user picks, or null.
-		/// </summary>
-		private string OpenTemplateFile()
-		{
-			OpenFileDialog openTemplateFileDialog = new OpenFileDialog()
-			{
-				CheckFileExists = true,
-				CheckPathExists = true,
-				DefaultExt = "rqt",
-				Filter = "Файлы данных (*.rqt)|*.rqt",
-				InitialDirectory = EnvironmentService.TemplatesDir,
-				Title = Resources.ImportRequestExcel
-			};
-			bool? dialogResult = openTemplateFileDialog.ShowDialog();
-			return dialogResult == true ? openTemplateFileDialog.FileName : null;
-		}
-
-		/// <summary>
+		/// Imports every "rqe" file found in the data folder into every activity of the
 		/// Imports every "rqe" file found in the requests folder into the activity; a missing
 		/// folder leaves the list empty and nothing is imported.
 		/// </summary>
@@ -444,30 +524,84 @@ namespace GaldeDex.Activities.Generic.ViewModel
 				files.AddRange(Directory.GetFiles(EnvironmentService.RequestsDir, "*.rqe"));
 			}
 
+			SQLiteDB db = null;
+			var context = new ImportContext();
+			string unid = null;
+
+			Action<Dictionary<string, object>> action = null;
+			ExecuteAsync(
+				() =>
+				{
+					var importService = GetService<IImportService>("ImportService");
+					var activity = Activity;
+						foreach (var filePath in files)
+						{
+							unid = Convert.ToString(activity.ExtId ?? activity.Id);
+							db = Document.DB;
+							// The import writes each file in its own transaction.
+							PutActivity(activity, importService, filePath, context);
+
+							// The history row is written after each file, so every file gets its own
+							// history entry.
+
+                            FileInfo file = new FileInfo(filePath);
+							action = transaction =>
+							{
+								transaction["file"] = file.Name;
+								transaction["activity_unid"] = unid;
+							};
+							Info($"{Resources.Import} {file.Name} {Resources.Done}!");
+							InsertRow(db, "ImportHistory", action);
+						}
+						// A full refresh runs once, from inside the work rather than from the empty
+						// success callback.
+						RefreshAll();
+				},
+				() =>
+				{
+				},
+				it =>
+				{
+					LogService.LogError(GetType(), it.Exception);
+					MessageBoxService.ShowMessage($"{GetType().Name}.Import error: {it.Exception.Message}");
+				});
+		}
+
+		/// <summary>
+		/// Runs the work, then the completion; when the work throws, the failure gets the failed
+		/// task instead. Both run here, on the calling thread, once the work is done.
+		/// </summary>
+		private void ExecuteAsync(Action work, Action completed, Action<Task> failed)
+		{
 			try
 			{
-				var importService = GetService<IImportService>(ImportService.ServiceName);
-				foreach (var filePath in files)
-				{
-					importService.ImportRequest(Document.DB, Activity, filePath, null, new ImportContext());
-					// Every file gets its own history entry.
-					WriteImportHistory(filePath);
-				}
-				RefreshAll();
+				work();
 			}
 			catch (Exception ex)
 			{
-				LogService.LogError(GetType(), ex);
-				MessageBoxService.ShowMessage($"{GetType().Name}.Import error: {ex.Message}");
+				failed(Task.FromException(ex));
+				return;
 			}
+			completed();
 		}
 
-		private void WriteImportHistory(string filePath)
+		/// <summary>
+		/// Imports the request file into the activity, on the document's database.
+		/// </summary>
+		private void PutActivity(IActivityModel activity, IImportService importService, string filePath, IImportContext context)
 		{
-			FileInfo file = new FileInfo(filePath);
-			Document.DB.Query("INSERT INTO [ImportHistory] ([file], [activity_unid]) VALUES (@file, @activity_unid)",
-				file.Name, Convert.ToString(Activity.ExtId ?? Activity.Id));
-			Info($"{Resources.Import} {file.Name} {Resources.Done}!");
+			importService.ImportRequest(Document.DB, activity, filePath, null, context);
+		}
+
+		/// <summary>
+		/// Inserts one row into the table with the values the action sets by column name.
+		/// </summary>
+		private static void InsertRow(SQLiteDB db, string tableName, Action<Dictionary<string, object>> action)
+		{
+			var values = new Dictionary<string, object>();
+			action(values);
+			using (var command = db.CreateCommandInsert(tableName, values.Keys))
+				db.Insert(command, values.Values.ToArray());
 		}
 
 		/// <summary>
