@@ -8,7 +8,7 @@ namespace GaldeDex.Services
 {
     /// <summary>
     /// Holds the program's folder paths and command-line arguments. Construction fills Args,
-    /// AttributesDir and the folders for reports and updates; the other paths keep whatever their
+    /// AttributesDir and the folders for reports, updates and requests; the other paths keep whatever their
     /// private setters assign.
     /// </summary>
     internal sealed class EnvironmentService : IEnvironmentService
@@ -56,6 +56,8 @@ namespace GaldeDex.Services
                 ReportsDir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "GaldeDex", "Reports");
                 LocalReportsDir = Path.Combine(LocalAppDir, "Reports");
                 UpdateDir = Path.Combine(LocalAppDir, "Update");
+                // Request files to import and the data exported for the site wait in the requests folder.
+                RequestsDir = Path.Combine(LocalAppDir, "Requests");
 
                 // The array reference is stored as given, so later changes a caller makes to the
                 // array show through Args.

@@ -368,6 +368,47 @@ namespace GaldeDex.Tests
         }
 
         [Fact]
+        public void RequestFilesInTheRequestsFolderAreImportedEachWithItsHistory()
+        {
+            _db.Insert("INSERT INTO [agecat] ([agecat_id], [agefrom], [ageto], [is_date_related]) VALUES (1, 8, 9, 1)");
+            _db.Insert("INSERT INTO [weight_cat] ([weightcat_id], [caption], [sex_id], [agecat_id]) VALUES ('w2', 'до 30кг', '53', 1)");
+            ServiceContainer.Default.GetService<IImportService>(ImportService.ServiceName).ImportDictionaries(_db, _activityId, Kerugi,
+                ActivityBaseImportTests.Workbook(_folder, "sport_discipline.xlsx", new[] { "Кёруги" }, new[] { "50кг–до 52кг" }, new[] { "Весовые категории (кг)" }));
+            var activity = Open();
+            var request = ActivityBaseImportTests.Request("1", "Петров", "53", "2003-05-01").Select((v, i) => i == 12 || i == 13 ? "до 52" : v).ToArray();
+            var requestsDir = ServiceContainer.Default.GetService<IEnvironmentService>(EnvironmentService.ServiceName).RequestsDir;
+            var name = Guid.NewGuid().ToString("N") + ".rqe";
+            Directory.CreateDirectory(requestsDir);
+            File.Move(ActivityBaseImportTests.Workbook(_folder, name, new[] { "Заявка" }, new[] { "Кёруги" }, ActivityBaseImportTests.RequestHeader, request), Path.Combine(requestsDir, name));
+            try
+            {
+                activity.ImportSiteCommand.Execute(null);
+            }
+            finally
+            {
+                File.Delete(Path.Combine(requestsDir, name));
+            }
+
+            Assert.Equal("ПЕТРОВ", _db.SelectScalar("SELECT [lastname] FROM [Sportsman]"));
+            Assert.Equal(_activityId.ToString(), Convert.ToString(_db.SelectScalar("SELECT [activity_unid] FROM [ImportHistory] WHERE [file] = ?", name)));
+        }
+
+        [Fact]
+        public void TheDataForTheSiteIsWrittenToTheRequestsFolder()
+        {
+            var activity = Open();
+            var file = Path.Combine(ServiceContainer.Default.GetService<IEnvironmentService>(EnvironmentService.ServiceName).RequestsDir, _activityId + ".rqw");
+            if (File.Exists(file))
+                File.Delete(file);
+
+            activity.ExportDataSiteCommand.Execute(null);
+
+            var data = Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(file));
+            File.Delete(file);
+            Assert.Equal(new[] { Convert.ToInt64(_db.SelectScalar("SELECT [id] FROM [WinReason] WHERE [activity_id] = ?", _activityId)) }, data["winReason"].Select(t => (long)t));
+        }
+
+        [Fact]
         public void RefreshReadsTheActivitysReferenceListsAgain()
         {
             var activity = Open();
