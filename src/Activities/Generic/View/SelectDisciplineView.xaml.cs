@@ -1,4 +1,9 @@
+using System.Windows;
 using System.Windows.Controls;
+using GaldeDex;
+using Xceed.Wpf.DataGrid;
+using System.Windows.Controls.Primitives;
+using System.Windows.Media.Animation;
 
 namespace GaldeDex.Activities.Generic.View
 {

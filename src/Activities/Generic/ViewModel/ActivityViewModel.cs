@@ -19,6 +19,7 @@ using GaldeDex.Services;
 using GaldeDex.ViewModel;
 using GaldeDex.MVVM;
 using DevExpress.Mvvm;
+using DevExpress.Mvvm.UI;
 using DevExpress.Mvvm.POCO;
 using Microsoft.Win32;
 using Newtonsoft.Json;
@@ -119,9 +120,14 @@ namespace GaldeDex.Activities.Generic.ViewModel
 		{
 			// An empty or null title falls back to the default discipline title, so clearing the
 			// header restores the default text.
-			get => string.IsNullOrEmpty(_title) ? Resources.SportDiscipline : _title;
+			get => string.IsNullOrEmpty(_title) ? DefualtSportDisciplineTitle : _title;
 			set => SetProperty(ref _title, value, () => SportDisciplineTitle);
 		}
+
+		/// <summary>
+		/// The header's text while no other title is entered.
+		/// </summary>
+		protected string DefualtSportDisciplineTitle => Resources.SportDiscipline;
 
 		public ObservableCollection<IMenuItem> Tools
 		{
@@ -228,7 +234,7 @@ namespace GaldeDex.Activities.Generic.ViewModel
 
 		private void HeaderEscape()
 		{
-			SportDisciplineTitle = Resources.SportDiscipline;
+			SportDisciplineTitle = DefualtSportDisciplineTitle;
 		}
 
 		/// <summary>
