@@ -9,6 +9,7 @@ using GaldeDex.Activities.Generic.MVVM;
 using GaldeDex.Activities.Generic.ViewModel;
 using GaldeDex.Activities.ViewModel;
 using GaldeDex.Data;
+using GaldeDex.Data.Model;
 using GaldeDex.DataObjects.Model;
 using GaldeDex.Model;
 using GaldeDex.Services;
@@ -59,10 +60,12 @@ namespace GaldeDex.Tests
 
         class Dialog : IWindowService
         {
+            public object Shown;
             public Action<object> OnShow = viewModel => { };
 
             public void Show(object viewModel, object parameter, object parentViewModel)
             {
+                Shown = viewModel;
                 OnShow(viewModel);
             }
         }
@@ -90,6 +93,7 @@ namespace GaldeDex.Tests
             _activityId = _db.CreateActivity(_document.Competition.Id.Value, "Командные кёруги", TeamKerugi, 1);
             _id = _activityId * 100;
             _db.Insert("INSERT INTO [Discipline] ([id], [activity_id], [name], [sex_id]) VALUES (?, ?, 'юноши', 'M'), (?, ?, 'девушки', 'F')", _id + 1, _activityId, _id + 2, _activityId);
+            _db.Insert("INSERT INTO [WinReason] ([id], [activity_id], [name], [is_default]) VALUES (?, ?, 'по очкам', 1)", _id + 1, _activityId);
             for (var team = 1; team <= 10; team++)
             {
                 _db.Insert("INSERT INTO [Team] ([id], [num], [name], [is_team], [is_active]) VALUES (?, ?, ?, 1, 1)", _id + team, team.ToString(), "Команда " + team);
@@ -131,14 +135,16 @@ namespace GaldeDex.Tests
         ITeamDisciplineModel Entry(FightTeamActivityViewModel activity, long team) => activity.Teams.Single(t => t.Id == _id + team).TeamDisciplines.Single();
 
         /// <summary>
-        /// The winner as the fight dialog sets it: the team with the higher score.
+        /// The result of a fight entered in the fight dialog the activity opens: the scores, then
+        /// the win reason.
         /// </summary>
-        static void Win(IFightModel fight, bool blue)
+        void Win(FightTeamActivityViewModel activity, long id, bool blue)
         {
-            fight.ScoreBlue = blue ? 5 : 1;
-            fight.ScoreRed = blue ? 1 : 5;
-            fight.WinnerTeamModel = blue ? fight.TeamModelBlue : fight.TeamModelRed;
-            fight.IsDone = true;
+            activity.EditFight(Fight(activity, id), Fight(activity, id));
+            var dialog = (EditFightViewModel)_dialogs["editFightDialog"].Shown;
+            dialog.ChangeBlueScoreCommand.Execute(blue ? "5" : "1");
+            dialog.ChangeRedScoreCommand.Execute(blue ? "1" : "5");
+            dialog.SetWinnerCommand.Execute(activity.WinReasonItems.Single());
         }
 
         [Fact]
@@ -162,19 +168,24 @@ namespace GaldeDex.Tests
         }
 
         [Fact]
-        public void TeamFightResultsRankTheTeamsAndAreSavedWithTheirPlaces()
+        public void TeamFightResultsEnteredRankTheTeamsAndAreSavedWithTheirPlacesAndPoints()
         {
             var activity = Open();
+            var points = activity.Activity.ActivityString.ActivityItem.Points;
+            points.Clear();
+            points.Add(new ActivityPoint { Place = 1, Value = 10 });
+            points.Add(new ActivityPoint { Place = 2, Value = 7 });
+            points.WinPoints = 1;
 
             for (var fight = 1; fight <= 4; fight++)
-                Win(Fight(activity, fight), true);
-            Win(Fight(activity, 5), false);
-            Win(Fight(activity, 6), true);
-            Win(Fight(activity, 7), true);
+                Win(activity, fight, true);
+            Win(activity, 5, false);
+            Win(activity, 6, true);
+            Win(activity, 7, true);
 
             // team 3 won the final, team 5 lost it, the semi-final losers share third place
-            Assert.Equal(1, Entry(activity, 3).PlaceFrom);
-            Assert.Equal(2, Entry(activity, 5).PlaceFrom);
+            Assert.Equal(new[] { 1, 13.0 }, new[] { Entry(activity, 3).PlaceFrom, Entry(activity, 3).Points });
+            Assert.Equal(new[] { 2, 9.0 }, new[] { Entry(activity, 5).PlaceFrom, Entry(activity, 5).Points });
             Assert.Equal(new[] { 3, 3 }, new[] { Entry(activity, 1).PlaceFrom, Entry(activity, 7).PlaceFrom });
             Assert.Equal(0, Entry(activity, 9).PlaceFrom);
 
@@ -189,8 +200,8 @@ namespace GaldeDex.Tests
         public void TeamResultsAreShownByDiscipline()
         {
             var activity = Open();
-            Win(Fight(activity, 8), false);
-            Win(Fight(activity, 1), true);
+            Win(activity, 8, false);
+            Win(activity, 1, true);
             // the results page as the activity makes it, short of its view's start (WPF)
             var results = new ResultsViewModel();
             ((ISupportParentViewModel)results).ParentViewModel = activity;
