@@ -229,6 +229,21 @@ namespace GaldeDex.Tests
         }
 
         [Fact]
+        public void EditedSportsmanIsWrittenBackOnApply()
+        {
+            var original = new SportsmanModel<SportsmanAttributeModel> { Surname = "Иванов", Firstname = "Иван" };
+            var edited = ((GaldeDex.DataObjects.ICloneable<ISportsmanModel<SportsmanAttributeModel>>)original).Clone();
+            edited.Surname = "Петров";
+            var dialog = new EditSportsmanViewModel { Sportsman = edited };
+            ((ISupportParameter)dialog).Parameter = original;
+
+            dialog.ApplyCommand.Execute(null);
+
+            Assert.Equal("Петров", original.Surname);
+            Assert.Equal("Петров Иван", dialog.Title);
+        }
+
+        [Fact]
         public void ByesLeaveTheirSlotsEmptyAndThirdPlaceSitsUnderTheFinal()
         {
             // Six teams: teams 1 and 2 enter the semi-finals directly, the others fight first.
