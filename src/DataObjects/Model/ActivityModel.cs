@@ -252,8 +252,10 @@ namespace GaldeDex.DataObjects.Model
             {
                 #region Тело метода
 
-                // Made from the activity's type on first use, through the activities catalogue.
-                return _activityString ?? (ActivityString = (Data.Model.ActivityString)Type);
+                // The activity string (sport, kind and its points table) follows the type.
+                if (_activityString == null && _type != 0)
+                    ActivityString = (ActivityString)_type;
+                return _activityString;
 
                 #endregion
             }
