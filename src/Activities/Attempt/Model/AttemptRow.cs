@@ -62,6 +62,16 @@ namespace GaldeDex.Activities.Attempt.Model
 
 		public ITeamDisciplineModel TeamDisciplineModel { get; private set; }
 
+		public IEnumerable<KeyValuePair<long?, ITeamDisciplineModel>> TeamDisciplines
+		{
+			get
+			{
+				var team = TeamDisciplineModel == null ? null : TeamDisciplineModel.TeamModel as ITeamDisciplineCollection;
+				return team == null ? Enumerable.Empty<KeyValuePair<long?, ITeamDisciplineModel>>()
+					: team.TeamDisciplines.Select(td => new KeyValuePair<long?, ITeamDisciplineModel>(td.DisciplineId, td));
+			}
+		}
+
 		public bool IsDetached { get; private set; }
 
 		public void Detach()

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using GaldeDex.DataObjects.Model;
@@ -16,5 +17,9 @@ namespace GaldeDex.Activities.Attempt.Model
         ObservableCollection<IAttemptProxy> AttemptMatrix { get; }
         ObservableCollection<IAttemptModel> Attempts { get; }
         ITeamDisciplineModel TeamDisciplineModel { get; }
+        /// <summary>
+        /// The team's entries, by discipline.
+        /// </summary>
+        IEnumerable<KeyValuePair<long?, ITeamDisciplineModel>> TeamDisciplines { get; }
     }
 }

@@ -338,17 +338,96 @@ namespace GaldeDex.Activities.Attempt.ViewModel
         {
             try
             {
-                if (ActiveSportDisciplineItem == null)
+                if (ActiveSportDisciplineItem == null || AttemptsView == null)
                     return;
 
-                if(e.OldItems != null)
-                    foreach (AttemptRow old in e.OldItems)
-                        old.PropertyChanged -= Attempt_PropertyChanged;
-                if (e.NewItems != null)
-                    foreach (AttemptRow a in e.NewItems)
-                        a.PropertyChanged += Attempt_PropertyChanged;
+                // The Team, Normal and Weight branches do the same work. Any other discipline type
+                // throws ArgumentException, and the rethrow passes it up to the caller.
+                switch (ActiveSportDisciplineItem.SportDisciplineType)
+                {
+                    case eSportDisciplineType.Team:
+                        // Each changed element is cast to AttemptRow inside the foreach. An
+                        // element of any other type throws InvalidCastException, and the later
+                        // handlers are not attached.
+                        if(e.OldItems != null)
+                            foreach (AttemptRow old in e.OldItems)
+                                old.PropertyChanged -= Attempt_PropertyChanged;
+                        if (e.NewItems != null)
+                            foreach (AttemptRow a in e.NewItems)
+                                a.PropertyChanged += Attempt_PropertyChanged;
 
-                RefreshAgeItems();
+                        // For every discipline, this collects the distinct age categories of team
+                        // disciplines that belong to the rows visible in AttemptsView and that
+                        // list that discipline. It then merges them into that discipline's
+                        // AgeModels. Rows hidden by the view's filter add nothing. AttemptsView
+                        // and SportDisciplineItems must both be non-null here, or the Cast or
+                        // ForEach call fails. Merge treats two ages as equal only when Id, Name
+                        // and Abbreviation all match, so one Id under two names is kept twice.
+                        SportDisciplineItems.ForEach(i =>
+                            AttemptsView.Cast<IAttemptRow>()
+                            .SelectMany(a => a.TeamDisciplines)
+                            .Where(td => td.Value != null && !td.Value.SportDisciplines.IsNullOrEmpty() && td.Value.SportDisciplines.Contains(i))
+                            .Select(td => td.Value.AgeCategory)
+                            .Distinct()
+                            .ForEach(a => i.AgeModels.Merge(a, (a1, a2) => a1.Id == a2.Id && a1.Name == a2.Name && a1.Abbreviation == a2.Abbreviation))
+                        );
+                        AgeItems.Clear();
+                        // AgeItems is rebuilt as the union of all disciplines' AgeModels, one
+                        // entry per Id, keeping the first occurrence. For example, discipline A
+                        // with ages {1} and discipline B with ages {1, 2} give AgeItems {1, 2},
+                        // where age 1 is the instance taken from A.
+                        AgeItems.AddRange(SportDisciplineItems.SelectMany(sd => sd.AgeModels).GroupBy(age => age.Id).Select(g => g.First()));
+                        // Both discipline views are re-filtered because their filters read each
+                        // discipline's AgeModels, which the merge above may have just extended.
+                        SportDisciplineItemsViewM.Refresh();
+                        SportDisciplineItemsViewF.Refresh();
+                        break;
+                    case eSportDisciplineType.Normal:
+                        if (e.OldItems != null)
+                            foreach (AttemptRow old in e.OldItems)
+                                old.PropertyChanged -= Attempt_PropertyChanged;
+                        if (e.NewItems != null)
+                            foreach (AttemptRow a in e.NewItems)
+                                a.PropertyChanged += Attempt_PropertyChanged;
+
+                        SportDisciplineItems.ForEach(i =>
+                            AttemptsView.Cast<IAttemptRow>()
+                            .SelectMany(a => a.TeamDisciplines)
+                            .Where(td => td.Value != null && !td.Value.SportDisciplines.IsNullOrEmpty() && td.Value.SportDisciplines.Contains(i))
+                            .Select(td => td.Value.AgeCategory)
+                            .Distinct()
+                            .ForEach(a => i.AgeModels.Merge(a, (a1, a2) => a1.Id == a2.Id && a1.Name == a2.Name && a1.Abbreviation == a2.Abbreviation))
+                        );
+                        AgeItems.Clear();
+                        AgeItems.AddRange(SportDisciplineItems.SelectMany(sd => sd.AgeModels).GroupBy(age => age.Id).Select(g => g.First()));
+                        SportDisciplineItemsViewM.Refresh();
+                        SportDisciplineItemsViewF.Refresh();
+                        break;
+                    case eSportDisciplineType.Weight:
+                        if (e.OldItems != null)
+                        foreach (AttemptRow old in e.OldItems)
+                            old.PropertyChanged -= Attempt_PropertyChanged;
+                        if (e.NewItems != null)
+                        foreach (AttemptRow a in e.NewItems)
+                            a.PropertyChanged += Attempt_PropertyChanged;
+
+                        SportDisciplineItems.ForEach(i =>
+                            AttemptsView.Cast<IAttemptRow>()
+                            .SelectMany(a => a.TeamDisciplines)
+                            .Where(td => td.Value != null && !td.Value.SportDisciplines.IsNullOrEmpty() && td.Value.SportDisciplines.Contains(i))
+                            .Select(td => td.Value.AgeCategory)
+                            .Distinct()
+                            .ForEach(a => i.AgeModels.Merge(a, (a1, a2) => a1.Id == a2.Id && a1.Name == a2.Name && a1.Abbreviation == a2.Abbreviation))
+                        );
+                        AgeItems.Clear();
+                        AgeItems.AddRange(SportDisciplineItems.SelectMany(sd => sd.AgeModels).GroupBy(age => age.Id).Select(g => g.First()));
+                        SportDisciplineItemsViewM.Refresh();
+                        SportDisciplineItemsViewF.Refresh();
+
+                        break;
+                    default:
+                        throw new ArgumentException("Invalid SportDisciplineType");
+                }
 
             }
             catch { throw; }
@@ -358,7 +437,7 @@ namespace GaldeDex.Activities.Attempt.ViewModel
         {
             try
             {
-                if (ActiveSportDisciplineItem == null)
+                if (ActiveSportDisciplineItem == null || AttemptsView == null)
                     return;
 
                 // Only a change to the property named exactly "TeamDisciplines" rebuilds the age
@@ -373,7 +452,54 @@ namespace GaldeDex.Activities.Attempt.ViewModel
                 if (ar == null)
                     return;
 
-                RefreshAgeItems();
+                switch (ActiveSportDisciplineItem.SportDisciplineType)
+                {
+                    case eSportDisciplineType.Team:
+                        SportDisciplineItems.ForEach(i =>
+                            AttemptsView.Cast<IAttemptRow>()
+                            .SelectMany(a => a.TeamDisciplines)
+                            .Where(td => td.Value != null && !td.Value.SportDisciplines.IsNullOrEmpty() && td.Value.SportDisciplines.Contains(i))
+                            .Select(td => td.Value.AgeCategory)
+                            .Distinct()
+                            .ForEach(a => i.AgeModels.Merge(a, (a1, a2) => a1.Id == a2.Id && a1.Name == a2.Name && a1.Abbreviation == a2.Abbreviation))
+                        );
+                        AgeItems.Clear();                      
+                        AgeItems.AddRange(SportDisciplineItems.SelectMany(sd => sd.AgeModels).GroupBy(age => age.Id).Select(g => g.First()));
+                        SportDisciplineItemsViewM.Refresh();
+                        SportDisciplineItemsViewF.Refresh();
+                        break;
+                    case eSportDisciplineType.Normal:
+                        SportDisciplineItems.ForEach(i =>
+                            AttemptsView.Cast<IAttemptRow>()
+                            .SelectMany(a => a.TeamDisciplines)
+                            .Where(td => td.Value != null && !td.Value.SportDisciplines.IsNullOrEmpty() && td.Value.SportDisciplines.Contains(i))
+                            .Select(td => td.Value.AgeCategory)
+                            .Distinct()
+                            .ForEach(a => i.AgeModels.Merge(a, (a1, a2) => a1.Id == a2.Id && a1.Name == a2.Name && a1.Abbreviation == a2.Abbreviation))
+                        );
+                        AgeItems.Clear();
+                        AgeItems.AddRange(SportDisciplineItems.SelectMany(sd => sd.AgeModels).GroupBy(age => age.Id).Select(g => g.First()));
+                        SportDisciplineItemsViewM.Refresh();
+                        SportDisciplineItemsViewF.Refresh();
+                        break;
+                    case eSportDisciplineType.Weight:
+                        SportDisciplineItems.ForEach(i =>
+                            AttemptsView.Cast<IAttemptRow>()
+                            .SelectMany(a => a.TeamDisciplines)
+                            .Where(td => td.Value != null && !td.Value.SportDisciplines.IsNullOrEmpty() && td.Value.SportDisciplines.Contains(i))
+                            .Select(td => td.Value.AgeCategory)
+                            .Distinct()
+                            .ForEach(a => i.AgeModels.Merge(a, (a1, a2) => a1.Id == a2.Id && a1.Name == a2.Name && a1.Abbreviation == a2.Abbreviation))
+                        );
+                        AgeItems.Clear();
+                        AgeItems.AddRange(SportDisciplineItems.SelectMany(sd => sd.AgeModels).GroupBy(age => age.Id).Select(g => g.First()));
+                        SportDisciplineItemsViewM.Refresh();
+                        SportDisciplineItemsViewF.Refresh();
+
+                        break;
+                    default:
+                        throw new ArgumentException("Invalid SportDisciplineType");
+                }
             }
             catch { throw; }
         }
@@ -397,10 +523,57 @@ namespace GaldeDex.Activities.Attempt.ViewModel
                 // refresh even when no discipline is selected. ResetColumns also sets AttemptsView
                 // to null through ClearAttempts, and the switch below then reads AttemptsView.
                 ResetColumns();
-                if (ActiveSportDisciplineItem == null)
+                if (ActiveSportDisciplineItem == null || AttemptsView == null)
                     return;
 
-                RefreshAgeItems();
+                switch (ActiveSportDisciplineItem.SportDisciplineType)
+                {
+                    case eSportDisciplineType.Team:
+                        SportDisciplineItems.ForEach(i =>
+                            AttemptsView.Cast<IAttemptRow>()
+                            .SelectMany(a => a.TeamDisciplines)
+                            .Where(td => td.Value != null && !td.Value.SportDisciplines.IsNullOrEmpty() && td.Value.SportDisciplines.Contains(i))
+                            .Select(td => td.Value.AgeCategory)
+                            .Distinct()
+                            .ForEach(a => i.AgeModels.Merge(a, (a1, a2) => a1.Id == a2.Id && a1.Name == a2.Name && a1.Abbreviation == a2.Abbreviation))
+                        );
+                        AgeItems.Clear();
+                        AgeItems.AddRange(SportDisciplineItems.SelectMany(sd => sd.AgeModels).GroupBy(age => age.Id).Select(g => g.First()));
+                        SportDisciplineItemsViewM.Refresh();
+                        SportDisciplineItemsViewF.Refresh();
+                        break;
+                    case eSportDisciplineType.Normal:
+                        SportDisciplineItems.ForEach(i =>
+                            AttemptsView.Cast<IAttemptRow>()
+                            .SelectMany(a => a.TeamDisciplines)
+                            .Where(td => td.Value != null && !td.Value.SportDisciplines.IsNullOrEmpty() && td.Value.SportDisciplines.Contains(i))
+                            .Select(td => td.Value.AgeCategory)
+                            .Distinct()
+                            .ForEach(a => i.AgeModels.Merge(a, (a1, a2) => a1.Id == a2.Id && a1.Name == a2.Name && a1.Abbreviation == a2.Abbreviation))
+                        );
+                        AgeItems.Clear();
+                        AgeItems.AddRange(SportDisciplineItems.SelectMany(sd => sd.AgeModels).GroupBy(age => age.Id).Select(g => g.First()));
+                        SportDisciplineItemsViewM.Refresh();
+                        SportDisciplineItemsViewF.Refresh();
+                        break;
+                    case eSportDisciplineType.Weight:
+                        SportDisciplineItems.ForEach(i =>
+                            AttemptsView.Cast<IAttemptRow>()
+                            .SelectMany(a => a.TeamDisciplines)
+                            .Where(td => td.Value != null && !td.Value.SportDisciplines.IsNullOrEmpty() && td.Value.SportDisciplines.Contains(i))
+                            .Select(td => td.Value.AgeCategory)
+                            .Distinct()
+                            .ForEach(a => i.AgeModels.Merge(a, (a1, a2) => a1.Id == a2.Id && a1.Name == a2.Name && a1.Abbreviation == a2.Abbreviation))
+                        );
+                        AgeItems.Clear();
+                        AgeItems.AddRange(SportDisciplineItems.SelectMany(sd => sd.AgeModels).GroupBy(age => age.Id).Select(g => g.First()));
+                        SportDisciplineItemsViewM.Refresh();
+                        SportDisciplineItemsViewF.Refresh();
+
+                        break;
+                    default:
+                        throw new ArgumentException("Invalid SportDisciplineType");
+                }
             }
             catch { throw; }
         }
@@ -450,10 +623,57 @@ namespace GaldeDex.Activities.Attempt.ViewModel
                 // filtering set on the previous view is not carried over.
                 AttemptsView = Attempts == null ? null : new ListCollectionView(Attempts);
 
-                if (ActiveSportDisciplineItem == null)
+                if (ActiveSportDisciplineItem == null || AttemptsView == null)
                     return;
 
-                RefreshAgeItems();
+                switch (ActiveSportDisciplineItem.SportDisciplineType)
+                {
+                    case eSportDisciplineType.Team:
+                        SportDisciplineItems.ForEach(i =>
+                            AttemptsView.Cast<IAttemptRow>()
+                            .SelectMany(a => a.TeamDisciplines)
+                            .Where(td => td.Value != null && !td.Value.SportDisciplines.IsNullOrEmpty() && td.Value.SportDisciplines.Contains(i))
+                            .Select(td => td.Value.AgeCategory)
+                            .Distinct()
+                            .ForEach(a => i.AgeModels.Merge(a, (a1, a2) => a1.Id == a2.Id && a1.Name == a2.Name && a1.Abbreviation == a2.Abbreviation))
+                        );
+                        AgeItems.Clear();
+                        AgeItems.AddRange(SportDisciplineItems.SelectMany(sd => sd.AgeModels).GroupBy(age => age.Id).Select(g => g.First()));
+                        SportDisciplineItemsViewM.Refresh();
+                        SportDisciplineItemsViewF.Refresh();
+                        break;
+                    case eSportDisciplineType.Normal:
+                        SportDisciplineItems.ForEach(i =>
+                            AttemptsView.Cast<IAttemptRow>()
+                            .SelectMany(a => a.TeamDisciplines)
+                            .Where(td => td.Value != null && !td.Value.SportDisciplines.IsNullOrEmpty() && td.Value.SportDisciplines.Contains(i))
+                            .Select(td => td.Value.AgeCategory)
+                            .Distinct()
+                            .ForEach(a => i.AgeModels.Merge(a, (a1, a2) => a1.Id == a2.Id && a1.Name == a2.Name && a1.Abbreviation == a2.Abbreviation))
+                        );
+                        AgeItems.Clear();
+                        AgeItems.AddRange(SportDisciplineItems.SelectMany(sd => sd.AgeModels).GroupBy(age => age.Id).Select(g => g.First()));
+                        SportDisciplineItemsViewM.Refresh();
+                        SportDisciplineItemsViewF.Refresh();
+                        break;
+                    case eSportDisciplineType.Weight:
+                        SportDisciplineItems.ForEach(i =>
+                            AttemptsView.Cast<IAttemptRow>()
+                            .SelectMany(a => a.TeamDisciplines)
+                            .Where(td => td.Value != null && !td.Value.SportDisciplines.IsNullOrEmpty() && td.Value.SportDisciplines.Contains(i))
+                            .Select(td => td.Value.AgeCategory)
+                            .Distinct()
+                            .ForEach(a => i.AgeModels.Merge(a, (a1, a2) => a1.Id == a2.Id && a1.Name == a2.Name && a1.Abbreviation == a2.Abbreviation))
+                        );
+                        AgeItems.Clear();
+                        AgeItems.AddRange(SportDisciplineItems.SelectMany(sd => sd.AgeModels).GroupBy(age => age.Id).Select(g => g.First()));
+                        SportDisciplineItemsViewM.Refresh();
+                        SportDisciplineItemsViewF.Refresh();
+
+                        break;
+                    default:
+                        throw new ArgumentException("Invalid SportDisciplineType");
+                }
 
             }
             catch { throw; }
@@ -471,8 +691,8 @@ namespace GaldeDex.Activities.Attempt.ViewModel
 
         /// <summary>
         /// Filter for the first discipline list. Only IDisciplineModel items that are not for women
-        /// pass. With no active age every such discipline passes. Otherwise a discipline passes
-        /// when its AgeModel has the active age's Id.
+        /// pass. With no active age every such discipline passes. Otherwise a discipline
+        /// passes when any of its AgeModels has the active age's Id.
         /// </summary>
         private bool OnFilterSportDisciplineItemsM(object obj)
         {
@@ -494,7 +714,7 @@ namespace GaldeDex.Activities.Attempt.ViewModel
 
                 // The match is by Id only, unlike the Merge comparer, which also compares Name and
                 // Abbreviation.
-                return d.AgeModel != null && d.AgeModel.Id == ActiveAgeItemModel.Id;
+                return d.AgeModels.Any(a => a.Id == ActiveAgeItemModel.Id);
             }
             catch
             {
@@ -524,7 +744,7 @@ namespace GaldeDex.Activities.Attempt.ViewModel
                     return true;
 
 
-                return d.AgeModel != null && d.AgeModel.Id == ActiveAgeItemModel.Id;
+                return d.AgeModels.Any(a => a.Id == ActiveAgeItemModel.Id);
             }
             catch
             {
@@ -620,10 +840,58 @@ namespace GaldeDex.Activities.Attempt.ViewModel
                 // rows.
                 AttemptsProxy.Data = AttemptsView == null ? 0 : AttemptsView.Cast<IAttemptRow>().Count();
 
-                if (ActiveSportDisciplineItem == null)
+                if (ActiveSportDisciplineItem == null || AttemptsView == null)
                     return;
 
-                RefreshAgeItems();
+                switch (ActiveSportDisciplineItem.SportDisciplineType)
+                {
+                    case eSportDisciplineType.Team:
+                        SportDisciplineItems.ForEach(i =>
+                            AttemptsView.Cast<IAttemptRow>()
+                            .SelectMany(a => a.TeamDisciplines)
+                            .Where(td => td.Value != null && !td.Value.SportDisciplines.IsNullOrEmpty() && td.Value.SportDisciplines.Contains(i))
+                            .Select(td => td.Value.AgeCategory)
+                            .Distinct()
+                            .ForEach(a => i.AgeModels.Merge(a, (a1, a2) => a1.Id == a2.Id && a1.Name == a2.Name && a1.Abbreviation == a2.Abbreviation))
+                        );
+                        AgeItems.Clear();
+                        AgeItems.AddRange(SportDisciplineItems.SelectMany(sd => sd.AgeModels).GroupBy(age => age.Id).Select(g => g.First()));
+                        SportDisciplineItemsViewM.Refresh();
+                        SportDisciplineItemsViewF.Refresh();
+
+                        break;
+                    case eSportDisciplineType.Normal:
+                        SportDisciplineItems.ForEach(i =>
+                            AttemptsView.Cast<IAttemptRow>()
+                            .SelectMany(a => a.TeamDisciplines)
+                            .Where(td => td.Value != null && !td.Value.SportDisciplines.IsNullOrEmpty() && td.Value.SportDisciplines.Contains(i))
+                            .Select(td => td.Value.AgeCategory)
+                            .Distinct()
+                            .ForEach(a => i.AgeModels.Merge(a, (a1, a2) => a1.Id == a2.Id && a1.Name == a2.Name && a1.Abbreviation == a2.Abbreviation))
+                        );
+                        AgeItems.Clear();
+                        AgeItems.AddRange(SportDisciplineItems.SelectMany(sd => sd.AgeModels).GroupBy(age => age.Id).Select(g => g.First()));
+                        SportDisciplineItemsViewM.Refresh();
+                        SportDisciplineItemsViewF.Refresh();
+                        break;
+                    case eSportDisciplineType.Weight:
+                        SportDisciplineItems.ForEach(i =>
+                            AttemptsView.Cast<IAttemptRow>()
+                            .SelectMany(a => a.TeamDisciplines)
+                            .Where(td => td.Value != null && !td.Value.SportDisciplines.IsNullOrEmpty() && td.Value.SportDisciplines.Contains(i))
+                            .Select(td => td.Value.AgeCategory)
+                            .Distinct()
+                            .ForEach(a => i.AgeModels.Merge(a, (a1, a2) => a1.Id == a2.Id && a1.Name == a2.Name && a1.Abbreviation == a2.Abbreviation))
+                        );
+                        AgeItems.Clear();
+                        AgeItems.AddRange(SportDisciplineItems.SelectMany(sd => sd.AgeModels).GroupBy(age => age.Id).Select(g => g.First()));
+                        SportDisciplineItemsViewM.Refresh();
+                        SportDisciplineItemsViewF.Refresh();
+
+                        break;
+                    default:
+                        throw new ArgumentException("Invalid SportDisciplineType");
+                }
             }
             catch { throw; }
         }
@@ -674,10 +942,58 @@ namespace GaldeDex.Activities.Attempt.ViewModel
                 // preselected and the method returns at the next check.
                 ActiveSportDisciplineItem = (!modelR && !femaleR) ? SportDisciplineItems.FirstOrDefault() : null;
 
-                if (ActiveSportDisciplineItem == null)
+                if (ActiveSportDisciplineItem == null || AttemptsView == null)
                     return;
 
-                RefreshAgeItems();
+                switch (ActiveSportDisciplineItem.SportDisciplineType)
+                {
+                    case eSportDisciplineType.Team:
+                        SportDisciplineItems.ForEach(i =>
+                            AttemptsView.Cast<IAttemptRow>()
+                            .SelectMany(a => a.TeamDisciplines)
+                            .Where(td => td.Value != null && !td.Value.SportDisciplines.IsNullOrEmpty() && td.Value.SportDisciplines.Contains(i))
+                            .Select(td => td.Value.AgeCategory)
+                            .Distinct()
+                            .ForEach(a => i.AgeModels.Merge(a, (a1, a2) => a1.Id == a2.Id && a1.Name == a2.Name && a1.Abbreviation == a2.Abbreviation))
+                        );
+                        AgeItems.Clear();
+                        AgeItems.AddRange(SportDisciplineItems.SelectMany(sd => sd.AgeModels).GroupBy(age => age.Id).Select(g => g.First()));
+                        SportDisciplineItemsViewM.Refresh();
+                        SportDisciplineItemsViewF.Refresh();
+                        break;
+                    case eSportDisciplineType.Normal:
+                        SportDisciplineItems.ForEach(i =>
+                            AttemptsView.Cast<IAttemptRow>()
+                            .SelectMany(a => a.TeamDisciplines)
+                            .Where(td => td.Value != null && !td.Value.SportDisciplines.IsNullOrEmpty() && td.Value.SportDisciplines.Contains(i))
+                            .Select(td => td.Value.AgeCategory)
+                            .Distinct()
+                            .ForEach(a => i.AgeModels.Merge(a, (a1, a2) => a1.Id == a2.Id && a1.Name == a2.Name && a1.Abbreviation == a2.Abbreviation))
+                        );
+                        AgeItems.Clear();
+                        AgeItems.AddRange(SportDisciplineItems.SelectMany(sd => sd.AgeModels).GroupBy(age => age.Id).Select(g => g.First()));
+                        SportDisciplineItemsViewM.Refresh();
+                        SportDisciplineItemsViewF.Refresh();
+
+                        break;
+                    case eSportDisciplineType.Weight:
+                        SportDisciplineItems.ForEach(i =>
+                            AttemptsView.Cast<IAttemptRow>()
+                            .SelectMany(a => a.TeamDisciplines)
+                            .Where(td => td.Value != null && !td.Value.SportDisciplines.IsNullOrEmpty() && td.Value.SportDisciplines.Contains(i))
+                            .Select(td => td.Value.AgeCategory)
+                            .Distinct()
+                            .ForEach(a => i.AgeModels.Merge(a, (a1, a2) => a1.Id == a2.Id && a1.Name == a2.Name && a1.Abbreviation == a2.Abbreviation))
+                        );
+                        AgeItems.Clear();
+                        AgeItems.AddRange(SportDisciplineItems.SelectMany(sd => sd.AgeModels).GroupBy(age => age.Id).Select(g => g.First()));
+                        SportDisciplineItemsViewM.Refresh();
+                        SportDisciplineItemsViewF.Refresh();
+
+                        break;
+                    default:
+                        throw new ArgumentException("Invalid SportDisciplineType");
+                }
             }
             catch
             {
@@ -707,12 +1023,35 @@ namespace GaldeDex.Activities.Attempt.ViewModel
                 // A fresh view is created for every selection, so sorting or filtering on the
                 // previous one is dropped.
                 AttemptsView = ActiveSportDisciplineItem == null ? null : new ListCollectionView(Attempts);
-                RefreshAgeItems();
+                AgeItems.Clear();
+                // Takes the team entries of the rows, which are linked to the
+                // selected discipline's Id. Each row's age category is merged into AgeItems, and
+                // an entry is added only when no existing one matches on Id, Name and
+                // Abbreviation.
+                if(ActiveSportDisciplineItem != null)
+                foreach (var item in Attempts.Select(a => a.TeamDisciplineModel).Where(td => td.AgeCategory != null))
+                {
+                    AgeItems.Merge(item.AgeCategory, (a1, a2) => a1.Id == a2.Id && a1.Name == a2.Name && a1.Abbreviation == a2.Abbreviation);
+                }
                 // Exactly one of the two lists gets the selected discipline as its current item.
                 // The other list is moved to null so it shows no selection.
                 SportDisciplineItemsViewM.MoveCurrentTo(ActiveSportDisciplineItem != null && ActiveSportDisciplineItem.Sex != SexConvert.Woman ? ActiveSportDisciplineItem : null);
                 SportDisciplineItemsViewF.MoveCurrentTo(ActiveSportDisciplineItem != null && ActiveSportDisciplineItem.Sex == SexConvert.Woman ? ActiveSportDisciplineItem : null);
 
+                // Only validates the discipline type. An unknown type throws after the views have
+                // already been updated above.
+                if (ActiveSportDisciplineItem != null)
+                switch (ActiveSportDisciplineItem.SportDisciplineType)
+                {
+                    case eSportDisciplineType.Team:
+                        break;
+                    case eSportDisciplineType.Normal:
+                        break;
+                    case eSportDisciplineType.Weight:
+                        break;
+                    default:
+                        throw new ArgumentException("Invalid SportDisciplineType");
+                }
                 // The count is taken after the view is rebuilt, so it reflects the selected
                 // discipline's view.
                 AttemptsProxy.Data = AttemptsView == null ? 0 : AttemptsView.Cast<IAttemptRow>().Count();
@@ -768,17 +1107,6 @@ namespace GaldeDex.Activities.Attempt.ViewModel
                     });
             }
             catch { throw; }
-        }
-
-        /// <summary>
-        /// AgeItems is rebuilt as the ages of the disciplines, one entry per Id.
-        /// </summary>
-        private void RefreshAgeItems()
-        {
-            AgeItems.Clear();
-            AgeItems.AddRange(SportDisciplineItems.Where(sd => sd.AgeModel != null).Select(sd => sd.AgeModel).GroupBy(age => age.Id).Select(g => g.First()));
-            SportDisciplineItemsViewM.Refresh();
-            SportDisciplineItemsViewF.Refresh();
         }
 
         private void RestoreState()
