@@ -85,7 +85,7 @@ namespace GaldeDex.Activities.ViewModel
 		public CompetitionAttributeModel Attributes { get; set; }
 
 		private static readonly string AttributesPropertyNameInternal =
-			ExpressionUtils.GetPropertyName<AttemptActivityViewModel>(vm => vm.Attributes);
+			ExpressionUtils.GetPropertyName<FightActivityViewModel>(vm => vm.Attributes);
 		public string AttributesPropertyName { get { return AttributesPropertyNameInternal; } }
 
 		private void Attributes_Modified(object sender, EventArgs e)
