@@ -25,7 +25,7 @@ namespace GaldeDex.Activities.Attempt.Model
         extension(IDisciplineModel discipline)
         {
             /// <summary>
-            /// Team when teams are entered in it, Weight when it has a range of values.
+            /// Team when team entrants are entered in it, Weight when it has a range of values.
             /// </summary>
             public eSportDisciplineType SportDisciplineType
             {
