@@ -217,9 +217,9 @@ namespace GaldeDex.Activities.Attempt.ViewModel
     void ClearSortition()
     {
       var teamDisciplines =
-        (from td in TeamDisciplines
+        from td in TeamDisciplines
         where td.DisciplineId == ActiveSportDisciplineItem.Id
-        select td).ToList();
+        select td;
 
       foreach (var teamDiscipline in teamDisciplines)
       {
@@ -401,7 +401,7 @@ namespace GaldeDex.Activities.Attempt.ViewModel
         SportDisciplineItems,
         td => td.DisciplineId,
         wc => wc.Id,
-        (td, wc) => wc).Distinct().ToList();
+        (td, wc) => wc);
 
       foreach (var discipline in disciplines)
       {
