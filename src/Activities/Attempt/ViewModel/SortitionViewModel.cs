@@ -424,9 +424,17 @@ namespace GaldeDex.Activities.Attempt.ViewModel
 
     void RefreshTeamDisciplines()
     {
-      // The list is emptied before the activity's entries fill it again.
+      // The list is emptied before ActualState fills it again.
       TeamDisciplines.Clear();
 
+      ActualState();
+    }
+
+    /// <summary>
+    /// Fills the list with the activity's team entries.
+    /// </summary>
+    void ActualState()
+    {
       foreach (var td in ParentViewModel.Teams.SelectMany(t => t.TeamDisciplines))
         TeamDisciplines.Add(td);
     }
