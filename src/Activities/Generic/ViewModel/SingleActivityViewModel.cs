@@ -314,49 +314,55 @@ namespace GaldeDex.Activities.Generic.ViewModel
             comp.ages = new List<AgeObject>();
             comp.teamCompetition = Activity.IsTeam;
 
-            foreach (IDisciplineModel model in SportDisciplineItems)
-            {
-                SportDisciplineObject disc = new SportDisciplineObject();
-                disc.disziplin_id = model.Id;
-
-                // Sex ids stay unique in the competition, but comp.ages gets one entry per
-                // discipline, so an age shared by two disciplines appears twice.
-                int sex;
-                if (model.SexModel != null && int.TryParse(model.SexModel.Id, out sex))
-                {
-                    disc.sex.Add(sex);
-                    if (!comp.sex.Contains(sex))
-                        comp.sex.Add(sex);
-                }
-                if (model.AgeModel != null)
-                {
-                    disc.ages.Add(model.AgeModel.Id);
-                    comp.ages.Add(new AgeObject(model.AgeModel));
-                }
-
-                comp.sportDisciplines.Add(disc);
-            }
-
             foreach (IWinReasonModel item in WinReasonItems)
             {
                 comp.winReason.Add((int?)item.Id);
             }
 
-            if (SportQualifItems != null)
-            {
-                foreach (OptionModel<string> item in SportQualifItems)
-                {
-                    // Int32.Parse throws on an option value that is not numeric, which stops
-                    // collection of the whole record.
-                    comp.sportQualifType.Add(Int32.Parse(item.Value));
-                }
-            }
+            // The activity's disciplines are taken here.
+            IEnumerable<IDisciplineModel> list = SportDisciplineItems;
 
-            if (TechQualifItems != null)
+            if (list != null && list.Any())
             {
-                foreach (OptionModel<string> item in TechQualifItems)
+                    foreach (IDisciplineModel model in list)
+                    {
+                        SportDisciplineObject disc = new SportDisciplineObject();
+                        disc.disziplin_id = model.Id;
+
+                        // Sex ids stay unique in the competition, but comp.ages gets one entry per
+                        // discipline, so an age shared by two disciplines appears twice.
+                        int sex;
+                        if (model.SexModel != null && int.TryParse(model.SexModel.Id, out sex))
+                        {
+                            disc.sex.Add(sex);
+                            if (!comp.sex.Contains(sex))
+                                comp.sex.Add(sex);
+                        }
+                        if (model.AgeModel != null)
+                        {
+                            disc.ages.Add(model.AgeModel.Id);
+                            comp.ages.Add(new AgeObject(model.AgeModel));
+                        }
+
+                        comp.sportDisciplines.Add(disc);
+                    }
+
+                if (SportQualifItems != null)
                 {
-                    comp.techQualifType.Add(Int32.Parse(item.Value));
+                    foreach (OptionModel<string> item in SportQualifItems)
+                    {
+                        // Int32.Parse throws on an option value that is not numeric, which stops
+                        // collection of the whole record.
+                        comp.sportQualifType.Add(Int32.Parse(item.Value));
+                    }
+                }
+
+                if (TechQualifItems != null)
+                {
+                    foreach (OptionModel<string> item in TechQualifItems)
+                    {
+                        comp.techQualifType.Add(Int32.Parse(item.Value));
+                    }
                 }
             }
         }
