@@ -38,7 +38,8 @@ namespace GaldeDex.Activities.Attempt.Model
             }
 
             /// <summary>
-            /// The discipline's age group, as a list.
+            /// The discipline's age group, as a list. An entry's age is its discipline's, so
+            /// merging the entries' ages into it adds none.
             /// </summary>
             public ICollection<IAgeModel> AgeModels
             {

@@ -521,7 +521,7 @@ namespace GaldeDex.Activities.Attempt.ViewModel
                         ((IAttemptRow)a).Attempts.CollectionChanged += Attempt_Attempts_CollectionChanged;
                 // Columns are rebuilt on every outer change, before the null check, so they
                 // refresh even when no discipline is selected. ResetColumns also sets AttemptsView
-                // to null through ClearAttempts, and the switch below then reads AttemptsView.
+                // to null through ClearAttempts, so the age lists below are then left as they are.
                 ResetColumns();
                 if (ActiveSportDisciplineItem == null || AttemptsView == null)
                     return;

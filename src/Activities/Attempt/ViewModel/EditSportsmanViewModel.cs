@@ -10,6 +10,7 @@ namespace GaldeDex.Activities.Attempt.ViewModel
     using DataObjects.Model;
     using GaldeDex.Activities.Generic.MVVM;
     using GaldeDex.Activities.Generic.ViewModel;
+    using GaldeDex.Model;
     using GaldeDex.Data;
     using GaldeDex.Helpers;
 
