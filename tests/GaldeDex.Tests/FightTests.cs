@@ -73,7 +73,7 @@ namespace GaldeDex.Tests
         readonly string _folder = Path.Combine(Path.GetTempPath(), "GaldeDexTests", Guid.NewGuid().ToString("N"));
         readonly DocumentViewModel _document = new DocumentViewModel { DocumentFile = new DocumentFileModel() };
         readonly MessageBox _messageBox = new MessageBox();
-        readonly Dictionary<string, Dialog> _dialogs = new[] { "editFightDialog", "editFightsDialog", "editSportsmanDialog", "searchDialog" }.ToDictionary(n => n, n => new Dialog());
+        readonly Dictionary<string, Dialog> _dialogs = new[] { "editFightDialog", "editFightsDialog", "editSportsmanDialog" }.ToDictionary(n => n, n => new Dialog());
         readonly SaveDialog _saveDialog = new SaveDialog();
         readonly OpenDialog _openDialog = new OpenDialog();
         readonly SQLiteDB _db;
