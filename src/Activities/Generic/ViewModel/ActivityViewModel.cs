@@ -443,7 +443,7 @@ namespace GaldeDex.Activities.Generic.ViewModel
 														unid = Convert.ToString(Activity.ExtId ?? Activity.Id);
 														db = Document.DB;
 														// The import writes the file in its own transaction.
-														PutActivity(Activity, importService, filePath, context);
+														PutActivity(Activity, importService, filePath, requestTemplateFilePath, context);
 															Activity.ResetModified();
 													},
 													() =>
@@ -483,7 +483,7 @@ namespace GaldeDex.Activities.Generic.ViewModel
 											unid = Convert.ToString(Activity.ExtId ?? Activity.Id);
 											db = Document.DB;
 											// The import writes the file in its own transaction.
-											PutActivity(Activity, importService, filePath, context);
+											PutActivity(Activity, importService, filePath, null, context);
 									},
 									() =>
 									{
@@ -518,7 +518,6 @@ namespace GaldeDex.Activities.Generic.ViewModel
 		}
 
 		/// <summary>
-		/// Imports every "rqe" file found in the data folder into every activity of the
 		/// Imports every "rqe" file found in the requests folder into the activity; a missing
 		/// folder leaves the list empty and nothing is imported.
 		/// </summary>
@@ -545,7 +544,7 @@ namespace GaldeDex.Activities.Generic.ViewModel
 							unid = Convert.ToString(activity.ExtId ?? activity.Id);
 							db = Document.DB;
 							// The import writes each file in its own transaction.
-							PutActivity(activity, importService, filePath, context);
+							PutActivity(activity, importService, filePath, null, context);
 
 							// The history row is written after each file, so every file gets its own
 							// history entry.
@@ -592,11 +591,12 @@ namespace GaldeDex.Activities.Generic.ViewModel
 		}
 
 		/// <summary>
-		/// Imports the request file into the activity, on the document's database.
+		/// Imports the request file (with the mat plan template, if one was chosen) into the activity,
+		/// on the document's database.
 		/// </summary>
-		private void PutActivity(IActivityModel activity, IImportService importService, string filePath, IImportContext context)
+		private void PutActivity(IActivityModel activity, IImportService importService, string filePath, string requestTemplateFilePath, IImportContext context)
 		{
-			importService.ImportRequest(Document.DB, activity, filePath, null, context);
+			importService.ImportRequest(Document.DB, activity, filePath, requestTemplateFilePath, context);
 		}
 
 		/// <summary>
