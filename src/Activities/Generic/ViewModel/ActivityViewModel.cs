@@ -346,7 +346,6 @@ namespace GaldeDex.Activities.Generic.ViewModel
 		private void ExportDataSite()
 		{
 			var competition = new CompetitionObject { Activities = CreateActivityObject(), Dictionaries = CreateDictionaryObject() };
-			CollectData(competition);
 				var environmentService = GetService<IEnvironmentService>(GaldeDex.Services.EnvironmentService.ServiceName);
 				// The extension depends on the activity: single activities write "rqw", team activities
 				// write "rqt".
@@ -365,6 +364,7 @@ namespace GaldeDex.Activities.Generic.ViewModel
 				ExecuteAsync(
 					() =>
 					{
+						CollectData(competition);
 						Directory.CreateDirectory(environmentService.RequestsDir);
 						File.WriteAllText(filename, JsonConvert.SerializeObject(competition));
 					},

@@ -369,8 +369,8 @@ namespace GaldeDex.Activities.Generic.ViewModel
 
         protected virtual void InitializeDirectories()
         {
-            // Reference lists are the values the activity's sportsmen already have; InitializeTools
-            // alone refreshes only the input-file list.
+            // Reference lists are read once from the activity's sportsmen when the view starts;
+            // InitializeTools alone refreshes only the input-file list.
             var db = Document.DB;
             CountryItems = SportsmenOptions(db, "country");
             ClubItems = SportsmenOptions(db, "club");
@@ -466,6 +466,9 @@ namespace GaldeDex.Activities.Generic.ViewModel
             InvokeOnUI(new Action(() => { RefreshInternal(); }));
         }
 
+        /// <summary>
+        /// Every open sub-document is refreshed.
+        /// </summary>
         private void RefreshInternal()
         {
             lock (lock_object)
