@@ -19,6 +19,7 @@ using GaldeDex.Services;
 using GaldeDex.ViewModel;
 using GaldeDex.MVVM;
 using DevExpress.Mvvm;
+using DevExpress.Mvvm.UI;
 using DevExpress.Mvvm.POCO;
 using Microsoft.Win32;
 using Newtonsoft.Json;
@@ -119,9 +120,14 @@ namespace GaldeDex.Activities.Generic.ViewModel
 		{
 			// An empty or null title falls back to the default discipline title, so clearing the
 			// header restores the default text.
-			get => string.IsNullOrEmpty(_title) ? Resources.SportDiscipline : _title;
+			get => string.IsNullOrEmpty(_title) ? DefualtSportDisciplineTitle : _title;
 			set => SetProperty(ref _title, value, () => SportDisciplineTitle);
 		}
+
+		/// <summary>
+		/// The header's text while no other title is entered.
+		/// </summary>
+		protected string DefualtSportDisciplineTitle => Resources.SportDiscipline;
 
 		public ObservableCollection<IMenuItem> Tools
 		{
@@ -228,7 +234,7 @@ namespace GaldeDex.Activities.Generic.ViewModel
 
 		private void HeaderEscape()
 		{
-			SportDisciplineTitle = Resources.SportDiscipline;
+			SportDisciplineTitle = DefualtSportDisciplineTitle;
 		}
 
 		/// <summary>
@@ -340,7 +346,6 @@ namespace GaldeDex.Activities.Generic.ViewModel
 		private void ExportDataSite()
 		{
 			var competition = new CompetitionObject { Activities = CreateActivityObject(), Dictionaries = CreateDictionaryObject() };
-			CollectData(competition);
 				var environmentService = GetService<IEnvironmentService>(GaldeDex.Services.EnvironmentService.ServiceName);
 				// The extension depends on the activity: single activities write "rqw", team activities
 				// write "rqt".
@@ -359,6 +364,7 @@ namespace GaldeDex.Activities.Generic.ViewModel
 				ExecuteAsync(
 					() =>
 					{
+						CollectData(competition);
 						Directory.CreateDirectory(environmentService.RequestsDir);
 						File.WriteAllText(filename, JsonConvert.SerializeObject(competition));
 					},
@@ -437,7 +443,7 @@ namespace GaldeDex.Activities.Generic.ViewModel
 														unid = Convert.ToString(Activity.ExtId ?? Activity.Id);
 														db = Document.DB;
 														// The import writes the file in its own transaction.
-														PutActivity(Activity, importService, filePath, context);
+														PutActivity(Activity, importService, filePath, requestTemplateFilePath, context);
 															Activity.ResetModified();
 													},
 													() =>
@@ -477,7 +483,7 @@ namespace GaldeDex.Activities.Generic.ViewModel
 											unid = Convert.ToString(Activity.ExtId ?? Activity.Id);
 											db = Document.DB;
 											// The import writes the file in its own transaction.
-											PutActivity(Activity, importService, filePath, context);
+											PutActivity(Activity, importService, filePath, null, context);
 									},
 									() =>
 									{
@@ -512,7 +518,6 @@ namespace GaldeDex.Activities.Generic.ViewModel
 		}
 
 		/// <summary>
-		/// Imports every "rqe" file found in the data folder into every activity of the
 		/// Imports every "rqe" file found in the requests folder into the activity; a missing
 		/// folder leaves the list empty and nothing is imported.
 		/// </summary>
@@ -539,7 +544,7 @@ namespace GaldeDex.Activities.Generic.ViewModel
 							unid = Convert.ToString(activity.ExtId ?? activity.Id);
 							db = Document.DB;
 							// The import writes each file in its own transaction.
-							PutActivity(activity, importService, filePath, context);
+							PutActivity(activity, importService, filePath, null, context);
 
 							// The history row is written after each file, so every file gets its own
 							// history entry.
@@ -586,11 +591,12 @@ namespace GaldeDex.Activities.Generic.ViewModel
 		}
 
 		/// <summary>
-		/// Imports the request file into the activity, on the document's database.
+		/// Imports the request file (with the mat plan template, if one was chosen) into the activity,
+		/// on the document's database.
 		/// </summary>
-		private void PutActivity(IActivityModel activity, IImportService importService, string filePath, IImportContext context)
+		private void PutActivity(IActivityModel activity, IImportService importService, string filePath, string requestTemplateFilePath, IImportContext context)
 		{
-			importService.ImportRequest(Document.DB, activity, filePath, null, context);
+			importService.ImportRequest(Document.DB, activity, filePath, requestTemplateFilePath, context);
 		}
 
 		/// <summary>
