@@ -73,7 +73,7 @@ namespace GaldeDex.Tests
         readonly string _folder = Path.Combine(Path.GetTempPath(), "GaldeDexTests", Guid.NewGuid().ToString("N"));
         readonly DocumentViewModel _document = new DocumentViewModel { DocumentFile = new DocumentFileModel() };
         readonly MessageBox _messageBox = new MessageBox();
-        readonly Dictionary<string, Dialog> _dialogs = new[] { "editFightDialog", "editFightsDialog", "editSportsmanDialog", "searchDialog" }.ToDictionary(n => n, n => new Dialog());
+        readonly Dictionary<string, Dialog> _dialogs = new[] { "editFightDialog", "editFightsDialog", "editSportsmanDialog" }.ToDictionary(n => n, n => new Dialog());
         readonly SaveDialog _saveDialog = new SaveDialog();
         readonly OpenDialog _openDialog = new OpenDialog();
         readonly SQLiteDB _db;
@@ -212,6 +212,7 @@ namespace GaldeDex.Tests
             Assert.Equal(1, Entry(reopened, 6).PlaceFrom);
             Assert.Equal(11.0, Entry(reopened, 6).Points);
             Assert.Equal("Попова", Fight(reopened, 5).WinnerTeamModel.Name);
+            Assert.Equal("нокаут", Fight(reopened, 5).WinReasonModel.Name);
         }
 
         [Fact]
@@ -235,22 +236,14 @@ namespace GaldeDex.Tests
         }
 
         [Fact]
-        public void BronzeFightPlacesThirdAndFourthAndASemifinalWinGivesAWinPoint()
+        public void SemifinalWinnersGoToTheFinalAndLosersToTheBronzeFightWhichPlacesThirdAndFourth()
         {
             var activity = Open();
             Points(activity);
             Result(activity, 1, 5, 2);
             Result(activity, 2, 1, 6);
-            var final = Fight(activity, 4);
-            final.TeamModelBlue = Fight(activity, 1).WinnerTeamModel;
-            final.TeamModelRed = Fight(activity, 2).WinnerTeamModel;
-            var bronze = Fight(activity, 3);
-            bronze.TeamModelBlue = Fight(activity, 1).ResolveLoserTeam();
-            bronze.TeamModelRed = Fight(activity, 2).ResolveLoserTeam();
-            final.TeamBlue = final.TeamModelBlue.Id;
-            final.TeamRed = final.TeamModelRed.Id;
-            bronze.TeamBlue = bronze.TeamModelBlue.Id;
-            bronze.TeamRed = bronze.TeamModelRed.Id;
+            Assert.Equal(new[] { "Иванов", "Козлов" }, new[] { Fight(activity, 4).TeamModelBlue.Name, Fight(activity, 4).TeamModelRed.Name });
+            Assert.Equal(new[] { "Петров", "Сидоров" }, new[] { Fight(activity, 3).TeamModelBlue.Name, Fight(activity, 3).TeamModelRed.Name });
 
             Result(activity, 3, 2, 3);
             Result(activity, 4, 9, 1);
@@ -258,6 +251,29 @@ namespace GaldeDex.Tests
             // Иванов won his semifinal and the final, Козлов his semifinal; Сидоров won bronze
             Assert.Equal(new[] { 1, 2, 3, 4 }, new long[] { 1, 4, 3, 2 }.Select(t => Entry(activity, t).PlaceFrom));
             Assert.Equal(new[] { 12.0, 8.0, 6.0, 0.0 }, new long[] { 1, 4, 3, 2 }.Select(t => Entry(activity, t).Points));
+        }
+
+        [Fact]
+        public void QuarterfinalLosersArePlacedByThePlaceOfTheirWinner()
+        {
+            for (var team = 7; team <= 10; team++)
+            {
+                _db.Insert("INSERT INTO [Team] ([id], [num], [name], [is_active]) VALUES (?, ?, ?, 1)", team, team.ToString(), "Участник " + team);
+                _db.Insert("INSERT INTO [team_activity] ([activity_id], [team_id]) VALUES (?, ?)", _activityId, team);
+                _db.Insert("INSERT INTO [TeamDiscipline] ([team_id], [discipline_id], [lot]) VALUES (?, 1, ?)", team, team);
+                Fight(team + 4, 1, team - 6, team, null, null, 4, false, (team + 4).ToString());
+            }
+            var activity = Open();
+            foreach (var quarterfinal in new long[] { 11, 12, 13, 14 })
+                Result(activity, quarterfinal, 3, 1);
+            Result(activity, 1, 5, 2);
+            Result(activity, 2, 1, 6);
+            Result(activity, 3, 2, 3);
+            Result(activity, 4, 9, 1);
+
+            // the losers to the champion, the runner-up, the bronze winner and the fourth
+            Assert.Equal(new[] { 5, 6, 7, 8 }, new long[] { 7, 10, 9, 8 }.Select(t => Entry(activity, t).PlaceFrom));
+            Assert.Equal(new[] { 1, 2, 3, 4 }, new long[] { 1, 4, 3, 2 }.Select(t => Entry(activity, t).PlaceFrom));
         }
 
         [Fact]
