@@ -167,11 +167,11 @@ namespace GaldeDex.Activities.ViewModel
 		}
 
 		/// <summary>
-		/// Reports are grouped by the activity's kind.
+		/// Reports are grouped as the fight activity groups team fights.
 		/// </summary>
 		protected override string GetGroupingBy()
 		{
-			return Activity?.ActivityString.Value;
+			return "TN";
 		}
 
 		/// <summary>
