@@ -28,7 +28,7 @@ namespace GaldeDex.Tests
     {
         /// <summary>
         /// One competition document for the class: a new document takes the lock file of the
-        /// shared temp folder, which a document made before it may hold until it is collected.
+        /// shared temp folder, which another test's document holds until it takes its own.
         /// </summary>
         public class Competition : IDisposable
         {
@@ -44,8 +44,6 @@ namespace GaldeDex.Tests
                     }
                     catch (IOException) when (attempt < 50)
                     {
-                        GC.Collect();
-                        GC.WaitForPendingFinalizers();
                         System.Threading.Thread.Sleep(100);
                     }
                 }
