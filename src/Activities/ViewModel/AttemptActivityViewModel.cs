@@ -33,23 +33,6 @@ namespace GaldeDex.Activities.ViewModel
 		{
 		}
 
-		/// <summary>
-		/// A page (the competition, the draw, the attempts) is made when its view first asks for
-		/// it: it becomes a page of this activity, which then refreshes it with the others.
-		/// </summary>
-		private ISubDocumentViewModel Page(ref ISubDocumentViewModel page, Func<ISubDocumentViewModel> create)
-		{
-			if (page == null)
-			{
-				page = create();
-				GaldeDex.MVVM.ViewModelExtensions.SetParentViewModel((ISupportParentViewModel)page, this);
-				page.Initialize();
-				ViewModels.Add(page);
-				page.Refresh();
-			}
-			return page;
-		}
-
 		#endregion
 
 		#region CompetitionViewModel
@@ -217,18 +200,8 @@ namespace GaldeDex.Activities.ViewModel
 		{
 			var refreshTimeStart = DateTime.Now;
 
-			// The teams' entries in the disciplines, then the attempts, are read from the
-			// activity's database; an entry knows its team and its discipline.
-			var teamDisciplines = Document.DB.GetTeamDisciplineModels(Activity.Id.Value);
-			foreach (var team in Teams)
-			{
-				team.TeamDisciplines.Assign(teamDisciplines.Where(td => td.TeamId == team.Id));
-				foreach (var td in team.TeamDisciplines)
-				{
-					td.TeamModel = team;
-					td.Discipline = SportDisciplineItems.FirstOrDefault(d => d.Id == td.DisciplineId);
-				}
-			}
+			// The teams' entries in the disciplines, then the attempts, are read.
+			RefreshTeamDisciplines();
 			LoadAttempts();
 
 			var refreshTime = DateTime.Now - refreshTimeStart;

@@ -54,22 +54,6 @@ namespace GaldeDex.Activities.ViewModel
 			set { _resultsViewModel = value; }
 		}
 
-		/// <summary>
-		/// A page is made when its view first asks for it, as a page of this activity.
-		/// </summary>
-		private ISubDocumentViewModel Page(ref ISubDocumentViewModel page, Func<ISubDocumentViewModel> create)
-		{
-			if (page == null)
-			{
-				page = create();
-				GaldeDex.MVVM.ViewModelExtensions.SetParentViewModel((ISupportParentViewModel)page, this);
-				page.Initialize();
-				ViewModels.Add(page);
-				page.Refresh();
-			}
-			return page;
-		}
-
 		#endregion
 
 		#region Attributes
@@ -77,21 +61,12 @@ namespace GaldeDex.Activities.ViewModel
 		public CompetitionAttributeModel Attributes
 		{
 			get { return GetProperty(() => Attributes); }
-			set { SetProperty(() => Attributes, value, OnAttributesChanged); }
+			set { SetProperty(() => Attributes, value, old => OnAttributesChanged(old, Attributes)); }
 		}
 
-		private void OnAttributesChanged(CompetitionAttributeModel oldAttributes)
-		{
-			if (oldAttributes != null)
-				oldAttributes.Modified -= Attributes_Modified;
-			if (Attributes != null)
-				Attributes.Modified += Attributes_Modified;
-		}
+		public override int CourtCount { get { return Attributes.CourtCount; } }
 
-		private void Attributes_Modified(object sender, EventArgs e)
-		{
-			RaiseModified();
-		}
+		public override bool ThirdPlace { get { return Attributes.ThirdPlace; } }
 
 		/// <summary>
 		/// The bracket of the discipline chosen in GridDiscipline.
@@ -126,36 +101,13 @@ namespace GaldeDex.Activities.ViewModel
 			return viewModel.IsModified;
 		}
 
-		public void EditFight(IFightModel fight, IFightModel original)
-		{
-			var viewModel = new EditFightViewModel();
-			viewModel.SetParentViewModel(this);
-			((ISupportParameter)viewModel).Parameter = fight;
-			viewModel.Initialize();
-			GetService<IWindowService>("editFightDialog").Show(viewModel);
-		}
-
 		#endregion
 
 		#region Fights
 
-		/// <summary>
-		/// Every team of a discipline with fights must stand in one of its fights.
-		/// </summary>
-		internal override bool CheckFights(IEnumerable<ITeamDisciplineModel> teamDisciplines, IDisciplineModel sportDisciplineItem)
-		{
-			var fights = Fights.Where(f => f.Discipline == sportDisciplineItem).ToList();
-			return !fights.Any() || teamDisciplines.All(td => fights.Any(f => f.TeamModelBlue == td.TeamModel || f.TeamModelRed == td.TeamModel));
-		}
-
 		public override bool GetInvertColors()
 		{
 			return Attributes.InvertColors;
-		}
-
-		protected override string GetArbiterSubType()
-		{
-			return Activity.ActivityString.Value;
 		}
 
 		protected override void WriteArbitrParameters(XmlDocument doc)
@@ -182,40 +134,6 @@ namespace GaldeDex.Activities.ViewModel
 			if (ResultsViewModel != null)
 				ActivateViewModel(ResultsViewModel);
 		}
-
-		/// <summary>
-		/// The teams' entries in the disciplines are read before the fights: the ranking writes to
-		/// them.
-		/// </summary>
-		protected override void OnRefresh()
-		{
-			var teamDisciplines = Document.DB.GetTeamDisciplineModels(Activity.Id.Value);
-			foreach (var team in Teams)
-			{
-				team.TeamDisciplines.Assign(teamDisciplines.Where(td => td.TeamId == team.Id));
-				foreach (var td in team.TeamDisciplines)
-				{
-					td.TeamModel = team;
-					td.Discipline = SportDisciplineItems.FirstOrDefault(d => d.Id == td.DisciplineId);
-				}
-			}
-			LoadFights();
-		}
-
-		/// <summary>
-		/// The fights are written, and the places and points the ranking gave the teams.
-		/// </summary>
-		protected override void OnSave()
-		{
-			SaveFights();
-			var db = Document.DB;
-			using (var table = db.SelectTeamDisciplinesForActivity(Activity.Id.Value))
-			{
-				table.TableName = "TeamDiscipline";
-				AssignUtils.Assign(db, "id", table, Teams.SelectMany(t => t.TeamDisciplines).ToList(), teamDisciplines => teamDisciplines);
-			}
-		}
-
 		#endregion
 	}
 }

@@ -8,7 +8,6 @@ using System.Collections.Specialized;
 using System.Windows.Data;
 using GaldeDex.ViewModel;
 using GaldeDex.Model;
-using GaldeDex.Activities.ViewModel;
 using DevExpress.Mvvm;
 using DevExpress.Mvvm.Native;
 using GaldeDex.MVVM;
@@ -72,7 +71,7 @@ namespace GaldeDex.Activities.Generic.ViewModel
             get { return GetValue(() => DisciplineItemsView) ?? (DisciplineItemsView = CreateView(DisciplineItems, OnFilterDisciplineItems)); }
             set { SetValue(value, () => DisciplineItemsView); }
         }
-        public FightActivityViewModel ParentViewModel { get; private set; }
+        public FightActivityViewModelBase<TeamAttributeModel, SportsmanAttributeModel> ParentViewModel { get; private set; }
         public CourtViewModel SelectedCourtItem { get; set; }
         public OptionModel<int> SelectedDayItem
         {
@@ -215,14 +214,14 @@ namespace GaldeDex.Activities.Generic.ViewModel
 
         protected override void InternalInitialize()
         {
-            ParentViewModel = Parameter as FightActivityViewModel;
+            ParentViewModel = Parameter as FightActivityViewModelBase<TeamAttributeModel, SportsmanAttributeModel>;
 
             DisciplineItems = ParentViewModel.DisciplineItems;
 
-            ThirdPlace = ParentViewModel.Attributes.ThirdPlace;
+            ThirdPlace = ParentViewModel.ThirdPlace;
 
             // CourtCount is set last: it builds the courts.
-            CourtCount = ParentViewModel.Attributes.CourtCount;
+            CourtCount = ParentViewModel.CourtCount;
         }
 
         /// <summary>

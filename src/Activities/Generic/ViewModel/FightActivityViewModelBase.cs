@@ -108,6 +108,15 @@ namespace GaldeDex.Activities.Generic.ViewModel
 			set => SetProperty(() => Fights, value, OnFightsChanged);
 		}
 
+		/// <summary>
+		/// The disciplines with their fights, as the fights dialog plans them on courts and days.
+		/// </summary>
+		public ObservableCollection<DisciplineItemViewModel> DisciplineItems
+		{
+			get { return GetProperty(() => DisciplineItems); }
+			private set { SetProperty(() => DisciplineItems, value); }
+		}
+
 		#endregion Properties
 
 		#region Private methods
@@ -593,6 +602,88 @@ namespace GaldeDex.Activities.Generic.ViewModel
 			}
 		}
 
+		/// <summary>
+		/// Each discipline item holds the fights of its discipline, in the order of Fights.
+		/// </summary>
+		private void RefreshDisciplineItems()
+		{
+			DisciplineItems = new ObservableCollection<DisciplineItemViewModel>(SportDisciplineItems.Select(d =>
+			{
+				d.Fights = new ObservableCollection<IFightModel>(Fights.Where(f => f.Discipline == d));
+				return new DisciplineItemViewModel { DisciplineItemModel = d, Title = d.Name };
+			}));
+		}
+
+		/// <summary>
+		/// The teams' entries in the disciplines are read before the fights: the ranking writes to
+		/// them.
+		/// </summary>
+		protected override void OnRefresh()
+		{
+			RefreshTeamDisciplines();
+			LoadFights();
+			RefreshDisciplineItems();
+		}
+
+		/// <summary>
+		/// The fights are written, and the places and points the ranking gave the entries.
+		/// </summary>
+		protected override void OnSave()
+		{
+			SaveFights();
+			var db = Document.DB;
+			using (var table = db.SelectTeamDisciplinesForActivity(Activity.Id.Value))
+			{
+				table.TableName = "TeamDiscipline";
+				AssignUtils.Assign(db, "id", table, Teams.SelectMany(t => t.TeamDisciplines).ToList(), teamDisciplines => teamDisciplines);
+			}
+		}
+
+		/// <summary>
+		/// Shows the fight in the fight dialog, where its scores, winner and win reason are entered.
+		/// </summary>
+		public void EditFight(IFightModel fight, IFightModel original)
+		{
+			var viewModel = new EditFightViewModel();
+			viewModel.SetParentViewModel(this);
+			((ISupportParameter)viewModel).Parameter = fight;
+			viewModel.Initialize();
+			GetService<IWindowService>("editFightDialog").Show(viewModel);
+		}
+
+		/// <summary>
+		/// Shows the dialog that plans the disciplines' fights on courts and days.
+		/// </summary>
+		public void EditFights()
+		{
+			// Fights are planned once every discipline is drawn, unless draw errors are ignored;
+			// the disciplines that are not drawn are reported.
+			if (!Settings.Default.IgnoreSortitionErrors && !CheckSortition(errorItems =>
+				MessageBoxService.ShowMessage(string.Join(Environment.NewLine, errorItems.Select(d => d.Name)), Resources.SortitionErrors, MessageButton.OK, MessageIcon.Warning)))
+				return;
+			var viewModel = new EditFightsViewModel();
+			viewModel.SetParentViewModel(this);
+			((ISupportParameter)viewModel).Parameter = this;
+			viewModel.Initialize();
+			GetService<IWindowService>("editFightsDialog").Show(viewModel);
+		}
+
+		/// <summary>
+		/// Moves the Modified subscription from the old attributes to the new ones.
+		/// </summary>
+		protected void OnAttributesChanged(INotifyModified oldAttributes, INotifyModified attributes)
+		{
+			if (oldAttributes != null)
+				oldAttributes.Modified -= Attributes_Modified;
+			if (attributes != null)
+				attributes.Modified += Attributes_Modified;
+		}
+
+		private void Attributes_Modified(object sender, EventArgs e)
+		{
+			RaiseModified();
+		}
+
 		protected void SaveFights()
 		{
 			var db = ((IDBProvider)Document).DB;
@@ -843,9 +934,27 @@ namespace GaldeDex.Activities.Generic.ViewModel
 
 		protected abstract void WriteArbitrParameters(XmlDocument doc);
 
-		protected abstract string GetArbiterSubType();
+		protected virtual string GetArbiterSubType()
+		{
+			return Activity.ActivityString.Value;
+		}
 
-		internal abstract bool CheckFights(IEnumerable<ITeamDisciplineModel> teamDisciplines, IDisciplineModel sportDisciplineItem);
+		/// <summary>
+		/// Every entrant of a discipline with fights must stand in one of its fights.
+		/// </summary>
+		internal virtual bool CheckFights(IEnumerable<ITeamDisciplineModel> teamDisciplines, IDisciplineModel sportDisciplineItem)
+		{
+			var fights = Fights.Where(f => f.Discipline == sportDisciplineItem).ToList();
+			return !fights.Any() || teamDisciplines.All(td => fights.Any(f => f.TeamModelBlue == td.TeamModel || f.TeamModelRed == td.TeamModel));
+		}
+
+		/// <summary>
+		/// The courts and the third-place fights of the competition, as the fights dialog plans
+		/// them.
+		/// </summary>
+		public abstract int CourtCount { get; }
+
+		public abstract bool ThirdPlace { get; }
 
 		public abstract bool GetInvertColors();
 

@@ -7,6 +7,7 @@ using GaldeDex.Activities.Generic.MVVM;
 using GaldeDex.Data;
 using GaldeDex.DataObjects.Json.Put;
 using GaldeDex.DataObjects.Model;
+using GaldeDex.Helpers;
 
 namespace GaldeDex.Activities.Generic.ViewModel
 {
@@ -85,6 +86,41 @@ namespace GaldeDex.Activities.Generic.ViewModel
         }
 
         #endregion
+
+        /// <summary>
+        /// A page is made when its view first asks for it: it becomes a page of this activity,
+        /// which then refreshes it with the others.
+        /// </summary>
+        protected ISubDocumentViewModel Page(ref ISubDocumentViewModel page, Func<ISubDocumentViewModel> create)
+        {
+            if (page == null)
+            {
+                page = create();
+                GaldeDex.MVVM.ViewModelExtensions.SetParentViewModel((DevExpress.Mvvm.ISupportParentViewModel)page, this);
+                page.Initialize();
+                ViewModels.Add(page);
+                page.Refresh();
+            }
+            return page;
+        }
+
+        /// <summary>
+        /// The teams' entries in the disciplines are read from the activity's database; an entry
+        /// knows its team and its discipline.
+        /// </summary>
+        protected void RefreshTeamDisciplines()
+        {
+            var teamDisciplines = Document.DB.GetTeamDisciplineModels(Activity.Id.Value);
+            foreach (var team in Teams)
+            {
+                team.TeamDisciplines.Assign(teamDisciplines.Where(td => td.TeamId == team.Id));
+                foreach (var td in team.TeamDisciplines)
+                {
+                    td.TeamModel = team;
+                    td.Discipline = SportDisciplineItems.FirstOrDefault(d => d.Id == td.DisciplineId);
+                }
+            }
+        }
 
         /// <summary>
         /// The teams lose their handlers and are detached before the clear, since the Reset it
