@@ -77,7 +77,7 @@ namespace GaldeDex.Tests
         }
 
         readonly DocumentViewModel _document;
-        readonly Dictionary<string, Dialog> _dialogs = new[] { "editTeamDialog", "editFightDialog" }.ToDictionary(n => n, n => new Dialog());
+        readonly Dictionary<string, Dialog> _dialogs = new[] { "editTeamDialog", "editFightDialog", "editFightsDialog" }.ToDictionary(n => n, n => new Dialog());
         readonly SQLiteDB _db;
         readonly long _activityId;
         // every test has its own activity, and its rows take ids from _id + 1
@@ -192,6 +192,25 @@ namespace GaldeDex.Tests
             Assert.Equal(1, Entry(reopened, 3).PlaceFrom);
             Assert.Equal(new[] { 3, 3 }, new[] { Entry(reopened, 7).PlaceFrom, Entry(reopened, 7).PlaceTo });
             Assert.Same(Fight(reopened, 2).TeamModelBlue, Fight(reopened, 7).WinnerTeamModel);
+        }
+
+        [Fact]
+        public void FightsDialogPlansATeamDisciplinesFightsOnACourtOfTheChosenDays()
+        {
+            var activity = Open();
+            activity.Attributes.CourtCount = 4;
+            activity.EditFights();
+            var dialog = (EditFightsViewModel)_dialogs["editFightsDialog"].Shown;
+
+            dialog.SelectedDayItem = dialog.DayItems[1];
+            dialog.SelectedCourtItem = dialog.CourtItems[3];
+            dialog.SelectedDisciplineItem = activity.DisciplineItems.Single(d => d.Title == "юноши");
+            dialog.AddCommand.Execute(null);
+            activity.Save();
+
+            var reopened = Open();
+            Assert.All(reopened.Fights.Where(f => f.DisciplineId == _id + 1), f => Assert.Equal(new[] { 3, 3 }, new[] { f.Day, f.Court }));
+            Assert.Equal(new[] { 1, 0 }, new[] { Fight(reopened, 8).Day, Fight(reopened, 8).Court });
         }
 
         [Fact]
