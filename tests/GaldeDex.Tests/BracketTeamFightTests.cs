@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using DevExpress.Mvvm;
 using GaldeDex.Activities.FightTeam.ViewModel;
@@ -12,7 +11,6 @@ using GaldeDex.Data;
 using GaldeDex.Data.Model;
 using GaldeDex.DataObjects.Model;
 using GaldeDex.Model;
-using GaldeDex.Services;
 using GaldeDex.ViewModel;
 using Xunit;
 
@@ -32,23 +30,7 @@ namespace GaldeDex.Tests
         /// </summary>
         public class Competition : IDisposable
         {
-            public readonly DocumentViewModel Document = new DocumentViewModel();
-
-            public Competition()
-            {
-                for (var attempt = 0; Document.DocumentFile == null; attempt++)
-                {
-                    try
-                    {
-                        Document.DocumentFile = new DocumentFileModel();
-                    }
-                    catch (IOException) when (attempt < 50)
-                    {
-                        System.Threading.Thread.Sleep(100);
-                    }
-                }
-                Document.Initialize(new InvokeWithAnimationEventArgs());
-            }
+            public readonly DocumentViewModel Document = Competitions.NewDocument();
 
             public void Dispose()
             {
@@ -56,25 +38,7 @@ namespace GaldeDex.Tests
             }
         }
 
-        class Dialog : IWindowService
-        {
-            public object Shown;
-            public Action<object> OnShow = viewModel => { };
-
-            public void Show(object viewModel, object parameter, object parentViewModel)
-            {
-                Shown = viewModel;
-                OnShow(viewModel);
-            }
-        }
-
         const ulong TeamKerugi = 0x10006;
-
-        static BracketTeamFightTests()
-        {
-            ServiceContainer.Default.RegisterService(LogService.ServiceName, new LogService());
-            ServiceContainer.Default.RegisterService(new ActivityService());
-        }
 
         readonly DocumentViewModel _document;
         readonly Dictionary<string, Dialog> _dialogs = new[] { "editTeamDialog", "editFightDialog", "editFightsDialog" }.ToDictionary(n => n, n => new Dialog());
@@ -109,24 +73,13 @@ namespace GaldeDex.Tests
         }
 
         void Fight(long id, long discipline, long? blue, long? red, long? fightBlue, long? fightRed, int round, int denominator) =>
-            _db.Insert("INSERT INTO [Fight] ([id], [activity_id], [sport_discipline_id], [teamblue], [teamred], [fightblue], [fightred], [absenceblue], [absencered], [day], [court], [round], [rounds], [denominator], [numround], [num], [thirdplace], [is_done], [is_active]) " +
-                "VALUES (?, ?, ?, ?, ?, ?, ?, 0, 0, 1, 0, ?, 3, ?, 1, ?, 0, 0, 1)", _id + id, _activityId, _id + discipline, _id + blue, _id + red, _id + fightBlue, _id + fightRed, round, denominator, id.ToString());
+            Competitions.InsertFight(_db, _activityId, _id + id, _id + discipline, _id + blue, _id + red, _id + fightBlue, _id + fightRed, round, denominator, id.ToString(), false);
 
         /// <summary>
         /// The activity as the document opens it: ActivityService makes it for its kind, the
         /// document is its parent, and its view's services are the test's.
         /// </summary>
-        FightTeamActivityViewModel Open()
-        {
-            var model = _db.GetActivityModels(_document.Competition.Id).Single(a => a.Id == _activityId);
-            var activity = (FightTeamActivityViewModel)ServiceContainer.Default.GetService<IActivityService>().CreateActivityViewModel(model);
-            ((ISupportParentViewModel)activity).ParentViewModel = _document;
-            var services = ((ISupportServices)activity).ServiceContainer;
-            foreach (var dialog in _dialogs)
-                services.RegisterService(dialog.Key, dialog.Value);
-            activity.Initialize(new InvokeWithAnimationEventArgs());
-            return activity;
-        }
+        FightTeamActivityViewModel Open() => Competitions.Open<FightTeamActivityViewModel>(_document, _activityId, _dialogs);
 
         IFightModel Fight(FightTeamActivityViewModel activity, long id) => activity.Fights.Single(f => f.Id == _id + id);
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using DevExpress.Mvvm;
@@ -12,7 +11,6 @@ using GaldeDex.Data.Model;
 using GaldeDex.DataObjects.Model;
 using GaldeDex.Model;
 using GaldeDex.MVVM;
-using GaldeDex.Services;
 using GaldeDex.ViewModel;
 using Xunit;
 
@@ -38,40 +36,10 @@ namespace GaldeDex.Tests
             }
         }
 
-        class Dialog : IWindowService
-        {
-            public object Shown;
-
-            public void Show(object viewModel, object parameter, object parentViewModel)
-            {
-                Shown = viewModel;
-            }
-        }
-
-        class FileDialog
-        {
-            public string Answer;
-            public string Filter { get; set; }
-            public string Title { get; set; }
-            public string InitialDirectory { get; set; }
-            public string FileName => Answer;
-            public bool ShowDialog(Action<CancelEventArgs> fileOK) => Answer != null;
-        }
-
-        class OpenDialog : FileDialog, IOpenFileDialogService { }
-
-        class SaveDialog : FileDialog, ISaveFileDialogService { }
-
         const ulong Kerugi = 0x10001;
 
-        static FightTests()
-        {
-            ServiceContainer.Default.RegisterService(LogService.ServiceName, new LogService());
-            ServiceContainer.Default.RegisterService(new ActivityService());
-        }
-
         readonly string _folder = Path.Combine(Path.GetTempPath(), "GaldeDexTests", Guid.NewGuid().ToString("N"));
-        readonly DocumentViewModel _document = new DocumentViewModel { DocumentFile = new DocumentFileModel() };
+        readonly DocumentViewModel _document = Competitions.NewDocument();
         readonly MessageBox _messageBox = new MessageBox();
         readonly Dictionary<string, Dialog> _dialogs = new[] { "editFightDialog", "editFightsDialog", "editSportsmanDialog" }.ToDictionary(n => n, n => new Dialog());
         readonly SaveDialog _saveDialog = new SaveDialog();
@@ -82,9 +50,6 @@ namespace GaldeDex.Tests
         public FightTests()
         {
             Directory.CreateDirectory(_folder);
-            // the main window runs what the document hands it
-            _document.InvokeWithAnimation += (sender, e) => e.Action();
-            _document.Initialize(new InvokeWithAnimationEventArgs());
             _db = _document.DB;
             _db.QuietOpen(out _);
             _activityId = _db.CreateActivity(_document.Competition.Id.Value, "Кёруги", Kerugi, 1);
@@ -112,27 +77,14 @@ namespace GaldeDex.Tests
         }
 
         void Fight(long id, long discipline, long? blue, long? red, long? fightBlue, long? fightRed, int denominator, bool thirdPlace, string num) =>
-            _db.Insert("INSERT INTO [Fight] ([id], [activity_id], [sport_discipline_id], [teamblue], [teamred], [fightblue], [fightred], [absenceblue], [absencered], [day], [court], [round], [rounds], [denominator], [numround], [num], [thirdplace], [is_done], [is_active]) " +
-                "VALUES (?, ?, ?, ?, ?, ?, ?, 0, 0, 1, 0, 1, 3, ?, 1, ?, ?, 0, 1)", id, _activityId, discipline, blue, red, fightBlue, fightRed, denominator, num, thirdPlace ? 1 : 0);
+            Competitions.InsertFight(_db, _activityId, id, discipline, blue, red, fightBlue, fightRed, 1, denominator, num, thirdPlace);
 
         /// <summary>
         /// The activity as the document opens it: ActivityService makes it for its kind, the
         /// document is its parent, and its view's services are the test's.
         /// </summary>
-        FightActivityViewModel Open()
-        {
-            var model = _db.GetActivityModels(_document.Competition.Id).Single(a => a.Id == _activityId);
-            var activity = (FightActivityViewModel)ServiceContainer.Default.GetService<IActivityService>().CreateActivityViewModel(model);
-            ((ISupportParentViewModel)activity).ParentViewModel = _document;
-            var services = ((ISupportServices)activity).ServiceContainer;
-            services.RegisterService("MessageBoxService", _messageBox);
-            services.RegisterService("ExportFileDialogService", _saveDialog);
-            services.RegisterService("ImportFileDialogService", _openDialog);
-            foreach (var dialog in _dialogs)
-                services.RegisterService(dialog.Key, dialog.Value);
-            activity.Initialize(new InvokeWithAnimationEventArgs());
-            return activity;
-        }
+        FightActivityViewModel Open() => Competitions.Open<FightActivityViewModel>(_document, _activityId, _dialogs,
+            ("MessageBoxService", _messageBox), ("ExportFileDialogService", _saveDialog), ("ImportFileDialogService", _openDialog));
 
         static IFightModel Fight(FightActivityViewModel activity, long id) => activity.Fights.Single(f => f.Id == id);
 

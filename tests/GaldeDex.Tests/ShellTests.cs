@@ -44,20 +44,6 @@ namespace GaldeDex.Tests
             }
         }
 
-        class FileDialog
-        {
-            public string Answer;
-            public string Filter { get; set; }
-            public string Title { get; set; }
-            public string InitialDirectory { get; set; }
-            public string FileName => Answer;
-            public bool ShowDialog(Action<CancelEventArgs> fileOK) => Answer != null;
-        }
-
-        class OpenDialog : FileDialog, IOpenFileDialogService { }
-
-        class SaveDialog : FileDialog, ISaveFileDialogService { }
-
         class Dialog : IWindowService
         {
             public object Shown;
