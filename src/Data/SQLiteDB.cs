@@ -346,6 +346,49 @@ namespace GaldeDex.Data
         }
 
         /// <summary>
+        /// The owner's values of the model's [DataField] attributes, each read through its
+        /// DBAttribute; a value never written leaves the model's own.
+        /// </summary>
+        internal void LoadAttributes(string tableName, long owner, IDataTransferObject model) {
+            this.ForEachAttribute(tableName, owner, model, (attribute, type) => {
+                var value = attribute.GetValue();
+                if(value != null)
+                    model.SetFieldValue(attribute.AttrName, value == DBNull.Value ? null : type.IsEnum ? Enum.ToObject(type, value) : Convert.ChangeType(value, type, CultureInfo.InvariantCulture));
+            });
+        }
+
+        internal void SaveAttributes(string tableName, long owner, IDataTransferObject model) {
+            this.ForEachAttribute(tableName, owner, model, (attribute, type) => attribute.SetValue(model.GetFieldValue(attribute.AttrName)));
+        }
+
+        /// <summary>
+        /// Each [DataField] of the model that the metadata describes in the table, as its
+        /// DBAttribute for the owner, with the property's type; the connection stays open
+        /// for them and is left as it was. A null model has none.
+        /// </summary>
+        private void ForEachAttribute(string tableName, long owner, IDataTransferObject model, Action<DBAttribute, Type> action) {
+            if(model == null)
+                return;
+            ConnectionState state;
+            this.QuietOpen(out state);
+            try {
+                if(this._tablesMetadata.ContainsKey(tableName) == false)
+                    this.RefreshMetadata();
+                foreach(var p in model.GetType().GetProperties(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance))
+                    foreach(var a in p.GetCustomAttributes<DataFieldAttribute>(false))
+                        using(var attribute = this.CreateDBAttribute(tableName, a.FieldName)) {
+                            if(attribute == null)
+                                continue;
+                            attribute.SetOwner(owner);
+                            action(attribute, Nullable.GetUnderlyingType(p.PropertyType) ?? p.PropertyType);
+                        }
+            }
+            finally {
+                this.QuietClose(state);
+            }
+        }
+
+        /// <summary>
         /// Throws KeyNotFoundException for a type not in the map; the parameter is bound to the
         /// source column of the same name.
         /// </summary>

@@ -50,3 +50,9 @@ CREATE VIEW [v_attempt_by_activity] AS SELECT a.* FROM [Attempt] a;
 INSERT INTO [_INFO_ATTRIBUTE] ([attr_table], [attr_name], [attr_type], [attr_desc], [attr_flags], [attr_owner])
     SELECT m.[name], p.[name], p.[type], p.[name], 0, m.[name] FROM [sqlite_master] m, pragma_table_info(m.[name]) p
     WHERE m.[type] = 'table' AND m.[name] NOT LIKE '\_%' ESCAPE '\' AND m.[name] NOT LIKE 'sqlite%';
+
+-- the activities' competition attributes (CompetitionAttributeModel [DataField]), each activity
+-- their owner; DBAttribute makes their value table and names them in _ATTRIBUTE_NAME
+INSERT INTO [_INFO_ATTRIBUTE] ([attr_table], [attr_name], [attr_type], [attr_desc], [attr_flags], [attr_owner])
+    SELECT 'CompetitionAttribute', [column1], 'INTEGER', [column1], 0, 'CompetitionAttribute' FROM (VALUES ('courts'), ('days'), ('fight_break'), ('invert_colors'), ('numbering_type'),
+    ('round_break'), ('rounds'), ('round_duration'), ('show_tech_qualif'), ('thirdplace'), ('attempt_count'));

@@ -436,5 +436,20 @@ namespace GaldeDex.Tests
 
             Assert.Equal("Мария", original.Sportsmans.Single().Firstname);
         }
+
+        [Fact]
+        public void ChangedCompetitionAttributesAreSavedWithTheActivityAndReadWhenItOpensAgain()
+        {
+            var activity = Open();
+            Assert.Equal(2, activity.Attributes.CourtCount);
+            activity.Attributes.CourtCount = 3;
+            activity.Attributes.NumberingType = DataObjects.NumberingType.CourtNumber;
+            activity.Save();
+
+            var reopened = Open();
+            Assert.Equal(3, reopened.Attributes.CourtCount);
+            Assert.Equal(DataObjects.NumberingType.CourtNumber, reopened.Attributes.NumberingType);
+            Assert.Null(reopened.Attributes.FightBreak);
+        }
     }
 }

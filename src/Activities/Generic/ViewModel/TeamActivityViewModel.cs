@@ -101,6 +101,30 @@ namespace GaldeDex.Activities.Generic.ViewModel
             base.ClearCollections();
         }
 
+        /// <summary>
+        /// The table that keeps each activity's competition attributes.
+        /// </summary>
+        private const string CompetitionAttributeTable = "CompetitionAttribute";
+
+        /// <summary>
+        /// The concrete activity's competition attributes (its Attributes: courts, days, rounds,
+        /// ...), or null where it has none.
+        /// </summary>
+        private IDataTransferObject CompetitionAttributes
+        {
+            get { return GetType().GetProperty("Attributes")?.GetValue(this) as IDataTransferObject; }
+        }
+
+        /// <summary>
+        /// The competition attributes are written with the activity, before its save reads its data
+        /// back.
+        /// </summary>
+        public override void Save()
+        {
+            Document.DB.SaveAttributes(CompetitionAttributeTable, Activity.Id.Value, CompetitionAttributes);
+            base.Save();
+        }
+
         protected override void CollectData(CompetitionObject comp)
         {
             base.CollectData(comp);
@@ -122,6 +146,7 @@ namespace GaldeDex.Activities.Generic.ViewModel
         {
             base.LoadData(db);
 
+            db.LoadAttributes(CompetitionAttributeTable, Activity.Id.Value, CompetitionAttributes);
             var teams = db.GetTeamModels<TEAMATTR, SPATTR>(Activity.Id.Value);
             foreach (var team in Teams)
             {
