@@ -1,18 +1,14 @@
 using DevExpress.Mvvm;
 using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
 using System.Linq;
 using System.Xml;
 using GaldeDex.Activities.Fight.Model;
 using GaldeDex.Activities.Fight.ViewModel;
 using GaldeDex.Activities.Generic.MVVM;
 using GaldeDex.Activities.Generic.ViewModel;
-using GaldeDex.Data;
 using GaldeDex.DataObjects.Model;
 using GaldeDex.Helpers;
 using GaldeDex.MVVM;
-using GaldeDex.Properties;
 
 namespace GaldeDex.Activities.ViewModel
 {

@@ -1,15 +1,11 @@
 using DevExpress.Mvvm;
 using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
 using System.Linq;
 using System.Xml;
 using GaldeDex.Activities.FightTeam.Model;
 using GaldeDex.Activities.FightTeam.ViewModel;
 using GaldeDex.Activities.Generic.MVVM;
 using GaldeDex.Activities.Generic.ViewModel;
-using GaldeDex.Data;
-using GaldeDex.DataObjects;
 using GaldeDex.DataObjects.Model;
 using GaldeDex.Helpers;
 using GaldeDex.MVVM;
