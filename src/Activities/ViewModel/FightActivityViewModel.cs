@@ -1,4 +1,3 @@
-using DevExpress.Mvvm;
 using System;
 using System.Linq;
 using System.Xml;
@@ -8,7 +7,6 @@ using GaldeDex.Activities.Generic.MVVM;
 using GaldeDex.Activities.Generic.ViewModel;
 using GaldeDex.DataObjects.Model;
 using GaldeDex.Helpers;
-using GaldeDex.MVVM;
 
 namespace GaldeDex.Activities.ViewModel
 {
@@ -76,11 +74,7 @@ namespace GaldeDex.Activities.ViewModel
 							 bool readOnly, Action<ITeamModel<DataObjects.Model.TeamAttributeModel, DataObjects.Model.SportsmanAttributeModel>> beginAssign = null)
 		{
 			beginAssign?.Invoke(team);
-			var viewModel = new EditSportsmanViewModel { Team = team, ReadOnly = readOnly };
-			viewModel.SetParentViewModel(this);
-			((ISupportParameter)viewModel).Parameter = original;
-			viewModel.Initialize();
-			GetService<IWindowService>("editSportsmanDialog").Show(viewModel);
+			ShowDialog(new EditSportsmanViewModel { Team = team, ReadOnly = readOnly }, original, "editSportsmanDialog");
 			return !readOnly;
 		}
 

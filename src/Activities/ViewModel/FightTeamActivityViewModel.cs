@@ -1,4 +1,3 @@
-using DevExpress.Mvvm;
 using System;
 using System.Linq;
 using System.Xml;
@@ -8,7 +7,6 @@ using GaldeDex.Activities.Generic.MVVM;
 using GaldeDex.Activities.Generic.ViewModel;
 using GaldeDex.DataObjects.Model;
 using GaldeDex.Helpers;
-using GaldeDex.MVVM;
 
 namespace GaldeDex.Activities.ViewModel
 {
@@ -88,10 +86,7 @@ namespace GaldeDex.Activities.ViewModel
 		{
 			beginAssign?.Invoke(team);
 			var viewModel = new EditTeamViewModel { Team = team, ReadOnly = readOnly };
-			viewModel.SetParentViewModel(this);
-			((ISupportParameter)viewModel).Parameter = original;
-			viewModel.Initialize();
-			GetService<IWindowService>("editTeamDialog").Show(viewModel);
+			ShowDialog(viewModel, original, "editTeamDialog");
 			if (viewModel.IsModified)
 				RaiseModified();
 			return viewModel.IsModified;

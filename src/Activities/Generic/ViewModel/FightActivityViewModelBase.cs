@@ -644,11 +644,7 @@ namespace GaldeDex.Activities.Generic.ViewModel
 		/// </summary>
 		public void EditFight(IFightModel fight, IFightModel original)
 		{
-			var viewModel = new EditFightViewModel();
-			viewModel.SetParentViewModel(this);
-			((ISupportParameter)viewModel).Parameter = fight;
-			viewModel.Initialize();
-			GetService<IWindowService>("editFightDialog").Show(viewModel);
+			ShowDialog(new EditFightViewModel(), fight, "editFightDialog");
 		}
 
 		/// <summary>
@@ -661,11 +657,19 @@ namespace GaldeDex.Activities.Generic.ViewModel
 			if (!Settings.Default.IgnoreSortitionErrors && !CheckSortition(errorItems =>
 				MessageBoxService.ShowMessage(string.Join(Environment.NewLine, errorItems.Select(d => d.Name)), Resources.SortitionErrors, MessageButton.OK, MessageIcon.Warning)))
 				return;
-			var viewModel = new EditFightsViewModel();
+			ShowDialog(new EditFightsViewModel(), this, "editFightsDialog");
+		}
+
+		/// <summary>
+		/// Shows the dialog in the view's window service of that name, as a dialog of this activity
+		/// on the parameter it edits.
+		/// </summary>
+		protected void ShowDialog(GaldeDex.ViewModel.EditDialogViewModel viewModel, object parameter, string name)
+		{
 			viewModel.SetParentViewModel(this);
-			((ISupportParameter)viewModel).Parameter = this;
+			((ISupportParameter)viewModel).Parameter = parameter;
 			viewModel.Initialize();
-			GetService<IWindowService>("editFightsDialog").Show(viewModel);
+			GetService<IWindowService>(name).Show(viewModel);
 		}
 
 		/// <summary>
