@@ -65,6 +65,8 @@ namespace GaldeDex.Activities.ViewModel
 
 		public CompetitionAttributeModel Attributes { get; set; }
 
+		protected override GaldeDex.Data.IDataTransferObject CompetitionAttributes { get { return Attributes; } }
+
 		private static readonly string AttributesPropertyNameInternal =
 			ExpressionUtils.GetPropertyName<FightActivityViewModel>(vm => vm.Attributes);
 		public string AttributesPropertyName { get { return AttributesPropertyNameInternal; } }

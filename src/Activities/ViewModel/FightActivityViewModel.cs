@@ -54,6 +54,8 @@ namespace GaldeDex.Activities.ViewModel
 
 		public override bool ThirdPlace { get { return Attributes.ThirdPlace; } }
 
+		protected override GaldeDex.Data.IDataTransferObject CompetitionAttributes { get { return Attributes; } }
+
 		public bool IsTeamFight
 		{
 			get { return Activity != null && Activity.IsTeam; }

@@ -62,6 +62,8 @@ namespace GaldeDex.Activities.ViewModel
 
 		public override bool ThirdPlace { get { return Attributes.ThirdPlace; } }
 
+		protected override GaldeDex.Data.IDataTransferObject CompetitionAttributes { get { return Attributes; } }
+
 		/// <summary>
 		/// The bracket of the discipline chosen in GridDiscipline.
 		/// </summary>

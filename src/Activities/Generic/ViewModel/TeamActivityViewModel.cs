@@ -146,10 +146,7 @@ namespace GaldeDex.Activities.Generic.ViewModel
         /// The concrete activity's competition attributes (its Attributes: courts, days, rounds,
         /// ...), or null where it has none.
         /// </summary>
-        private IDataTransferObject CompetitionAttributes
-        {
-            get { return GetType().GetProperty("Attributes")?.GetValue(this) as IDataTransferObject; }
-        }
+        protected abstract IDataTransferObject CompetitionAttributes { get; }
 
         /// <summary>
         /// The competition attributes are written with the activity, before its save reads its data
