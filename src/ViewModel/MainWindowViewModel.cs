@@ -233,6 +233,7 @@ namespace GaldeDex.ViewModel
 
 		private void UpdateService_RestartRequired(object sender, EventArgs e)
 		{
+			EnvironmentService.Shutdown();
 		}
 
 		#region Commands
