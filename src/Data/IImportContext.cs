@@ -18,6 +18,11 @@ namespace GaldeDex.Data
         Func<SelectOptionViewModel, bool> ShowAgeCatDialog { get; }
 
         /// <summary>
+        /// Where the import comes from; "Competitions" when it brings competitions' requests.
+        /// </summary>
+        string ImportContextRoute { get; }
+
+        /// <summary>
         /// The sportsmen that requests have brought into the database.
         /// </summary>
         DataTable GetImportedSportsmansTable(SQLiteDB db);

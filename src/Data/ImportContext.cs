@@ -18,6 +18,17 @@ namespace GaldeDex.Data {
 
         public Func<SelectOptionViewModel, bool> ShowAgeCatDialog { get; set; }
 
+        public string ImportContextRoute { get; set; }
+
+        /// <summary>
+        /// The competitions each activity's import brought requests of.
+        /// </summary>
+        public Dictionary<long, List<int>> CompetitionIds { get; } = new Dictionary<long, List<int>>();
+
+        internal void LeadCompetitionIds(long activity_id, List<int> competitionIds) {
+            CompetitionIds[activity_id] = competitionIds;
+        }
+
         /// <summary>
         /// Filled by whoever knows the layout of the request files; empty, the header captions are
         /// the keys.

@@ -16,7 +16,7 @@ CREATE TABLE [Db] ([Version] TEXT);
 INSERT INTO [Db] ([Version]) VALUES ('1.3.15');
 
 -- the competition and its activities ([DataField] of the DataObjects models)
-CREATE TABLE [Competition] ([id] INTEGER PRIMARY KEY, [extid] TEXT, [name] TEXT, [location] TEXT, [datefrom] DATE, [dateto] DATE, [mainjudge] TEXT, [mainsecretary] TEXT, [type] INTEGER);
+CREATE TABLE [Competition] ([id] INTEGER PRIMARY KEY, [extid] TEXT, [name] TEXT, [location] TEXT, [datefrom] DATE, [dateto] DATE, [mainjudge] TEXT, [mainsecretary] TEXT, [type] INTEGER, [fight_type] INTEGER);
 CREATE TABLE [Activity] ([id] INTEGER PRIMARY KEY, [extid] TEXT, [competition_id] INTEGER, [type] INTEGER, [name] TEXT, [is_team] INTEGER, [orderby] INTEGER, [agecat_id] INTEGER);
 CREATE TABLE [Age] ([id] INTEGER PRIMARY KEY, [extid] TEXT, [activity_id] INTEGER, [agefrom] INTEGER, [ageto] INTEGER, [name] TEXT, [is_date_related] INTEGER);
 CREATE TABLE [Discipline] ([id] INTEGER PRIMARY KEY, [extid] TEXT, [activity_id] INTEGER, [sex_id] TEXT, [agecat_id] INTEGER, [valuefrom] INTEGER, [valueto] INTEGER, [name] TEXT, [desc] TEXT);
@@ -24,7 +24,7 @@ CREATE TABLE [Sex] ([id] INTEGER PRIMARY KEY, [name] TEXT, [shortname] TEXT);
 CREATE TABLE [WinReason] ([id] INTEGER PRIMARY KEY, [extid] TEXT, [activity_id] INTEGER, [name] TEXT, [shortname] TEXT, [is_default] INTEGER, [orderby] INTEGER);
 CREATE TABLE [Sportsman] ([id] INTEGER PRIMARY KEY, [extid] TEXT, [activity_id] INTEGER, [number] INTEGER, [team_role] TEXT, [surname] TEXT COLLATE UTF8CI, [firstname] TEXT COLLATE UTF8CI, [lastname] TEXT COLLATE UTF8CI, [birthdate] DATE, [sex_id] TEXT, [sportqualif] TEXT, [techqualif] TEXT, [country] TEXT, [country_id] TEXT, [fedokrug] TEXT, [region] TEXT, [location] TEXT, [club] TEXT, [department] TEXT, [trainer1] TEXT, [trainer2] TEXT, [trainer3] TEXT, [firsttrainer] TEXT, [verifystate] INTEGER, [note] TEXT, [info] TEXT, [is_active] INTEGER);
 CREATE TABLE [Team] ([id] INTEGER PRIMARY KEY, [extid] TEXT, [num] TEXT, [name] TEXT COLLATE UTF8CI, [is_team] INTEGER, [is_active] INTEGER);
-CREATE TABLE [Fight] ([id] INTEGER PRIMARY KEY, [extid] TEXT, [activity_id] INTEGER, [sport_discipline_id] INTEGER, [teamblue] INTEGER, [teamred] INTEGER, [fightblue] INTEGER, [fightred] INTEGER, [winnerteam] INTEGER, [scoreblue] INTEGER, [scorered] INTEGER, [absenceblue] INTEGER, [absencered] INTEGER, [winreason] TEXT, [winreason_id] INTEGER, [day] INTEGER, [court] INTEGER, [round] INTEGER, [rounds] INTEGER, [denominator] INTEGER, [numround] INTEGER, [num] TEXT, [internalnum] INTEGER, [thirdplace] INTEGER, [is_done] INTEGER, [is_active] INTEGER);
+CREATE TABLE [Fight] ([id] INTEGER PRIMARY KEY, [extid] TEXT, [activity_id] INTEGER, [sport_discipline_id] INTEGER, [teamblue] INTEGER, [teamred] INTEGER, [fightblue] INTEGER, [fightred] INTEGER, [winnerteam] INTEGER, [scoreblue] INTEGER, [scorered] INTEGER, [absenceblue] INTEGER, [absencered] INTEGER, [winreason] TEXT, [winreason_id] INTEGER, [day] INTEGER, [court] INTEGER, [round] INTEGER, [rounds] INTEGER, [denominator] INTEGER, [numround] INTEGER, [num] TEXT, [internalnum] INTEGER, [thirdplace] INTEGER, [is_done] INTEGER, [is_active] INTEGER, [tour] TEXT, [tag] TEXT);
 CREATE TABLE [Attempt] ([id] INTEGER PRIMARY KEY, [extid] TEXT, [activity_id] INTEGER, [sport_discipline_id] INTEGER, [attempt_id] INTEGER, [team_id] INTEGER, [num] INTEGER, [points] REAL, [is_done] INTEGER);
 CREATE TABLE [TeamDiscipline] ([id] INTEGER PRIMARY KEY, [team_id] INTEGER, [discipline_id] INTEGER, [lot] INTEGER, [place_from] INTEGER, [place_to] INTEGER, [points] REAL);
 
@@ -37,6 +37,12 @@ CREATE TABLE [weight_cat] ([weightcat_id] TEXT PRIMARY KEY, [code] TEXT, [captio
 CREATE TABLE [sport_discipline] ([sport_discipline_id] INTEGER PRIMARY KEY, [code] TEXT, [description] TEXT, [min_range] TEXT, [max_range] TEXT, [min_weight] INTEGER, [max_weight] INTEGER, [sex_id] TEXT, [comment] TEXT, [status] TEXT, [is_changeable] TEXT, [agecat_id] INTEGER, [weightcat_id] TEXT);
 CREATE TABLE [win_reason] ([win_reason_id] INTEGER PRIMARY KEY, [code] TEXT, [description] TEXT);
 CREATE TABLE [country] ([country_id] TEXT PRIMARY KEY, [caption] TEXT COLLATE UTF8CI, [code] TEXT);
+-- what the matsogi import writes beside them: a request's competition, the participants of an
+-- activity's competition and their sides (oppositions) in the fights, and the items already exported
+CREATE TABLE [competition_link] ([id] INTEGER PRIMARY KEY, [competition_id] INTEGER, [competition_ext_url] TEXT, [competition_ext_tags] TEXT);
+CREATE TABLE [participant] ([id] INTEGER PRIMARY KEY, [activity_id] INTEGER, [competition_id] INTEGER, [sportsman_discipline_id] INTEGER);
+CREATE TABLE [opposition] ([id] INTEGER PRIMARY KEY, [fight_id] INTEGER, [participant_id] INTEGER, [category_ext_id] TEXT, [color] TEXT, [points] REAL, [tag] TEXT);
+CREATE TABLE [exported_item] ([id] INTEGER PRIMARY KEY, [activity_id] INTEGER, [item_id] INTEGER);
 CREATE TABLE [ImportHistory] ([id] INTEGER PRIMARY KEY, [file] TEXT, [activity_unid] TEXT);
 
 -- per-activity views read by SQLiteDBExtensions

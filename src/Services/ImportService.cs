@@ -60,6 +60,7 @@ namespace GaldeDex.Services
         {
             { "kerugi", typeof(KerugiImportModel) },
             { "hyeong", typeof(HyeongImportModel) },
+            { "matsogi", typeof(MatsogiImportModel) },
         };
 
         private static ImportModel CreateImportModel(ulong activity_type)

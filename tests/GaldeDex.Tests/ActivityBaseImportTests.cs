@@ -26,7 +26,7 @@ namespace GaldeDex.Tests
     /// </summary>
     public class ActivityBaseImportTests : IDisposable
     {
-        const ulong Kerugi = 0x10001, Hyeong = 0x10003;
+        const ulong Kerugi = 0x10001, Matsogi = 0x10002, Hyeong = 0x10003;
         readonly string _folder = Path.Combine(Path.GetTempPath(), "GaldeDexTests", Guid.NewGuid().ToString());
         readonly SQLiteDB _db;
         readonly IImportService _import;
@@ -134,6 +134,25 @@ namespace GaldeDex.Tests
 
             Assert.Equal("1", _db.SelectRow("SELECT * FROM [sportsman_request]")["request_id"]);
             Assert.Equal(1, Count("[sportsman_request]"));
+        }
+
+        [Fact]
+        public void MatsogiRequestsLandAsSportsmenWithTheirFightSides()
+        {
+            var activity = AddActivity(Matsogi);
+            var header = RequestHeader.Concat(new[] { "sportsman_uuid", "event_code", "athlete_names", "competition_id", "competition_url", "match_number", "forms", "starting_number", "mark1", "mark2", "points" }).ToArray();
+            string[] Row(string num, string lastname, string eventCode) => Request(num, lastname, "MALE", "2003-05-01")
+                .Concat(new[] { "u" + num, eventCode, lastname, "5", "http://site/5", "A1", "Хёнг", num, "x", "", "7,5" }).ToArray();
+
+            // the second row is a team event: its sportsman is written, his request is not
+            Assert.True(_import.ImportRequest(_db, Activity(activity), Workbook("matsogi.rqe", new[] { "Заявка" }, new[] { "Мацоги" }, header,
+                Row("1", "Иванов", "M1"), Row("2", "Петров", "T1 T2")), null, new ImportContext()));
+
+            Assert.Equal(new[] { "ИВАНОВ", "ПЕТРОВ" }, _db.Select("SELECT [lastname] FROM [Sportsman] ORDER BY [lastname]").Rows.Cast<DataRow>().Select(r => r[0]));
+            Assert.Equal(_db.SelectScalar("SELECT [id] FROM [Sportsman] WHERE [lastname] = 'ИВАНОВ'"), _db.SelectRow("SELECT * FROM [sportsman_request]")["sportsman_id"]);
+            Assert.Equal(1, Count("[sportsman_request]"));
+            var side = _db.SelectRow("SELECT o.*, f.[tour] FROM [opposition] o INNER JOIN [Fight] f ON f.[id] = o.[fight_id]");
+            Assert.Equal(new object[] { "Blue", 7.5, "A 1", "Хёнг" }, new[] { side["color"], side["points"], side["tour"], side["category_ext_id"] });
         }
 
         [Fact]

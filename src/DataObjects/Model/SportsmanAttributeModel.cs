@@ -44,6 +44,13 @@ namespace GaldeDex.DataObjects.Model
             }
         }
 
+        /// <summary>
+        /// The row ids an import gives the sportsman: his request and himself.
+        /// </summary>
+        public long Id { get; set; }
+
+        public long SportsmanId { get; set; }
+
         #endregion Properties
 
         #region Event Handlers

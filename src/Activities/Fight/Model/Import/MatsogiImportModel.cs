@@ -4,7 +4,7 @@ using System.Data;
 using System.Data.SQLite;
 using System.Linq;
 using NPOI.SS.UserModel;
-using GaldeDex.Activities.Fight.Data;
+using GaldeDex.DataObjects.Json.Post;
 using GaldeDex.Data;
 using GaldeDex.Data.Model;
 using GaldeDex.DataObjects.Model;
@@ -34,6 +34,24 @@ namespace GaldeDex.Activities.Fight.Model.Import
                 GenderSourceValues = new List<string> { "муж", "жен" };
 
                 GenderDestValues = new List<string> { "M", "F" };
+
+                GenderNames = new List<string> { "sex_id" };
+
+                SportsmanUuids = new List<string> { "sportsman_uuid" };
+
+                EventCodes = new List<string> { "event_code" };
+
+                AthledeNames = new List<string> { "athlete_names" };
+
+                CompetitionIds = new List<string> { "competition_id" };
+
+                Matchnumbers = new List<string> { "match_number" };
+
+                Forms = new List<string> { "forms" };
+
+                Mark1 = new List<string> { "mark1" };
+
+                Mark2 = new List<string> { "mark2" };
 				
 				#endregion
 				#region LoadOldCompetitionTemplates
@@ -47,6 +65,82 @@ namespace GaldeDex.Activities.Fight.Model.Import
 				throw;
 			}
 		}
+
+        #region Header templates, row values and commands
+
+        List<string> SportsmanFamilyNames, SportsmanNames, GenderSourceValues, GenderDestValues, OldCompetitionTemplates;
+        List<string> GenderNames, SportsmanUuids, EventCodes, AthledeNames, CompetitionIds, Matchnumbers, Forms, Mark1, Mark2;
+        Dictionary<string, int> SportDisciplines;
+        // Match number characters with a name of their own; none by default.
+        readonly Dictionary<char, string> dictionaryMatchNames = new Dictionary<char, string>();
+        Dictionary<string, int> _headerTemplates;
+        string gender, sportsmanUuid, athledenames, forms, comonas, cscore, fpoints;
+        int _kyrugi;
+        SQLiteCommand insertCompetitionCommand, selectExportedItemCommand, selectCompetitionByActivityCommand, selectSportsmanByUuidCommand,
+            selectFightTypeByCompetitionIdCommand, selectSportsmanDisciplineByIdCommand, selectParticipantByNameCommand, insertParticipantCommand,
+            insertFightCommand, insertOppositionCommand, selectParticipantsByActivityIdRemoveCommmand, deleteParticipantCommand, deleteParticipantIdsCommand;
+
+        /// <summary>
+        /// The header row's captions join the templates as keys of their columns (a template keeps
+        /// its own column), and the row import's commands are made on the import's connection.
+        /// </summary>
+        private void CreateCommands(SQLiteDB db, IRow header, Dictionary<string, int> headerTemplates)
+        {
+            foreach (var cell in header.Cells)
+                headerTemplates.TryAdd(cell.ToString(), cell.ColumnIndex);
+            _headerTemplates = headerTemplates;
+
+            Func<string, string[], SQLiteCommand> command = (sql, names) => db.CreateCommand(sql, names.Select(n => new SQLiteParameter(n)).ToArray());
+            insertCompetitionCommand = command("INSERT INTO [competition_link] ([competition_id], [competition_ext_url], [competition_ext_tags]) VALUES (@competition_id, @competition_ext_url, @competition_ext_tags)", new[] { "competition_id", "competition_ext_url", "competition_ext_tags" });
+            selectExportedItemCommand = command("SELECT COUNT(*) FROM [exported_item] WHERE [activity_id] = @activity_id AND [item_id] = @item_id", new[] { "activity_id", "item_id" });
+            selectCompetitionByActivityCommand = command("SELECT [competition_id] FROM [Activity] WHERE [id] = @activity_id", new[] { "activity_id" });
+            selectSportsmanByUuidCommand = command("SELECT [id] FROM [Sportsman] WHERE [extid] = @sportsman_uuid", new[] { "sportsman_uuid" });
+            selectFightTypeByCompetitionIdCommand = command("SELECT COALESCE([fight_type], 0) FROM [Competition] WHERE [id] = @competition_id", new[] { "competition_id" });
+            selectSportsmanDisciplineByIdCommand = command("SELECT [id] FROM [TeamDiscipline] WHERE [team_id] = @sportsman_id AND [discipline_id] = @discipline_id", new[] { "sportsman_id", "discipline_id" });
+            selectParticipantByNameCommand = command("SELECT [id] FROM [participant] WHERE [sportsman_discipline_id] = @sportsman_discipline_id AND [activity_id] = @activity_id AND [competition_id] = @competition_id", new[] { "sportsman_discipline_id", "activity_id", "competition_id" });
+            insertParticipantCommand = command("INSERT INTO [participant] ([activity_id], [competition_id], [sportsman_discipline_id]) VALUES (@activity_id, @competition_id, @sportsman_discipline_id)", new[] { "activity_id", "competition_id", "sportsman_discipline_id" });
+            insertFightCommand = command("INSERT INTO [Fight] ([tour], [tag]) VALUES (@tour, @tag)", new[] { "tour", "tag" });
+            insertOppositionCommand = command("INSERT INTO [opposition] ([fight_id], [participant_id], [category_ext_id], [color], [points], [tag]) VALUES (@fight_id, @participant_id, @category_ext_id, @color, @points, @tag)", new[] { "fight_id", "participant_id", "category_ext_id", "color", "points", "tag" });
+            selectParticipantsByActivityIdRemoveCommmand = command("SELECT p.[id] AS [participant_id], p.[sportsman_discipline_id], p.[competition_id], COALESCE(td.[discipline_id], 0) AS [discipline_id], " +
+                "(SELECT COUNT(*) FROM [opposition] o WHERE o.[participant_id] = p.[id]) AS [oppositions] FROM [participant] p LEFT JOIN [TeamDiscipline] td ON td.[id] = p.[sportsman_discipline_id] WHERE p.[activity_id] = @id", new[] { "id" });
+            deleteParticipantCommand = command("DELETE FROM [participant] WHERE [id] = @participant_id", new[] { "participant_id" });
+            deleteParticipantIdsCommand = command("DELETE FROM [participant] WHERE [sportsman_discipline_id] = @sportsman_discipline_id AND [competition_id] = @competition_id AND [activity_id] = @activity_id", new[] { "sportsman_discipline_id", "competition_id", "activity_id" });
+        }
+
+        /// <summary>
+        /// The first of the names that the header carries, else the first name.
+        /// </summary>
+        private string GetKeyForHeaderTemplates(List<string> names)
+        {
+            return names.FirstOrDefault(_headerTemplates.ContainsKey) ?? names[0];
+        }
+
+        /// <summary>
+        /// The text of a row's cells; a missing row has none.
+        /// </summary>
+        private static string RowToStrEx(IRow row)
+        {
+            return row == null ? string.Empty : string.Concat(row.Cells.Select(c => c.ToString()));
+        }
+
+        /// <summary>
+        /// A gender as the file writes it ("муж") in the database's form ("M"); others unchanged.
+        /// </summary>
+        private string FindGender(string value)
+        {
+            int index = GenderSourceValues.IndexOf(value.Trim().ToLower());
+            return index < 0 ? value : GenderDestValues[index];
+        }
+
+        /// <summary>
+        /// Logs the row that failed; the failure itself is logged by the caller.
+        /// </summary>
+        private void OnException(Exception ex, object state)
+        {
+            Module.Get<ILogService>().WarnFormat(ImportLogMessage, state);
+        }
+
+        #endregion
 
         protected override bool ImportRows(SQLiteDB db, long activity_id, RequestModel requestModel, ISheet sheet, int headerRowNum, Dictionary<string, int> headerTemplates, SQLiteCommand selectSportsmanCommand, SQLiteCommand insertSportsmanRequestCommand, SQLiteCommand insertTeamCommand, SQLiteCommand insertTeamActivityCommand, SQLiteCommand insertSportsmanTeamCommand, SQLiteCommand insertSportsmanCommand, IImportContext context)
         {
@@ -69,9 +163,11 @@ namespace GaldeDex.Activities.Fight.Model.Import
                     #endregion
                 };
 
-                // Rows are read as sheet.GetRow(i - 1), so the first row processed is the header
-                // row itself, and the loop stops at the first row whose text is blank.
-                for (int i = headerRowNum + 1; i <= sheet.LastRowNum; i++)
+                CreateCommands(db, sheet.GetRow(headerRowNum), headerTemplates);
+
+                // Rows are read as sheet.GetRow(i - 1), from the row below the header row to the
+                // last, and the loop stops at the first row whose text is blank.
+                for (int i = headerRowNum + 2; i <= sheet.LastRowNum + 1; i++)
                 {
                     if (RowToStrEx(sheet.GetRow(i - 1)).Trim().Length == 0) break;
 
@@ -85,7 +181,8 @@ namespace GaldeDex.Activities.Fight.Model.Import
 
                         // The sportsman is imported before the team-event check, so rows for team
                         // events still write sportsman records.
-                        sportsman.SportsmanId = (long)ImportSportsman(sportsman.Model, selectSportsmanCommand, insertSportsmanCommand);
+                        var resolved = Resolve(GetCellValues(headerTemplates, sheet.GetRow(i - 1), headerRowNum), new Dictionary<string, string>(), addImportFailure);
+                        sportsman.SportsmanId = (long)InsertToSportsman(db, insertSportsmanCommand, resolved, requestModel);
 
                         // A row counts as a team event when its event code holds more than one
                         // space-separated word.
@@ -95,7 +192,8 @@ namespace GaldeDex.Activities.Fight.Model.Import
 
                         if (teamEventRow) continue;
 
-                        sportsman.Id = ImportSportsmanRequest(sportsman, insertSportsmanRequestCommand);
+                        InsertToSportsmanRequest(db, insertSportsmanRequestCommand, activity_id, resolved["request_num"], sportsman.SportsmanId);
+                        sportsman.Id = db.SelectInsertedRowId();
 
                         if (sportsman.Id == 0)
                         {
@@ -134,8 +232,10 @@ namespace GaldeDex.Activities.Fight.Model.Import
                                 competition_id = -1 * competition_id;
                             }
 
+                            selectSportsmanByUuidCommand.Parameters["sportsman_uuid"].Value = sportsmanUuid;
                             int sportsmanId = Convert.ToInt32(selectSportsmanByUuidCommand.ExecuteScalar());
 
+                            selectFightTypeByCompetitionIdCommand.Parameters["competition_id"].Value = competition_id;
                             int fightType = Convert.ToInt32(selectFightTypeByCompetitionIdCommand.ExecuteScalar());
 
                             selectSportsmanDisciplineByIdCommand.Parameters["sportsman_id"].Value = sportsman.Id;
