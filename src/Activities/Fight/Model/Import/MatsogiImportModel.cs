@@ -81,14 +81,14 @@ namespace GaldeDex.Activities.Fight.Model.Import
             insertFightCommand, insertOppositionCommand, selectParticipantsByActivityIdRemoveCommmand, deleteParticipantCommand, deleteParticipantIdsCommand;
 
         /// <summary>
-        /// The header row's captions join the templates as keys of their columns (a template keeps
-        /// its own column), and the row import's commands are made on the import's connection.
+        /// Makes the row import's commands on the import's connection and returns the columns by
+        /// key: the templates, then the header row's captions (the context's templates stay as they are).
         /// </summary>
-        private void CreateCommands(SQLiteDB db, IRow header, Dictionary<string, int> headerTemplates)
+        private Dictionary<string, int> CreateCommands(SQLiteDB db, IRow header, Dictionary<string, int> headerTemplates)
         {
+            _headerTemplates = new Dictionary<string, int>(headerTemplates);
             foreach (var cell in header.Cells)
-                headerTemplates.TryAdd(cell.ToString(), cell.ColumnIndex);
-            _headerTemplates = headerTemplates;
+                _headerTemplates.TryAdd(cell.ToString(), cell.ColumnIndex);
 
             Func<string, string[], SQLiteCommand> command = (sql, names) => db.CreateCommand(sql, names.Select(n => new SQLiteParameter(n)).ToArray());
             insertCompetitionCommand = command("INSERT INTO [competition_link] ([competition_id], [competition_ext_url], [competition_ext_tags]) VALUES (@competition_id, @competition_ext_url, @competition_ext_tags)", new[] { "competition_id", "competition_ext_url", "competition_ext_tags" });
@@ -105,6 +105,7 @@ namespace GaldeDex.Activities.Fight.Model.Import
                 "(SELECT COUNT(*) FROM [opposition] o WHERE o.[participant_id] = p.[id]) AS [oppositions] FROM [participant] p LEFT JOIN [TeamDiscipline] td ON td.[id] = p.[sportsman_discipline_id] WHERE p.[activity_id] = @id", new[] { "id" });
             deleteParticipantCommand = command("DELETE FROM [participant] WHERE [id] = @participant_id", new[] { "participant_id" });
             deleteParticipantIdsCommand = command("DELETE FROM [participant] WHERE [sportsman_discipline_id] = @sportsman_discipline_id AND [competition_id] = @competition_id AND [activity_id] = @activity_id", new[] { "sportsman_discipline_id", "competition_id", "activity_id" });
+            return _headerTemplates;
         }
 
         /// <summary>
@@ -163,7 +164,7 @@ namespace GaldeDex.Activities.Fight.Model.Import
                     #endregion
                 };
 
-                CreateCommands(db, sheet.GetRow(headerRowNum), headerTemplates);
+                headerTemplates = CreateCommands(db, sheet.GetRow(headerRowNum), headerTemplates);
 
                 // Rows are read as sheet.GetRow(i - 1), from the row below the header row to the
                 // last, and the loop stops at the first row whose text is blank.
