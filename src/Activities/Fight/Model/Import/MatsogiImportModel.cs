@@ -74,6 +74,8 @@ namespace GaldeDex.Activities.Fight.Model.Import
         // Match number characters with a name of their own; none by default.
         readonly Dictionary<char, string> dictionaryMatchNames = new Dictionary<char, string>();
         Dictionary<string, int> _headerTemplates;
+        // disposed when the rows are written
+        readonly List<SQLiteCommand> _commands = new List<SQLiteCommand>();
         string gender, sportsmanUuid, athledenames, forms, comonas, cscore, fpoints;
         int _kyrugi;
         SQLiteCommand insertCompetitionCommand, selectExportedItemCommand, selectCompetitionByActivityCommand, selectSportsmanByUuidCommand,
@@ -90,7 +92,11 @@ namespace GaldeDex.Activities.Fight.Model.Import
             foreach (var cell in header.Cells)
                 _headerTemplates.TryAdd(cell.ToString(), cell.ColumnIndex);
 
-            Func<string, string[], SQLiteCommand> command = (sql, names) => db.CreateCommand(sql, names.Select(n => new SQLiteParameter(n)).ToArray());
+            Func<string, string[], SQLiteCommand> command = (sql, names) =>
+            {
+                _commands.Add(db.CreateCommand(sql, names.Select(n => new SQLiteParameter(n)).ToArray()));
+                return _commands[_commands.Count - 1];
+            };
             insertCompetitionCommand = command("INSERT INTO [competition_link] ([competition_id], [competition_ext_url], [competition_ext_tags]) VALUES (@competition_id, @competition_ext_url, @competition_ext_tags)", new[] { "competition_id", "competition_ext_url", "competition_ext_tags" });
             selectExportedItemCommand = command("SELECT COUNT(*) FROM [exported_item] WHERE [activity_id] = @activity_id AND [item_id] = @item_id", new[] { "activity_id", "item_id" });
             selectCompetitionByActivityCommand = command("SELECT [competition_id] FROM [Activity] WHERE [id] = @activity_id", new[] { "activity_id" });
@@ -369,6 +375,11 @@ namespace GaldeDex.Activities.Fight.Model.Import
             catch
             {
                 throw;
+            }
+            finally
+            {
+                _commands.ForEach(c => c.Dispose());
+                _commands.Clear();
             }
         }
 
