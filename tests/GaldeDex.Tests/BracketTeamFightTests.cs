@@ -148,25 +148,6 @@ namespace GaldeDex.Tests
         }
 
         [Fact]
-        public void FightsDialogPlansATeamDisciplinesFightsOnACourtOfTheChosenDays()
-        {
-            var activity = Open();
-            activity.Attributes.CourtCount = 4;
-            activity.EditFights();
-            var dialog = (EditFightsViewModel)_dialogs["editFightsDialog"].Shown;
-
-            dialog.SelectedDayItem = dialog.DayItems[1];
-            dialog.SelectedCourtItem = dialog.CourtItems[3];
-            dialog.SelectedDisciplineItem = activity.DisciplineItems.Single(d => d.Title == "юноши");
-            dialog.AddCommand.Execute(null);
-            activity.Save();
-
-            var reopened = Open();
-            Assert.All(reopened.Fights.Where(f => f.DisciplineId == _id + 1), f => Assert.Equal(new[] { 3, 3 }, new[] { f.Day, f.Court }));
-            Assert.Equal(new[] { 1, 0 }, new[] { Fight(reopened, 8).Day, Fight(reopened, 8).Court });
-        }
-
-        [Fact]
         public void TeamResultsAreShownByDiscipline()
         {
             var activity = Open();

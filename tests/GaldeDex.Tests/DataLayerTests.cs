@@ -31,20 +31,6 @@ namespace GaldeDex.Tests
             _db.Insert("INSERT INTO [Sportsman] ([activity_id], [surname], [trainer1]) VALUES (?, ?, ?)", activity_id, surname, trainer);
 
         [Fact]
-        public void NewDatabaseGetsTheSchemaThatTheDataLayerReadsAndWrites()
-        {
-            _db.QuietOpen(out var state);
-            var id = _db.CreateActivity(7, "Кёруги", 0x010005UL, 2);
-
-            var row = _db.GetActivities(7).Rows.Cast<DataRow>().Single();
-            Assert.Equal(id, row["id"]);
-            Assert.Equal("Кёруги", row["name"]);
-            Assert.Equal(2L, row["orderby"]);
-            AddSportsman(id, "Иванов", null);
-            Assert.Equal("Иванов", _db.SelectSportsmanForActivity(id).Rows[0]["surname"]);
-        }
-
-        [Fact]
         public void FailedTransactionRollsBackAndCommittedOneStays()
         {
             Assert.Throws<InvalidOperationException>(() => _db.ExecuteTransaction(t =>

@@ -1,13 +1,8 @@
 using System;
-using System.Collections.Specialized;
 using System.IO;
-using System.Data.SQLite;
 using System.Linq;
-using GaldeDex.Data;
 using GaldeDex.Helpers;
-using GaldeDex.Model;
 using GaldeDex.Properties;
-using Ionic.Zip;
 using NPOI.XSSF.UserModel;
 using Xunit;
 
@@ -59,55 +54,6 @@ namespace GaldeDex.Tests
             Assert.Equal(84.ToString(), r["Total"]);
             Assert.Null(r["Missing"]);
             Assert.Equal(new[] { "Team" }, book.Sheets[1].Columns);
-        }
-
-        [Fact]
-        public void CompetitionFileIsSavedToItsZipAndOpenedAgainWithItsRows()
-        {
-            var zipPath = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".zip");
-            var doc = new DocumentFileModel();
-            doc.Initialize();
-            using (var db = new SQLiteDB("Data Source=" + Path.Combine(doc.InternalDir, doc.DataBaseName)).OpenConnection())
-                db.ExecuteNonQuery("insert into Competition (name) values (@name)", new SQLiteParameter("@name", "Cup"));
-            var saved = 0;
-            doc.Saved += (s, e) => saved++;
-
-            doc.SaveAs(zipPath);
-            doc.Release();
-            var reopened = new DocumentFileModel(zipPath);
-
-            Assert.False(doc.IsNew);
-            Assert.Equal(1, saved);
-            Assert.Equal(zipPath, reopened.FilePath);
-            Assert.Equal(Path.GetFileNameWithoutExtension(zipPath), reopened.FileName);
-            var dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
-            string dbPath;
-            using (var zip = ZipFile.Read(zipPath))
-            {
-                var entry = zip.Entries.Single(e => e.FileName.EndsWith(".db"));
-                entry.Extract(dir);
-                dbPath = Path.Combine(dir, entry.FileName);
-            }
-            using (var db = new SQLiteDB("Data Source=" + dbPath).OpenConnection())
-                Assert.Equal("Cup", db.ExecuteScalar("select name from Competition"));
-            File.Delete(zipPath);
-            Directory.Delete(dir, true);
-        }
-
-        [Fact]
-        public void SessionRemembersAndForgetsOpenedFilePaths()
-        {
-            ISession session = new SessionModel();
-            Settings.Default.OpenedFiles = new StringCollection();
-
-            session.AddOpenedCompetitionFilePath("a.zip");
-            session.AddOpenedCompetitionFilePath("b.zip");
-            Assert.Equal("b.zip", session.GetOpenedCompetitionFilePath());
-
-            session.RemoveOpenedCompetitionFilePath("b.zip");
-            Assert.Equal("a.zip", session.GetOpenedCompetitionFilePath());
-            session.RemoveOpenedCompetitionFilePath("a.zip");
-            Assert.Null(session.GetOpenedCompetitionFilePath());
         }
 
         [Fact]

@@ -169,6 +169,10 @@ namespace GaldeDex.Tests
             Assert.Equal("City Cup", reopened.Competition.Name);
             Assert.Equal(saveDialog.Answer, reopened.GetFilePath());
             Assert.StartsWith(Path.GetFileNameWithoutExtension(saveDialog.Answer), (string)reopened.Title);
+            Assert.Equal(saveDialog.Answer, Settings.Default.OpenedFiles.Cast<string>().Single());
+
+            main.CloseFileCommand.Execute(null);
+            Assert.Empty(Settings.Default.OpenedFiles);
         }
 
         [Fact]
