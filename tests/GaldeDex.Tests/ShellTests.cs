@@ -313,6 +313,7 @@ namespace GaldeDex.Tests
             Assert.True(login.SessionService.IsLogined);
             Assert.Equal("judge@club.example", login.SessionService.Session.User);
             Assert.False(string.IsNullOrEmpty(Settings.Default.Session));
+            Assert.Equal("judge@club.example", new SessionService().Email);
         }
 
         [Fact]
