@@ -35,6 +35,7 @@ namespace GaldeDex.Tests
 
         public void Dispose()
         {
+            Settings.Default.Session = string.Empty;
             server.Dispose();
             if (Directory.Exists(folder))
                 Directory.Delete(folder, true);

@@ -303,6 +303,7 @@ namespace GaldeDex.Tests
         public async Task LogInFromTheSessionDialogOpensTheSession()
         {
             var main = Main();
+            GetServiceOf<ISessionService>().Logout();
 
             main.LoginCommand.Execute(null);
             var login = (SessionViewModel)dialogs["sessionDialog"].Shown;
@@ -442,7 +443,7 @@ namespace GaldeDex.Tests
         }
 
         [Fact]
-        public void CatalogueResolvesTheProgramsActivities()
+        public void CatalogueResolvesTheProgramsActivitiesAndRefusesAnUnknownKind()
         {
             ActivityString kerugi = "taekwondo.kerugi";
             ActivityString team = "taekwondo.team.hyeong";
@@ -454,6 +455,7 @@ namespace GaldeDex.Tests
             var supported = GetServiceOf<IActivityService>().GetSupportedActivities().ToList();
             Assert.Contains(supported, a => a.Title == "taekwondo.kerugi" && a.Value == kerugi.ID);
             Assert.All(supported, a => Assert.Contains(a.Title, Settings.Default.Programs.Cast<string>()));
+            Assert.Throws<ArgumentOutOfRangeException>(() => GetServiceOf<IActivityService>().CreateActivityViewModel(new DataObjects.Model.ActivityModel { Type = 0x7F7FUL }));
         }
 
         [Fact]
@@ -501,14 +503,6 @@ namespace GaldeDex.Tests
 
             Assert.Empty(main.DockManagerViewModel.OpenedFiles);
             Assert.Empty(Settings.Default.OpenedFiles);
-        }
-
-        [Fact]
-        public void ActivityOfAKindTheCatalogueCannotOpenIsRefused()
-        {
-            var service = GetServiceOf<IActivityService>();
-
-            Assert.Throws<ArgumentOutOfRangeException>(() => service.CreateActivityViewModel(new DataObjects.Model.ActivityModel { Type = 0x7F7FUL }));
         }
 
         [Fact]
