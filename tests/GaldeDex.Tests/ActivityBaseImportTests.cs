@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Data;
 using System.Data.SQLite;
 using System.IO;
@@ -261,26 +260,11 @@ namespace GaldeDex.Tests
                 caption == "Вопрос" ? MessageResult.No : MessageResult.Yes;
         }
 
-        class Dialog : IWindowService
-        {
-            public object Shown;
-            public void Show(object viewModel, object parameter, object parentViewModel) => Shown = viewModel;
-        }
-
-        class OpenFile : IOpenFileDialogService
-        {
-            public string FileName { get; set; }
-            public string Filter { get; set; }
-            public string Title { get; set; }
-            public string InitialDirectory { get; set; }
-            public bool ShowDialog(Action<CancelEventArgs> fileOK) => FileName != null;
-        }
-
         const ulong Kerugi = 0x10001;
         readonly string _folder = Path.Combine(Path.GetTempPath(), "GaldeDexTests", Guid.NewGuid().ToString("N"));
         readonly DocumentViewModel _document = new DocumentViewModel { DocumentFile = new DocumentFileModel() };
         readonly Dialog _ages = new Dialog();
-        readonly OpenFile _openFile = new OpenFile();
+        readonly OpenDialog _openFile = new OpenDialog();
         readonly SQLiteDB _db;
         readonly long _activityId;
 
@@ -377,7 +361,7 @@ namespace GaldeDex.Tests
                 ActivityBaseImportTests.Workbook(_folder, "sport_discipline.xlsx", new[] { "Кёруги" }, new[] { "50кг–до 52кг" }, new[] { "Весовые категории (кг)" }));
             var activity = Open();
             var request = ActivityBaseImportTests.Request("1", "Иванов", "53", "2003-05-01").Select((v, i) => i == 12 || i == 13 ? "до 52" : v).ToArray();
-            _openFile.FileName = ActivityBaseImportTests.Workbook(_folder, "requests.rqe", new[] { "Заявка" }, new[] { "Кёруги" }, ActivityBaseImportTests.RequestHeader, request);
+            _openFile.Answer = ActivityBaseImportTests.Workbook(_folder, "requests.rqe", new[] { "Заявка" }, new[] { "Кёруги" }, ActivityBaseImportTests.RequestHeader, request);
 
             activity.ImportFileCommand.Execute(null);
 
