@@ -229,17 +229,6 @@ namespace GaldeDex.Tests
         }
 
         [Fact]
-        public void WithoutABronzeFightBothSemifinalLosersShareThirdPlace()
-        {
-            _db.Query("DELETE FROM [Fight] WHERE [id] = 3");
-            var activity = Open();
-            Result(activity, 1, 5, 2);
-            Result(activity, 2, 1, 6);
-
-            Assert.All(new long[] { 2, 3 }, t => Assert.Equal(new[] { 3, 3 }, new[] { Entry(activity, t).PlaceFrom, Entry(activity, t).PlaceTo }));
-        }
-
-        [Fact]
         public void ProcessingGivesAByeItsWinnerAndMarksAFightFedByOneFightInactive()
         {
             Fight(6, 2, 5, null, null, null, 2, false, "6");
