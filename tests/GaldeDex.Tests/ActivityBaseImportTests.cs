@@ -293,18 +293,8 @@ namespace GaldeDex.Tests
         /// The activity as the document opens it: ActivityService makes it for its kind, the
         /// document is its parent, and its view's services are the test's.
         /// </summary>
-        FightActivityViewModel Open()
-        {
-            var model = _db.GetActivityModels(_document.Competition.Id).Single(a => a.Id == _activityId);
-            var activity = (FightActivityViewModel)ServiceContainer.Default.GetService<IActivityService>().CreateActivityViewModel(model);
-            ((ISupportParentViewModel)activity).ParentViewModel = _document;
-            var services = ((ISupportServices)activity).ServiceContainer;
-            services.RegisterService("MessageBoxService", new Answers());
-            services.RegisterService("AgeDirectoryDialogService", _ages);
-            services.RegisterService("ImportFileDialogService", _openFile);
-            activity.Initialize(new InvokeWithAnimationEventArgs());
-            return activity;
-        }
+        FightActivityViewModel Open() => Competitions.Open<FightActivityViewModel>(_document, _activityId,
+            new Dictionary<string, Dialog> { ["AgeDirectoryDialogService"] = _ages }, ("MessageBoxService", new Answers()), ("ImportFileDialogService", _openFile));
 
         [Fact]
         public void AgesAreAddedAndChangedInTheDirectoryDialog()
