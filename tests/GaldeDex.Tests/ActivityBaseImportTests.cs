@@ -402,18 +402,6 @@ namespace GaldeDex.Tests
         }
 
         [Fact]
-        public void RefreshReadsTheActivitysReferenceListsAgain()
-        {
-            var activity = Open();
-            Assert.Equal(new[] { "по очкам" }, activity.WinReasonItems.Select(w => w.Name));
-
-            _db.Insert("INSERT INTO [WinReason] ([activity_id], [name]) VALUES (?, 'нокаут')", _activityId);
-            activity.RefreshCommand.Execute(null);
-
-            Assert.Equal(new[] { "по очкам", "нокаут" }, activity.WinReasonItems.Select(w => w.Name));
-        }
-
-        [Fact]
         public void TheDisciplineHeaderTakesTheEnteredTitleAndEscapeRestoresTheDefault()
         {
             var activity = Open();

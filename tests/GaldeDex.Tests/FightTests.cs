@@ -349,14 +349,17 @@ namespace GaldeDex.Tests
         }
 
         [Fact]
-        public void RefreshReadsTheFightsAgainIntoTheirDisciplines()
+        public void RefreshReadsTheFightsAgainIntoTheirDisciplinesAndTheReferenceLists()
         {
             var activity = Open();
+            Assert.Equal(new[] { "по очкам", "нокаут" }, activity.WinReasonItems.Select(w => w.Name));
             Fight(6, 2, 6, 5, null, null, 1, false, "6");
+            _db.Insert("INSERT INTO [WinReason] ([activity_id], [name]) VALUES (?, 'дисквалификация')", _activityId);
 
             activity.RefreshCommand.Execute(null);
             Assert.Equal(6, activity.Fights.Count);
             Assert.Equal(2, activity.DisciplineItems.Single(d => d.Title == "до 35кг").Fights.Count);
+            Assert.Equal(new[] { "по очкам", "нокаут", "дисквалификация" }, activity.WinReasonItems.Select(w => w.Name));
         }
 
         [Fact]
