@@ -31,6 +31,13 @@ namespace GaldeDex.Activities.Attempt.ViewModel
 
     IDeferrable _refreshTeamDisciplines;
 
+    ListCollectionView _sportDisciplineItemsViewM, _sportDisciplineItemsViewF, _teamDisciplinesView;
+
+    /// <summary>
+    /// True once the view has asked for the lists' views (InitViews).
+    /// </summary>
+    bool _viewsMade;
+
     #endregion
 
     #region Constructors
@@ -79,13 +86,25 @@ namespace GaldeDex.Activities.Attempt.ViewModel
 
     public ObservableCollection<IDisciplineModel> SportDisciplineItems { get; set; }
 
-    public ListCollectionView SportDisciplineItemsViewM { get; set; }
+    public ListCollectionView SportDisciplineItemsViewM
+    {
+      get { InitViews(); return _sportDisciplineItemsViewM; }
+      set { _sportDisciplineItemsViewM = value; }
+    }
 
-    public ListCollectionView SportDisciplineItemsViewF { get; set; }
+    public ListCollectionView SportDisciplineItemsViewF
+    {
+      get { InitViews(); return _sportDisciplineItemsViewF; }
+      set { _sportDisciplineItemsViewF = value; }
+    }
 
     public ObservableCollection<ITeamDisciplineModel> TeamDisciplines { get; set; }
 
-    public ListCollectionView TeamDisciplinesView { get; set; }
+    public ListCollectionView TeamDisciplinesView
+    {
+      get { InitViews(); return _teamDisciplinesView; }
+      set { _teamDisciplinesView = value; }
+    }
 
     #endregion
 
@@ -114,11 +133,17 @@ namespace GaldeDex.Activities.Attempt.ViewModel
 
     void OnActiveSportDisciplineItemChanged()
     {
-      SportDisciplineItemsViewF.Refresh();
-      SportDisciplineItemsViewM.Refresh();
+      if (_viewsMade)
+        RefreshSportDisciplineItemsViews();
 
       if (ActiveAgeItemModel != null)
         RefreshTeamDisciplines();
+    }
+
+    void RefreshSportDisciplineItemsViews()
+    {
+      SportDisciplineItemsViewF.Refresh();
+      SportDisciplineItemsViewM.Refresh();
     }
 
     public override void OnDestroy()
@@ -189,21 +214,21 @@ namespace GaldeDex.Activities.Attempt.ViewModel
 
         // A message is shown only when validation finds no error; an error marks the discipline.
         if (error == null)
-          MessageBoxService.Show(
+          MessageBoxService.ShowMessage(
             "Ошибок жеребьевки не обнаружено.",
             Resources.SortitionCheck,
-            System.Windows.MessageBoxButton.OK,
-            System.Windows.MessageBoxImage.Information);
+            MessageButton.OK,
+            MessageIcon.Information);
       }
       catch (Exception e)
       {
         // The error is logged before the user sees its text.
         LogService.Error(e);
-        MessageBoxService.Show(
+        MessageBoxService.ShowMessage(
           e.Message,
           Resources.SortitionCheck,
-          System.Windows.MessageBoxButton.OK,
-          System.Windows.MessageBoxImage.Error);
+          MessageButton.OK,
+          MessageIcon.Error);
       }
     }
 
@@ -294,27 +319,10 @@ namespace GaldeDex.Activities.Attempt.ViewModel
     void Init()
     {
       TeamDisciplines = new ObservableCollection<ITeamDisciplineModel>();
-      TeamDisciplinesView = new ListCollectionView(TeamDisciplines);
-      TeamDisciplinesView.GroupDescriptions.Add(
-        new PropertyGroupDescription("DisciplineTitle"));
-      TeamDisciplinesView.GroupDescriptions.Add(
-        new PropertyGroupDescription("Discipline.AgeModel.Title"));
 
       AgeItems = new ObservableCollection<IAgeModel>();
 
       SportDisciplineItems = new ObservableCollection<IDisciplineModel>();
-      // Both gender views are refreshed whenever the shared source collection changes.
-      SportDisciplineItems.CollectionChanged += (o, e) =>
-      {
-        SportDisciplineItemsViewF.Refresh();
-        SportDisciplineItemsViewM.Refresh();
-      };
-
-      SportDisciplineItemsViewM = new ListCollectionView(SportDisciplineItems);
-      SportDisciplineItemsViewM.Filter = OnFilterSportDisciplineItemsM;
-
-      SportDisciplineItemsViewF = new ListCollectionView(SportDisciplineItems);
-      SportDisciplineItemsViewF.Filter = OnFilterSportDisciplineItemsF;
 
       CheckSortitionCommand = new DelegateCommand(
         CheckSortition,
@@ -337,6 +345,36 @@ namespace GaldeDex.Activities.Attempt.ViewModel
 
       // -1 means no row is selected.
       SelectedIndex = -1;
+    }
+
+    /// <summary>
+    /// The lists' views (WPF) are made when the view first asks for one of them, so the page
+    /// is made, and draws, where WPF is absent.
+    /// </summary>
+    void InitViews()
+    {
+      if (_viewsMade)
+        return;
+      _viewsMade = true;
+
+      TeamDisciplinesView = new ListCollectionView(TeamDisciplines);
+      TeamDisciplinesView.GroupDescriptions.Add(
+        new PropertyGroupDescription("DisciplineTitle"));
+      TeamDisciplinesView.GroupDescriptions.Add(
+        new PropertyGroupDescription("Discipline.AgeModel.Title"));
+
+      // Both gender views are refreshed whenever the shared source collection changes.
+      SportDisciplineItems.CollectionChanged += (o, e) =>
+      {
+        SportDisciplineItemsViewF.Refresh();
+        SportDisciplineItemsViewM.Refresh();
+      };
+
+      SportDisciplineItemsViewM = new ListCollectionView(SportDisciplineItems);
+      SportDisciplineItemsViewM.Filter = OnFilterSportDisciplineItemsM;
+
+      SportDisciplineItemsViewF = new ListCollectionView(SportDisciplineItems);
+      SportDisciplineItemsViewF.Filter = OnFilterSportDisciplineItemsF;
     }
 
     void ClickSportDiscipline(IDisciplineModel item)

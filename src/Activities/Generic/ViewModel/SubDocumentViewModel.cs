@@ -204,6 +204,16 @@ namespace GaldeDex.Activities.Generic.ViewModel
             {
                 try
                 {
+                    // The proxy (WPF) is made when it is first asked for, so a page is made where
+                    // WPF is absent. Every proxy change updates the header and raises Modified;
+                    // OnDispose detaches this handler, so a proxy replaced without detaching keeps
+                    // a reference to this view model.
+                    if (((SubDocumentViewModel)InternalThis).InternalGetPropertyValue<AnyBindingProxy<string>>("HeaderProxy") == null)
+                    {
+                        HeaderProxy = new AnyBindingProxy<string>();
+                        HeaderProxy.PropertyChanged += HeaderProxy_PropertyChanged;
+                    }
+
                     // The "HeaderProxy" key must stay identical to the property name for the store
                     // to find it.
                     return ((SubDocumentViewModel)InternalThis).InternalGetPropertyValue<AnyBindingProxy<string>>("HeaderProxy");
@@ -415,9 +425,8 @@ namespace GaldeDex.Activities.Generic.ViewModel
         {
             try
             {
-                // HeaderProxy is null if PreInit never ran, so the check avoids a
-                // NullReferenceException during disposal.
-                if (HeaderProxy != null)
+                // A proxy that was never asked for is not made only to be detached.
+                if (((SubDocumentViewModel)InternalThis).InternalGetPropertyValue<AnyBindingProxy<string>>("HeaderProxy") != null)
                 {
                     // Detaching matters because the proxy's event holds a reference to this view
                     // model and would keep it alive.
@@ -442,15 +451,6 @@ namespace GaldeDex.Activities.Generic.ViewModel
         {
             try
             {
-                // The proxy must exist before InternalInitialize runs, because Header changes flow
-                // through it and the handler below depends on it.
-                HeaderProxy = new AnyBindingProxy<string>();
-
-                // Every proxy change updates the header and raises Modified; OnDispose detaches
-                // this handler, so a proxy replaced without detaching keeps a reference to this
-                // view model.
-                HeaderProxy.PropertyChanged += HeaderProxy_PropertyChanged;
-
                 // The services are taken from the parent chain, which is set by now.
                 _logService = GetService<ILogService>();
                 _sessionService = GetService<ISessionService>();
