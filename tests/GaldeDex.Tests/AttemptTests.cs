@@ -73,33 +73,22 @@ namespace GaldeDex.Tests
             return activity;
         }
 
-        /// <summary>
-        /// The draw as the sortition runs it: lots given, then written in one transaction.
-        /// </summary>
-        static void Draw(AttemptActivityViewModel activity, IEnumerable<ITeamDisciplineModel> teamDisciplines)
-        {
-            var transaction = activity.Document.DB.BeginTransaction();
-            LotService.Sort(activity.Teams.SelectMany(t => t.TeamDisciplines).ToArray(), teamDisciplines.ToArray());
-            activity.Document.DB.UpdateTeamDisciplines(transaction, teamDisciplines);
-            activity.Document.DB.CommitTransaction(transaction);
-        }
-
         static DisciplineModel Discipline(long id) => new DisciplineModel { Id = id, Title = "D" + id };
 
         [Fact]
         public void DrawOfOneDisciplineGivesItsTeamsDistinctLotsFromOneAndDrawOfAllDoesEveryDiscipline()
         {
             var activity = Open();
-            var entries = activity.Teams.SelectMany(t => t.TeamDisciplines).ToList();
-            Assert.Equal(6, entries.Count);
+            var sortition = (SortitionViewModel)activity.SortitionViewModel;
+            Assert.Equal(6, sortition.TeamDisciplines.Count);
+            Assert.Equal(1, sortition.ActiveSportDisciplineItem.Id);
 
-            Draw(activity, entries.Where(td => td.DisciplineId == 1));
+            sortition.SortCommand.Execute(null);
             var saved = activity.Document.DB.GetTeamDisciplineModels(ActivityId);
             Assert.Equal(new int?[] { 1, 2, 3, 4 }, saved.Where(td => td.DisciplineId == 1).Select(td => td.Lot).OrderBy(l => l));
             Assert.All(saved.Where(td => td.DisciplineId == 2), td => Assert.Equal(7, td.Lot));
 
-            foreach (var discipline in entries.GroupBy(td => td.DisciplineId))
-                Draw(activity, discipline);
+            sortition.SortAllCommand.Execute(null);
             activity.RefreshCommand.Execute(null);
             Assert.True(activity.CheckSortition(errors => Assert.Empty(errors)));
             Assert.Equal(new int?[] { 1, 2 }, activity.Teams.SelectMany(t => t.TeamDisciplines).Where(td => td.DisciplineId == 2).Select(td => td.Lot).OrderBy(l => l));
@@ -109,22 +98,19 @@ namespace GaldeDex.Tests
         public void ClearedLotsAreWrittenEmptyAndTheCheckThenReportsThem()
         {
             var activity = Open();
-            var entries = activity.Teams.SelectMany(t => t.TeamDisciplines).ToList();
-            Draw(activity, entries);
-            foreach (var td in entries.Where(td => td.DisciplineId == 1))
-                td.Lot = null;
-            var transaction = activity.Document.DB.BeginTransaction();
-            activity.Document.DB.UpdateTeamDisciplines(transaction, entries);
-            activity.Document.DB.CommitTransaction(transaction);
+            var sortition = (SortitionViewModel)activity.SortitionViewModel;
+            sortition.SortAllCommand.Execute(null);
+
+            sortition.ClearSortitionCommand.Execute(null);
             activity.RefreshCommand.Execute(null);
+            sortition.CheckSortitionCommand.Execute(null);
 
-            IList<IDisciplineModel> reported = null;
-            Assert.False(activity.CheckSortition(errors => reported = errors));
-
-            Assert.All(activity.Teams.SelectMany(t => t.TeamDisciplines).Where(td => td.DisciplineId == 1), td => Assert.Null(td.Lot));
-            Assert.Equal(1, reported.Single().Id);
-            Assert.Equal(100, reported.Single().Error);
-            Assert.Contains("4", LotValidator.Validate(activity.Teams.SelectMany(t => t.TeamDisciplines), reported.Single()));
+            var discipline = sortition.ActiveSportDisciplineItem;
+            Assert.Equal(1, discipline.Id);
+            Assert.All(sortition.TeamDisciplines.Where(td => td.DisciplineId == 1), td => Assert.Null(td.Lot));
+            Assert.Equal(new int?[] { 1, 2 }, sortition.TeamDisciplines.Where(td => td.DisciplineId == 2).Select(td => td.Lot).OrderBy(l => l));
+            Assert.Equal(100, discipline.Error);
+            Assert.Contains("4", LotValidator.Validate(sortition.TeamDisciplines, discipline));
         }
 
         [Fact]
