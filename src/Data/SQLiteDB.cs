@@ -374,14 +374,13 @@ namespace GaldeDex.Data
             try {
                 if(this._tablesMetadata.ContainsKey(tableName) == false)
                     this.RefreshMetadata();
-                foreach(var p in model.GetType().GetProperties(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance))
-                    foreach(var a in p.GetCustomAttributes<DataFieldAttribute>(false))
-                        using(var attribute = this.CreateDBAttribute(tableName, a.FieldName)) {
-                            if(attribute == null)
-                                continue;
-                            attribute.SetOwner(owner);
-                            action(attribute, Nullable.GetUnderlyingType(p.PropertyType) ?? p.PropertyType);
-                        }
+                foreach(var f in DataFields(model.GetType()))
+                    using(var attribute = this.CreateDBAttribute(tableName, f.Column)) {
+                        if(attribute == null)
+                            continue;
+                        attribute.SetOwner(owner);
+                        action(attribute, Nullable.GetUnderlyingType(f.Property.PropertyType) ?? f.Property.PropertyType);
+                    }
             }
             finally {
                 this.QuietClose(state);
@@ -694,9 +693,7 @@ namespace GaldeDex.Data
         /// Returns the row's id.
         /// </summary>
         private long UpdateOrInsert(string tableName, object model, long? id) {
-            var fields = model.GetType().GetProperties(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)
-                .SelectMany(p => p.GetCustomAttributes<DataFieldAttribute>(false).Select(a => new { Column = a.FieldName, Property = p }))
-                .Where(f => f.Column != "id").ToList();
+            var fields = DataFields(model.GetType()).Where(f => f.Column != "id").ToList();
             var parameters = fields.Select(f => new SQLiteParameter("@" + f.Column, f.Property.GetValue(model) ?? DBNull.Value)).ToList();
             parameters.Add(new SQLiteParameter("@id", (object)id ?? DBNull.Value));
             if(id == null) {
@@ -749,13 +746,20 @@ namespace GaldeDex.Data
         }
 
         /// <summary>
+        /// Each [DataField] of the type, non-public properties included, with the property that
+        /// holds it.
+        /// </summary>
+        private static IEnumerable<(string Column, PropertyInfo Property)> DataFields(Type type) {
+            return type.GetProperties(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)
+                .SelectMany(p => p.GetCustomAttributes<DataFieldAttribute>(false).Select(a => (a.FieldName, p)));
+        }
+
+        /// <summary>
         /// One model a row: every column a [DataField] of T names is converted to its property's
         /// type. The models come initialized and unmodified.
         /// </summary>
         private static List<I> ReadModels<T, I>(DataTable table) where T : NotifyModifiedModel, I, new() {
-            var fields = typeof(T).GetProperties(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)
-                .SelectMany(p => p.GetCustomAttributes<DataFieldAttribute>(false).Select(a => new { Column = a.FieldName, Property = p }))
-                .Where(f => f.Property.CanWrite && table.Columns.Contains(f.Column)).ToList();
+            var fields = DataFields(typeof(T)).Where(f => f.Property.CanWrite && table.Columns.Contains(f.Column)).ToList();
             var models = new List<I>();
             foreach(DataRow row in table.Rows) {
                 var model = new T();
