@@ -5,11 +5,13 @@ using System.Windows;
 
 namespace DevExpress.Mvvm
 {
-    public enum MessageButton { OK, OKCancel, YesNoCancel, YesNo }
+    // The values are those of System.Windows' MessageBoxButton, MessageBoxImage and
+    // MessageBoxResult, so each converts to and from its twin by a cast.
+    public enum MessageButton { OK = 0, OKCancel = 1, YesNoCancel = 3, YesNo = 4 }
 
-    public enum MessageIcon { None, Error, Question, Warning, Information }
+    public enum MessageIcon { None = 0, Error = 16, Question = 32, Warning = 48, Information = 64 }
 
-    public enum MessageResult { None, OK, Cancel, Yes, No }
+    public enum MessageResult { None = 0, OK = 1, Cancel = 2, Yes = 6, No = 7 }
 
     public interface IMessageBoxService
     {
@@ -39,21 +41,7 @@ namespace DevExpress.Mvvm
 
         public static MessageBoxResult Show(this IMessageBoxService service, string messageBoxText, string caption, MessageBoxButton button, MessageBoxImage icon)
         {
-            MessageButton b = button == MessageBoxButton.OKCancel ? MessageButton.OKCancel
-                : button == MessageBoxButton.YesNo ? MessageButton.YesNo
-                : button == MessageBoxButton.YesNoCancel ? MessageButton.YesNoCancel : MessageButton.OK;
-            MessageIcon i = icon == MessageBoxImage.Error ? MessageIcon.Error
-                : icon == MessageBoxImage.Question ? MessageIcon.Question
-                : icon == MessageBoxImage.Warning ? MessageIcon.Warning
-                : icon == MessageBoxImage.Information ? MessageIcon.Information : MessageIcon.None;
-            switch (service.Show(messageBoxText, caption, b, i, MessageResult.None))
-            {
-                case MessageResult.OK: return MessageBoxResult.OK;
-                case MessageResult.Cancel: return MessageBoxResult.Cancel;
-                case MessageResult.Yes: return MessageBoxResult.Yes;
-                case MessageResult.No: return MessageBoxResult.No;
-                default: return MessageBoxResult.None;
-            }
+            return (MessageBoxResult)service.Show(messageBoxText, caption, (MessageButton)button, (MessageIcon)icon, MessageResult.None);
         }
     }
 

@@ -58,29 +58,13 @@ namespace DevExpress.Mvvm.UI
     {
         public MessageResult Show(string messageBoxText, string caption, MessageButton button, MessageIcon icon, MessageResult defaultResult)
         {
-            var b = button == MessageButton.OKCancel ? MessageBoxButton.OKCancel
-                : button == MessageButton.YesNo ? MessageBoxButton.YesNo
-                : button == MessageButton.YesNoCancel ? MessageBoxButton.YesNoCancel : MessageBoxButton.OK;
-            var i = icon == MessageIcon.Error ? MessageBoxImage.Error
-                : icon == MessageIcon.Question ? MessageBoxImage.Question
-                : icon == MessageIcon.Warning ? MessageBoxImage.Warning
-                : icon == MessageIcon.Information ? MessageBoxImage.Information : MessageBoxImage.None;
-            var d = defaultResult == MessageResult.OK ? MessageBoxResult.OK
-                : defaultResult == MessageResult.Cancel ? MessageBoxResult.Cancel
-                : defaultResult == MessageResult.Yes ? MessageBoxResult.Yes
-                : defaultResult == MessageResult.No ? MessageBoxResult.No : MessageBoxResult.None;
+            var b = (MessageBoxButton)button;
+            var i = (MessageBoxImage)icon;
+            var d = (MessageBoxResult)defaultResult;
             Window owner = OwnerWindow;
-            MessageBoxResult r = owner != null
+            return (MessageResult)(owner != null
                 ? MessageBox.Show(owner, messageBoxText, caption ?? string.Empty, b, i, d)
-                : MessageBox.Show(messageBoxText, caption ?? string.Empty, b, i, d);
-            switch (r)
-            {
-                case MessageBoxResult.OK: return MessageResult.OK;
-                case MessageBoxResult.Cancel: return MessageResult.Cancel;
-                case MessageBoxResult.Yes: return MessageResult.Yes;
-                case MessageBoxResult.No: return MessageResult.No;
-                default: return MessageResult.None;
-            }
+                : MessageBox.Show(messageBoxText, caption ?? string.Empty, b, i, d));
         }
     }
 
