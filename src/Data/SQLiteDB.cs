@@ -506,10 +506,8 @@ namespace GaldeDex.Data
         /// The first row, or null when there is none.
         /// </summary>
         internal DataRow SelectRow(string sql, params object[] values) {
-            using(var command = Bind(this.CreateCommand(sql), values)) {
-                var table = this.Select(command);
-                return table.Rows.Count > 0 ? table.Rows[0] : null;
-            }
+            var table = this.Select(sql, values);
+            return table.Rows.Count > 0 ? table.Rows[0] : null;
         }
 
         internal long SelectInsertedRowId() {
