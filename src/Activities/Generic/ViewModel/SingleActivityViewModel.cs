@@ -589,7 +589,7 @@ namespace GaldeDex.Activities.Generic.ViewModel
             }));
         }
 
-        private static void Fill<T>(ObservableCollection<T> items, IEnumerable<T> values)
+        protected static void Fill<T>(ObservableCollection<T> items, IEnumerable<T> values)
         {
             items.Clear();
             foreach (var value in values)

@@ -185,11 +185,7 @@ namespace GaldeDex.Activities.Generic.ViewModel
             {
                 team.Modified -= Team_Modified;
             }
-            Teams.Clear();
-            foreach (var team in teams)
-            {
-                Teams.Add(team);
-            }
+            Fill(Teams, teams);
         }
     }
 }
