@@ -276,12 +276,13 @@ namespace GaldeDex.Activities.Generic.ViewModel
         private void UpdateWinnerInfo()
         {
             var fight = Fight;
+            var winnerColor = ResolveWinnerColor(fight);
 
             // Gray means no winner, and the colours are left unchanged. Box1Red makes the red
             // corner gold; any other value makes the blue corner gold.
-            if (ResolveWinnerColor(fight) != "Gray")
+            if (winnerColor != "Gray")
             {
-                if (ResolveWinnerColor(fight) == "Box1Red")
+                if (winnerColor == "Box1Red")
                 {
                     ColorRed = "Gold";
                     ColorBlue = "Gray";
@@ -292,7 +293,7 @@ namespace GaldeDex.Activities.Generic.ViewModel
                     ColorBlue = "Gold";
                 }
 
-                WinnerColor = ResolveWinnerColor(fight);
+                WinnerColor = winnerColor;
             }
         }
     }
