@@ -253,9 +253,10 @@ namespace GaldeDex.Activities.Generic.ViewModel
 		/// </summary>
 		private void EnumerateAllDisciplines(Action<IEnumerable<ITeamDisciplineModel>, IDisciplineModel> action)
 		{
+			var allTeamDisciplines = Teams.SelectMany(t => t.TeamDisciplines).ToList();
 			foreach (var discipline in SportDisciplineItems)
 			{
-				var teamDisciplines = Teams.SelectMany(t => t.TeamDisciplines).Where(td => td.Discipline == discipline).ToList();
+				var teamDisciplines = allTeamDisciplines.Where(td => td.Discipline == discipline).ToList();
 				if (teamDisciplines.Any())
 					action(teamDisciplines, discipline);
 			}
