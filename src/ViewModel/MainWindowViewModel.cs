@@ -240,9 +240,7 @@ namespace GaldeDex.ViewModel
 
 		private void About()
 		{
-			var viewModel = new AboutViewModel();
-			viewModel.Initialize();
-			GetService<IWindowService>("aboutDialog").Show(viewModel, null, this);
+			ShowDialog("aboutDialog", new AboutViewModel());
 		}
 
 		private void CheckForUpdates()
@@ -337,9 +335,7 @@ namespace GaldeDex.ViewModel
 		private void Feedback()
 		{
 			FeedbackService.CreateScreenshot();
-			var viewModel = new FeedbackViewModel();
-			viewModel.Initialize();
-			GetService<IWindowService>("feedbackDialog").Show(viewModel, null, this);
+			ShowDialog("feedbackDialog", new FeedbackViewModel());
 		}
 
 		private void InstallNewVersion()
@@ -392,9 +388,7 @@ namespace GaldeDex.ViewModel
 
 		private void Login()
 		{
-			var viewModel = new SessionViewModel();
-			viewModel.Initialize();
-			GetService<IWindowService>("sessionDialog").Show(viewModel, null, this);
+			ShowDialog("sessionDialog", new SessionViewModel());
 		}
 
 		private void NewCompetition()
@@ -428,8 +422,16 @@ namespace GaldeDex.ViewModel
 				viewModel.Close();
 			});
 
+			ShowDialog("competitionsDialog", viewModel);
+		}
+
+		/// <summary>
+		///   Initializes the dialog's view model and shows it through the view's window service of that name.
+		/// </summary>
+		private void ShowDialog(string serviceName, GaldeDex.MVVM.ViewModel viewModel)
+		{
 			viewModel.Initialize();
-			GetService<IWindowService>("competitionsDialog").Show(viewModel, null, this);
+			GetService<IWindowService>(serviceName).Show(viewModel, null, this);
 		}
 
 		/// <summary>
@@ -454,9 +456,7 @@ namespace GaldeDex.ViewModel
 		/// </summary>
 		private void Options()
 		{
-			var viewModel = new OptionsViewModel();
-			viewModel.Initialize();
-			GetService<IWindowService>("optionsDialog").Show(viewModel, null, this);
+			ShowDialog("optionsDialog", new OptionsViewModel());
 		}
 
 		/// <summary>
