@@ -296,6 +296,19 @@ namespace GaldeDex.Tests
         FightActivityViewModel Open() => Competitions.Open<FightActivityViewModel>(_document, _activityId,
             new Dictionary<string, Dialog> { ["AgeDirectoryDialogService"] = _ages }, ("MessageBoxService", new Answers()), ("ImportFileDialogService", _openFile));
 
+        /// <summary>
+        /// The kerugi disciplines of ages 8 to 9 read from their file, and a request of that
+        /// sportsman weighed into the 52 kg category.
+        /// </summary>
+        string[] WeighedRequest(string lastname)
+        {
+            _db.Insert("INSERT INTO [agecat] ([agecat_id], [agefrom], [ageto], [is_date_related]) VALUES (1, 8, 9, 1)");
+            _db.Insert("INSERT INTO [weight_cat] ([weightcat_id], [caption], [sex_id], [agecat_id]) VALUES ('w2', 'до 30кг', '53', 1)");
+            ServiceContainer.Default.GetService<IImportService>(ImportService.ServiceName).ImportDictionaries(_db, _activityId, Kerugi,
+                ActivityBaseImportTests.Workbook(_folder, "sport_discipline.xlsx", new[] { "Кёруги" }, new[] { "50кг–до 52кг" }, new[] { "Весовые категории (кг)" }));
+            return ActivityBaseImportTests.Request("1", lastname, "53", "2003-05-01").Select((v, i) => i == 12 || i == 13 ? "до 52" : v).ToArray();
+        }
+
         [Fact]
         public void AgesAreAddedAndChangedInTheDirectoryDialog()
         {
@@ -345,12 +358,8 @@ namespace GaldeDex.Tests
         [Fact]
         public void RequestsImportedFromAFileLandInTheActivityWithTheirHistory()
         {
-            _db.Insert("INSERT INTO [agecat] ([agecat_id], [agefrom], [ageto], [is_date_related]) VALUES (1, 8, 9, 1)");
-            _db.Insert("INSERT INTO [weight_cat] ([weightcat_id], [caption], [sex_id], [agecat_id]) VALUES ('w2', 'до 30кг', '53', 1)");
-            ServiceContainer.Default.GetService<IImportService>(ImportService.ServiceName).ImportDictionaries(_db, _activityId, Kerugi,
-                ActivityBaseImportTests.Workbook(_folder, "sport_discipline.xlsx", new[] { "Кёруги" }, new[] { "50кг–до 52кг" }, new[] { "Весовые категории (кг)" }));
+            var request = WeighedRequest("Иванов");
             var activity = Open();
-            var request = ActivityBaseImportTests.Request("1", "Иванов", "53", "2003-05-01").Select((v, i) => i == 12 || i == 13 ? "до 52" : v).ToArray();
             _openFile.Answer = ActivityBaseImportTests.Workbook(_folder, "requests.rqe", new[] { "Заявка" }, new[] { "Кёруги" }, ActivityBaseImportTests.RequestHeader, request);
 
             activity.ImportFileCommand.Execute(null);
@@ -363,12 +372,8 @@ namespace GaldeDex.Tests
         [Fact]
         public void RequestFilesInTheRequestsFolderAreImportedEachWithItsHistory()
         {
-            _db.Insert("INSERT INTO [agecat] ([agecat_id], [agefrom], [ageto], [is_date_related]) VALUES (1, 8, 9, 1)");
-            _db.Insert("INSERT INTO [weight_cat] ([weightcat_id], [caption], [sex_id], [agecat_id]) VALUES ('w2', 'до 30кг', '53', 1)");
-            ServiceContainer.Default.GetService<IImportService>(ImportService.ServiceName).ImportDictionaries(_db, _activityId, Kerugi,
-                ActivityBaseImportTests.Workbook(_folder, "sport_discipline.xlsx", new[] { "Кёруги" }, new[] { "50кг–до 52кг" }, new[] { "Весовые категории (кг)" }));
+            var request = WeighedRequest("Петров");
             var activity = Open();
-            var request = ActivityBaseImportTests.Request("1", "Петров", "53", "2003-05-01").Select((v, i) => i == 12 || i == 13 ? "до 52" : v).ToArray();
             var requestsDir = ServiceContainer.Default.GetService<IEnvironmentService>(EnvironmentService.ServiceName).RequestsDir;
             var name = Guid.NewGuid().ToString("N") + ".rqe";
             Directory.CreateDirectory(requestsDir);
