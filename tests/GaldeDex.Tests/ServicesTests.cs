@@ -41,7 +41,7 @@ namespace GaldeDex.Tests
                 Directory.Delete(folder, true);
         }
 
-        static SecureString Secure(string text)
+        internal static SecureString Secure(string text)
         {
             var secure = new SecureString();
             foreach (var c in text)

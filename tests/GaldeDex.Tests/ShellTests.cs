@@ -55,20 +55,14 @@ namespace GaldeDex.Tests
             }
         }
 
+        class Password : IHavePassword
+        {
+            public SecureString GetPassword() => ServicesTests.Secure("secret");
+        }
+
         /// <summary>
         /// The services App.RegisterServices registers at the start (App itself is a WPF type).
         /// </summary>
-        class Password : IHavePassword
-        {
-            public SecureString GetPassword()
-            {
-                var password = new SecureString();
-                foreach (var c in "secret")
-                    password.AppendChar(c);
-                return password;
-            }
-        }
-
         static ShellTests()
         {
             var sessionService = new SessionService();
