@@ -262,7 +262,7 @@ namespace GaldeDex.Tests
 
         const ulong Kerugi = 0x10001;
         readonly string _folder = Path.Combine(Path.GetTempPath(), "GaldeDexTests", Guid.NewGuid().ToString("N"));
-        readonly DocumentViewModel _document = new DocumentViewModel { DocumentFile = new DocumentFileModel() };
+        readonly DocumentViewModel _document;
         readonly Dialog _ages = new Dialog();
         readonly OpenDialog _openFile = new OpenDialog();
         readonly SQLiteDB _db;
@@ -271,11 +271,9 @@ namespace GaldeDex.Tests
         public ActivityBaseTests()
         {
             ServiceContainer.Default.RegisterService(EnvironmentService.ServiceName, new EnvironmentService(new string[0]));
-            ServiceContainer.Default.RegisterService(LogService.ServiceName, new LogService());
-            ServiceContainer.Default.RegisterService(new ActivityService());
             ServiceContainer.Default.RegisterService(ImportService.ServiceName, new ImportService());
             Directory.CreateDirectory(_folder);
-            _document.Initialize(new InvokeWithAnimationEventArgs());
+            _document = Competitions.NewDocument();
             _db = _document.DB;
             _db.QuietOpen(out _);
             _activityId = _db.CreateActivity(_document.Competition.Id.Value, "Кёруги", Kerugi, 1);
