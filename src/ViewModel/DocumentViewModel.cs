@@ -534,7 +534,6 @@ namespace GaldeDex.ViewModel
             // unsaved.
             using(var transaction = DB.BeginTransaction())
             {
-                Competition.Type = (ulong)CompetitionLevel;
                 DB.UpdateOrInsertCompetition(Competition);
 
                 SaveActivities();
