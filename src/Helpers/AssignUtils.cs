@@ -18,6 +18,7 @@ namespace GaldeDex.Helpers
         internal static void Assign<T>(SQLiteDB db, string keyColumn, DataTable table, IList<T> items, Func<IList<T>, IEnumerable<T>> sorter) where T : IDataTransferObject
         {
             var fields = table.Columns.Cast<DataColumn>().Select(c => c.ColumnName).Where(c => c != keyColumn && HasField(items.FirstOrDefault(), c)).ToList();
+            var rowKeys = new HashSet<long>(table.Rows.Cast<DataRow>().Select(r => Convert.ToInt64(r[keyColumn])));
             var keys = new HashSet<object>();
             using (var transaction = db.BeginTransaction())
             {
@@ -25,7 +26,7 @@ namespace GaldeDex.Helpers
                 {
                     var parameters = fields.Select(f => new SQLiteParameter("@" + f, item.GetFieldValue(f))).ToArray();
                     var key = item.GetFieldValue(keyColumn);
-                    if (key != null && table.Rows.Cast<DataRow>().Any(r => Equals(Convert.ToInt64(r[keyColumn]), Convert.ToInt64(key))))
+                    if (key != null && rowKeys.Contains(Convert.ToInt64(key)))
                     {
                         using (var command = db.CreateCommandUpdate(table.TableName, fields, "[" + keyColumn + "] = @key", parameters))
                         {
