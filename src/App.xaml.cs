@@ -37,6 +37,8 @@ namespace GaldeDex
             ServiceContainer.Default.RegisterService(new FeedbackService(sessionService));
             ServiceContainer.Default.RegisterService(ImportService.ServiceName, new ImportService());
             ServiceContainer.Default.RegisterService(new ActivityService());
+            // For the code that asks the program's services, not a view's, to show a message.
+            ServiceContainer.Default.RegisterService(new DevExpress.Mvvm.UI.MessageBoxService());
         }
     }
 }

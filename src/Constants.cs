@@ -6,9 +6,10 @@ namespace GaldeDex
     internal static class Constants
     {
         /// <summary>
-        /// The country of an imported sportsman whose request names none.
+        /// The country of an imported sportsman whose request names none: none, as no file of the
+        /// program gives one.
         /// </summary>
-        internal const string CountryID = "RUS";
+        internal const string CountryID = null;
         internal const string SQLiteProviderName = "System.Data.SQLite";
 
         internal const string OPEN_COMPETITION_DIALOG_SERVICE_NAME = "OpenCompetitionDialogService";

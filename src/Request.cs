@@ -321,7 +321,7 @@ namespace GaldeDex {
                 // The file is sent as the raw body with the default form content type, and
                 // parameters are not sent. Passing true makes failures throw, which the catch
                 // below shows as a message box.
-                if (POST(url, parameters, null, true, writer => writer.Write(File.ReadAllText(filePath)), reader => sb.Append(reader.ReadToEnd()))) {
+                if (POST(url, parameters, null, true, writer => writer.BaseStream.Write(File.ReadAllBytes(filePath)), reader => sb.Append(reader.ReadToEnd()))) {
                     if (string.IsNullOrEmpty(json_field)) return null;
 
                     long result;

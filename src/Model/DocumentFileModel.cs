@@ -168,7 +168,8 @@ namespace GaldeDex.Model
 								da.ExecuteReader(sql2, reader =>
 								{
 									FileName = reader.GetString(0);
-									FilePath = reader.GetString(1);
+									// The file opened is the one read, wherever it was saved before.
+									FilePath = filePath;
 								});
 								break;
 							default:

@@ -11,7 +11,7 @@ namespace GaldeDex.Services
 {
     /// <summary>
     /// Posts the user's feedback, with a picture of the main window, to the web service at the
-    /// Host setting; the sender's e-mail and name come from the session.
+    /// Host setting; the sender's e-mail and name are the ones the feedback form holds.
     /// </summary>
     internal sealed class FeedbackService : BindableBase, IFeedbackService
     {
@@ -41,6 +41,10 @@ namespace GaldeDex.Services
         }
 
         public string HtmlBody { get; set; }
+
+        public string Email { get; set; }
+
+        public string Name { get; set; }
 
         public bool IsRunning
         {
@@ -78,7 +82,7 @@ namespace GaldeDex.Services
         {
             try
             {
-                if (string.IsNullOrEmpty(sessionService.Email))
+                if (string.IsNullOrEmpty(Email))
                     errors.AddLast(Resources.EmailIsRequired);
 
                 return errors.Count == 0;
@@ -102,8 +106,8 @@ namespace GaldeDex.Services
 
                 var values = new Dictionary<string, string>
                 {
-                    { "email", sessionService.Email },
-                    { "name", sessionService.Full_Text },
+                    { "email", Email },
+                    { "name", Name },
                     { "message", HtmlBody }
                 };
                 if (File.Exists(screenshotPath))

@@ -23,6 +23,13 @@ namespace GaldeDex.Services
 
         string HtmlBody { get; set; }
 
+        /// <summary>
+        /// The sender's e-mail and name as the feedback form holds them.
+        /// </summary>
+        string Email { get; set; }
+
+        string Name { get; set; }
+
         bool IsRunning { get; }
 
         bool IsSent { get; }
@@ -43,7 +50,7 @@ namespace GaldeDex.Services
         Task SendFeedback(IDictionary<string, string> values);
 
         /// <summary>
-        /// Sends HtmlBody with the user's e-mail and name and the screenshot, if one was taken.
+        /// Sends HtmlBody with Email and Name and the screenshot, if one was taken.
         /// </summary>
         Task SendFeedbackAsync();
 

@@ -214,6 +214,7 @@ namespace GaldeDex.Services
             try
             {
                 session.Clear();
+                Email = null;
                 Settings.Default.Session = string.Empty;
                 Settings.Default.Save();
                 IsLogined = false;

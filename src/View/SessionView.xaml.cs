@@ -2,6 +2,7 @@ using System.Security;
 using System.Windows;
 using System.Windows.Controls;
 using GaldeDex.MVVM;
+using GaldeDex.ViewModel;
 
 namespace GaldeDex.View
 {
@@ -12,8 +13,10 @@ namespace GaldeDex.View
 	{
 		public SessionView()
 		{
-			// Loads SessionView.xaml; the constructor does nothing else.
+			// Loads SessionView.xaml.
 			this.InitializeComponent();
+			// Each time the dialog is shown, the errors of an earlier sign-in are cleared.
+			Loaded += (s, e) => (DataContext as SessionViewModel)?.LoadedCommand.Execute(e);
 			return;
 		}
 

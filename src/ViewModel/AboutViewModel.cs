@@ -95,7 +95,7 @@ namespace GaldeDex.ViewModel
         {
             base.InternalInitialize();
 
-            Title1 = AssemblyTitle;
+            Title1 = Resources.AppTitle;
             Title2 = AssemblyCopyright;
             Title3 = AssemblyCompany;
         }

@@ -34,6 +34,8 @@ namespace GaldeDex.ViewModel
 			MouseDoubleClickCommand = new DelegateCommand<object>(MouseDoubleClick);
 			RefreshCommand = new DelegateCommand(Refresh, CanRefresh);
 			SelectCommand = new DelegateCommand(Select, CanSelect);
+			// The list the view binds to is made once; a refresh empties and fills that same list.
+			Competitions = new ObservableCollection<CompetitionObject>();
 		}
 
 		public ICommand ContentRenderedCommand { get; set; }

@@ -474,7 +474,7 @@ namespace GaldeDex.ViewModel
         /// Lädt die Aktivitäten in das Dokument
         /// </summary>
         /// <param name="args">Die Animationsdaten.</param>
-        private void LoadActivities(InvokeWithAnimationEventArgs args)
+        internal void LoadActivities(InvokeWithAnimationEventArgs args)
         {
             var list = new List<IActivityDocumentContent>();
             using(DB.BeginTransaction())
@@ -710,8 +710,8 @@ namespace GaldeDex.ViewModel
         /// </summary>
         private void UpdateTitle()
         {
-            // For "Cup.zip" the title becomes "Cup - " followed by the application name.
-            Title = String.Concat(DocumentFile.FileName, " - ", typeof(DocumentViewModel).Assembly.GetName().Name);
+            // For "Cup.zip" the title becomes "Cup - " followed by the program's title.
+            Title = String.Concat(DocumentFile.FileName, " - ", Resources.AppTitle);
             OnPropertyChanged(TitlePropertyName);
         }
         /// <summary>

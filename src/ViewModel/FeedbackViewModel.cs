@@ -53,11 +53,11 @@ namespace GaldeDex.ViewModel
 
         public IDelegateCommand SendCommand { get; set; }
 
-        public string Email { get; set; }
+        public string Email { get { return FeedbackService.Email; } set { FeedbackService.Email = value; } }
 
         public string Message { get; set; }
 
-        public string Name { get; set; }
+        public string Name { get { return FeedbackService.Name; } set { FeedbackService.Name = value; } }
 
         public IFeedbackService FeedbackService
         {

@@ -306,13 +306,40 @@ namespace GaldeDex.ViewModel
 		}
 
 		/// <summary>
-		///   Makes a new competition document; setup fills it before it is shown.
+		///   Makes a new competition document; setup fills it, then its activities are picked.
 		/// </summary>
 		private void CreateNewFile(Action<ICompetitionDocumentContent> setup)
 		{
 			var document = new DocumentViewModel() { DocumentFile = new DocumentFileModel() };
 			Open(document);
 			setup(document);
+			SelectActivities(document);
+		}
+
+		/// <summary>
+		///   Offers the catalogue's activities of the program; the ticked ones are written to the new
+		///   competition and opened in its document.
+		/// </summary>
+		private void SelectActivities(DocumentViewModel document)
+		{
+			var supported = GetService<IActivityService>().GetSupportedActivities().ToList();
+			var viewModel = new ActivitiesViewModel() { Activities = new ObservableCollection<ActivityModelItem>(supported.Select(a => new ActivityModelItem() { Name = a.Title })) };
+			Messenger.Default.Register<RequestEvent<ObservableCollection<ActivityModelItem>, ObservableCollection<ActivityModelItem>>>(viewModel, e =>
+			{
+				if (e.Sender != viewModel)
+					return;
+				Messenger.Default.Unregister(viewModel);
+				using (var transaction = document.DB.BeginTransaction())
+				{
+					foreach (var item in e.Value)
+						document.DB.CreateActivity(document.Competition.Id.Value, item.Name, supported.First(a => a.Title == item.Name).Value, e.Value.IndexOf(item));
+					transaction.Commit();
+				}
+				document.LoadActivities(new InvokeWithAnimationEventArgs());
+				viewModel.Close();
+			});
+
+			ShowDialog("activitiesDialog", viewModel);
 		}
 
 		/// <summary>
@@ -507,7 +534,7 @@ namespace GaldeDex.ViewModel
 			Languages.Clear();
 			foreach (var name in new[] { "ru-RU", "en-US" })
 			{
-				var item = new MenuItemModel() { Header = new System.Globalization.CultureInfo(name).NativeName, Tag = name, IsCheckable = true, IsChecked = name == Properties.Settings.Default.UICulture };
+				var item = new MenuItemModel() { Header = name == "ru-RU" ? Properties.MyResources.ResourceManager.Russian : Properties.MyResources.ResourceManager.English, Tag = name, IsCheckable = true, IsChecked = name == Properties.Settings.Default.UICulture };
 				item.ItemCommand = new DelegateCommand(() => SelectLanguage(item));
 				Languages.Add(item);
 			}

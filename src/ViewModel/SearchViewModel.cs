@@ -40,7 +40,7 @@ namespace GaldeDex.ViewModel
         public string SearchString
         {
             get { return GetValue<string>(); }
-            set { SetValue(value); }
+            set { SetValue(value, () => SearchString, _ => OnSearchStringChanged()); }
         }
         #endregion
 
@@ -52,7 +52,10 @@ namespace GaldeDex.ViewModel
 
         #region 搜索项视图
 
-        public ListCollectionView SearchItemsView { get; set; }
+        /// <summary>
+        /// The view (WPF) wraps the items when the dialog first asks for it.
+        /// </summary>
+        public ListCollectionView SearchItemsView { get { return GetValue<ListCollectionView>() ?? (SearchItemsView = new ListCollectionView(SearchItems)); } set { SetValue(value); } }
 
         #endregion
 
@@ -175,11 +178,6 @@ namespace GaldeDex.ViewModel
                 // The view wraps the collection the opener hands over as the parameter. Filtering
                 // and sorting change only this view, not the shared list.
                 SearchItems = (ObservableCollection<ISearchItem>)Parameter;
-                SearchItemsView = new ListCollectionView(SearchItems);
-                SearchItemsView.Filter = null;
-                // The handler runs only when SearchString changes, and refilters the view on each
-                // change.
-                PropertyChangedEventManager.AddHandler(this, (o, e) => OnSearchStringChanged(), nameof(SearchString));
             }
             catch (Exception e)
             {

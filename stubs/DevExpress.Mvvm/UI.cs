@@ -117,7 +117,8 @@ namespace DevExpress.Mvvm.UI
     /// <summary>
     /// Shows each view model in a new window owned by the view's window. The window's content and
     /// DataContext are the view model (a DataTemplate for its type draws it); an IDocumentContent
-    /// gives the title and is asked on closing (OnClose) and told when closed (OnDestroy).
+    /// gives the title, is asked on closing (OnClose) unless its owner closes it by force, and is
+    /// told when closed (OnDestroy).
     /// </summary>
     public class WindowService : ServiceBase, IWindowService
     {
@@ -139,21 +140,24 @@ namespace DevExpress.Mvvm.UI
             if (viewModel is IDocumentContent document)
             {
                 if (document.Title != null) window.Title = document.Title.ToString();
-                document.DocumentOwner = new WindowDocumentOwner(surrogate);
-                surrogate.Closing += (s, e) => document.OnClose(e);
+                var documentOwner = new WindowDocumentOwner(surrogate);
+                document.DocumentOwner = documentOwner;
+                surrogate.Closing += (s, e) => { if (!documentOwner.Forced) document.OnClose(e); };
                 surrogate.Closed += (s, e) => document.OnDestroy();
             }
             surrogate.Show();
         }
 
-        /// <summary>Closes the window that shows the document.</summary>
+        /// <summary>Closes the window that shows the document; a forced close does not ask it.</summary>
         private sealed class WindowDocumentOwner : IDocumentOwner
         {
             private readonly IWindowSurrogate surrogate;
 
             public WindowDocumentOwner(IWindowSurrogate surrogate) { this.surrogate = surrogate; }
 
-            public void Close(IDocumentContent documentContent, bool force = true) { surrogate.Close(); }
+            public bool Forced { get; private set; }
+
+            public void Close(IDocumentContent documentContent, bool force = true) { Forced = force; surrogate.Close(); }
         }
     }
 }

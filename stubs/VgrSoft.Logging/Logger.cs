@@ -10,7 +10,8 @@ namespace VgrSoft.Logging
     {
         private static readonly Logger _instance = new Logger();
         private static readonly object _sync = new object();
-        private static string _logFile = Path.Combine(Path.GetTempPath(), "GaldeDex", "GaldeDex.log");
+        // Beside the program's own data, not in the temp folder that opening a document empties.
+        private static string _logFile = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "GaldeDex", "GaldeDex.log");
 
         private Logger()
         {

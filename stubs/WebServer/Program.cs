@@ -1,6 +1,7 @@
-// Start of the stand-in for GaldeDex's web service (see WebServer.cs): serves on 127.0.0.1 until Enter is pressed.
+// Start of the stand-in for GaldeDex's web service (see WebServer.cs): serves on 127.0.0.1 until the process is stopped.
 using System;
 using System.IO;
+using System.Threading;
 
 namespace GaldeDex.Stubs
 {
@@ -13,8 +14,9 @@ namespace GaldeDex.Stubs
             {
                 if (args.Length > 1) server.Version = args[1];
                 if (args.Length > 2) server.Setup = File.ReadAllBytes(args[2]);
-                Console.WriteLine("Serving " + server.Url + ", Enter stops");
-                Console.ReadLine();
+                Console.WriteLine("Serving " + server.Url);
+                // Runs without a console too (in the background): only stopping the process ends it.
+                Thread.Sleep(Timeout.Infinite);
             }
         }
     }

@@ -18,7 +18,7 @@ namespace GaldeDex.Stubs
     {
         private readonly HttpListener listener = new HttpListener();
         private readonly Dictionary<long, JsonObject> competitions = new Dictionary<long, JsonObject>();
-        private readonly List<string> grids = new List<string>();
+        private readonly List<byte[]> grids = new List<byte[]>();
         private readonly SortedDictionary<string, byte[]> reports = new SortedDictionary<string, byte[]>();
         private readonly List<Dictionary<string, string>> feedback = new List<Dictionary<string, string>>();
         private long lastId;
@@ -47,6 +47,12 @@ namespace GaldeDex.Stubs
         /// <summary>The new version's setup file.</summary>
         public byte[] Setup { get; set; }
 
+        /// <summary>The grid files put, as received; a grid's id is its place in the list plus one.</summary>
+        public IReadOnlyList<byte[]> Grids => grids;
+
+        /// <summary>The feedback posted, one form each.</summary>
+        public IReadOnlyList<Dictionary<string, string>> Feedback => feedback;
+
         public void Dispose()
         {
             listener.Close();
@@ -69,7 +75,9 @@ namespace GaldeDex.Stubs
         private void Answer(HttpListenerRequest request, HttpListenerResponse response)
         {
             var path = request.Url.AbsolutePath.TrimEnd('/');
-            var body = new StreamReader(request.InputStream, Encoding.UTF8).ReadToEnd();
+            var raw = new MemoryStream();
+            request.InputStream.CopyTo(raw);
+            var body = Encoding.UTF8.GetString(raw.ToArray());
             var post = request.HttpMethod == "POST";
             byte[] answer = null;
 
@@ -88,7 +96,7 @@ namespace GaldeDex.Stubs
                 answer = Text(Full(long.Parse(path.Substring(18)), competition).ToJsonString());
             else if (post && path == "/api/grids")
             {
-                grids.Add(body);
+                grids.Add(raw.ToArray());
                 answer = Text(grids.Count.ToString());
             }
             else if (!post && path == "/api/version")
@@ -157,7 +165,7 @@ namespace GaldeDex.Stubs
         private static JsonObject Summary(long id, JsonObject competition)
         {
             var teams = Teams(competition);
-            return new JsonObject
+            var summary = new JsonObject
             {
                 ["id"] = id,
                 ["name"] = competition["name"]?.DeepClone(),
@@ -167,6 +175,10 @@ namespace GaldeDex.Stubs
                 ["request_count"] = teams.Count,
                 ["athletes_count"] = teams.Sum(t => (t["athletes"] as JsonArray)?.Count ?? 0)
             };
+            // The level the competition was made with, if any.
+            if (competition["competitiontype"] != null)
+                summary["competitiontype"] = competition["competitiontype"].DeepClone();
+            return summary;
         }
 
         /// <summary>Each team put comes back as a request with its athletes.</summary>

@@ -109,7 +109,7 @@ namespace GaldeDex.Tests
             var sportsman = _db.SelectRow("SELECT * FROM [Sportsman] WHERE [lastname] = 'ИВАНОВ'");
             Assert.Equal("Иван", sportsman["firstname"]);
             Assert.Equal("ПЕТРОВИЧ", sportsman["surname"]);
-            Assert.Equal(Constants.CountryID, sportsman["country_id"]);
+            Assert.Equal(DBNull.Value, sportsman["country_id"]);
             // the men's discipline of 2003 was imported, the women's was not: only his request stays
             var request = _db.SelectRow("SELECT * FROM [sportsman_request]");
             Assert.Equal(1, Count("[sportsman_request]"));

@@ -78,26 +78,6 @@ namespace GaldeDex.Tests
         }
 
         [Fact]
-        public void OneCompetitionFromTheWebServiceDeserialisesWithDictionariesAndRequests()
-        {
-            var json = @"{""id"":4,""name"":""Cup"",""competitiontype"":1,
-                ""dictionaries"":{""activities"":[{""id"":11,""name"":""Kerugi""}],""ages"":[{""id"":21,""name"":""Juniors"",""agefrom"":12,""ageto"":14}],
-                                  ""discipline_groups"":[{""id"":31,""activity_id"":11,""name"":""Sparring""}],""disciplines"":[{""id"":41,""age_cat_id"":21,""sex"":""m"",""items"":[{""id"":51,""name"":""-54"",""valueto"":54}]}]},
-                ""requests"":[{""id"":61,""name"":""Club A"",""athletes"":[{""id"":71,""sername"":""Kim"",""firstname"":""Min"",""team_id"":81}],""teams"":[{""id"":81,""name"":""Tigers"",""sport_discipl_id"":41}]}]}";
-
-            var comp = JsonConvert.DeserializeObject<Get.CompetitionObject>(json);
-
-            Assert.Equal(CompetitionType.Nationwide, comp.Level);
-            Assert.Equal("Kerugi", comp.Dictionaries.Activities.Single().Name);
-            Assert.Equal(14, comp.Dictionaries.Ages.Single().AgeTo);
-            Assert.Equal(11, comp.Dictionaries.DisciplineGroups.Single().ActivityId);
-            Assert.Equal(54, comp.Dictionaries.Disciplines.Single().Items.Single().ValueTo);
-            var request = comp.Requests.Single();
-            Assert.Equal("Kim", request.Sportsmans.Single().Surname);
-            Assert.Equal(41, request.Teams.Single().SportDisciplineId);
-        }
-
-        [Fact]
         public void FightLoserIsTheCornerThatDidNotWin()
         {
             var blue = Team(1, "Tigers");

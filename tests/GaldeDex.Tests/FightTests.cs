@@ -41,7 +41,7 @@ namespace GaldeDex.Tests
         readonly string _folder = Path.Combine(Path.GetTempPath(), "GaldeDexTests", Guid.NewGuid().ToString("N"));
         readonly DocumentViewModel _document = Competitions.NewDocument();
         readonly MessageBox _messageBox = new MessageBox();
-        readonly Dictionary<string, Dialog> _dialogs = new[] { "editFightDialog", "editFightsDialog", "editSportsmanDialog" }.ToDictionary(n => n, n => new Dialog());
+        readonly Dictionary<string, Dialog> _dialogs = new[] { "editFightDialog", "editFightsDialog", "editSportsmanDialog", "searchDialog" }.ToDictionary(n => n, n => new Dialog());
         readonly SaveDialog _saveDialog = new SaveDialog();
         readonly OpenDialog _openDialog = new OpenDialog();
         readonly SQLiteDB _db;
@@ -379,6 +379,25 @@ namespace GaldeDex.Tests
             dialog.ApplyCommand.Execute(null);
 
             Assert.Equal("Мария", original.Sportsmans.Single().Firstname);
+        }
+
+        [Fact]
+        public void SportsmanPickedInTheSearchOpensHisEntrysEditDialog()
+        {
+            var activity = Open();
+            var sportsman = new SportsmanModel<SportsmanAttributeModel> { Lastname = "Попова", Firstname = "Ольга" };
+            sportsman.Initialize();
+            activity.Teams.Single(t => t.Id == 6).Sportsmans.Add(sportsman);
+
+            activity.SearchCommand.Execute(null);
+            var search = (SearchViewModel)_dialogs["searchDialog"].Shown;
+            Assert.Equal("Попова Ольга", search.SearchItems.Single().Title);
+            search.SelectedSearchItem = search.SearchItems.Single();
+            search.SelectCommand.Execute(null);
+
+            var dialog = (Activities.Fight.ViewModel.EditSportsmanViewModel)_dialogs["editSportsmanDialog"].Shown;
+            Assert.Equal("Ольга", dialog.Model.Firstname);
+            Assert.NotSame(activity.Teams.Single(t => t.Id == 6), dialog.Team);
         }
 
         [Fact]

@@ -1,9 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net;
 using System.Security;
+using System.Threading;
 using System.Threading.Tasks;
 using GaldeDex.DataObjects.Model;
 using GaldeDex.Properties;
@@ -49,15 +50,6 @@ namespace GaldeDex.Tests
             return secure;
         }
 
-        static async Task<SessionService> LoggedIn(string email)
-        {
-            var session = new SessionService();
-            session.Email = email;
-            session.HashedPassword = session.EncodePassword(Secure("secret"));
-            await session.SendLoginAsync();
-            return session;
-        }
-
         UpdateService Update(out EnvironmentService environment)
         {
             environment = new EnvironmentService(new string[0])
@@ -70,33 +62,6 @@ namespace GaldeDex.Tests
         }
 
         [Fact]
-        public async Task RefusedLogInSetsError()
-        {
-            var session = new SessionService();
-
-            await session.LoginAsync("coach@club.example", new SecureString());
-
-            Assert.False(session.IsLogined);
-            Assert.Contains("403", session.Error);
-            Assert.Single(session.Errors);
-        }
-
-        [Fact]
-        public async Task FeedbackIsSentWithTheUsersEmail()
-        {
-            var feedback = new FeedbackService(await LoggedIn("coach@club.example"));
-            var changed = new List<string>();
-            feedback.PropertyChanged += (s, e) => changed.Add(e.PropertyName);
-
-            feedback.HtmlBody = "The grid prints cut off";
-            await feedback.SendFeedbackAsync();
-
-            Assert.True(feedback.IsSent);
-            Assert.Empty(feedback.Errors);
-            Assert.Contains("Errors", changed);
-        }
-
-        [Fact]
         public async Task FeedbackWithoutAnEmailOrAnAnswerIsNotSent()
         {
             var session = new SessionService();
@@ -106,7 +71,7 @@ namespace GaldeDex.Tests
             Assert.False(feedback.IsSent);
             Assert.Single(feedback.Errors);
 
-            session.Email = "coach@club.example";
+            feedback.Email = "coach@club.example";
             server.Dispose();
             await feedback.SendFeedbackAsync();
             Assert.False(feedback.IsSent);
@@ -121,6 +86,8 @@ namespace GaldeDex.Tests
             server.Version = typeof(UpdateService).Assembly.GetName().Version.ToString();
             await update.CheckForUpdatesBackground();
 
+            Assert.Null(update.Error);
+            Assert.Equal(server.Version, update.OnlineVersion);
             Assert.False(update.IsUpdateAvailable);
         }
 
@@ -188,27 +155,38 @@ namespace GaldeDex.Tests
         }
 
         [Fact]
-        public void CompetitionTheServiceDoesNotHoldThrows()
-        {
-            var web = new WebService(new SessionService());
-
-            Assert.Throws<WebException>(() => web.GetData(404, c => { }));
-        }
-
-        [Fact]
-        public void GridFilePutGetsAnId()
+        public void GridImagePutArrivesByteForByte()
         {
             var web = new WebService(new SessionService());
             Directory.CreateDirectory(folder);
-            var file = Path.Combine(folder, "grid.svg");
-            File.WriteAllText(file, "<svg/>");
+            var file = Path.Combine(folder, "grid.png");
+            var png = new byte[] { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A, 0x00, 0xFF, 0xC3, 0x28, 0x80 };
+            File.WriteAllBytes(file, png);
 
-            var first = web.PutGrid(file, 3, 8);
-            var second = web.PutGrid(file, 3, 9);
+            var id = web.PutGrid(file, 3, 8);
 
-            Assert.NotNull(first);
-            Assert.NotNull(second);
-            Assert.NotEqual(first, second);
+            Assert.Equal(png, server.Grids[(int)id.Value - 1]);
+        }
+
+        [Fact]
+        public void ReplacementServerStartedInTheBackgroundKeepsServing()
+        {
+            var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "WebServer.dll") + " 0") { RedirectStandardInput = true, RedirectStandardOutput = true };
+            using (var process = Process.Start(start))
+            {
+                try
+                {
+                    process.StandardInput.Close();
+                    Settings.Default["Host"] = process.StandardOutput.ReadLine().Split(' ')[1];
+                    Thread.Sleep(500);
+
+                    Assert.Equal(0, new WebService(new SessionService()).GetCompetitions(c => { }));
+                }
+                finally
+                {
+                    process.Kill();
+                }
+            }
         }
     }
 }

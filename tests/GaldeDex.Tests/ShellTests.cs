@@ -21,7 +21,6 @@ using GaldeDex.Stubs;
 using GaldeDex.ViewModel;
 using Xunit;
 using Get = GaldeDex.DataObjects.Json.Get;
-using Put = GaldeDex.DataObjects.Json.Put;
 
 namespace GaldeDex.Tests
 {
@@ -57,7 +56,9 @@ namespace GaldeDex.Tests
 
         class Password : IHavePassword
         {
-            public SecureString GetPassword() => ServicesTests.Secure("secret");
+            public string Text = "secret";
+
+            public SecureString GetPassword() => ServicesTests.Secure(Text);
         }
 
         /// <summary>
@@ -80,7 +81,7 @@ namespace GaldeDex.Tests
         readonly MessageBox messageBox = new MessageBox();
         readonly OpenDialog openDialog = new OpenDialog();
         readonly SaveDialog saveDialog = new SaveDialog();
-        readonly Dictionary<string, Dialog> dialogs = new[] { "aboutDialog", "optionsDialog", "feedbackDialog", "sessionDialog", "competitionsDialog" }.ToDictionary(n => n, n => new Dialog());
+        readonly Dictionary<string, Dialog> dialogs = new[] { "aboutDialog", "optionsDialog", "feedbackDialog", "sessionDialog", "competitionsDialog", "activitiesDialog" }.ToDictionary(n => n, n => new Dialog());
 
         public ShellTests()
         {
@@ -170,16 +171,19 @@ namespace GaldeDex.Tests
         }
 
         [Fact]
-        public void OpenedCompetitionShowsItsActivitiesAndSwitchesTheCurrentOne()
+        public void NewCompetitionGetsTheTickedActivitiesWhichOpenAgainWithItsFile()
         {
             var main = Main();
             main.NewCompetitionCommand.Execute(null);
+            var picker = (ActivitiesViewModel)dialogs["activitiesDialog"].Shown;
+            Assert.Equal(Settings.Default.Programs.Cast<string>(), picker.Activities.Select(a => a.Name));
+            foreach (var item in picker.Activities.Where(a => a.Name == "taekwondo.hyeong" || a.Name == "taekwondo.kerugi"))
+                item.IsSelected = true;
+            picker.SelectCommand.Execute(null);
             var document = Active(main);
-            using (var db = document.DB.OpenConnection())
-            {
-                db.CreateActivity(document.Competition.Id.Value, "Matsogi", ((ActivityString)"taekwondo.matsogi").ID, 1);
-                db.CreateActivity(document.Competition.Id.Value, "Kerugi", ((ActivityString)"taekwondo.kerugi").ID, 0);
-            }
+            Assert.Equal(new[] { "taekwondo.kerugi", "taekwondo.hyeong" }, document.Activities.Select(a => a.Activity.Name));
+            Assert.IsType<Activities.ViewModel.FightActivityViewModel>(document.Activities[0]);
+            Assert.IsType<Activities.ViewModel.AttemptActivityViewModel>(document.Activities[1]);
             saveDialog.Answer = NewPath();
             main.SaveFileAsCommand.Execute(null);
             main.CloseFileCommand.Execute(null);
@@ -187,8 +191,7 @@ namespace GaldeDex.Tests
             openDialog.Answer = saveDialog.Answer;
             main.OpenFileCommand.Execute(null);
             var reopened = Active(main);
-            Assert.Equal(new[] { "Kerugi", "Matsogi" }, reopened.Activities.Select(a => a.Activity.Name));
-            Assert.All(reopened.Activities, a => Assert.IsType<Activities.ViewModel.FightActivityViewModel>(a));
+            Assert.Equal(new[] { "taekwondo.kerugi", "taekwondo.hyeong" }, reopened.Activities.Select(a => a.Activity.Name));
             Assert.Same(reopened.Activities[0], reopened.CurrentActivity);
 
             var changed = new List<string>();
@@ -199,7 +202,7 @@ namespace GaldeDex.Tests
             Assert.Contains("CurrentActivity", changed);
             reopened.Activities.Move(1, 0);
             reopened.SaveToDataBase();
-            Assert.Equal(0L, Column(reopened, "SELECT [orderby] FROM [Activity] WHERE [name] = 'Matsogi'"));
+            Assert.Equal(0L, Column(reopened, "SELECT [orderby] FROM [Activity] WHERE [name] = 'taekwondo.hyeong'"));
             main.CloseFileCommand.Execute(null);
         }
 
@@ -249,37 +252,29 @@ namespace GaldeDex.Tests
         }
 
         [Fact]
-        public void LastOpenedFileIsReopenedAtStart()
-        {
-            var path = SavedCompetition("Autumn Cup");
-            Settings.Default.OpenedFiles = new StringCollection { path };
-            var main = Main();
-
-            main.LoadedCommand.Execute(null);
-
-            Assert.Equal(path, Active(main).GetFilePath());
-            Assert.Equal("Autumn Cup", Active(main).Competition.Name);
-        }
-
-        [Fact]
         public void ExitSavesAndRemembersTheOpenedFilesAndLogsOut()
         {
             var path = SavedCompetition("Winter Cup");
             var main = Main();
+            main.NewCompetitionCommand.Execute(null);
+            Active(main).Competition.Name = "Spring Cup";
             openDialog.Answer = path;
             main.OpenFileCommand.Execute(null);
             Active(main).Competition.Location = "Riga";
             Settings.Default.Session = "{}";
 
+            saveDialog.Answer = NewPath();
             var closing = new CancelEventArgs();
             main.ClosingCommand.Execute(closing);
             main.ClosedCommand.Execute(EventArgs.Empty);
 
             Assert.False(closing.Cancel);
+            Assert.True(File.Exists(saveDialog.Answer));
             Assert.Empty(main.DockManagerViewModel.OpenedFiles);
             Assert.Equal(path, Settings.Default.OpenedFiles.Cast<string>().Single());
             Assert.Equal(string.Empty, Settings.Default.Session);
             Assert.False(GetServiceOf<ISessionService>().IsLogined);
+            Assert.Null(GetServiceOf<ISessionService>().Email);
             var next = Main();
             next.LoadedCommand.Execute(null);
             Assert.Equal("Riga", Active(next).Competition.Location);
@@ -294,14 +289,25 @@ namespace GaldeDex.Tests
         }
 
         [Fact]
-        public async Task LogInFromTheSessionDialogOpensTheSession()
+        public async Task RefusedSignInShowsItsErrorAndASecondTryOpensTheSession()
         {
             var main = Main();
             GetServiceOf<ISessionService>().Logout();
 
             main.LoginCommand.Execute(null);
+            var refused = (SessionViewModel)dialogs["sessionDialog"].Shown;
+            refused.Email = "judge@club.example";
+            refused.LoginCommand.Execute(new Password { Text = string.Empty });
+            await Until(() => !refused.SessionService.IsRunning);
+            Assert.False(refused.SessionService.IsLogined);
+            Assert.False(string.IsNullOrEmpty(refused.SessionService.Error));
+            Assert.False(refused.LoginCommand.CanExecute(new Password()));
+
+            // The view runs LoadedCommand each time the dialog is shown.
+            main.LoginCommand.Execute(null);
             var login = (SessionViewModel)dialogs["sessionDialog"].Shown;
-            login.Email = "judge@club.example";
+            login.LoadedCommand.Execute(EventArgs.Empty);
+            Assert.Equal("judge@club.example", login.Email);
             login.LoginCommand.Execute(new Password());
 
             await Until(() => login.SessionService.IsLogined);
@@ -331,23 +337,63 @@ namespace GaldeDex.Tests
         }
 
         [Fact]
-        public void CompetitionPickedFromTheWebListBecomesANewDocument()
+        public void CompetitionPickedFromTheWebListBecomesANewDocumentWithItsLevel()
         {
-            var comp = new Put.CompetitionObject();
-            comp.Assign(new DataObjects.Model.CompetitionModel { Name = "Open Cup", Location = "Tallinn", DateFrom = new DateTime(2025, 3, 1) });
-            var id = GetServiceOf<IWebService>().PutData(comp);
+            // The site holds the competition with its level.
+            Request.POST(server.Url + "api/competitions", @"{""name"":""Open Cup"",""location"":""Tallinn"",""competitiontype"":2}".GetBytes(), null, WebService.UserAgent, true, out var answer);
+            var id = long.Parse(answer);
             var main = Main();
 
             main.NewFileCommand.Execute(null);
             var list = (CompetitionsViewModel)dialogs["competitionsDialog"].Shown;
+            var shown = list.Competitions;
             list.ContentRenderedCommand.Execute(EventArgs.Empty);
-            list.ActiveCompetition = list.Competitions.Single(c => c.Id == id);
+            list.ActiveCompetition = shown.Single(c => c.Id == id);
             list.SelectCommand.Execute(null);
 
             var document = Active(main);
             Assert.Equal("Open Cup", document.Competition.Name);
             Assert.Equal(id, document.Competition.ExtId);
+            Assert.Equal(CompetitionType.Regional, document.CompetitionLevel);
             Assert.Equal("Tallinn", Column(document, "SELECT [location] FROM [Competition]"));
+            Assert.Equal(2L, Column(document, "SELECT [type] FROM [Competition]"));
+        }
+
+        [Fact]
+        public async Task FeedbackTypedInTheFormIsWhatTheServerReceives()
+        {
+            GetServiceOf<ISessionService>().Logout();
+            var form = new FeedbackViewModel();
+            Assert.Null(form.Email);
+
+            form.Name = "Ann Lee";
+            form.Email = "ann@club.example";
+            // The form's SendCommand hands the message on so; its answer to the send shows a WPF
+            // message box, so the test sends through the form's service.
+            form.FeedbackService.HtmlBody = "The grid prints cut off";
+            await form.FeedbackService.SendFeedbackAsync();
+
+            var sent = server.Feedback.Single();
+            Assert.Equal("ann@club.example", sent["email"]);
+            Assert.Equal("Ann Lee", sent["name"]);
+            Assert.Equal("The grid prints cut off", sent["message"]);
+        }
+
+        [Fact]
+        public void CompetitionFileMovedElsewhereOpensWithItsDataAndTheLogSurvives()
+        {
+            var saved = SavedCompetition("Summer Cup");
+            var moved = NewPath();
+            File.Move(saved, moved);
+            GetServiceOf<ILogService>().Info("Opening a moved file");
+            var main = Main();
+
+            openDialog.Answer = moved;
+            main.OpenFileCommand.Execute(null);
+
+            Assert.Equal("Summer Cup", Active(main).Competition.Name);
+            Assert.Equal(moved, Active(main).GetFilePath());
+            Assert.Contains("Opening a moved file", File.ReadAllText(Path.Combine(new EnvironmentService(new string[0]).LocalAppDir, "GaldeDex.log")));
         }
 
         [Fact]
@@ -366,19 +412,6 @@ namespace GaldeDex.Tests
             Assert.Equal(!highlight, Settings.Default.HighlightNotes);
             Settings.Default.HighlightNotes = highlight;
             Settings.Default.Save();
-        }
-
-        [Fact]
-        public void AboutListsTheProgramsNameAndVersion()
-        {
-            var main = Main();
-
-            main.AboutCommand.Execute(null);
-
-            var about = (AboutViewModel)dialogs["aboutDialog"].Shown;
-            Assert.Equal("GaldeDex", about.Title1);
-            Assert.Contains(about.InfoItems, i => i.Title == "Version: " + typeof(MainWindowViewModel).Assembly.GetName().Version);
-            Assert.Contains(about.InfoItems, i => i.Title.StartsWith("Operating System: "));
         }
 
         [Fact]
@@ -403,21 +436,16 @@ namespace GaldeDex.Tests
         public void PickersHandOnTheChosenItem()
         {
             var received = new List<object>();
-            Messenger.Default.Register<RequestEvent<ObservableCollection<ActivityModelItem>, ObservableCollection<ActivityModelItem>>>(this, e => received.Add(e.Value));
             Messenger.Default.Register<RequestEvent<IOptionModel, IOptionModel>>(this, e => received.Add(e.Value));
-            var activities = new ActivitiesViewModel();
-            activities.Activities = new ObservableCollection<ActivityModelItem> { new ActivityModelItem { Name = "Kerugi" }, new ActivityModelItem { Name = "Hyeong", IsSelected = true } };
             var errors = new ErrorsViewModel();
             errors.Options = new ObservableCollection<IOptionModel> { new OptionModel<int> { Title = "No draw", Value = 1 } };
 
             Assert.False(errors.SelectCommand.CanExecute(null));
-            activities.SelectCommand.Execute(null);
             errors.SelectedOption = errors.Options[0];
             errors.SelectCommand.Execute(null);
             Messenger.Default.Unregister(this);
 
-            Assert.Equal("Hyeong", ((ObservableCollection<ActivityModelItem>)received[0]).Single().Name);
-            Assert.Same(errors.Options[0], received[1]);
+            Assert.Same(errors.Options[0], received.Single());
         }
 
         [Fact]

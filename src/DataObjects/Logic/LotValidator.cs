@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using GaldeDex.DataObjects.Model;
+using GaldeDex.Properties;
 
 namespace GaldeDex.DataObjects.Logic
 {
@@ -21,10 +22,10 @@ namespace GaldeDex.DataObjects.Logic
             var errors = new List<string>();
             var missing = lots.Count(l => l == null || l < 1 || l > lots.Count);
             if (missing > 0)
-                errors.Add($"нет жребия: {missing}");
+                errors.Add($"{Resources.Lot} - {Resources.NotSpecified}: {missing}");
             var repeated = lots.Where(l => l != null).GroupBy(l => l).Where(g => g.Count() > 1).Select(g => g.Key).ToList();
             if (repeated.Count > 0)
-                errors.Add($"повторяется жребий: {string.Join(", ", repeated)}");
+                errors.Add($"{Resources.Lot}: {string.Join(", ", repeated)}");
 
             discipline.Error = errors.Count > 0 ? 100 : 0;
             return errors.Count > 0 ? $"{discipline.Title}: {string.Join("; ", errors)}" : null;

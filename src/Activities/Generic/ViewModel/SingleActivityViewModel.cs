@@ -501,12 +501,29 @@ namespace GaldeDex.Activities.Generic.ViewModel
             }
         }
 
+        /// <summary>
+        /// The dialog lists the activity's sportsmen; the one picked opens his entry's edit dialog.
+        /// </summary>
         protected override void Search()
         {
             var vm = new SearchViewModel();
             vm.SetParentViewModel(this);
+            var teams = ((TeamActivityViewModel<TeamAttributeModel, SportsmanAttributeModel>)this).Teams;
+            ((ISupportParameter)vm).Parameter = new ObservableCollection<ISearchItem>(teams.SelectMany(t => t.Sportsmans.Select(s => new SportsmanSearchItem(t, s))));
+            Messenger.Default.Register<RequestEvent<ISearchItem, ISearchItem>>(vm, e =>
+            {
+                if (e.Sender == vm)
+                    EditSearched(((SportsmanSearchItem)e.Value).Team);
+            });
             vm.Initialize();
             GetService<IWindowService>("searchDialog").Show(vm);
+        }
+
+        private void EditSearched(ITeamModel<TeamAttributeModel, SportsmanAttributeModel> original)
+        {
+            var team = ((ICloneable<ITeamModel<TeamAttributeModel, SportsmanAttributeModel>>)original).Clone();
+            (this as IFightActivityViewModel)?.EditTeam(team, ref original, false);
+            (this as IAttemptActivityViewModel)?.EditTeam(team, ref original, false);
         }
 
         #region DbRelated Methods
