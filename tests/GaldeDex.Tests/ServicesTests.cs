@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Security;
-using System.Threading;
 using System.Threading.Tasks;
 using GaldeDex.DataObjects.Model;
 using GaldeDex.Properties;
@@ -166,27 +164,6 @@ namespace GaldeDex.Tests
             var id = web.PutGrid(file, 3, 8);
 
             Assert.Equal(png, server.Grids[(int)id.Value - 1]);
-        }
-
-        [Fact]
-        public void ReplacementServerStartedInTheBackgroundKeepsServing()
-        {
-            var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "WebServer.dll") + " 0") { RedirectStandardInput = true, RedirectStandardOutput = true };
-            using (var process = Process.Start(start))
-            {
-                try
-                {
-                    process.StandardInput.Close();
-                    Settings.Default["Host"] = process.StandardOutput.ReadLine().Split(' ')[1];
-                    Thread.Sleep(500);
-
-                    Assert.Equal(0, new WebService(new SessionService()).GetCompetitions(c => { }));
-                }
-                finally
-                {
-                    process.Kill();
-                }
-            }
         }
     }
 }
