@@ -47,8 +47,16 @@ namespace GaldeDex.Activities.Generic.ViewModel
         public ICommand ChangeRedScoreCommand { get; set; }
         public ICommand ClearCommand { get; set; }
         public ICommand SetWinnerCommand { get; set; }
-        public string ColorBlue { get; set; }
-        public string ColorRed { get; set; }
+        public string ColorBlue
+        {
+            get { return GetValue(() => ColorBlue); }
+            set { SetValue(value, () => ColorBlue); }
+        }
+        public string ColorRed
+        {
+            get { return GetValue(() => ColorRed); }
+            set { SetValue(value, () => ColorRed); }
+        }
         public IFightModel Fight
         {
             get { return GetValue(() => Fight); }
@@ -262,15 +270,12 @@ namespace GaldeDex.Activities.Generic.ViewModel
             var fightValue = Fight;
             var item = (IWinReasonModel)value;
 
-            // Both corners take the fight's current WinnerColor before the new reason is assigned.
-            ColorBlue = ResolveWinnerColor(Fight);
-            ColorRed = ResolveWinnerColor(Fight);
-
             // The leading team wins with that reason; the winner reaches the activity, which ranks
-            // the discipline.
+            // the discipline, and its corner turns gold.
             fightValue.WinReasonModel = item;
             fightValue.WinnerTeamModel = ResolveLeader(fightValue);
             fightValue.IsDone = true;
+            UpdateWinnerInfo();
         }
 
         private void UpdateWinnerInfo()
