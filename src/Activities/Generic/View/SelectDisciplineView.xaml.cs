@@ -19,6 +19,33 @@ namespace GaldeDex.Activities.Generic.View
             // appears until it has run.
             InitializeComponent();
         }
+
+        private GaldeDex.Activities.Generic.ViewModel.SelectDisciplineViewModel ViewModel
+        {
+            get { return DataContext as GaldeDex.Activities.Generic.ViewModel.SelectDisciplineViewModel; }
+        }
+
+        /// <summary>
+        /// The disciplines the view model has pre-selected show selected.
+        /// </summary>
+        private void Items_Loaded(object sender, RoutedEventArgs e)
+        {
+            foreach (var item in ViewModel.SelectedItems)
+                if (!items.SelectedItems.Contains(item))
+                    items.SelectedItems.Add(item);
+        }
+
+        /// <summary>
+        /// Each pick or unpick is written to the view model's SelectedItems, which Apply hands on.
+        /// </summary>
+        private void Items_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            foreach (GaldeDex.DataObjects.Model.IDisciplineModel item in e.RemovedItems)
+                ViewModel.SelectedItems.Remove(item);
+            foreach (GaldeDex.DataObjects.Model.IDisciplineModel item in e.AddedItems)
+                if (!ViewModel.SelectedItems.Contains(item))
+                    ViewModel.SelectedItems.Add(item);
+        }
     }
 
 }
