@@ -130,17 +130,33 @@ namespace GaldeDex.Tests
         }
 
         [Fact]
-        public void SportsmanEditedWithOtherDisciplinesIsWrittenBack()
+        public void SportsmanOpenedFromTheSportsmenPageIsWrittenBackWithOtherDisciplines()
         {
             var activity = Open();
-            var dialog = new EditSportsmanViewModel { Team = activity.Teams.Single(t => t.Id == 1) };
-            GaldeDex.MVVM.ViewModelExtensions.SetParentViewModel(dialog, activity);
+            var dialogs = new Dialog();
+            ((ISupportServices)activity).ServiceContainer.RegisterService("editSportsmanDialog", dialogs);
+            var page = (SportsmansViewModel)activity.SportsmansViewModel;
 
+            page.EditTeamCommand.Execute(activity.Teams.Single(t => t.Id == 1));
+            var dialog = (EditSportsmanViewModel)dialogs.Shown;
             dialog.SetDisciplines(activity.SportDisciplineItems.Where(d => d.Id == 2).ToList());
             dialog.ApplyCommand.Execute(null);
 
             var saved = activity.Document.DB.GetTeamDisciplineModels(ActivityId).Where(td => td.TeamId == 1);
             Assert.Equal(new long?[] { 2 }, saved.Select(td => td.DisciplineId));
+        }
+
+        [Fact]
+        public void ResultsPagePlacesADisciplinesEntriesByTheirAttemptsPointsAndEqualPointsShareAPlace()
+        {
+            _db.Insert("INSERT INTO [Attempt] ([activity_id], [sport_discipline_id], [team_id], [num], [points], [is_done]) VALUES (?, 1, 2, 1, 7.5, 1), (?, 1, 3, 1, 9, 1), (?, 1, 4, 1, 0, 0), (?, 1, 4, 2, 7.5, 1)", ActivityId, ActivityId, ActivityId, ActivityId);
+            var activity = Open();
+            var page = (ResultsViewModel)activity.ResultsViewModel;
+
+            page.ActiveSportDisciplineItem = activity.SportDisciplineItems.Single(d => d.Id == 1);
+
+            Assert.Equal(new long?[] { 3, 2, 4, 1 }, page.Results.Select(r => r.TeamModel.Id));
+            Assert.Equal(new[] { "1", "2-3", "2-3", "4" }, page.Results.Select(r => r.Place));
         }
 
         [Fact]

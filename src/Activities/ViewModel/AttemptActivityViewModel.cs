@@ -35,7 +35,7 @@ namespace GaldeDex.Activities.ViewModel
 
 		#region CompetitionViewModel
 
-		private ISubDocumentViewModel _competitionViewModel, _sortitionViewModel, _attemptsViewModel;
+		private ISubDocumentViewModel _competitionViewModel, _sportsmansViewModel, _sortitionViewModel, _attemptsViewModel, _resultsViewModel;
 
 		public ISubDocumentViewModel CompetitionViewModel
 		{
@@ -43,7 +43,11 @@ namespace GaldeDex.Activities.ViewModel
 			set { _competitionViewModel = value; }
 		}
 
-		public ISubDocumentViewModel SportsmansViewModel { get; set; }
+		public ISubDocumentViewModel SportsmansViewModel
+		{
+			get { return Page(ref _sportsmansViewModel, () => new SportsmansViewModel()); }
+			set { _sportsmansViewModel = value; }
+		}
 
 		public ISubDocumentViewModel SortitionViewModel
 		{
@@ -57,7 +61,11 @@ namespace GaldeDex.Activities.ViewModel
 			set { _attemptsViewModel = value; }
 		}
 
-		public ISubDocumentViewModel ResultsViewModel { get; set; }
+		public ISubDocumentViewModel ResultsViewModel
+		{
+			get { return Page(ref _resultsViewModel, () => new ResultsViewModel()); }
+			set { _resultsViewModel = value; }
+		}
 
 		#endregion
 
