@@ -3,6 +3,10 @@ namespace Xceed.Wpf.DataGrid
 {
     public class Column : ColumnBase
     {
+        public Column()
+        {
+        }
+
         public Column(string fieldName) : base(fieldName)
         {
         }

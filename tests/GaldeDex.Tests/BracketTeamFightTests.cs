@@ -195,6 +195,21 @@ namespace GaldeDex.Tests
         }
 
         [Fact]
+        public void TeamOpenedFromTheTeamsPageIsEditedOnACopyThatApplyWritesBack()
+        {
+            var activity = Open();
+            var team = activity.Teams.Single(t => t.Id == _id + 1);
+
+            ((TeamsViewModel)activity.TeamsViewModel).EditTeamCommand.Execute(team);
+            var dialog = (EditTeamViewModel)_dialogs["editTeamDialog"].Shown;
+            dialog.Team.Name = "Тигры";
+            Assert.Equal("Команда 1", team.Name);
+            dialog.ApplyCommand.Execute(null);
+
+            Assert.Equal("Тигры", team.Name);
+        }
+
+        [Fact]
         public void ByesLeaveTheirSlotsEmptyAndThirdPlaceSitsUnderTheFinal()
         {
             // Six teams: teams 1 and 2 enter the semi-finals directly, the others fight first.

@@ -28,17 +28,41 @@ namespace GaldeDex.Activities.ViewModel
 			// Two courts on four days, as the fights dialog starts, until the competition says
 			// otherwise.
 			Attributes = new CompetitionAttributeModel { CourtCount = 2, DayCount = 4 };
+			GridViewModel = new FightTeam.ViewModel.FightTeamGridViewModel { ParentViewModel = this };
 		}
 
 		#endregion
 
 		#region CompetitionViewModel
 
-		public ISubDocumentViewModel CompetitionViewModel { get; set; }
+		private ISubDocumentViewModel _competitionViewModel, _teamsViewModel, _fightsViewModel, _resultsViewModel;
 
-		public ISubDocumentViewModel FightsViewModel { get; set; }
+		public ISubDocumentViewModel CompetitionViewModel
+		{
+			get { return Page(ref _competitionViewModel, () => new CompetitionViewModel()); }
+			set { _competitionViewModel = value; }
+		}
 
-		public ISubDocumentViewModel ResultsViewModel { get; set; }
+		/// <summary>
+		/// The entrants with their sportsmen, as the team activity lists its teams.
+		/// </summary>
+		public ISubDocumentViewModel TeamsViewModel
+		{
+			get { return Page(ref _teamsViewModel, () => new FightTeam.ViewModel.TeamsViewModel()); }
+			set { _teamsViewModel = value; }
+		}
+
+		public ISubDocumentViewModel FightsViewModel
+		{
+			get { return Page(ref _fightsViewModel, () => new FightsViewModel()); }
+			set { _fightsViewModel = value; }
+		}
+
+		public ISubDocumentViewModel ResultsViewModel
+		{
+			get { return Page(ref _resultsViewModel, () => new ResultsViewModel()); }
+			set { _resultsViewModel = value; }
+		}
 
 		#endregion
 
@@ -54,7 +78,21 @@ namespace GaldeDex.Activities.ViewModel
 
 		public override bool ThirdPlace { get { return Attributes.ThirdPlace; } }
 
+		public override DataObjects.NumberingType NumberingType { get { return Attributes.NumberingType; } }
+
 		protected override GaldeDex.Data.IDataTransferObject CompetitionAttributes { get { return Attributes; } }
+
+		/// <summary>
+		/// The bracket of the discipline chosen in GridDiscipline, drawn as the team activity draws
+		/// its own.
+		/// </summary>
+		public FightTeam.ViewModel.FightTeamGridViewModel GridViewModel { get; private set; }
+
+		public IDisciplineModel GridDiscipline
+		{
+			get { return GetProperty(() => GridDiscipline); }
+			set { SetProperty(() => GridDiscipline, value, () => GridViewModel.Fights = Fights.Where(f => f.Discipline == value).ToList()); }
+		}
 
 		public bool IsTeamFight
 		{

@@ -34,12 +34,27 @@ namespace GaldeDex.Activities.ViewModel
 
 		#region CompetitionViewModel
 
-		private ISubDocumentViewModel _competitionViewModel, _resultsViewModel;
+		private ISubDocumentViewModel _competitionViewModel, _teamsViewModel, _fightsViewModel, _resultsViewModel;
 
 		public ISubDocumentViewModel CompetitionViewModel
 		{
 			get { return Page(ref _competitionViewModel, () => new CompetitionViewModel()); }
 			set { _competitionViewModel = value; }
+		}
+
+		public ISubDocumentViewModel TeamsViewModel
+		{
+			get { return Page(ref _teamsViewModel, () => new TeamsViewModel()); }
+			set { _teamsViewModel = value; }
+		}
+
+		/// <summary>
+		/// The fights, as the single fight activity lists its own.
+		/// </summary>
+		public ISubDocumentViewModel FightsViewModel
+		{
+			get { return Page(ref _fightsViewModel, () => new Fight.ViewModel.FightsViewModel()); }
+			set { _fightsViewModel = value; }
 		}
 
 		public ISubDocumentViewModel ResultsViewModel
@@ -61,6 +76,8 @@ namespace GaldeDex.Activities.ViewModel
 		public override int CourtCount { get { return Attributes.CourtCount; } }
 
 		public override bool ThirdPlace { get { return Attributes.ThirdPlace; } }
+
+		public override DataObjects.NumberingType NumberingType { get { return Attributes.NumberingType; } }
 
 		protected override GaldeDex.Data.IDataTransferObject CompetitionAttributes { get { return Attributes; } }
 

@@ -19,9 +19,9 @@ using FightColor = GaldeDex.DataObjects.Model.ColorType;
 namespace GaldeDex.Activities.Fight.ViewModel
 {
     /// <summary>
-    /// Active view model for the listview in FightActivity
+    /// Active view model for the listview in FightActivity and FightTeamActivity
     /// </summary>
-    public sealed class FightsViewModel : SubDocumentViewModel, ISubDocumentViewModel<FightActivityViewModel>
+    public sealed class FightsViewModel : SubDocumentViewModel, ISubDocumentViewModel<FightActivityViewModelBase<TeamAttributeModel, SportsmanAttributeModel>>
     {
         #region Constructor
 
@@ -95,6 +95,8 @@ namespace GaldeDex.Activities.Fight.ViewModel
         /// <param name="e">The <see cref="System.ComponentModel.PropertyChangedEventArgs" /> instance containing the event data.</param>
         private void CourtsProxy_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
+            // The court chosen in the view is the one the fights are shown for.
+            ActiveCourt.Value = CourtsProxy.Data;
             OnActiveCourtChanged();
         }
 
@@ -105,6 +107,7 @@ namespace GaldeDex.Activities.Fight.ViewModel
         /// <param name="e">The <see cref="System.ComponentModel.PropertyChangedEventArgs" /> instance containing the event data.</param>
         private void DaysProxy_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
+            ActiveDay.Value = DaysProxy.Data;
             OnActiveDayChanged();
         }
 
@@ -192,7 +195,7 @@ namespace GaldeDex.Activities.Fight.ViewModel
 
                 // This lists the competition's courts, starting at the active fight's court. For
                 // example, court 3 with 4 courts gives 03, 04, 05 and 06.
-                for (int court = ActiveFight.Court; court < (ActiveFight.Court + ParentViewModel.Attributes.CourtCount); court++)
+                for (int court = ActiveFight.Court; court < (ActiveFight.Court + ParentViewModel.CourtCount); court++)
                 {
                     // "D2" pads to two digits, so 3 shows as "03".
                     i = new OptionModel<int> { Value = court, Title = court.ToString("D2") };
@@ -360,6 +363,13 @@ namespace GaldeDex.Activities.Fight.ViewModel
         /// </summary>
         public override void Refresh()
         {
+            // The activity reads its fights again into a new collection, which the view then shows.
+            if (FightsView.SourceCollection != ParentViewModel.Fights)
+            {
+                FightsView.Filter = null;
+                FightsView = new ListCollectionView(ParentViewModel.Fights) { Filter = new Predicate<object>(OnFilterFights) };
+                OnPropertyChanged("FightsView");
+            }
             FightsView.Refresh();
             UpdateFightCount();
         }
@@ -410,7 +420,7 @@ namespace GaldeDex.Activities.Fight.ViewModel
         {
             // Fights are numbered in their order, straight through or on each court of each day;
             // numbers entered by hand stay.
-            var numberingType = ParentViewModel.Attributes.NumberingType;
+            var numberingType = ParentViewModel.NumberingType;
             if (numberingType == DataObjects.NumberingType.Manual)
                 return;
             foreach (var group in ParentViewModel.Fights.GroupBy(f => numberingType == DataObjects.NumberingType.CourtNumber ? f.Day * 1000 + f.Court : 0))
@@ -601,7 +611,7 @@ namespace GaldeDex.Activities.Fight.ViewModel
         /// <value>
         /// The courts proxy.
         /// </value>
-        private AnyBindingProxy<int> CourtsProxy { get; set; }
+        public AnyBindingProxy<int> CourtsProxy { get; set; }
 
         /// <summary>
         /// Gets or sets the day items.
@@ -617,7 +627,7 @@ namespace GaldeDex.Activities.Fight.ViewModel
         /// <value>
         /// The days proxy.
         /// </value>
-        private AnyBindingProxy<int> DaysProxy { get; set; }
+        public AnyBindingProxy<int> DaysProxy { get; set; }
 
         /// <summary>
         /// Gets or sets the fight count.
@@ -649,10 +659,10 @@ namespace GaldeDex.Activities.Fight.ViewModel
         /// <value>
         /// The parent view model.
         /// </value>
-        public FightActivityViewModel ParentViewModel
+        public FightActivityViewModelBase<TeamAttributeModel, SportsmanAttributeModel> ParentViewModel
         {
-            // The activity up the parent chain.
-            get { return ParentUntil<FightActivityViewModel>(); }
+            // The fight activity up the parent chain, of single or team fights.
+            get { return ParentUntil<FightActivityViewModelBase<TeamAttributeModel, SportsmanAttributeModel>>(); }
         }
 
         /// <summary>

@@ -961,6 +961,11 @@ namespace GaldeDex.Activities.Generic.ViewModel
 
 		public abstract bool ThirdPlace { get; }
 
+		/// <summary>
+		/// How the fights page numbers the fights.
+		/// </summary>
+		public abstract DataObjects.NumberingType NumberingType { get; }
+
 		public abstract bool GetInvertColors();
 
 		#endregion Private methods
