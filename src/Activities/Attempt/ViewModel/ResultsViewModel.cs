@@ -78,8 +78,7 @@ namespace GaldeDex.Activities.Attempt.ViewModel
                     Discipline = entry.Discipline,
                     TeamModel = entry.Team,
                     PlaceFrom = placeFrom,
-                    PlaceTo = placeFrom + inDiscipline.Count(e => e.Points == entry.Points) - 1,
-                    Points = (int)entry.Points
+                    PlaceTo = placeFrom + inDiscipline.Count(e => e.Points == entry.Points) - 1
                 });
             }
         }
