@@ -6,7 +6,6 @@ using System.Linq;
 using System.Windows.Input;
 
 using DevExpress.Mvvm;
-using DevExpress.Mvvm.DataAnnotations;
 using DevExpress.Mvvm.Native;
 
 using GaldeDex.Activities.Generic.MVVM;

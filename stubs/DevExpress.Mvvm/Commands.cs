@@ -93,9 +93,5 @@ namespace DevExpress.Mvvm
         {
             if (executeMethod == null) throw new ArgumentNullException(nameof(executeMethod));
         }
-
-        public bool CanExecute() => CanExecute(null);
-
-        public void Execute() => Execute(null);
     }
 }

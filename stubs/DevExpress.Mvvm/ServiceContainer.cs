@@ -4,20 +4,13 @@ using System.Linq;
 
 namespace DevExpress.Mvvm
 {
-    public enum ServiceSearchMode
-    {
-        PreferLocal,
-        LocalOnly,
-        PreferParents
-    }
-
     public interface IServiceContainer
     {
         void RegisterService(object service);
         void RegisterService(string key, object service);
         void UnregisterService(object service);
-        T GetService<T>(ServiceSearchMode searchMode = ServiceSearchMode.PreferLocal) where T : class;
-        T GetService<T>(string key, ServiceSearchMode searchMode = ServiceSearchMode.PreferLocal) where T : class;
+        T GetService<T>() where T : class;
+        T GetService<T>(string key) where T : class;
     }
 
     /// <summary>
@@ -56,14 +49,16 @@ namespace DevExpress.Mvvm
             lock (entries) entries.RemoveAll(e => e.Value == service);
         }
 
-        public T GetService<T>(ServiceSearchMode searchMode = ServiceSearchMode.PreferLocal) where T : class
+        public T GetService<T>() where T : class
         {
-            return GetService<T>(null, searchMode);
+            return GetService<T>(null);
         }
 
-        public T GetService<T>(string key, ServiceSearchMode searchMode = ServiceSearchMode.PreferLocal) where T : class
+        public T GetService<T>(string key) where T : class
         {
-            foreach (ServiceContainer container in Chain(searchMode))
+            // Each container once, should view models name each other as parents.
+            var seen = new HashSet<ServiceContainer>();
+            for (ServiceContainer container = this; container != null && seen.Add(container); container = container.Parent)
             {
                 T found = container.FindLocal<T>(string.IsNullOrEmpty(key) ? null : key);
                 if (found != null) return found;
@@ -91,22 +86,6 @@ namespace DevExpress.Mvvm
                 var parent = ((owner as ISupportParentViewModel)?.ParentViewModel as ISupportServices)?.ServiceContainer as ServiceContainer;
                 return parent ?? Default as ServiceContainer;
             }
-        }
-
-        private List<ServiceContainer> Chain(ServiceSearchMode searchMode)
-        {
-            var chain = new List<ServiceContainer>();
-            for (ServiceContainer c = this; c != null && !chain.Contains(c); c = c.Parent)
-            {
-                chain.Add(c);
-                if (searchMode == ServiceSearchMode.LocalOnly) break;
-            }
-            if (searchMode == ServiceSearchMode.PreferParents && chain.Count > 1)
-            {
-                chain.RemoveAt(0);
-                chain.Add(this);
-            }
-            return chain;
         }
     }
 }

@@ -34,11 +34,6 @@ namespace DevExpress.Mvvm
     /// <summary>The same calls in System.Windows' own message-box terms.</summary>
     public static class MessageBoxServicePlatformExtensions
     {
-        public static MessageBoxResult Show(this IMessageBoxService service, string messageBoxText)
-        {
-            return Show(service, messageBoxText, string.Empty, MessageBoxButton.OK, MessageBoxImage.None);
-        }
-
         public static MessageBoxResult Show(this IMessageBoxService service, string messageBoxText, string caption, MessageBoxButton button, MessageBoxImage icon)
         {
             return (MessageBoxResult)service.Show(messageBoxText, caption, (MessageButton)button, (MessageIcon)icon, MessageResult.None);
@@ -68,13 +63,6 @@ namespace DevExpress.Mvvm
     {
         bool ShowDialog(Action<CancelEventArgs> fileOK);
         string FileName { get; }
-    }
-
-    public interface IFolderBrowserDialogService
-    {
-        string StartPath { get; set; }
-        string ResultPath { get; }
-        bool ShowDialog();
     }
 
     public static class OpenFileDialogServiceExtensions

@@ -98,20 +98,9 @@ namespace DevExpress.Mvvm.UI
         public bool ShowDialog(Action<CancelEventArgs> fileOK) => Run(new Microsoft.Win32.SaveFileDialog(), fileOK);
     }
 
-    public class FolderBrowserDialogService : ServiceBase, IFolderBrowserDialogService
+    /// <summary>A folder dialog a view declares; nothing in the program asks it for a folder.</summary>
+    public class FolderBrowserDialogService : ServiceBase
     {
-        public string StartPath { get; set; }
-        public string ResultPath { get; private set; }
-
-        public bool ShowDialog()
-        {
-            var dialog = new Microsoft.Win32.OpenFolderDialog();
-            if (!string.IsNullOrEmpty(StartPath)) dialog.InitialDirectory = StartPath;
-            Window owner = OwnerWindow;
-            bool ok = (owner != null ? dialog.ShowDialog(owner) : dialog.ShowDialog()) == true;
-            if (ok) ResultPath = dialog.FolderName;
-            return ok;
-        }
     }
 
     /// <summary>
@@ -169,10 +158,7 @@ namespace DevExpress.Mvvm.UI.Native
     {
         Window RealWindow { get; }
         void Show();
-        bool? ShowDialog();
         void Close();
-        bool Activate();
-        void Hide();
         event CancelEventHandler Closing;
         event EventHandler Closed;
     }

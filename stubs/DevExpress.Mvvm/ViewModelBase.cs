@@ -119,14 +119,3 @@ namespace DevExpress.Mvvm.Native
         }
     }
 }
-
-namespace DevExpress.Mvvm.DataAnnotations
-{
-    /// <summary>Says whether a property is meant for binding.</summary>
-    [AttributeUsage(AttributeTargets.Property)]
-    public sealed class BindablePropertyAttribute : Attribute
-    {
-        public BindablePropertyAttribute(bool isBindable = true) { IsBindable = isBindable; }
-        public bool IsBindable { get; }
-    }
-}

@@ -28,16 +28,16 @@ namespace GalreraSoft.Logging
     /// <summary>A logger whose entries carry its name.</summary>
     public sealed class NamedLogger
     {
+        private readonly string name;
+
         public NamedLogger(string name)
         {
-            Name = name ?? string.Empty;
+            this.name = name ?? string.Empty;
         }
-
-        public string Name { get; }
 
         public void WriteInfo(string message)
         {
-            Logger.GetInstance().Info("[" + Name + "] " + message);
+            Logger.GetInstance().Info("[" + name + "] " + message);
         }
     }
 }

@@ -1,32 +1,20 @@
-// Stand-in for the VgrSoft logger GaldeDex calls (Logger, LogClient, Log): a small working logger that appends one line per entry to the program's log file.
+// Stand-in for the VgrSoft logger GaldeDex calls (Logger, LogClient): a small working logger that appends one line per entry to the program's log file.
 using System;
 using System.Globalization;
 using System.IO;
 
 namespace VgrSoft.Logging
 {
-    /// <summary>The shared logger; each entry is one line "time level message" appended to <see cref="LogFile"/>.</summary>
+    /// <summary>The shared logger; each entry is one line "time level message" appended to the program's log file.</summary>
     public sealed class Logger
     {
         private static readonly Logger _instance = new Logger();
         private static readonly object _sync = new object();
         // Beside the program's own data, not in the temp folder that opening a document empties.
-        private static string _logFile = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "GaldeDex", "GaldeDex.log");
+        private static readonly string _logFile = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "GaldeDex", "GaldeDex.log");
 
         private Logger()
         {
-        }
-
-        /// <summary>Full path of the log file; its folder is created on the first write.</summary>
-        public static string LogFile
-        {
-            get { lock (_sync) return _logFile; }
-            set
-            {
-                if (string.IsNullOrEmpty(value))
-                    throw new ArgumentException("A log file path is required.", nameof(value));
-                lock (_sync) _logFile = value;
-            }
         }
 
         public static Logger GetInstance()
@@ -114,17 +102,4 @@ namespace VgrSoft.Logging
         }
     }
 
-    /// <summary>Short static form used by the view models; forwards to <see cref="Logger"/>.</summary>
-    public static class Log
-    {
-        public static void WriteWarning(string message, params object[] args)
-        {
-            Logger.GetInstance().Warning(message, args);
-        }
-
-        public static void WriteError(string message)
-        {
-            Logger.GetInstance().Error(message);
-        }
-    }
 }

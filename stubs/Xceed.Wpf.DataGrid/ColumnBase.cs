@@ -13,17 +13,9 @@ namespace Xceed.Wpf.DataGrid
         }
 
         public double Value { get; }
-
-        public override string ToString()
-        {
-            return Value.ToString(System.Globalization.CultureInfo.InvariantCulture);
-        }
     }
 
-    /// <summary>
-    /// Base of the grid's columns. Derived columns may override <see cref="CreateGridColumn"/> or
-    /// <see cref="CreateBinding"/> to change how cells are shown (for example to add a converter).
-    /// </summary>
+    /// <summary>Base of the grid's columns.</summary>
     public abstract class ColumnBase
     {
         private DataGridColumn _gridColumn;
@@ -62,23 +54,12 @@ namespace Xceed.Wpf.DataGrid
             set { _readOnly = value; Apply(); }
         }
 
-        /// <summary>Binding of a cell to its item; null when the column has no field name.</summary>
-        protected virtual Binding CreateBinding()
-        {
-            return string.IsNullOrEmpty(FieldName) ? null : new Binding(FieldName);
-        }
-
-        /// <summary>Makes the WPF column that shows this column; called once, when it first joins a grid.</summary>
-        protected virtual DataGridColumn CreateGridColumn()
-        {
-            return new DataGridTextColumn { Binding = CreateBinding() };
-        }
-
+        /// <summary>The WPF column that shows this column, made when it first joins a grid; its cells bind FieldName.</summary>
         internal DataGridColumn GetGridColumn()
         {
             if (_gridColumn == null)
             {
-                _gridColumn = CreateGridColumn();
+                _gridColumn = new DataGridTextColumn { Binding = string.IsNullOrEmpty(FieldName) ? null : new Binding(FieldName) };
                 Apply();
             }
             return _gridColumn;

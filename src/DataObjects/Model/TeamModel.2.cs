@@ -4,7 +4,6 @@ using System.Linq.Expressions;
 using System.Runtime.Serialization;
 using System.Reflection;
 using System.Text;
-using DevExpress.Mvvm.DataAnnotations;
 using GaldeDex.Data;
 using GaldeDex.Model;
 

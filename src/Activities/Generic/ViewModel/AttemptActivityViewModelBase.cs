@@ -1,7 +1,6 @@
 namespace GaldeDex.Activities.Generic.ViewModel
 {
     using DevExpress.Mvvm;
-    using DevExpress.Mvvm.DataAnnotations;
     using System;
     using System.Collections.ObjectModel;
     using System.ComponentModel;

@@ -1,6 +1,5 @@
 using System.Diagnostics;
 using DevExpress.Mvvm;
-using DevExpress.Mvvm.DataAnnotations;
 using Newtonsoft.Json;
 
 namespace GaldeDex.DataObjects.Json.Get
