@@ -719,7 +719,14 @@ namespace GaldeDex.Data
         internal List<ITeamModel<TEAMATTR, SPATTR>> GetTeamModels<TEAMATTR, SPATTR>(long activity_id)
             where TEAMATTR : class, IAttributeModel<TEAMATTR>, new()
             where SPATTR : class, IAttributeModel<SPATTR>, new() {
-            return ReadModels<TeamModel<TEAMATTR, SPATTR>, ITeamModel<TEAMATTR, SPATTR>>(this.SelectTeamForActivity(activity_id));
+            var teams = ReadModels<TeamModel<TEAMATTR, SPATTR>, ITeamModel<TEAMATTR, SPATTR>>(this.SelectTeamForActivity(activity_id));
+            // A team's sportsmen are the ones linked to it; the team is unmodified after.
+            foreach(var team in teams) {
+                foreach(var sportsman in ReadModels<SportsmanModel<SPATTR>, ISportsmanModel<SPATTR>>(this.Select("SELECT s.* FROM [Sportsman] s INNER JOIN [sportsman_team] st ON st.[sportsman_id] = s.[id] WHERE st.[team_id] = @team_id", new SQLiteParameter("@team_id", team.Id))))
+                    team.Sportsmans.Add(sportsman);
+                team.ResetModified();
+            }
+            return teams;
         }
 
         internal List<IAgeModel> GetAgeModels(long activity_id) {

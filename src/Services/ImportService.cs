@@ -61,6 +61,9 @@ namespace GaldeDex.Services
             { "kerugi", typeof(KerugiImportModel) },
             { "hyeong", typeof(HyeongImportModel) },
             { "matsogi", typeof(MatsogiImportModel) },
+            { "team.kerugi", typeof(KerugiImportModel) },
+            { "team.hyeong", typeof(HyeongImportModel) },
+            { "team.matsogi", typeof(MatsogiImportModel) },
         };
 
         private static ImportModel CreateImportModel(ulong activity_type)
@@ -115,10 +118,15 @@ namespace GaldeDex.Services
         }
 
         /// <summary>
-        /// The template (mat plan) is applied by the activity after the import.
+        /// The template is a workbook whose header row names, over each column of the request file,
+        /// the key that column holds (the context's header templates).
         /// </summary>
         public bool ImportRequest(SQLiteDB db, IActivityModel activityModel, string filePath, string requestTemplateFilePath, IImportContext context)
         {
+            if (requestTemplateFilePath != null)
+                using (var template = GaldeDexOffice.Open(requestTemplateFilePath, out _))
+                    foreach (var cell in template.GetSheetAt(0).GetRow(2).Cells)
+                        ((ImportContext)context).HeaderTemplates[cell.ToString()] = cell.ColumnIndex;
             return CreateImportModel(activityModel.Type).ImportRequest(db, activityModel.Id.Value, new RequestModel(), filePath, context);
         }
 

@@ -4,42 +4,51 @@ using System.Data;
 using System.Data.SQLite;
 using System.IO;
 using System.Linq;
+using System.Windows.Input;
 using DevExpress.Mvvm;
 using GaldeDex.Activities.Generic.Model;
+using GaldeDex.Activities.Generic.MVVM;
 using GaldeDex.Activities.Generic.ViewModel;
 using GaldeDex.Activities.ViewModel;
 using GaldeDex.Data;
+using GaldeDex.DataObjects.Model;
 using GaldeDex.Model;
 using GaldeDex.MVVM;
+using GaldeDex.Properties;
 using GaldeDex.Services;
+using GaldeDex.Stubs;
 using GaldeDex.ViewModel;
 using NPOI.XSSF.UserModel;
 using Xunit;
-using Get = GaldeDex.DataObjects.Json.Get;
+using Put = GaldeDex.DataObjects.Json.Put;
 
 namespace GaldeDex.Tests
 {
     /// <summary>
-    /// The activity base and the import: requests and reference data read from workbooks the tests
-    /// write, through ImportService as the start registers it.
+    /// The import on a competition and activities the program makes (a new document, activities
+    /// written by SQLiteDBExtensions.CreateActivity), through the activities' commands and
+    /// ImportService as the start registers it; the workbooks are the test's, with today's dates.
     /// </summary>
+    [Collection("Settings")]
     public class ActivityBaseImportTests : IDisposable
     {
-        const ulong Kerugi = 0x10001, Matsogi = 0x10002, Hyeong = 0x10003;
+        const ulong Kerugi = 0x10001, Matsogi = 0x10002, Hyeong = 0x10003, TeamKerugi = 0x10006;
+        static readonly DateTime Today = DateTime.Today;
         readonly string _folder = Path.Combine(Path.GetTempPath(), "GaldeDexTests", Guid.NewGuid().ToString());
+        readonly DocumentViewModel _document;
         readonly SQLiteDB _db;
+        readonly OpenDialog _openFile = new OpenDialog();
         readonly IImportService _import;
 
         public ActivityBaseImportTests()
         {
-            ServiceContainer.Default.RegisterService(LogService.ServiceName, new LogService());
-            ServiceContainer.Default.RegisterService(new ActivityService());
+            ServiceContainer.Default.RegisterService(EnvironmentService.ServiceName, new EnvironmentService(new string[0]));
             ServiceContainer.Default.RegisterService(ImportService.ServiceName, new ImportService());
             _import = ServiceContainer.Default.GetService<IImportService>(ImportService.ServiceName);
-            _db = new SQLiteDB(new SQLiteConnectionStringBuilder { DataSource = Path.Combine(_folder, "competition.db"), Pooling = false }.ConnectionString);
-            // the age category 8-9 and one weight category of each sex the activities have
-            _db.Insert("INSERT INTO [agecat] ([agecat_id], [code], [caption], [agefrom], [ageto], [is_date_related]) VALUES (1, '8-9', '8-9 лет', 8, 9, 1)");
-            _db.Insert("INSERT INTO [weight_cat] ([weightcat_id], [caption], [sex_id], [agecat_id]) VALUES ('w1', 'до 30кг', 'MALE', 1)");
+            Directory.CreateDirectory(_folder);
+            _document = Competitions.NewDocument();
+            _db = _document.DB;
+            _db.QuietOpen(out _);
         }
 
         public void Dispose()
@@ -48,21 +57,36 @@ namespace GaldeDex.Tests
             Directory.Delete(_folder, true);
         }
 
-        long AddActivity(ulong type)
+        long Add(ulong type)
         {
             _db.QuietOpen(out _);
-            var id = _db.CreateActivity(1, "activity", type, 1);
-            _db.Query("UPDATE [Activity] SET [agecat_id] = 1 WHERE [id] = ?", id);
-            return id;
+            return _db.CreateActivity(_document.Competition.Id.Value, "activity", type, 1);
         }
+
+        T Open<T>(long id) where T : IActivityDocumentContent => Competitions.Open<T>(_document, id, new Dictionary<string, Dialog>(),
+            ("MessageBoxService", new ActivityBaseTests.Answers()), ("ImportFileDialogService", _openFile));
+
+        /// <summary>
+        /// The file chosen in the activity's import dialog for the command.
+        /// </summary>
+        void Import(ICommand command, string path)
+        {
+            _openFile.Answer = path;
+            command.Execute(null);
+        }
+
+        /// <summary>
+        /// The reference data item the activity adds to its directories.
+        /// </summary>
+        internal static ICommand ReferenceData(ActivityViewModel activity) => activity.Directories.Last().ItemCommand;
 
         long Count(string sql, params object[] values) => Convert.ToInt64(_db.SelectScalar("SELECT COUNT(*) FROM " + sql, values));
 
-        /// <summary>
-        /// A workbook of one sheet whose rows are the given cells, as text.
-        /// </summary>
         string Workbook(string name, params string[][] rows) => Workbook(_folder, name, rows);
 
+        /// <summary>
+        /// A workbook of one sheet whose rows are the given cells, as text; a null leaves its cell out.
+        /// </summary>
         internal static string Workbook(string folder, string name, params string[][] rows)
         {
             var path = Path.Combine(folder, name);
@@ -73,7 +97,8 @@ namespace GaldeDex.Tests
                 {
                     var row = sheet.CreateRow(r);
                     for (int c = 0; c < rows[r].Length; c++)
-                        row.CreateCell(c).SetCellValue(rows[r][c]);
+                        if (rows[r][c] != null)
+                            row.CreateCell(c).SetCellValue(rows[r][c]);
                 }
                 using (var file = File.Create(path))
                     workbook.Write(file);
@@ -81,96 +106,195 @@ namespace GaldeDex.Tests
             return path;
         }
 
+        /// <summary>
+        /// The sparring title's weight categories and the forms' ages 8 to 9, as the activities'
+        /// reference files give them.
+        /// </summary>
+        internal static string KerugiDisciplines(string folder) => Workbook(folder, "sport_discipline.xlsx", new[] { "Кёруги" }, new[] { "21–24кг, до 28кг, свыше 28кг" }, new[] { "Весовые категории (кг)" });
+
+        string HyeongDisciplines() => Workbook("sport_discipline.xlsx", new[] { "Хёнг" }, new[] { "8-9 лет" }, new[] { "8-9" });
+
         internal static readonly string[] RequestHeader = { "request_num", "request_date", "lastname", "firstname", "middlename", "birthdate", "sex_id", "category_code",
-            "agecat", "agecat_id", "agefrom", "ageto", "weightcat", "weight", "hyeong_sport_discipline", "team_num", "team_name", "sport_discipline" };
+            "agecat", "agecat_id", "agefrom", "ageto", "weightcat", "hyeong_sport_discipline", "team_num", "team_name", "sport_discipline" };
 
-        internal static string[] Request(string num, string lastname, string sex, string birthdate) =>
-            new[] { num, "2012-03-01", lastname, "Иван", "Петрович", birthdate, sex, "1", "8-9", "1", "от8", "до9", "до 30кг", "28", "хёнг", "7", "Динамо", "спарринг" };
+        /// <summary>
+        /// A request of today of the age category 8 to 10 of a new competition.
+        /// </summary>
+        internal static string[] Request(string num, string lastname, string sex, DateTime birthdate, string weightcat = "до 28кг", string team = "Динамо") =>
+            new[] { num, Today.ToString("yyyy-MM-dd"), lastname, "Иван", "Петрович", birthdate.ToString("yyyy-MM-dd"), sex, "1", "8-10", "1", "от8", "до10", weightcat, "хёнг", team == "Динамо" ? "7" : "3", team, "спарринг" };
 
-        string Requests(params string[][] requests) =>
-            Workbook("requests.rqe", new[] { new[] { "Заявка" }, new[] { "Хёнг" }, RequestHeader }.Concat(requests).ToArray());
+        internal static string Requests(string folder, string name, params string[][] requests) =>
+            Workbook(folder, name, new[] { new[] { "Заявка" }, new[] { "Кёруги" }, RequestHeader }.Concat(requests).ToArray());
 
-        void ImportHyeongDisciplines(long activity) =>
-            _import.ImportDictionaries(_db, activity, Hyeong, Workbook("sport_discipline.xlsx", new[] { "Хёнг" }, new[] { "8-9 лет" }, new[] { "8-9" }));
+        string Requests(params string[][] requests) => Requests(_folder, Guid.NewGuid().ToString("N") + ".rqe", requests);
 
-        GaldeDex.DataObjects.Model.IActivityModel Activity(long id) => _db.GetActivityModels(1).Single(a => a.Id == id);
+        /// <summary>
+        /// Each team of the activity by name: its sportsmen and how many disciplines it entered.
+        /// </summary>
+        internal static string[] Teams(IEnumerable<ITeamModel> teams) => teams.OrderBy(t => t.Name).Select(t =>
+            t.Name + ": " + string.Join(", ", ((ISportsmanCollection)t).Sportsmans.Select(s => s.Lastname).OrderBy(n => n)) + " / " + ((ITeamDisciplineCollection)t).TeamDisciplines.Count).ToArray();
 
-        [Fact]
-        public void RequestsFromAWorkbookLandAsSportsmenInTheirDisciplines()
+        /// <summary>
+        /// The forms disciplines of an age category follow its weight categories, which the
+        /// sparring title makes.
+        /// </summary>
+        long HyeongWithItsDisciplines()
         {
-            var activity = AddActivity(Hyeong);
-            ImportHyeongDisciplines(activity);
-
-            var imported = _import.ImportRequest(_db, Activity(activity), Requests(
-                Request("1", "Иванов", "MALE", "2003-05-01"),
-                Request("2", "Сидорова", "FEMALE", "2003-06-01")), null, new ImportContext());
-
-            Assert.True(imported);
-            var sportsman = _db.SelectRow("SELECT * FROM [Sportsman] WHERE [lastname] = 'ИВАНОВ'");
-            Assert.Equal("Иван", sportsman["firstname"]);
-            Assert.Equal("ПЕТРОВИЧ", sportsman["surname"]);
-            Assert.Equal(Constants.CountryID, sportsman["country_id"]);
-            // the men's discipline of 2003 was imported, the women's was not: only his request stays
-            var request = _db.SelectRow("SELECT * FROM [sportsman_request]");
-            Assert.Equal(1, Count("[sportsman_request]"));
-            Assert.Equal(sportsman["id"], request["sportsman_id"]);
-            Assert.Equal(activity, request["activity_id"]);
-            Assert.Equal("1", request["request_id"]);
-            Assert.Equal("Динамо", _db.SelectRow("SELECT t.* FROM [Team] t INNER JOIN [sportsman_team] st ON st.[team_id] = t.[id] WHERE st.[sportsman_id] = ?", sportsman["id"])["name"]);
-            Assert.Equal(1, Count("[v_team_by_activity] WHERE [activity_id] = ?", activity));
+            _import.ImportDictionaries(_db, Add(Kerugi), Kerugi, KerugiDisciplines(_folder));
+            var hyeong = Add(Hyeong);
+            _import.ImportDictionaries(_db, hyeong, Hyeong, HyeongDisciplines());
+            return hyeong;
         }
 
+        GaldeDex.DataObjects.Model.IActivityModel Activity(long id) => _db.GetActivityModels(_document.Competition.Id).Single(a => a.Id == id);
+
         [Fact]
-        public void ASparringRequestFindsItsDisciplineThroughItsWeightCategory()
+        public void ReferenceDataMakesEveryWeightCategoryOfTheTitleForEachSexAndTheWinReasons()
         {
-            var activity = AddActivity(Kerugi);
-            _db.Insert("INSERT INTO [weight_cat] ([weightcat_id], [caption], [sex_id], [agecat_id]) VALUES ('w2', 'до 30кг', '53', 1)");
-            _import.ImportDictionaries(_db, activity, Kerugi, Workbook("sport_discipline.xlsx", new[] { "Кёруги" }, new[] { "50кг–до 52кг" }, new[] { "Весовые категории (кг)" }));
-            string[] Weighing(string num, string weight) => Request(num, "Иванов", "53", "2003-05-01").Select((v, i) => i == 12 || i == 13 ? weight : v).ToArray();
+            var kerugi = Open<FightActivityViewModel>(Add(Kerugi));
 
-            // the weight "до 52" gives the category "до 52кг", whose discipline the import made; no category ends in "до 60кг"
-            Assert.True(_import.ImportRequest(_db, Activity(activity), Requests(Weighing("1", "до 52"), Weighing("2", "до 60")), null, new ImportContext()));
+            Import(ReferenceData(kerugi), KerugiDisciplines(_folder));
+            Import(ReferenceData(kerugi), Workbook("win_reason.xlsx", new[] { "Код", "Описание" }, new[] { "PTF", "По очкам" }, new[] { "KO", "Нокаут" }));
 
-            Assert.Equal("1", _db.SelectRow("SELECT * FROM [sportsman_request]")["request_id"]);
-            Assert.Equal(1, Count("[sportsman_request]"));
+            Assert.Equal(new[] { "FEMALE 21–24кг", "FEMALE до 28кг", "FEMALE свыше 28кг", "MALE 21–24кг", "MALE до 28кг", "MALE свыше 28кг" },
+                _db.Select("SELECT [sex_id] || ' ' || [caption] FROM [weight_cat] ORDER BY 1").Rows.Cast<DataRow>().Select(r => r[0]));
+            Assert.Equal(new[] { "0-27kg", "0-27kg", "21-24kg", "21-24kg", "29-0kg", "29-0kg" },
+                _db.Select("SELECT sd.[description] FROM [sport_discipline] sd INNER JOIN [weight_cat] wc ON wc.[weightcat_id] = sd.[weightcat_id] AND wc.[sex_id] = sd.[sex_id] ORDER BY 1").Rows.Cast<DataRow>().Select(r => r[0]));
+            Assert.Equal(new[] { "KO", "PTF" }, _db.Select("SELECT [code] FROM [win_reason] ORDER BY [code]").Rows.Cast<DataRow>().Select(r => r[0]));
         }
 
+        /// <summary>
+        /// Children aged 8 to 10 today in two clubs; the forms have disciplines for ages 8 and 9, and
+        /// the fourth child's weight category is not in the sparring title: nobody takes him.
+        /// </summary>
+        [Fact]
+        public void ARequestFileLandsInEachActivityWithOneTeamPerTeamNameTheirEntriesAndTheListsRefreshed()
+        {
+            var kerugi = Open<FightActivityViewModel>(Add(Kerugi));
+            var team = Open<FightTeamActivityViewModel>(Add(TeamKerugi));
+            var hyeong = Open<AttemptActivityViewModel>(Add(Hyeong));
+            Import(ReferenceData(kerugi), KerugiDisciplines(_folder));
+            Import(ReferenceData(hyeong), HyeongDisciplines());
+            var file = Requests(
+                Request("1", "Иванов", "MALE", Today.AddYears(-8)),
+                Request("2", "Петров", "MALE", Today.AddYears(-10)),
+                Request("3", "Сидорова", "FEMALE", Today.AddYears(-9), "21–24кг", "Спартак"),
+                Request("4", "Кузнецов", "MALE", Today.AddYears(-10), "до 60кг"));
+
+            foreach (var activity in new ActivityViewModel[] { kerugi, team, hyeong })
+                Import(activity.ImportFileCommand, file);
+
+            Assert.Equal(new[] { "Динамо: ИВАНОВ, ПЕТРОВ / 1", "Спартак: СИДОРОВА / 1" }, Teams(kerugi.Teams));
+            Assert.Equal(new[] { "Динамо: ИВАНОВ, ПЕТРОВ / 1", "Спартак: СИДОРОВА / 1" }, Teams(team.Teams));
+            Assert.Equal(new[] { "Динамо: ИВАНОВ / 1", "Спартак: СИДОРОВА / 1" }, Teams(hyeong.Teams));
+            Assert.Equal(new[] { "0-27kg", "21-24kg" }, kerugi.SportDisciplineItems.Select(d => d.Name).OrderBy(n => n));
+            Assert.Equal(3, Count("[Sportsman]"));
+            Assert.Equal(3, Count("[ImportHistory] WHERE [file] = ?", Path.GetFileName(file)));
+        }
+
+        /// <summary>
+        /// The second row is a team event: its sportsman is written, his request is not. The third
+        /// has no middle name, which leaves its cell out of the row.
+        /// </summary>
         [Fact]
         public void MatsogiRequestsLandAsSportsmenWithTheirFightSides()
         {
-            var activity = AddActivity(Matsogi);
+            var matsogi = Open<FightActivityViewModel>(Add(Matsogi));
             var header = RequestHeader.Concat(new[] { "sportsman_uuid", "event_code", "athlete_names", "competition_id", "competition_url", "match_number", "forms", "starting_number", "mark1", "mark2", "points" }).ToArray();
-            string[] Row(string num, string lastname, string eventCode) => Request(num, lastname, "MALE", "2003-05-01")
-                .Concat(new[] { "u" + num, eventCode, lastname, "5", "http://site/5", "A1", "Хёнг", num, "x", "", "7,5" }).ToArray();
+            string[] Row(string num, string lastname, string eventCode, string middlename = "Петрович") => Request(num, lastname, "MALE", Today.AddYears(-9))
+                .Select((v, i) => i == 4 ? middlename : v).Concat(new[] { "u" + num, eventCode, lastname + " Иван", "5", "http://site/5", "A1", "Хёнг", num, "x", "", "7,5" }).ToArray();
 
-            // the second row is a team event: its sportsman is written, his request is not
-            Assert.True(_import.ImportRequest(_db, Activity(activity), Workbook("matsogi.rqe", new[] { "Заявка" }, new[] { "Мацоги" }, header,
-                Row("1", "Иванов", "M1"), Row("2", "Петров", "T1 T2")), null, new ImportContext()));
+            Import(matsogi.ImportFileCommand, Workbook("matsogi.rqe", new[] { "Заявка" }, new[] { "Мацоги" }, header,
+                Row("1", "Иванов", "M1"), Row("2", "Петров", "T1 T2"), Row("3", "Сидоров", "M2", null)));
 
-            Assert.Equal(new[] { "ИВАНОВ", "ПЕТРОВ" }, _db.Select("SELECT [lastname] FROM [Sportsman] ORDER BY [lastname]").Rows.Cast<DataRow>().Select(r => r[0]));
-            Assert.Equal(_db.SelectScalar("SELECT [id] FROM [Sportsman] WHERE [lastname] = 'ИВАНОВ'"), _db.SelectRow("SELECT * FROM [sportsman_request]")["sportsman_id"]);
-            Assert.Equal(1, Count("[sportsman_request]"));
-            var side = _db.SelectRow("SELECT o.*, f.[tour] FROM [opposition] o INNER JOIN [Fight] f ON f.[id] = o.[fight_id]");
+            Assert.Equal(new[] { "ИВАНОВ", "ПЕТРОВ", "СИДОРОВ" }, _db.Select("SELECT [lastname] FROM [Sportsman] ORDER BY [lastname]").Rows.Cast<DataRow>().Select(r => r[0]));
+            Assert.Equal(new[] { "1", "3" }, _db.Select("SELECT [request_id] FROM [sportsman_request] ORDER BY 1").Rows.Cast<DataRow>().Select(r => r[0]));
+            var side = _db.SelectRow("SELECT o.*, f.[tour] FROM [opposition] o INNER JOIN [Fight] f ON f.[id] = o.[fight_id] ORDER BY o.[id]");
             Assert.Equal(new object[] { "Blue", 7.5, "A 1", "Хёнг" }, new[] { side["color"], side["points"], side["tour"], side["category_ext_id"] });
+        }
+
+        [Fact]
+        public void RequestFilesInTheRequestsFolderAreImportedEachWithItsHistory()
+        {
+            var kerugi = Open<FightActivityViewModel>(Add(Kerugi));
+            Import(ReferenceData(kerugi), KerugiDisciplines(_folder));
+            var requestsDir = ServiceContainer.Default.GetService<IEnvironmentService>(EnvironmentService.ServiceName).RequestsDir;
+            Directory.CreateDirectory(requestsDir);
+            var file = Requests(_folder, "requests.rqe", Request("1", "Петров", "MALE", Today.AddYears(-9)));
+            var name = Path.Combine(requestsDir, Guid.NewGuid().ToString("N") + ".rqe");
+            File.Move(file, name);
+            try
+            {
+                kerugi.ImportSiteCommand.Execute(null);
+            }
+            finally
+            {
+                File.Delete(name);
+            }
+
+            Assert.Equal(new[] { "Динамо: ПЕТРОВ / 1" }, Teams(kerugi.Teams));
+            Assert.Equal(kerugi.Activity.Id.ToString(), Convert.ToString(_db.SelectScalar("SELECT [activity_unid] FROM [ImportHistory] WHERE [file] = ?", Path.GetFileName(name))));
+        }
+
+        /// <summary>
+        /// The competition was made from the web service's list: its requests' sportsmen come from
+        /// there (the service's replacement holds the competition put to it).
+        /// </summary>
+        [Fact]
+        public void ACompetitionOfTheWebServiceBringsItsRequestsSportsmenIntoTheActivityOnce()
+        {
+            using (var server = new WebServer(0))
+            {
+                Settings.Default["Host"] = server.Url;
+                var web = new WebService(new SessionService());
+                ServiceContainer.Default.RegisterService(WebService.ServiceName, web);
+                var comp = new Put.CompetitionObject();
+                var club = new TeamModel<TeamAttributeModel, SportsmanAttributeModel> { Num = "7", Name = "Динамо" };
+                club.Sportsmans.Add(new SportsmanModel<SportsmanAttributeModel> { Lastname = "Иванов", Firstname = "Иван", Birthdate = Today.AddYears(-8), Sex = "M" });
+                comp.AssignTeams(new ITeamModel[] { club });
+                _document.Competition.ExtId = web.PutData(comp);
+                var kerugi = Open<FightActivityViewModel>(Add(Kerugi));
+
+                kerugi.ImportSiteCommand.Execute(null);
+                kerugi.ImportSiteCommand.Execute(null);
+
+                Assert.Equal(new[] { "Иванов" }, _db.SelectSportsmanForActivity(kerugi.Activity.Id.Value).Rows.Cast<DataRow>().Select(r => r["lastname"]));
+            }
+        }
+
+        /// <summary>
+        /// The request file's club column has a caption of its own; the template's header row names
+        /// its key.
+        /// </summary>
+        [Fact]
+        public void ARequestTemplateNamesTheKeysOfTheRequestFilesColumns()
+        {
+            var kerugi = Add(Kerugi);
+            _import.ImportDictionaries(_db, kerugi, Kerugi, KerugiDisciplines(_folder));
+            var captions = RequestHeader.Select(h => h == "team_name" ? "Клуб" : h).ToArray();
+            var file = Workbook("requests.rqe", new[] { "Заявка" }, new[] { "Кёруги" }, captions, Request("1", "Иванов", "MALE", Today.AddYears(-8)));
+            var template = Workbook("requests.rqt", new[] { "Заявка" }, new[] { "Кёруги" }, RequestHeader);
+
+            Assert.True(_import.ImportRequest(_db, Activity(kerugi), file, template, new ImportContext()));
+
+            Assert.Equal("Динамо", _db.SelectScalar("SELECT [name] FROM [Team]"));
         }
 
         [Fact]
         public void AWorkbookTheImportRejectsGivesItsErrorAndWritesNothing()
         {
-            var activity = AddActivity(Hyeong);
-            ImportHyeongDisciplines(activity);
-            var model = Activity(activity);
+            var model = Activity(HyeongWithItsDisciplines());
 
             // a needed column missing
             var noDate = Workbook("nodate.rqe", new[] { "Заявка" }, new[] { "Хёнг" }, RequestHeader.Where(h => h != "request_date").ToArray(),
-                Request("1", "Иванов", "MALE", "2003-05-01").Where((v, i) => i != 1).ToArray());
+                Request("1", "Иванов", "MALE", Today.AddYears(-8)).Where((v, i) => i != 1).ToArray());
             var error = Assert.Throws<GaldeDexException>(() => _import.ImportRequest(_db, model, noDate, null, new ImportContext()));
             Assert.IsType<KeyNotFoundException>(error.InnerException);
 
             // a sportsman too old for the age category stops the whole file, rows before him included
             error = Assert.Throws<GaldeDexException>(() => _import.ImportRequest(_db, model, Requests(
-                Request("1", "Иванов", "MALE", "2003-05-01"),
-                Request("2", "Петров", "MALE", "1990-01-01")), null, new ImportContext()));
+                Request("1", "Иванов", "MALE", Today.AddYears(-8)),
+                Request("2", "Петров", "MALE", Today.AddYears(-30))), null, new ImportContext()));
             Assert.IsType<FormatException>(error.InnerException);
             Assert.Equal(0, Count("[Sportsman]"));
             Assert.Equal(0, Count("[sportsman_request]"));
@@ -179,70 +303,38 @@ namespace GaldeDex.Tests
         [Fact]
         public void ASportsmanImportedAgainIsFoundByNameAndBirthDateAndGetsASecondRequest()
         {
-            var activity = AddActivity(Hyeong);
-            ImportHyeongDisciplines(activity);
+            var model = Activity(HyeongWithItsDisciplines());
 
-            _import.ImportRequest(_db, Activity(activity), Requests(Request("1", "Иванов", "MALE", "2003-05-01")), null, new ImportContext());
-            _import.ImportRequest(_db, Activity(activity), Requests(Request("2", "иванов", "MALE", "2003-05-01")), null, new ImportContext());
+            _import.ImportRequest(_db, model, Requests(Request("1", "Иванов", "MALE", Today.AddYears(-8))), null, new ImportContext());
+            _import.ImportRequest(_db, model, Requests(Request("2", "иванов", "MALE", Today.AddYears(-8))), null, new ImportContext());
 
             Assert.Equal(1, Count("[Sportsman]"));
             Assert.Equal(2, Count("[sportsman_request] WHERE [sportsman_id] = ?", _db.SelectScalar("SELECT [id] FROM [Sportsman]")));
         }
 
+        /// <summary>
+        /// Ages 8 to 10 of the requests: from the 8th birthday to the day before the 11th.
+        /// </summary>
         [Fact]
         public void TheAgeWindowEndsTheDayBeforeTheBirthdayAfterTheUpperAge()
         {
-            var activity = AddActivity(Hyeong);
-            ImportHyeongDisciplines(activity);
-            string[] On(string date, string num) => Request(num, "Иванов", "MALE", "2003-05-01").Select((v, i) => i == 1 ? date : v).ToArray();
+            var model = Activity(HyeongWithItsDisciplines());
+            var birthdate = Today.AddYears(-9);
+            string[] On(DateTime date, string num) => Request(num, "Иванов", "MALE", birthdate).Select((v, i) => i == 1 ? date.ToString("yyyy-MM-dd") : v).ToArray();
 
-            // born 2003-05-01, ages 8 to 9: from 2011-05-01 to 2013-04-30
-            Assert.True(_import.ImportRequest(_db, Activity(activity), Requests(On("2011-05-01", "1"), On("2013-04-30", "2")), null, new ImportContext()));
-            var error = Assert.Throws<GaldeDexException>(() => _import.ImportRequest(_db, Activity(activity), Requests(On("2013-05-01", "3")), null, new ImportContext()));
+            Assert.True(_import.ImportRequest(_db, model, Requests(On(birthdate.AddYears(8), "1"), On(birthdate.AddYears(11).AddDays(-1), "2")), null, new ImportContext()));
+            var error = Assert.Throws<GaldeDexException>(() => _import.ImportRequest(_db, model, Requests(On(birthdate.AddYears(11), "3")), null, new ImportContext()));
             Assert.IsType<FormatException>(error.InnerException);
-            Assert.Throws<GaldeDexException>(() => _import.ImportRequest(_db, Activity(activity), Requests(On("2011-04-30", "4")), null, new ImportContext()));
+            Assert.Throws<GaldeDexException>(() => _import.ImportRequest(_db, model, Requests(On(birthdate.AddYears(8).AddDays(-1), "4")), null, new ImportContext()));
             Assert.Equal(2, Count("[sportsman_request]"));
         }
 
         [Fact]
         public void AnActivityKindWithoutAnImportIsRefused()
         {
-            var activity = AddActivity(0x10005);
+            var model = Activity(Add(0x10004));
 
-            Assert.Throws<ArgumentOutOfRangeException>(() => _import.ImportRequest(_db, Activity(activity), Requests(Request("1", "Иванов", "MALE", "2003-05-01")), null, new ImportContext()));
-        }
-
-        [Fact]
-        public void ACompetitionFromTheSiteBringsItsRequestsSportsmenIntoTheActivityOnce()
-        {
-            var activity = AddActivity(Kerugi);
-            var comp = new Get.CompetitionObject
-            {
-                Requests = new List<Get.RequestObject>
-                {
-                    new Get.RequestObject { Sportsmans = new List<Get.SportsmanObject> { new Get.SportsmanObject { Id = 11, Lastname = "Иванов", Firstname = "Иван" } } },
-                    new Get.RequestObject { Sportsmans = new List<Get.SportsmanObject> { new Get.SportsmanObject { Id = 12, Lastname = "Петров", Firstname = "Пётр" } } }
-                }
-            };
-
-            Assert.True(_import.ImportSite(_db, Activity(activity), comp, new List<long?> { activity }, new ImportContext()));
-            Assert.False(_import.ImportSite(_db, Activity(activity), comp, new List<long?> { activity }, new ImportContext()));
-            Assert.False(_import.ImportSite(_db, Activity(activity), comp, new List<long?> { activity + 1 }, new ImportContext()));
-
-            Assert.Equal(new[] { "Иванов", "Петров" }, _db.SelectSportsmanForActivity(activity).Rows.Cast<DataRow>().Select(r => r["lastname"]).OrderBy(n => n));
-        }
-
-        [Fact]
-        public void ReferenceDataFromFilesGivesDisciplinesWeightCategoriesAndWinReasons()
-        {
-            var activity = AddActivity(Kerugi);
-
-            _import.ImportDictionaries(_db, activity, Kerugi, Workbook("sport_discipline.xlsx", new[] { "Кёруги" }, new[] { "50кг–52кг" }, new[] { "Весовые категории (кг)" }));
-            _import.ImportDictionaries(_db, activity, Kerugi, Workbook("win_reason.xlsx", new[] { "Код", "Описание" }, new[] { "PTF", "По очкам" }, new[] { "KO", "Нокаут" }));
-
-            Assert.Equal(new[] { "50кг", "52кг" }, _db.Select("SELECT [caption] FROM [weight_cat] WHERE [weightcat_id] <> 'w1' ORDER BY [caption]").Rows.Cast<DataRow>().Select(r => r[0]));
-            Assert.Equal(2, Count("[sport_discipline] sd INNER JOIN [weight_cat] wc ON wc.[weightcat_id] = sd.[weightcat_id] WHERE sd.[agecat_id] = 1"));
-            Assert.Equal(new[] { "KO", "PTF" }, _db.Select("SELECT [code] FROM [win_reason] ORDER BY [code]").Rows.Cast<DataRow>().Select(r => r[0]));
+            Assert.Throws<ArgumentOutOfRangeException>(() => _import.ImportRequest(_db, model, Requests(Request("1", "Иванов", "MALE", Today.AddYears(-8))), null, new ImportContext()));
         }
     }
 
@@ -253,7 +345,7 @@ namespace GaldeDex.Tests
     [Collection("Settings")]
     public class ActivityBaseTests : IDisposable
     {
-        class Answers : IMessageBoxService
+        internal class Answers : IMessageBoxService
         {
             // No to the mat plan question, yes to every confirmation
             public MessageResult Show(string text, string caption, MessageButton button, MessageIcon icon, MessageResult defaultResult) =>
@@ -277,7 +369,6 @@ namespace GaldeDex.Tests
             _db = _document.DB;
             _db.QuietOpen(out _);
             _activityId = _db.CreateActivity(_document.Competition.Id.Value, "Кёруги", Kerugi, 1);
-            _db.Query("UPDATE [Activity] SET [agecat_id] = 1 WHERE [id] = ?", _activityId);
             _db.Insert("INSERT INTO [WinReason] ([activity_id], [name], [is_default]) VALUES (?, 'по очкам', 1)", _activityId);
         }
 
@@ -293,19 +384,6 @@ namespace GaldeDex.Tests
         /// </summary>
         FightActivityViewModel Open() => Competitions.Open<FightActivityViewModel>(_document, _activityId,
             new Dictionary<string, Dialog> { ["AgeDirectoryDialogService"] = _ages }, ("MessageBoxService", new Answers()), ("ImportFileDialogService", _openFile));
-
-        /// <summary>
-        /// The kerugi disciplines of ages 8 to 9 read from their file, and a request of that
-        /// sportsman weighed into the 52 kg category.
-        /// </summary>
-        string[] WeighedRequest(string lastname)
-        {
-            _db.Insert("INSERT INTO [agecat] ([agecat_id], [agefrom], [ageto], [is_date_related]) VALUES (1, 8, 9, 1)");
-            _db.Insert("INSERT INTO [weight_cat] ([weightcat_id], [caption], [sex_id], [agecat_id]) VALUES ('w2', 'до 30кг', '53', 1)");
-            ServiceContainer.Default.GetService<IImportService>(ImportService.ServiceName).ImportDictionaries(_db, _activityId, Kerugi,
-                ActivityBaseImportTests.Workbook(_folder, "sport_discipline.xlsx", new[] { "Кёруги" }, new[] { "50кг–до 52кг" }, new[] { "Весовые категории (кг)" }));
-            return ActivityBaseImportTests.Request("1", lastname, "53", "2003-05-01").Select((v, i) => i == 12 || i == 13 ? "до 52" : v).ToArray();
-        }
 
         [Fact]
         public void AgesAreAddedAndChangedInTheDirectoryDialog()
@@ -353,46 +431,18 @@ namespace GaldeDex.Tests
             Assert.Equal(new[] { "по очкам" }, activity.WinReasonItems.Select(w => w.Name));
         }
 
-        [Fact]
-        public void RequestsImportedFromAFileLandInTheActivityWithTheirHistory()
-        {
-            var request = WeighedRequest("Иванов");
-            var activity = Open();
-            _openFile.Answer = ActivityBaseImportTests.Workbook(_folder, "requests.rqe", new[] { "Заявка" }, new[] { "Кёруги" }, ActivityBaseImportTests.RequestHeader, request);
-
-            activity.ImportFileCommand.Execute(null);
-
-            Assert.Equal(_activityId, _db.SelectRow("SELECT * FROM [sportsman_request]")["activity_id"]);
-            Assert.Equal("ИВАНОВ", _db.SelectScalar("SELECT [lastname] FROM [Sportsman]"));
-            Assert.Equal("requests.rqe", _db.SelectScalar("SELECT [file] FROM [ImportHistory]"));
-        }
-
-        [Fact]
-        public void RequestFilesInTheRequestsFolderAreImportedEachWithItsHistory()
-        {
-            var request = WeighedRequest("Петров");
-            var activity = Open();
-            var requestsDir = ServiceContainer.Default.GetService<IEnvironmentService>(EnvironmentService.ServiceName).RequestsDir;
-            var name = Guid.NewGuid().ToString("N") + ".rqe";
-            Directory.CreateDirectory(requestsDir);
-            File.Move(ActivityBaseImportTests.Workbook(_folder, name, new[] { "Заявка" }, new[] { "Кёруги" }, ActivityBaseImportTests.RequestHeader, request), Path.Combine(requestsDir, name));
-            try
-            {
-                activity.ImportSiteCommand.Execute(null);
-            }
-            finally
-            {
-                File.Delete(Path.Combine(requestsDir, name));
-            }
-
-            Assert.Equal("ПЕТРОВ", _db.SelectScalar("SELECT [lastname] FROM [Sportsman]"));
-            Assert.Equal(_activityId.ToString(), Convert.ToString(_db.SelectScalar("SELECT [activity_unid] FROM [ImportHistory] WHERE [file] = ?", name)));
-        }
-
+        /// <summary>
+        /// The activity's teams as its requests brought them, with their names and athletes.
+        /// </summary>
         [Fact]
         public void TheDataForTheSiteIsWrittenToTheRequestsFolder()
         {
             var activity = Open();
+            _openFile.Answer = ActivityBaseImportTests.KerugiDisciplines(_folder);
+            ActivityBaseImportTests.ReferenceData(activity).Execute(null);
+            _openFile.Answer = ActivityBaseImportTests.Requests(_folder, "requests.rqe", ActivityBaseImportTests.Request("1", "Иванов", "MALE", DateTime.Today.AddYears(-8)),
+                ActivityBaseImportTests.Request("2", "Петров", "MALE", DateTime.Today.AddYears(-9)), ActivityBaseImportTests.Request("3", "Сидорова", "FEMALE", DateTime.Today.AddYears(-9), team: "Спартак"));
+            activity.ImportFileCommand.Execute(null);
             var file = Path.Combine(ServiceContainer.Default.GetService<IEnvironmentService>(EnvironmentService.ServiceName).RequestsDir, _activityId + ".rqw");
             if (File.Exists(file))
                 File.Delete(file);
@@ -402,6 +452,8 @@ namespace GaldeDex.Tests
             var data = Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(file));
             File.Delete(file);
             Assert.Equal(new[] { Convert.ToInt64(_db.SelectScalar("SELECT [id] FROM [WinReason] WHERE [activity_id] = ?", _activityId)) }, data["winReason"].Select(t => (long)t));
+            Assert.Equal(new[] { "7 Динамо: ИВАНОВ, ПЕТРОВ", "3 Спартак: СИДОРОВА" },
+                data["teams"].Select(t => t["num"] + " " + t["name"] + ": " + string.Join(", ", t["athletes"].Select(a => (string)a["lastname"]))));
         }
 
         [Fact]

@@ -100,10 +100,10 @@ namespace GaldeDex.Activities.Generic.Model
         {
             const string selectSportsmanSQL = "select id from sportsman where extid = @ext_id;";
             const string insertSportsmanRequestSQL = "insert into sportsman_request (ext_id, activity_id, request_id, sportsman_id, file_path) values (@ext_id, @activity_id, @request_id, @sportsman_id, @file_path) ;";
-            const string insertTeamSQL = "insert into team (extid, name) values (@ext_id, @name);";
+            const string insertTeamSQL = "insert into team (num, name) values (@ext_id, @name);";
             const string insertTeamActivitySQL = "insert into team_activity (ext_id, activity_id, team_id, shortName, name, information, file_path, request_id, discipline_id, age_group_id, sport_grade_id) values (null, @activity_id, @team_id, @shortName, @name, null, @file_path, @request_id, @discipline_id, @age_group_id, @sport_grade_id);";
             const string insertSportsmanTeamSQL = "insert into sportsman_team (ext_id, team_id, sportsman_id) values (null, @team_id, @sportsman_id);";
-            const string insertSportsmanSQL = "insert into sportsman (extid, firstname, lastname, surname, birthdate, country_id) values (@ext_id, @name, @lastname, @patronymic, @birthday, @country_id);";
+            const string insertSportsmanSQL = "insert into sportsman (extid, firstname, lastname, surname, birthdate, country_id, sex_id) values (@ext_id, @name, @lastname, @patronymic, @birthday, @country_id, @sex_id);";
 
             // All commands share one connection and one transaction, so every row of a file is
             // written together or not at all.
@@ -234,6 +234,23 @@ namespace GaldeDex.Activities.Generic.Model
                 importedRows++;
             }
         }
+        /// <summary>
+        /// The team enters the activity's discipline of that sport discipline (the discipline's
+        /// extid), which its first entry makes from the sport discipline.
+        /// </summary>
+        protected static void ImportTeamDiscipline(SQLiteDB db, long activity_id, long team_id, long sport_discipline_id)
+        {
+            int importedRows = 0, affected = 0;
+            db.Query("INSERT INTO [Discipline] ([extid], [activity_id], [sex_id], [valuefrom], [valueto], [name]) SELECT [sport_discipline_id], ?, [sex_id], [min_weight], [max_weight], [description] FROM [sport_discipline] " +
+                "WHERE [sport_discipline_id] = ? AND NOT EXISTS (SELECT * FROM [Discipline] WHERE [activity_id] = ? AND [extid] = ?)", activity_id, sport_discipline_id, activity_id, sport_discipline_id);
+            using (var select = db.CreateCommand("SELECT td.[id] FROM [TeamDiscipline] td INNER JOIN [Discipline] d ON d.[id] = td.[discipline_id] WHERE td.[team_id] = @team_id AND d.[activity_id] = @activity_id AND d.[extid] = @sport_discipline_ext_id",
+                new SQLiteParameter("@team_id"), new SQLiteParameter("@activity_id", activity_id), new SQLiteParameter("@sport_discipline_ext_id")))
+            using (var insert = db.CreateCommand("INSERT INTO [TeamDiscipline] ([team_id], [discipline_id]) VALUES (@team_id, @discipline_id)",
+                new SQLiteParameter("@team_id"), new SQLiteParameter("@discipline_id"), new SQLiteParameter("@sport_discipline_ext_id")))
+                ImportTeamDiscipline(db, db.Select("SELECT [id], CAST([extid] AS INTEGER) AS [ext_id] FROM [Discipline] WHERE [activity_id] = ?", activity_id),
+                    ref importedRows, ref affected, select, insert, team_id, sport_discipline_id);
+        }
+
         /// <summary>
         /// Dictionary.Add throws on a duplicate name, including names that differ only in case.
         /// </summary>

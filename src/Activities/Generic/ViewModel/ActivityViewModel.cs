@@ -456,7 +456,7 @@ namespace GaldeDex.Activities.Generic.ViewModel
 														};
 														Info($"{Resources.Import} {file.Name} {Resources.Done}!");
 														InsertRow(db, "ImportHistory", action);
-														RefreshAll();
+														Refresh();
 													},
 													it2 =>
 													{
@@ -498,7 +498,7 @@ namespace GaldeDex.Activities.Generic.ViewModel
 
 											Activity.ResetModified();
 
-                                        RefreshAll();
+                                        Refresh();
 									},
 									it =>
 									{
@@ -539,6 +539,9 @@ namespace GaldeDex.Activities.Generic.ViewModel
 				{
 					var importService = GetService<IImportService>("ImportService");
 					var activity = Activity;
+					// A competition made from the web service's list brings the requests it has there.
+					if (Document.Competition.ExtId != null)
+						WebService.GetData(Document.Competition.ExtId.Value, comp => importService.ImportSite(Document.DB, activity, comp, new List<long?> { activity.Id }, context));
 						foreach (var filePath in files)
 						{
 							unid = Convert.ToString(activity.ExtId ?? activity.Id);
@@ -560,7 +563,7 @@ namespace GaldeDex.Activities.Generic.ViewModel
 						}
 						// A full refresh runs once, from inside the work rather than from the empty
 						// success callback.
-						RefreshAll();
+						Refresh();
 				},
 				() =>
 				{

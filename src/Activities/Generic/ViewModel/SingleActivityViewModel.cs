@@ -412,6 +412,9 @@ namespace GaldeDex.Activities.Generic.ViewModel
             args.AnimationStoryboardName = "View_OnLoad";
 
             InitializeDirectories();
+            // The reference data of the activity's kind is read from a file named after the table
+            // it fills, e.g. "sport_discipline.xlsx".
+            Directories?.Add(new MenuItemModel { Header = Resources.ImportInitialData, ItemCommand = new DelegateCommand(ImportDictionaries) });
             InitializeTools();
 
             // Refresh runs under lock_object, the same lock RefreshInternal takes, so a refresh
@@ -420,6 +423,14 @@ namespace GaldeDex.Activities.Generic.ViewModel
             {
                 Refresh();
             }
+        }
+
+        private void ImportDictionaries()
+        {
+            ImportFileDialogService.Filter = string.Empty;
+            ImportFileDialogService.Title = Resources.ImportInitialData;
+            if (ImportFileDialogService.ShowDialog())
+                GetService<IImportService>(ImportService.ServiceName).ImportDictionaries(Document.DB, Activity.Id.Value, Activity.Type, ImportFileDialogService.GetFullFileName());
         }
 
         public override void OnDestroy()

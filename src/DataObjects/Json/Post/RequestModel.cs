@@ -43,11 +43,11 @@ namespace GaldeDex.DataObjects.Json.Post
 
             /// <summary>
             /// The values of a new sportsman row in the order the import's insert takes them:
-            /// external id (none), first name, last name, middle name, birth date, country.
+            /// external id (none), first name, last name, middle name, birth date, country, sex.
             /// </summary>
             public object[] ToCommandParameters()
             {
-                return new object[] { null, firstname, lastname, middlename, birthdate, country_id };
+                return new object[] { null, firstname, lastname, middlename, birthdate, country_id, sex_id };
             }
         }
     }

@@ -430,15 +430,15 @@ namespace GaldeDex.Activities.Fight.Model.Import
       return team_name;
     }
     /// <summary>
-    /// Teams are matched on both number and name. A new team (its number kept as its external id)
-    /// also gets a team_activity row that puts it in the activity.
+    /// Teams of the activity are matched on both number and name. A new team also gets a
+    /// team_activity row that puts it in the activity.
     /// </summary>
     protected long InsertToTeam(SQLiteDB db, long activity_id, string team_num, string team_name,
     SQLiteCommand insertTeamCommand, SQLiteCommand insertTeamActivityCommand)
     {
       long team_id;
 
-      object obj = db.SelectScalar("SELECT id FROM team WHERE num =? AND name =?", team_num, team_name);
+      object obj = db.SelectScalar("SELECT t.id FROM team t INNER JOIN team_activity ta ON ta.team_id = t.id WHERE ta.activity_id =? AND t.num =? AND t.name =?", activity_id, team_num, team_name);
       if (obj == null)
       {
         db.Insert(insertTeamCommand, team_num, team_name);
@@ -466,7 +466,8 @@ namespace GaldeDex.Activities.Fight.Model.Import
     }
     /// <summary>
     /// Parameters are bound by position and must follow the placeholder order of
-    /// selectSportsmanCommand. The method throws if any of the listed keys is missing.
+    /// selectSportsmanCommand. The method throws if a listed key other than the weights (which
+    /// forms have not) is missing.
     /// </summary>
     protected bool IsSportsmanExist(SQLiteDB db, long activity_id, SQLiteCommand selectSportsmanCommand, Dictionary<string, string> resolvedFields, out long sportsman_id)
     {
@@ -477,8 +478,8 @@ namespace GaldeDex.Activities.Fight.Model.Import
                 Convert.ToDateTime(resolvedFields["birthdate"]),
                 resolvedFields["agecat"],
                 resolvedFields["sex_id"],                
-                resolvedFields["weightcat"],
-                resolvedFields["weight"],
+                resolvedFields.GetValueOrDefault("weightcat"),
+                resolvedFields.GetValueOrDefault("weight"),
                 activity_id);
 
       if (true == obj.Read() && obj.HasRows)

@@ -89,10 +89,9 @@ namespace GaldeDex.Activities.Fight.Model.Import
         var date = Convert.ToDateTime(cur_resolved["request_date"]);
         var birthdate = Convert.ToDateTime(cur_resolved["birthdate"]);
         var agecat_id = Convert.ToInt64(cur_resolved["agecat_id"]);
-        // The age bound is read from the character at index 2 of the resolved value as a single
-        // digit.
-        var agefrom = (int)char.GetNumericValue(cur_resolved["agefrom"][2]);
-        var ageto = (int)char.GetNumericValue(cur_resolved["ageto"][2]);
+        // The age bound is read from index 2 of the resolved value, after its "от"/"до".
+        var agefrom = int.Parse(cur_resolved["agefrom"].Substring(2));
+        var ageto = int.Parse(cur_resolved["ageto"].Substring(2));
         
         if (false == IsDateAccepted(date, birthdate, agefrom, ageto, is_date_related))
         {
@@ -115,14 +114,6 @@ namespace GaldeDex.Activities.Fight.Model.Import
         
         var sport_discipline = cur_resolved["hyeong_sport_discipline"];
 
-        long sportsman_id;
-        // The sportsman is created before the discipline check, so a row skipped for a missing
-        // discipline can still leave a new sportsman behind.
-        bool findSportsman = IsSportsmanExist(db, activity_id, selectSportsmanCommand, cur_resolved, out sportsman_id);
-        
-        if (true != findSportsman)
-          sportsman_id = InsertToSportsman(db, insertSportsmanCommand, cur_resolved, requestModel);
-
         // The sex code's first letter, with "W" added for FEMALE, such as "Спортивные дисциплины -
         // FW/F2008". This must match the codes written by ImportSportDisciplines.
         var sport_disciplineCode = "Спортивные дисциплины - " + sex_id[0] + (sex_id == "FEMALE" ?  "W" : string.Empty) + "/" + queryFilter;
@@ -130,6 +121,12 @@ namespace GaldeDex.Activities.Fight.Model.Import
 
         if (0 == sport_disciplineRow.Length)
           continue;
+
+        long sportsman_id;
+        bool findSportsman = IsSportsmanExist(db, activity_id, selectSportsmanCommand, cur_resolved, out sportsman_id);
+        
+        if (true != findSportsman)
+          sportsman_id = InsertToSportsman(db, insertSportsmanCommand, cur_resolved, requestModel);
 
         cur_resolved["sport_discipline"] = sport_discipline;
 
@@ -144,6 +141,7 @@ namespace GaldeDex.Activities.Fight.Model.Import
         var team_id = InsertToTeam(db, activity_id, team_num, team_name, insertTeamCommand, insertTeamActivityCommand);
 
         InsertToSportsmanTeam(db, insertSportsmanTeamCommand, sportsman_id, team_id);
+        ImportTeamDiscipline(db, activity_id, team_id, Convert.ToInt64(sport_disciplineRow[0]["sport_discipline_id"]));
 
         exportedRowCount++;
       }
@@ -191,8 +189,8 @@ namespace GaldeDex.Activities.Fight.Model.Import
           else
             start = true;
 
-          // The code year is 2011 minus the age offset, so age 8 gives "F2003".
-          var age_from = 2011 - y;
+          // The code year is this year minus the age offset, so age 8 in 2011 gives "F2003".
+          var age_from = DateTime.Today.Year - y;
           if (start)
           {
             foreach (var cur in weightcat_ids.Rows.Cast<DataRow>().Where(r => Convert.ToString(r["sex_id"]) == sex_id))

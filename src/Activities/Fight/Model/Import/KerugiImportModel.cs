@@ -79,8 +79,8 @@ namespace GaldeDex.Activities.Fight.Model.Import
         var date = Convert.ToDateTime(cur_resolved["request_date"]);
         var birthdate = Convert.ToDateTime(cur_resolved["birthdate"]);
         var agecat_id = Convert.ToInt64(cur_resolved["agecat_id"]);
-        var agefrom = (int)char.GetNumericValue(cur_resolved["agefrom"][2]);
-        var ageto = (int)char.GetNumericValue(cur_resolved["ageto"][2]);
+        var agefrom = int.Parse(cur_resolved["agefrom"].Substring(2));
+        var ageto = int.Parse(cur_resolved["ageto"].Substring(2));
         if (false == IsDateAccepted(date, birthdate, agefrom, ageto, is_date_related))
         {
           logService.WarnFormat(ImportLogMessage, string.Format(
@@ -97,8 +97,8 @@ namespace GaldeDex.Activities.Fight.Model.Import
         // A "+" in the age category means a combined entry, and the row must then also fit the
         // second category's range.
         var second_agecat_id = resolved["agecat"].Contains("+") ? Convert.ToInt64(cur_resolved["second_agecat_id"]) : 0;
-        var second_agefrom = second_agecat_id == 0 ? 0 : (int)char.GetNumericValue(cur_resolved["second_agefrom"][2]);
-        var second_ageto = second_agecat_id == 0 ? 0 : (int)char.GetNumericValue(cur_resolved["second_ageto"][2]);
+        var second_agefrom = second_agecat_id == 0 ? 0 : int.Parse(cur_resolved["second_agefrom"].Substring(2));
+        var second_ageto = second_agecat_id == 0 ? 0 : int.Parse(cur_resolved["second_ageto"].Substring(2));
         if (second_agecat_id != 0 && false == IsDateAccepted(date, birthdate, second_agefrom, second_ageto, is_date_related))
         {
           logService.WarnFormat(ImportLogMessage, string.Format(
@@ -154,6 +154,7 @@ namespace GaldeDex.Activities.Fight.Model.Import
         var team_name = cur_resolved.FirstOrDefault(kv => kv.Key.StartsWith("team_name")).Value;
         var team_id = InsertToTeam(db, activity_id, team_num, team_name, insertTeamCommand, insertTeamActivityCommand);
         InsertToSportsmanTeam(db, insertSportsmanTeamCommand, sportsman_id, team_id);
+        ImportTeamDiscipline(db, activity_id, team_id, Convert.ToInt64(sport_disciplineRow["sport_discipline_id"]));
         
         exportedRowCount++;
       }
@@ -165,8 +166,9 @@ namespace GaldeDex.Activities.Fight.Model.Import
     }
 
     /// <summary>
-    /// Builds weight categories and disciplines from the title description's comma-separated weight
-    /// list. Any exception is swallowed, so a malformed title imports nothing without a message.
+    /// Builds a weight category of each sex of the age category, and its discipline, from each
+    /// piece of the title description's comma-separated weight list, e.g. "до 24кг". Any exception
+    /// is swallowed, so a malformed title imports nothing without a message.
     /// </summary>
     protected override void ImportSportDisciplines(SQLiteDB db, DataTable dt, long agecat_id, SQLiteCommand commandSportDisciplineInsert)
     {
@@ -177,33 +179,8 @@ namespace GaldeDex.Activities.Fight.Model.Import
           ((string)dt.Select("code IN ('Спортивные дисциплины', 'Весовые категории (кг)', 'В/к детей', 'В/к девушки')")
           .First()["description"])
           .Split(',')
-          .Select(p =>
-            {
-              if(true == p.Contains('–'))
-              {
-                return p.Split('–');
-              }
-              if(true == p.Contains("до") || p.Contains("свыше") || true == p.Contains('-'))
-              {
-                var map = new DataTable();
-                map.Columns.Add("masks");
-                map.Columns.Add("weight");
-
-                var splits = p.Split(' ', '-');
-                var ch = splits[0].Contains('–') ? '–' : '-';
-                var wght = Convert.ToInt32(new Regex(@"\d{1,}").Match(splits[splits.Length - 1]).Value) - (ch == '–' ? 1 : 0);
-                // An odd bound is rounded up to an even one. With an en dash the bound is first
-                // lowered by one.
-                map.Rows.Add((splits.Length == 2) ? splits[1] : splits[0], (wght % 2 == 0) ? wght : wght + 1);
-                return ((string)map
-                  .Select("", "weight ASC").First()[0])
-                  .Split(ch);
-              }
-              else
-              {
-                return p.Split('-');
-              }
-            });
+          .Where(p => p.Trim().Length > 0)
+          .Select(p => new[] { p.Trim() });
         #endregion
         #region foreach ( var title_part in title_sex_id_mask ) 
         foreach (var title_part in title_sex_id_mask)
@@ -211,118 +188,35 @@ namespace GaldeDex.Activities.Fight.Model.Import
           if (IsCancellationPending)
             break;
 
-          int from = 0;
-          int to = 0;
-
-          // Parts with fewer than two pieces describe no range and are skipped.
-          if (title_part.Count() <= 1)
-            continue;
-
-          var cancel = false;
-
-          title_part.FirstOrDefault
-          (
-            curr =>
-            {
-              if (IsCancellationPending)
-                return cancel = true;
-
-              int curr_to;
-              int.TryParse(curr, out curr_to);
-
-              title_part.FirstOrDefault
-              (
-                prev =>
-                {
-                  if (IsCancellationPending)
-                    return cancel = true;
-
-                  int prev_from;
-                  int.TryParse(prev, out prev_from);
-
-                  // from and to are kept only when two parsed numbers differ by at most 2.
-                  if (Math.Max(prev_from, curr_to) > Math.Min(prev_from, curr_to) + 2)
-                    return true;
-
-                  from = prev_from;
-                  to = curr_to;
-
-                  return false;
-                }
-              );
-
-              if (true == cancel)
-                return true;
-
-              return false;
-            }
-          );
-
-          if (true == cancel)
-            continue;
-
-          System.Diagnostics.Trace.TraceInformation("{0} from={1} to={2}", title_part, from, to);
-
           var sex_ids = db.Select("SELECT DISTINCT sex_id FROM weight_cat WHERE agecat_id =?", agecat_id);
-          // A wide range is still processed when there are no sex ids, but the enumerator then
-          // yields nothing.
-          if (Math.Max(to, from) - Math.Min(to, from) <= 2 && 0 == sex_ids.Rows.Count)
+          // An age category without weight categories yet takes the two sexes the requests name.
+          if (0 == sex_ids.Rows.Count)
           {
-            System.Diagnostics.Debug.WriteLine("There are no sex categories selected: [title_part={0}]/[to={1}]/[from={2}]", title_part, to, from);
-            continue;
+            sex_ids.Rows.Add("MALE");
+            sex_ids.Rows.Add("FEMALE");
           }
 
-          var sex_ids_enumerator = sex_ids.Rows.GetEnumerator();
           for (var i = 0; i < title_part.Count(); i++)
           {
             if (IsCancellationPending)
               break;
 
-            // The sex ids are cycled, one per title piece, and wrap around when exhausted.
-            if (sex_ids_enumerator.MoveNext() == false)
-            {
-              sex_ids_enumerator.Reset();
-              if (sex_ids_enumerator.MoveNext() == false)
-                continue;
-            }
-
-            if (IsCancellationPending)
-              break;
-
-            var sex_id = Convert.ToString(((DataRow)sex_ids_enumerator.Current)[0]);
-            if (string.IsNullOrEmpty(sex_id))
-            {
-              System.Diagnostics.Debug.WriteLine("Ahtungga! Current sex_id is null!");
-              continue;
-            }
-            
-            var range = Enumerable.Range(Math.Min(from, to), 1 + Math.Max(from > to ? from : to, to > from ? to : from) - Math.Min(from < to ? from : to, to < from ? to : from));
-            var start = false;
-
-            foreach (var y in range)
+            // Each weight category of the title is made for every sex.
+            foreach (DataRow sexRow in sex_ids.Rows)
             {
               if (IsCancellationPending)
                 break;
 
-              if (false == start && Math.Min(from, to) > y)
-                continue;
-              
-              start = true;
-
-              var age_from = 2011 - y;
-              // For female rows only even code years are written.
-              if ("F" == sex_id[0].ToString() && 0 != age_from % 2)
-                continue;
+              var sex_id = Convert.ToString(sexRow[0]);
 
               if (db.ProviderName == Constants.SQLiteProviderName)
               {
                 var weightcat_id = db.SelectScalar("SELECT wc.weightcat_id FROM weight_cat wc WHERE wc.sex_id =? AND wc.agecat_id =? AND wc.caption LIKE ?", sex_id, agecat_id, "%" + title_part.ElementAt(i) + "%");
+                var min_weight = 0;
+                var max_weight = 0;
                 if (null == weightcat_id)
                 {
-                  var min_weight = 0;
-                  var max_weight = 0;
-
-                  var title = title_part.FirstOrDefault(p => p.Contains("кг"));
+                  var title = title_part.ElementAt(i);
                   if (title.Contains("свыше"))
                     min_weight = Convert.ToInt32(new Regex(@"\d{1,3}").Match(title).Value) + 1;
                   else
@@ -353,10 +247,16 @@ namespace GaldeDex.Activities.Fight.Model.Import
                   // to N+1 and "до N" sets max to N-1. The other bound stays 0.
                   db.Insert("INSERT INTO weight_cat (weightcat_id, code, caption, year_desc, min_weight, max_weight, sex_id, comment, agecat_id, status, is_changeable) " +
                     "VALUES(?,?,?,?,?,?,?,?,?,?,?)",
-                    weightcat_id = Guid.NewGuid().ToString(), "code None", title_part.ElementAt(i), string.Concat(2016 - y), min_weight.ToString(), max_weight.ToString(), sex_id, "comment None", agecat_id, "ИСПОЛЬЗУЕТСЯ", "Y");
+                    weightcat_id = Guid.NewGuid().ToString(), "code None", title_part.ElementAt(i), null, min_weight.ToString(), max_weight.ToString(), sex_id, "comment None", agecat_id, "ИСПОЛЬЗУЕТСЯ", "Y");
+                }
+                else
+                {
+                  // A weight category already made gives its bounds.
+                  min_weight = Convert.ToInt32(db.SelectScalar("SELECT min_weight FROM weight_cat WHERE weightcat_id =?", weightcat_id));
+                  max_weight = Convert.ToInt32(db.SelectScalar("SELECT max_weight FROM weight_cat WHERE weightcat_id =?", weightcat_id));
                 }
 
-                db.Insert(commandSportDisciplineInsert, string.Concat(age_from), string.Format("{0}-{1}kg", from, to), "0.000", "0.000", "0", "0", sex_id, null, "ИСПОЛЬЗУЕТСЯ", "Y", agecat_id, weightcat_id);
+                db.Insert(commandSportDisciplineInsert, title_part.ElementAt(i), string.Format("{0}-{1}kg", min_weight, max_weight), "0.000", "0.000", min_weight, max_weight, sex_id, null, "ИСПОЛЬЗУЕТСЯ", "Y", agecat_id, weightcat_id);
               }
             }
           }

@@ -182,9 +182,9 @@ namespace GaldeDex.Activities.Fight.Model.Import
 
                     try
                     {
-                        gender = FindGender(sheet.GetRow(i - 1).Cells[headerTemplates[GetKeyForHeaderTemplates(GenderNames)]].ToString());
+                        gender = FindGender(sheet.GetRow(i - 1).GetCell(headerTemplates[GetKeyForHeaderTemplates(GenderNames)], MissingCellPolicy.CREATE_NULL_AS_BLANK).ToString());
 
-                        sportsmanUuid = sheet.GetRow(i - 1).Cells[headerTemplates[GetKeyForHeaderTemplates(SportsmanUuids)]].ToString();
+                        sportsmanUuid = sheet.GetRow(i - 1).GetCell(headerTemplates[GetKeyForHeaderTemplates(SportsmanUuids)], MissingCellPolicy.CREATE_NULL_AS_BLANK).ToString();
 
                         // The sportsman is imported before the team-event check, so rows for team
                         // events still write sportsman records.
@@ -193,9 +193,9 @@ namespace GaldeDex.Activities.Fight.Model.Import
 
                         // A row counts as a team event when its event code holds more than one
                         // space-separated word.
-                        teamEventRow = sheet.GetRow(i - 1).Cells[headerTemplates[GetKeyForHeaderTemplates(EventCodes)]].ToString().Split(' ').Length > 1;
+                        teamEventRow = sheet.GetRow(i - 1).GetCell(headerTemplates[GetKeyForHeaderTemplates(EventCodes)], MissingCellPolicy.CREATE_NULL_AS_BLANK).ToString().Split(' ').Length > 1;
 
-                        athledenames = sheet.GetRow(i - 1).Cells[headerTemplates[GetKeyForHeaderTemplates(AthledeNames)]].ToString();
+                        athledenames = sheet.GetRow(i - 1).GetCell(headerTemplates[GetKeyForHeaderTemplates(AthledeNames)], MissingCellPolicy.CREATE_NULL_AS_BLANK).ToString();
 
                         if (teamEventRow) continue;
 
@@ -211,10 +211,10 @@ namespace GaldeDex.Activities.Fight.Model.Import
                         // The competition link is written only when the sheet has a competition id
                         // column and the cell parses as an integer; otherwise the row carries on
                         // without it.
-                        if (headerTemplates.Keys.Contains(GetKeyForHeaderTemplates(CompetitionIds)) && int.TryParse(sheet.GetRow(i - 1).Cells[headerTemplates[GetKeyForHeaderTemplates(CompetitionIds)]].ToString(), out int competitionId))
+                        if (headerTemplates.Keys.Contains(GetKeyForHeaderTemplates(CompetitionIds)) && int.TryParse(sheet.GetRow(i - 1).GetCell(headerTemplates[GetKeyForHeaderTemplates(CompetitionIds)], MissingCellPolicy.CREATE_NULL_AS_BLANK).ToString(), out int competitionId))
                         {
                             insertCompetitionCommand.Parameters["competition_id"].Value = competitionId;
-                            insertCompetitionCommand.Parameters["competition_ext_url"].Value = sheet.GetRow(i - 1).Cells[headerTemplates["competition_url"]].ToString();
+                            insertCompetitionCommand.Parameters["competition_ext_url"].Value = sheet.GetRow(i - 1).GetCell(headerTemplates["competition_url"], MissingCellPolicy.CREATE_NULL_AS_BLANK).ToString();
                             insertCompetitionCommand.Parameters["competition_ext_tags"].Value = $"<sportsmenGet id=\"{sportsman.Id}\" sportsman_uuid=\"{sportsmanUuid}\" sportsman_ext_id=\"0\" />";
 
                             insertCompetitionCommand.ExecuteNonQuery();
@@ -271,18 +271,18 @@ namespace GaldeDex.Activities.Fight.Model.Import
                             // Each character of the match number is mapped through
                             // dictionaryMatchNames when present and kept as is otherwise, then
                             // joined with spaces, so "A1" becomes "x 1" if 'A' maps to "x".
-                            string matchnumber = sheet.GetRow(i - 1).Cells[headerTemplates[GetKeyForHeaderTemplates(Matchnumbers)]].ToString(),
+                            string matchnumber = sheet.GetRow(i - 1).GetCell(headerTemplates[GetKeyForHeaderTemplates(Matchnumbers)], MissingCellPolicy.CREATE_NULL_AS_BLANK).ToString(),
                                    matchnumberconverted = string.Join(" ", matchnumber.ToArray().Select(p => dictionaryMatchNames.ContainsKey(p) ? dictionaryMatchNames[p] : p.ToString()));
 
-                            forms = sheet.GetRow(i - 1).Cells[headerTemplates[GetKeyForHeaderTemplates(Forms)]].ToString();
+                            forms = sheet.GetRow(i - 1).GetCell(headerTemplates[GetKeyForHeaderTemplates(Forms)], MissingCellPolicy.CREATE_NULL_AS_BLANK).ToString();
 
                             insertFightCommand.Parameters["tour"].Value = $"{matchnumberconverted}";
 
                             // The tag is the starting number parsed as an integer, with
                             // ";exhibition" appended for exhibition fights; a non-numeric starting
                             // number throws and fails the whole row.
-                            if (fightType == (int)FightType.Exhibition) insertFightCommand.Parameters["tag"].Value = $"{Convert.ToInt32(sheet.GetRow(i - 1).Cells[headerTemplates["starting_number"]].ToString())};exhibition";
-                            else insertFightCommand.Parameters["tag"].Value = $"{Convert.ToInt32(sheet.GetRow(i - 1).Cells[headerTemplates["starting_number"]].ToString())}";
+                            if (fightType == (int)FightType.Exhibition) insertFightCommand.Parameters["tag"].Value = $"{Convert.ToInt32(sheet.GetRow(i - 1).GetCell(headerTemplates["starting_number"], MissingCellPolicy.CREATE_NULL_AS_BLANK).ToString())};exhibition";
+                            else insertFightCommand.Parameters["tag"].Value = $"{Convert.ToInt32(sheet.GetRow(i - 1).GetCell(headerTemplates["starting_number"], MissingCellPolicy.CREATE_NULL_AS_BLANK).ToString())}";
 
                             insertFightCommand.ExecuteNonQuery();
 
@@ -293,17 +293,17 @@ namespace GaldeDex.Activities.Fight.Model.Import
                             // An opposition is written only when its mark cell is non-empty; Mark1
                             // gives the blue side and Mark2 the red side of the same fight and
                             // participant.
-                            if (!string.Equals((sheet.GetRow(i - 1).Cells[headerTemplates[GetKeyForHeaderTemplates(Mark1)]]).ToString(), string.Empty))
+                            if (!string.Equals((sheet.GetRow(i - 1).GetCell(headerTemplates[GetKeyForHeaderTemplates(Mark1)], MissingCellPolicy.CREATE_NULL_AS_BLANK)).ToString(), string.Empty))
                             {
                                 insertOppositionCommand.Parameters["fight_id"].Value = fightId;
                                 insertOppositionCommand.Parameters["participant_id"].Value = participantId;
                                 insertOppositionCommand.Parameters["category_ext_id"].Value = forms;
                                 insertOppositionCommand.Parameters["color"].Value = GaldeDex.DataObjects.Model.ColorType.Blue.ToString();
-                                insertOppositionCommand.Parameters["points"].Value = sheet.GetRow(i - 1).Cells[headerTemplates["points"]].ToString().Trim().Replace(",", ".");
+                                insertOppositionCommand.Parameters["points"].Value = sheet.GetRow(i - 1).GetCell(headerTemplates["points"], MissingCellPolicy.CREATE_NULL_AS_BLANK).ToString().Trim().Replace(",", ".");
                                 // The stored points use a dot as decimal separator, while the tag
                                 // copy ends with a comma, so "7,5" is stored as "7.5" and tagged
                                 // as "7,5".
-                                var points = sheet.GetRow(i - 1).Cells[headerTemplates["points"]].ToString().Trim().Replace(",", ".").Replace('.', ',');
+                                var points = sheet.GetRow(i - 1).GetCell(headerTemplates["points"], MissingCellPolicy.CREATE_NULL_AS_BLANK).ToString().Trim().Replace(",", ".").Replace('.', ',');
                                 insertOppositionCommand.Parameters["tag"].Value = $"{comonas};{points};red=1;blue=1;{cscore};{fpoints};cForms";
                                 insertOppositionCommand.ExecuteNonQuery();
                             }
@@ -312,14 +312,14 @@ namespace GaldeDex.Activities.Fight.Model.Import
 
                             #region ForMark2
 
-                            if (!string.Equals((sheet.GetRow(i - 1).Cells[headerTemplates[GetKeyForHeaderTemplates(Mark2)]]).ToString(), string.Empty))
+                            if (!string.Equals((sheet.GetRow(i - 1).GetCell(headerTemplates[GetKeyForHeaderTemplates(Mark2)], MissingCellPolicy.CREATE_NULL_AS_BLANK)).ToString(), string.Empty))
                             {
                                 insertOppositionCommand.Parameters["fight_id"].Value = fightId;
                                 insertOppositionCommand.Parameters["participant_id"].Value = participantId;
                                 insertOppositionCommand.Parameters["category_ext_id"].Value = forms;
                                 insertOppositionCommand.Parameters["color"].Value = GaldeDex.DataObjects.Model.ColorType.Red.ToString();
-                                insertOppositionCommand.Parameters["points"].Value = sheet.GetRow(i - 1).Cells[headerTemplates["points"]].ToString().Trim().Replace(",", ".");
-                                var points = sheet.GetRow(i - 1).Cells[headerTemplates["points"]].ToString().Trim().Replace(",", ".").Replace('.', ',');
+                                insertOppositionCommand.Parameters["points"].Value = sheet.GetRow(i - 1).GetCell(headerTemplates["points"], MissingCellPolicy.CREATE_NULL_AS_BLANK).ToString().Trim().Replace(",", ".");
+                                var points = sheet.GetRow(i - 1).GetCell(headerTemplates["points"], MissingCellPolicy.CREATE_NULL_AS_BLANK).ToString().Trim().Replace(",", ".").Replace('.', ',');
                                 insertOppositionCommand.Parameters["tag"].Value = $"{comonas};{points};red=1;blue=1;{cscore};{fpoints};BPat";
                                 insertOppositionCommand.ExecuteNonQuery();
                             }
