@@ -362,25 +362,46 @@ namespace GaldeDex.Data
         }
 
         /// <summary>
+        /// The owner's value of one attribute of the table; null when it has none or the metadata
+        /// does not describe the attribute.
+        /// </summary>
+        internal object GetAttribute(string tableName, long owner, string attributeName) {
+            object value = null;
+            this.WithAttribute(tableName, owner, attributeName, attribute => value = attribute.GetValue());
+            return value == DBNull.Value ? null : value;
+        }
+
+        internal void SetAttribute(string tableName, long owner, string attributeName, object value) {
+            this.WithAttribute(tableName, owner, attributeName, attribute => attribute.SetValue(value));
+        }
+
+        /// <summary>
         /// Each [DataField] of the model that the metadata describes in the table, as its
-        /// DBAttribute for the owner, with the property's type; the connection stays open
-        /// for them and is left as it was. A null model has none.
+        /// DBAttribute for the owner, with the property's type. A null model has none.
         /// </summary>
         private void ForEachAttribute(string tableName, long owner, IDataTransferObject model, Action<DBAttribute, Type> action) {
             if(model == null)
                 return;
+            foreach(var f in DataFields(model.GetType()))
+                this.WithAttribute(tableName, owner, f.Column, attribute => action(attribute, Nullable.GetUnderlyingType(f.Property.PropertyType) ?? f.Property.PropertyType));
+        }
+
+        /// <summary>
+        /// The attribute of the table as its DBAttribute for the owner, when the metadata describes
+        /// it; the connection stays open for it and is left as it was.
+        /// </summary>
+        private void WithAttribute(string tableName, long owner, string attributeName, Action<DBAttribute> action) {
             ConnectionState state;
             this.QuietOpen(out state);
             try {
                 if(this._tablesMetadata.ContainsKey(tableName) == false)
                     this.RefreshMetadata();
-                foreach(var f in DataFields(model.GetType()))
-                    using(var attribute = this.CreateDBAttribute(tableName, f.Column)) {
-                        if(attribute == null)
-                            continue;
-                        attribute.SetOwner(owner);
-                        action(attribute, Nullable.GetUnderlyingType(f.Property.PropertyType) ?? f.Property.PropertyType);
-                    }
+                using(var attribute = this.CreateDBAttribute(tableName, attributeName)) {
+                    if(attribute == null)
+                        return;
+                    attribute.SetOwner(owner);
+                    action(attribute);
+                }
             }
             finally {
                 this.QuietClose(state);
@@ -687,6 +708,17 @@ namespace GaldeDex.Data
         }
 
         /// <summary>
+        /// Writes a team read from the database back to its row.
+        /// </summary>
+        internal void UpdateTeam(ITeamModel model) {
+            UpdateOrInsert("Team", model, model.Id.Value);
+        }
+
+        internal void UpdateSportsman(ISportsmanModel model) {
+            UpdateOrInsert("Sportsman", model, model.Id.Value);
+        }
+
+        /// <summary>
         /// Writes every [DataField] of the model but the id to its row: a new row when id is null.
         /// Returns the row's id.
         /// </summary>
@@ -719,7 +751,13 @@ namespace GaldeDex.Data
         internal List<ITeamModel<TEAMATTR, SPATTR>> GetTeamModels<TEAMATTR, SPATTR>(long activity_id)
             where TEAMATTR : class, IAttributeModel<TEAMATTR>, new()
             where SPATTR : class, IAttributeModel<SPATTR>, new() {
-            return ReadModels<TeamModel<TEAMATTR, SPATTR>, ITeamModel<TEAMATTR, SPATTR>>(this.SelectTeamForActivity(activity_id));
+            var teams = ReadModels<TeamModel<TEAMATTR, SPATTR>, ITeamModel<TEAMATTR, SPATTR>>(this.SelectTeamForActivity(activity_id));
+            // Each team takes its sportsmen as the import links them (sportsman_team), in that order.
+            var rows = this.Select("SELECT s.*, st.[team_id] FROM [Sportsman] s INNER JOIN [sportsman_team] st ON st.[sportsman_id] = s.[id] WHERE st.[team_id] IN (SELECT [team_id] FROM [team_activity] WHERE [activity_id] = @activity_id) ORDER BY st.[sportsman_team_id]", new SQLiteParameter("@activity_id", activity_id));
+            var sportsmen = ReadModels<SportsmanModel<SPATTR>, ISportsmanModel<SPATTR>>(rows);
+            for(var i = 0; i < sportsmen.Count; i++)
+                teams.Where(t => t.Id == Convert.ToInt64(rows.Rows[i]["team_id"])).ToList().ForEach(t => { t.Sportsmans.Add(sportsmen[i]); t.ResetModified(); });
+            return teams;
         }
 
         internal List<IAgeModel> GetAgeModels(long activity_id) {

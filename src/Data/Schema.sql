@@ -62,3 +62,6 @@ INSERT INTO [_INFO_ATTRIBUTE] ([attr_table], [attr_name], [attr_type], [attr_des
 INSERT INTO [_INFO_ATTRIBUTE] ([attr_table], [attr_name], [attr_type], [attr_desc], [attr_flags], [attr_owner])
     SELECT 'CompetitionAttribute', [column1], 'INTEGER', [column1], 0, 'CompetitionAttribute' FROM (VALUES ('courts'), ('days'), ('fight_break'), ('invert_colors'), ('numbering_type'),
     ('round_break'), ('rounds'), ('round_duration'), ('show_tech_qualif'), ('thirdplace'), ('attempt_count'));
+-- the title of the activity's discipline header (ActivityViewModel.SportDisciplineTitle)
+INSERT INTO [_INFO_ATTRIBUTE] ([attr_table], [attr_name], [attr_type], [attr_desc], [attr_flags], [attr_owner])
+    VALUES ('CompetitionAttribute', 'discipline_title', 'TEXT', 'discipline_title', 0, 'CompetitionAttribute');

@@ -416,11 +416,13 @@ namespace GaldeDex.Model
         /// <summary>Kind of an entry that runs one report.</summary>
         internal const string SingleReportTypeName = "SingleReport";
 
-        /// <summary>Report groupings: the kind of data a report is run with.</summary>
+        /// <summary>Report groupings: the kind of data a report is run with. The fight activities
+        /// group their reports as personal (PC) or team (TN) fights; any other grouping (the
+        /// attempt activities' location) runs on the sportsmen.</summary>
         internal static class MenuItemGrouping
         {
-            internal const string Fights = "Fights";
-            internal const string Teams = "Teams";
+            internal const string Fights = "PC";
+            internal const string Teams = "TN";
             internal const string Sportsmen = "Sportsmen";
         }
 

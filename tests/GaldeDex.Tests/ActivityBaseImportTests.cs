@@ -405,14 +405,15 @@ namespace GaldeDex.Tests
         }
 
         [Fact]
-        public void TheDisciplineHeaderTakesTheEnteredTitleAndEscapeRestoresTheDefault()
+        public void TheDisciplineHeaderTakesTheEnteredTitleKeptWithTheActivityAndEscapeRestoresTheDefault()
         {
             var activity = Open();
             var defaultTitle = activity.SportDisciplineTitle;
 
             Assert.False(activity.HeaderEnterCommand.CanExecute(""));
             activity.HeaderEnterCommand.Execute("Весовые категории");
-            Assert.Equal("Весовые категории", activity.SportDisciplineTitle);
+            activity.Save();
+            Assert.Equal("Весовые категории", Open().SportDisciplineTitle);
             activity.HeaderEscapeCommand.Execute(null);
             Assert.Equal(defaultTitle, activity.SportDisciplineTitle);
         }

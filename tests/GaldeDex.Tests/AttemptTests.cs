@@ -8,7 +8,6 @@ using GaldeDex.Activities.Attempt.Model;
 using GaldeDex.Activities.Attempt.ViewModel;
 using GaldeDex.Activities.ViewModel;
 using GaldeDex.Data;
-using GaldeDex.DataObjects.Logic;
 using GaldeDex.DataObjects.Model;
 using GaldeDex.Helpers;
 using GaldeDex.Model;
@@ -24,6 +23,19 @@ namespace GaldeDex.Tests
     /// </summary>
     public class AttemptTests : IDisposable
     {
+        class MessageBox : IMessageBoxService
+        {
+            public int Shown;
+
+            public MessageResult Show(string messageBoxText, string caption, MessageButton button, MessageIcon icon, MessageResult defaultResult)
+            {
+                Shown++;
+                return MessageResult.OK;
+            }
+        }
+
+        readonly MessageBox _messageBox = new MessageBox();
+        readonly Dialog _errors = new Dialog();
         readonly string _file = Path.Combine(Path.GetTempPath(), "GaldeDexTests", Guid.NewGuid().ToString(), "competition.db");
         readonly SQLiteDB _db;
         const long ActivityId = 1;
@@ -53,7 +65,9 @@ namespace GaldeDex.Tests
 
         /// <summary>
         /// The test's competition as a competition file, opened as its document opens an activity:
-        /// ActivityService makes the hyeong activity, the document is its parent, and it refreshes.
+        /// the document reads its competition, ActivityService makes the hyeong activity, the
+        /// document is its parent, its view's errors dialog and message box are the test's, and it
+        /// refreshes.
         /// </summary>
         AttemptActivityViewModel Open()
         {
@@ -67,8 +81,11 @@ namespace GaldeDex.Tests
             var documentFile = new DocumentFileModel(zip);
             var document = new DocumentViewModel { DocumentFile = documentFile };
             documentFile.Initialize();
+            document.Competition = document.DB.GetCompetitionModel();
             var activity = (AttemptActivityViewModel)new ActivityService().CreateActivityViewModel(document.DB.GetActivityModels(1).Single());
             ((ISupportParentViewModel)activity).ParentViewModel = document;
+            ((ISupportServices)activity).ServiceContainer.RegisterService("errorsDialog", _errors);
+            ((ISupportServices)activity).ServiceContainer.RegisterService("MessageBoxService", _messageBox);
             activity.RefreshCommand.Execute(null);
             return activity;
         }
@@ -95,22 +112,25 @@ namespace GaldeDex.Tests
         }
 
         [Fact]
-        public void ClearedLotsAreWrittenEmptyAndTheCheckThenReportsThem()
+        public void ClearedLotsAreWrittenEmptyAndTheCheckListsTheirDisciplineWhosePickIsMadeActive()
         {
             var activity = Open();
             var sortition = (SortitionViewModel)activity.SortitionViewModel;
+            var paired = activity.SportDisciplineItems.Single(d => d.Id == 2);
             sortition.SortAllCommand.Execute(null);
 
+            sortition.ClickSportDisciplineCommand.Execute(paired);
             sortition.ClearSortitionCommand.Execute(null);
-            activity.RefreshCommand.Execute(null);
+            sortition.ClickSportDisciplineCommand.Execute(activity.SportDisciplineItems.Single(d => d.Id == 1));
             sortition.CheckSortitionCommand.Execute(null);
 
-            var discipline = sortition.ActiveSportDisciplineItem;
-            Assert.Equal(1, discipline.Id);
-            Assert.All(sortition.TeamDisciplines.Where(td => td.DisciplineId == 1), td => Assert.Null(td.Lot));
-            Assert.Equal(new int?[] { 1, 2 }, sortition.TeamDisciplines.Where(td => td.DisciplineId == 2).Select(td => td.Lot).OrderBy(l => l));
-            Assert.Equal(100, discipline.Error);
-            Assert.Contains("4", LotValidator.Validate(sortition.TeamDisciplines, discipline));
+            Assert.All(activity.Document.DB.GetTeamDisciplineModels(ActivityId).Where(td => td.DisciplineId == 2), td => Assert.Null(td.Lot));
+            Assert.Equal(100, paired.Error);
+            var errors = (ErrorsViewModel)_errors.Shown;
+            Assert.Equal(new[] { "Парный" }, errors.Options.Select(o => o.Title));
+            errors.SelectedOption = errors.Options.Single();
+            errors.SelectCommand.Execute(null);
+            Assert.Same(paired, sortition.ActiveSportDisciplineItem);
         }
 
         [Fact]
@@ -127,6 +147,7 @@ namespace GaldeDex.Tests
 
             Assert.Equal(new[] { 8.5, 0 }, activity.Attempts.OrderBy(a => a.Num).Select(a => a.Points));
             Assert.Equal(8.5, Convert.ToDouble(activity.Document.DB.SelectScalar("SELECT [points] FROM [Attempt] WHERE [num] = 1")));
+            Assert.Equal(new[] { true, false }, activity.Attempts.OrderBy(a => a.Num).Select(a => a.IsDone));
         }
 
         [Fact]
@@ -144,32 +165,41 @@ namespace GaldeDex.Tests
         }
 
         [Fact]
-        public void CheckReportsRepeatedLotsAndClearsTheFlagOfAGoodDraw()
+        public void RepeatedLotsFailTheCheckAndTheDrawLeavesOutAnInactiveTeamAndClearsTheFlags()
         {
-            var discipline = Discipline(2);
-            Assert.Contains("7", LotValidator.Validate(Load(), discipline));
-            Assert.Equal(100, discipline.Error);
+            _db.Query("UPDATE [TeamDiscipline] SET [lot] = 1 WHERE [discipline_id] = 2");
+            _db.Query("UPDATE [TeamDiscipline] SET [lot] = 9 WHERE [team_id] = 1");
+            _db.Query("UPDATE [Team] SET [is_active] = 0 WHERE [id] = 1");
+            var activity = Open();
+            var sortition = (SortitionViewModel)activity.SortitionViewModel;
 
-            var all = Load().ToArray();
-            LotService.Sort(all, all.Where(td => td.DisciplineId == 2).ToArray());
-            Assert.Null(LotValidator.Validate(all, discipline));
-            Assert.Equal(0, discipline.Error);
+            // the first discipline misses lots, the second repeats one
+            sortition.CheckSortitionCommand.Execute(null);
+            Assert.Equal(new[] { "Личный", "Парный" }, ((ErrorsViewModel)_errors.Shown).Options.Select(o => o.Title));
+
+            sortition.SortAllCommand.Execute(null);
+            _errors.Shown = null;
+            sortition.CheckSortitionCommand.Execute(null);
+
+            Assert.Null(_errors.Shown);
+            Assert.Equal(1, _messageBox.Shown);
+            Assert.All(activity.SportDisciplineItems, d => Assert.Equal(0, d.Error));
+            var saved = activity.Document.DB.GetTeamDisciplineModels(ActivityId);
+            Assert.Null(saved.Single(td => td.TeamId == 1).Lot);
+            Assert.Equal(new int?[] { 1, 2, 3 }, saved.Where(td => td.DisciplineId == 1 && td.TeamId != 1).Select(td => td.Lot).OrderBy(l => l));
         }
 
         [Fact]
-        public void InactiveTeamLosesItsLotAndIsLeftOutOfTheCheck()
+        public void WithALocationTheActivityKeepsTheTeamsWhoseFirstSportsmanIsFromIt()
         {
-            var all = Load().Where(td => td.DisciplineId == 1).ToArray();
-            all[0].TeamModel = new TeamModel { IsActive = false };
-            all[0].Lot = 9;
-            foreach (var td in all.Skip(1))
-                td.TeamModel = new TeamModel { IsActive = true };
+            _db.Query("UPDATE [Competition] SET [location] = 'Тверь'");
+            _db.Insert("INSERT INTO [Sportsman] ([id], [surname], [location]) VALUES (1, 'Иванов', 'Тверь'), (2, 'Петров', 'Москва')");
+            _db.Insert("INSERT INTO [sportsman_team] ([team_id], [sportsman_id]) VALUES (1, 1), (2, 2)");
 
-            LotService.Sort(all, all);
+            var activity = Open();
 
-            Assert.Null(all[0].Lot);
-            Assert.Equal(new int?[] { 1, 2, 3 }, all.Skip(1).Select(td => td.Lot).OrderBy(l => l));
-            Assert.Null(LotValidator.Validate(all, Discipline(1)));
+            Assert.Equal("Иванов", activity.Teams.Single().Sportsmans.Single().Surname);
+            Assert.Equal(new long?[] { 1 }, activity.Teams.Select(t => t.Id));
         }
 
         [Fact]

@@ -157,6 +157,8 @@ namespace GaldeDex.Tests
             var results = new ResultsViewModel();
             ((ISupportParentViewModel)results).ParentViewModel = activity;
             results.Refresh();
+            results.Refresh();
+            Assert.Equal(3, results.SportDisciplineItems.Count);
 
             Assert.Equal(new long?[] { _id + 10, _id + 9 }, results.Results.Where(r => r.Discipline.Id == _id + 2).Select(r => r.TeamModel.Id));
 
@@ -166,7 +168,7 @@ namespace GaldeDex.Tests
         }
 
         [Fact]
-        public void EditedTeamIsWrittenBackOnApply()
+        public void TeamEditedInItsDialogIsInTheDatabaseAfterSave()
         {
             var activity = Open();
             var original = activity.Teams.Single(t => t.Id == _id + 1);
@@ -175,8 +177,9 @@ namespace GaldeDex.Tests
             _dialogs["editTeamDialog"].OnShow = viewModel => ((EditTeamViewModel)viewModel).ApplyCommand.Execute(null);
 
             Assert.True(activity.EditTeam(edited, ref original, false));
+            activity.Save();
 
-            Assert.Equal("Тигры", activity.Teams.Single(t => t.Id == _id + 1).Name);
+            Assert.Equal("Тигры", _db.SelectScalar("SELECT [name] FROM [Team] WHERE [id] = ?", _id + 1));
         }
 
         [Fact]

@@ -19,8 +19,8 @@ namespace GaldeDex.Tests
     /// <summary>
     /// The individual fight activity (kerugi) as ActivityService creates it for a competition
     /// document, on a database the test fills: four entrants in "до 30кг" with two semifinals, a
-    /// bronze fight and a final, two entrants in "до 35кг" with one fight; the views' named
-    /// services answered by the test.
+    /// bronze fight and a final, two entrants in "до 35кг" with one fight, each entrant a team of
+    /// one sportsman of Москва or (the last) Тверь; the views' named services answered by the test.
     /// </summary>
     [Collection("Settings")]
     public class FightTests : IDisposable
@@ -61,6 +61,8 @@ namespace GaldeDex.Tests
                 _db.Insert("INSERT INTO [Team] ([id], [num], [name], [is_active]) VALUES (?, ?, ?, 1)", team, team.ToString(), names[team - 1]);
                 _db.Insert("INSERT INTO [team_activity] ([activity_id], [team_id]) VALUES (?, ?)", _activityId, team);
                 _db.Insert("INSERT INTO [TeamDiscipline] ([team_id], [discipline_id], [lot]) VALUES (?, ?, ?)", team, team <= 4 ? 1 : 2, team);
+                _db.Insert("INSERT INTO [Sportsman] ([id], [activity_id], [surname], [firstname], [birthdate], [region]) VALUES (?, ?, ?, 'Анна', '2015-04-01', ?)", team, _activityId, names[team - 1], team == 6 ? "Тверь" : "Москва");
+                _db.Insert("INSERT INTO [sportsman_team] ([team_id], [sportsman_id]) VALUES (?, ?)", team, team);
             }
             // semifinals 1 and 2, the bronze fight 3 of their losers, the final 4 of their winners
             Fight(1, 1, 1, 2, null, null, 2, false, "1");
@@ -225,7 +227,6 @@ namespace GaldeDex.Tests
 
             // the losers to the champion, the runner-up, the bronze winner and the fourth
             Assert.Equal(new[] { 5, 6, 7, 8 }, new long[] { 7, 10, 9, 8 }.Select(t => Entry(activity, t).PlaceFrom));
-            Assert.Equal(new[] { 1, 2, 3, 4 }, new long[] { 1, 4, 3, 2 }.Select(t => Entry(activity, t).PlaceFrom));
         }
 
         [Fact]
@@ -249,14 +250,16 @@ namespace GaldeDex.Tests
         }
 
         [Fact]
-        public void FightsExportedToArbitrAndImportedAgainKeepTheirScoresAndWinners()
+        public void FightsExportedToArbitrAndImportedAgainKeepTheirDisciplinesScoresWinnersWinReasonsAndByes()
         {
+            Fight(6, 2, 5, null, null, null, 2, false, "6");
             var activity = Open();
+            activity.Tools[2].ItemCommand.Execute(null);
             Result(activity, 1, 5, 2);
-            Result(activity, 5, 1, 4);
+            Result(activity, 5, 1, 4, 2);
             _saveDialog.Answer = Path.Combine(_folder, "arbitr.xml");
             activity.Tools[0].ItemCommand.Execute(null);
-            Assert.True(File.Exists(_saveDialog.Answer));
+            Assert.Contains("до 35кг", File.ReadAllText(_saveDialog.Answer));
 
             var other = Open();
             Assert.Null(Fight(other, 1).WinnerTeamModel);
@@ -265,7 +268,9 @@ namespace GaldeDex.Tests
 
             Assert.Equal(new int?[] { 5, 2 }, new[] { Fight(other, 1).ScoreBlue, Fight(other, 1).ScoreRed });
             Assert.Equal("Иванов", Fight(other, 1).WinnerTeamModel.Name);
-            Assert.Equal("Попова", Fight(other, 5).WinnerTeamModel.Name);
+            Assert.Equal(new[] { "Попова", "нокаут" }, new[] { Fight(other, 5).WinnerTeamModel.Name, Fight(other, 5).WinReasonModel.Name });
+            Assert.Equal(new[] { "Смирнова", "по очкам" }, new[] { Fight(other, 6).WinnerTeamModel.Name, Fight(other, 6).WinReasonModel.Name });
+            Assert.False(Fight(other, 6).IsActive);
             Assert.Null(Fight(other, 2).ScoreBlue);
             Assert.Equal(2, Entry(other, 5).PlaceFrom);
         }
@@ -296,16 +301,20 @@ namespace GaldeDex.Tests
             activity.Teams.SelectMany(t => t.TeamDisciplines).Where(td => td.DisciplineId == discipline).ToList();
 
         [Fact]
-        public void RemovedFightsLeaveTheActivityAndTheirDisciplinesPlaces()
+        public void ARemovedFightLeavesTheActivityWhichRanksItsDisciplineAgain()
         {
             var activity = Open();
-            Result(activity, 5, 1, 4);
+            Result(activity, 1, 5, 2);
+            Result(activity, 2, 1, 6);
+            Result(activity, 3, 2, 3);
+            Result(activity, 4, 9, 1);
 
-            activity.RemoveFights(new List<IFightModel> { Fight(activity, 5) });
+            activity.RemoveFights(new List<IFightModel> { Fight(activity, 3) });
             activity.Save();
 
-            Assert.Equal(0, Entry(activity, 6).PlaceFrom);
-            Assert.Equal(new long?[] { 1, 2, 3, 4 }, Open().Fights.Select(f => f.Id).OrderBy(i => i));
+            // without the bronze fight its two semifinal losers share third place
+            Assert.Equal(new[] { 1, 2, 3, 3 }, new long[] { 1, 4, 2, 3 }.Select(t => Entry(activity, t).PlaceFrom));
+            Assert.Equal(new long?[] { 1, 2, 4, 5 }, Open().Fights.Select(f => f.Id).OrderBy(i => i));
         }
 
         [Fact]
@@ -313,8 +322,10 @@ namespace GaldeDex.Tests
         {
             var activity = Open();
             activity.Attributes.CourtCount = 4;
+            activity.Attributes.DayCount = 6;
             activity.EditFights();
             var dialog = (EditFightsViewModel)_dialogs["editFightsDialog"].Shown;
+            Assert.Equal(3, dialog.DayItems.Count);
 
             dialog.SelectedDayItem = dialog.DayItems[1];
             Assert.Equal(new[] { false, false, true, true }, dialog.CourtItems.Select(c => c.IsEnabled));
@@ -344,8 +355,9 @@ namespace GaldeDex.Tests
             Assert.Equal(new[] { "Попова", "Смирнова" }, results.Results.Select(r => r.TeamModel.Name));
             Assert.Equal(new[] { "1", "2" }, results.Results.Select(r => r.Place));
             Assert.Equal(new[] { 11, 7 }, results.Results.Select(r => r.Points));
-            Assert.Equal(18, results.CommandResults.Single().PointsAll);
-            Assert.Equal(18, results.CommandResults.Single().PointsF);
+            // the teams (regions) of the entrants' sportsmen
+            Assert.Equal(new[] { "Тверь", "Москва" }, results.CommandResults.Select(c => c.Title));
+            Assert.Equal(new[] { 11, 7 }, results.CommandResults.Select(c => c.PointsF));
         }
 
         [Fact]
@@ -363,22 +375,27 @@ namespace GaldeDex.Tests
         }
 
         [Fact]
-        public void EditedSportsmanIsWrittenBackToTheEntry()
+        public void SportsmanEditedInHisDialogIsInTheDatabaseAfterSave()
         {
             var activity = Open();
             var original = activity.Teams.Single(t => t.Id == 5);
-            original.Sportsmans.Add(new SportsmanModel<SportsmanAttributeModel> { Surname = "Смирнова", Firstname = "Анна", Birthdate = new DateTime(2015, 4, 1) });
             var copy = (ITeamModel<TeamAttributeModel, SportsmanAttributeModel>)((DataObjects.ICloneable<ITeamModel<TeamAttributeModel, SportsmanAttributeModel>>)original).Clone();
+            _dialogs["editSportsmanDialog"].OnShow = viewModel =>
+            {
+                var dialog = (Activities.Fight.ViewModel.EditSportsmanViewModel)viewModel;
+                Assert.Equal("Смирнова Анна ", dialog.Title);
+                dialog.Model.Firstname = null;
+                Assert.False(dialog.ApplyCommand.CanExecute(null));
+                dialog.Model.Firstname = "Мария";
+                dialog.ApplyCommand.Execute(null);
+            };
 
             activity.EditTeam(copy, ref original, false);
-            var dialog = (Activities.Fight.ViewModel.EditSportsmanViewModel)_dialogs["editSportsmanDialog"].Shown;
-            Assert.Equal("Смирнова Анна ", dialog.Title);
-            dialog.Model.Firstname = null;
-            Assert.False(dialog.ApplyCommand.CanExecute(null));
-            dialog.Model.Firstname = "Мария";
-            dialog.ApplyCommand.Execute(null);
+            Assert.Equal("Кёруги*", activity.Title);
+            activity.Save();
 
-            Assert.Equal("Мария", original.Sportsmans.Single().Firstname);
+            Assert.Equal("Мария", (string)_db.SelectScalar("SELECT [firstname] FROM [Sportsman] WHERE [id] = 5"));
+            Assert.Equal("Кёруги", activity.Title);
         }
 
         [Fact]

@@ -200,6 +200,12 @@ namespace GaldeDex.Activities.ViewModel
 		{
 			var refreshTimeStart = DateTime.Now;
 
+			// A team is kept when no grouping is set or its first sportsman is of the grouping's
+			// location, so teams with no sportsmen pass only when no grouping is set.
+			var groupByItem = GetGroupingBy();
+			foreach (var team in Teams.Where(t => !string.IsNullOrWhiteSpace(groupByItem) && t.Sportsmans.FirstOrDefault()?.Location != groupByItem).ToList())
+				Teams.Remove(team);
+
 			// The teams' entries in the disciplines, then the attempts, are read.
 			RefreshTeamDisciplines();
 			LoadAttempts();
@@ -222,6 +228,10 @@ namespace GaldeDex.Activities.ViewModel
 
 		#region Error
 
+		/// <summary>
+		/// Lists the disciplines whose draw has errors; the one picked is made active on the draw
+		/// page.
+		/// </summary>
 		internal void OnSoritionErrors(IList<IDisciplineModel> errorItems)
 		{
 			var errorsViewModel = new GaldeDex.ViewModel.ErrorsViewModel();
@@ -230,6 +240,14 @@ namespace GaldeDex.Activities.ViewModel
 			{
 				errorsViewModel.Options.Add(new OptionModel<string> { Title = item.Title, Value = Resources.SortitionErrors });
 			}
+			Messenger.Default.Register<RequestEvent<IOptionModel, IOptionModel>>(errorsViewModel, e =>
+			{
+				if (e.Sender != errorsViewModel)
+					return;
+				Messenger.Default.Unregister(errorsViewModel);
+				((SortitionViewModel)SortitionViewModel).ClickSportDisciplineCommand.Execute(errorItems[errorsViewModel.Options.IndexOf(e.Value)]);
+				errorsViewModel.Close();
+			});
 
 			GaldeDex.MVVM.ViewModelExtensions.SetParentViewModel(errorsViewModel, this);
 			GetService<IWindowService>("errorsDialog").Show(errorsViewModel);

@@ -52,6 +52,8 @@ namespace GaldeDex.Activities.ViewModel
 
 		public override int CourtCount { get { return Attributes.CourtCount; } }
 
+		public override int DayCount { get { return Attributes.DayCount; } }
+
 		public override bool ThirdPlace { get { return Attributes.ThirdPlace; } }
 
 		protected override GaldeDex.Data.IDataTransferObject CompetitionAttributes { get { return Attributes; } }
@@ -69,14 +71,17 @@ namespace GaldeDex.Activities.ViewModel
 
 		/// <summary>
 		/// Shows the entry's copy in the sportsman dialog, whose Apply writes it back to the
-		/// original.
+		/// original and marks the activity changed.
 		/// </summary>
 		public bool EditTeam(ITeamModel<DataObjects.Model.TeamAttributeModel, DataObjects.Model.SportsmanAttributeModel> team,
 							 ref ITeamModel<DataObjects.Model.TeamAttributeModel, DataObjects.Model.SportsmanAttributeModel> original,
 							 bool readOnly, Action<ITeamModel<DataObjects.Model.TeamAttributeModel, DataObjects.Model.SportsmanAttributeModel>> beginAssign = null)
 		{
 			beginAssign?.Invoke(team);
-			ShowDialog(new EditSportsmanViewModel { Team = team, ReadOnly = readOnly }, original, "editSportsmanDialog");
+			var viewModel = new EditSportsmanViewModel { Team = team, ReadOnly = readOnly };
+			ShowDialog(viewModel, original, "editSportsmanDialog");
+			if (viewModel.IsModified)
+				RaiseModified();
 			return !readOnly;
 		}
 

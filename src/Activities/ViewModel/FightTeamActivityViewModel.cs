@@ -60,6 +60,8 @@ namespace GaldeDex.Activities.ViewModel
 
 		public override int CourtCount { get { return Attributes.CourtCount; } }
 
+		public override int DayCount { get { return Attributes.DayCount; } }
+
 		public override bool ThirdPlace { get { return Attributes.ThirdPlace; } }
 
 		protected override GaldeDex.Data.IDataTransferObject CompetitionAttributes { get { return Attributes; } }

@@ -356,12 +356,14 @@ namespace GaldeDex.DataObjects.Model
 
         /// <summary>
         /// Forwards every change to OnModified, including ActivityString and Competition, which
-        /// have no storage field.
+        /// have no storage field; the model's own modified and initialized states are no change.
         /// </summary>
         private void ActivityModel_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             #region Тело метода
 
+            if (e.PropertyName == nameof(IsModified) || e.PropertyName == nameof(IsInitialized))
+                return;
             OnModified(e.PropertyName);
 
             #endregion

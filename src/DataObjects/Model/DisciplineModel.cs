@@ -188,11 +188,15 @@ namespace GaldeDex.DataObjects.Model
             set;
         }
 
+        /// <summary>
+        /// The discipline's name, unless another title is set.
+        /// </summary>
         public String Title
         {
-            get;
-            set;
+            get { return _title ?? Name; }
+            set { _title = value; }
         }
+        private String _title;
 
         /// <summary>
         /// UID is serialized but has no storage field.

@@ -82,12 +82,16 @@ namespace GaldeDex.Activities.Attempt.Model
             }
         }
         /// <summary>
-        /// Points the validation accepts are written to the attempt; others stay in the cell only.
+        /// Points the validation accepts are written to the attempt, which is done once they differ
+        /// from those it was read with; others stay in the cell only.
         /// </summary>
         private void OnPointsChanged(double? points)
         {
             if (Attempt != null && string.IsNullOrEmpty(((System.ComponentModel.IDataErrorInfo)this)[PointsPropertyName]))
+            {
+                Attempt.IsDone |= Attempt.Points != points.Value;
                 Attempt.Points = points.Value;
+            }
         }
 
         /// <summary>

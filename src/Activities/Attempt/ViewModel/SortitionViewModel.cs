@@ -208,14 +208,11 @@ namespace GaldeDex.Activities.Attempt.ViewModel
     {
       try
       {
-        var error = LotValidator.Validate(
-          TeamDisciplines,
-          ActiveSportDisciplineItem);
-
-        // A message is shown only when validation finds no error; an error marks the discipline.
-        if (error == null)
+        // The activity checks the draw of every discipline and lists the ones with errors in
+        // its errors dialog, whose pick is made active here; a good draw is reported.
+        if (ParentViewModel.CheckSortition(ParentViewModel.OnSoritionErrors))
           MessageBoxService.ShowMessage(
-            "Ошибок жеребьевки не обнаружено.",
+            Resources.SortitionHasNoErrors,
             Resources.SortitionCheck,
             MessageButton.OK,
             MessageIcon.Information);

@@ -409,10 +409,11 @@ namespace GaldeDex.Activities.Fight.ViewModel
         private void SetFightOrder()
         {
             // Fights are numbered in their order, straight through or on each court of each day;
-            // numbers entered by hand stay.
+            // numbers entered by hand stay. The fights are first put in the order they are saved in.
             var numberingType = ParentViewModel.Attributes.NumberingType;
             if (numberingType == DataObjects.NumberingType.Manual)
                 return;
+            ParentViewModel.ResetFights();
             foreach (var group in ParentViewModel.Fights.GroupBy(f => numberingType == DataObjects.NumberingType.CourtNumber ? f.Day * 1000 + f.Court : 0))
                 group.Select((f, i) => new { f, i }).ToList().ForEach(x => x.f.Num = (x.i + 1).ToString());
             FightsView.Refresh();

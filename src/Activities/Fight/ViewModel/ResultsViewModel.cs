@@ -353,11 +353,18 @@ namespace GaldeDex.Activities.Fight.ViewModel
         /// </summary>
         public override void Refresh()
         {
-            ClearCollections();
+            try
+            {
+                ClearCollections();
 
-            RefreshSexItems();
-            RefreshDisciplineItems();
-            RefreshResults();
+                RefreshSexItems();
+                RefreshDisciplineItems();
+                RefreshResults();
+            }
+            catch (Exception ex)
+            {
+                LogService?.Error(ex);
+            }
         }
 
         private void RefreshDisciplineItems()

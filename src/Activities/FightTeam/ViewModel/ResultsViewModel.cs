@@ -544,6 +544,9 @@ namespace GaldeDex.Activities.FightTeam.ViewModel {
         }
 
         public override void ClearCollections() {
+            SexItems.Clear();
+            AgeItems.Clear();
+            SportDisciplineItems.Clear();
         }
 
         private void ClickAge(IAgeModel item) {
@@ -570,6 +573,8 @@ namespace GaldeDex.Activities.FightTeam.ViewModel {
         /// the grid is rebuilt more than once during a refresh.
         /// </summary>
         public override void Refresh() {
+            // The lists are emptied first, so each refresh has its "all" items once.
+            ClearCollections();
             RefreshSexItems();
             RefreshDisciplineItems();
         }

@@ -101,9 +101,17 @@ namespace GaldeDex.Activities.Generic.ViewModel
 			set => SetProperty(() => IsEditing, value);
 		}
 
+		/// <summary>
+		/// The reports menu, made when the view first asks for it (the reports need Windows Forms).
+		/// </summary>
 		public ObservableCollection<IMenuItem> Reports
 		{
-			get => GetProperty(() => Reports);
+			get
+			{
+				if (GetProperty(() => Reports) == null)
+					InitializeReports();
+				return GetProperty(() => Reports);
+			}
 			set => SetProperty(() => Reports, value);
 		}
 
@@ -611,12 +619,15 @@ namespace GaldeDex.Activities.Generic.ViewModel
 		}
 
 		/// <summary>
-		/// The reports of the activity's grouping and the folder of the user's own reports.
+		/// The reports of the activity's grouping and the folder of the user's own reports; a
+		/// report of a location runs on its sportsmen.
 		/// </summary>
 		public void InitializeReports()
 		{
 			Reports = new ObservableCollection<IMenuItem>();
 			this.BuildReportsMenuTreeV2(Reports, GetGroupingBy);
+			foreach (var item in Reports.OfType<MenuItemModel>().Where(i => i.Grouping != MenuItemModel.MenuItemGrouping.Fights && i.Grouping != MenuItemModel.MenuItemGrouping.Teams))
+				item.Grouping = MenuItemModel.MenuItemGrouping.Sportsmen;
 			Reports.Add(new MenuItemModel { Header = Resources.MyReports, ItemCommand = new DelegateCommand(OpenReportsPath) });
 		}
 

@@ -35,7 +35,7 @@ namespace GaldeDex.Activities.Generic.ViewModel
             RemoveCommand = new DelegateCommand(Remove, CanRemove);
             MouseDoubleClickCommand = new DelegateCommand<object>(MouseDoubleClick);
 
-            // Four days give two day-pair entries in DayItems.
+            // Four days give two day-pair entries in DayItems, until the activity gives its own.
             DayCount = 4;
             CourtCount = 2;
         }
@@ -219,6 +219,7 @@ namespace GaldeDex.Activities.Generic.ViewModel
             DisciplineItems = ParentViewModel.DisciplineItems;
 
             ThirdPlace = ParentViewModel.ThirdPlace;
+            DayCount = ParentViewModel.DayCount;
 
             // CourtCount is set last: it builds the courts.
             CourtCount = ParentViewModel.CourtCount;

@@ -530,9 +530,9 @@ namespace GaldeDex.Activities.Generic.ViewModel
 
 		internal void RemoveFights(IList<IFightModel> fights)
 		{
-			// Places are reset before the fights are removed, since the fights still give the
-			// affected disciplines.
-			fights.Select(f => f.Discipline).Distinct().ForEach(this.ResetTeamsInDiscipline);
+			// The affected disciplines are taken before the fights are removed, and each is ranked
+			// again on the fights it keeps.
+			var disciplines = fights.Select(f => f.Discipline).Distinct().ToList();
 			fights.ForEach(item =>
 			{
 				Fights.Remove(item);
@@ -541,9 +541,10 @@ namespace GaldeDex.Activities.Generic.ViewModel
 			{
 				item.Detach();
 			});
+			disciplines.ForEach(d => this.UpdateRanking(d, Fights.Where(f => f.Discipline == d).ToList()));
 		}
 
-		protected void ResetFights()
+		internal void ResetFights()
 		{
 			// This uses the same ordering as LoadFights and SaveFights, and it must stay in step
 			// with them so that saved order and displayed order match.
@@ -892,15 +893,15 @@ namespace GaldeDex.Activities.Generic.ViewModel
 				root.AppendChild(fightsElement);
 				foreach (var fight in Fights)
 				{
-					// Only active fights are exported. Fights with byes or ones processed
-					// automatically are left out.
-					if (fight.IsActive)
+					// Every fight is exported with its active flag, so fights with byes or ones
+					// processed automatically come back with their winners.
 					{
 						var fightElement = doc.CreateElement("Str978");
 						fightsElement.AppendChild(fightElement);
 						fightElement.CreateAttribute<long>("Str979", fight.Id);
 						fightElement.CreateAttribute<int>("Str422", fight.Day);
 						fightElement.CreateAttribute<int>("Str414", fight.Court);
+						fightElement.CreateAttribute<bool>("is_active", fight.IsActive);
 						fightElement.CreateChild("Str572", fight.Num);
 						fightElement.CreateChild("Str980", fight.NumInternal);
 						fightElement.CreateChild("Str981", fight.Discipline?.Title);
@@ -909,6 +910,7 @@ namespace GaldeDex.Activities.Generic.ViewModel
 						fightElement.CreateChild<int>("Str984", fight.ScoreBlue);
 						fightElement.CreateChild<int>("Str985", fight.ScoreRed);
 						fightElement.CreateChild("Str700", fight.BlueWon ? "Str987" : fight.RedWon ? "Str986" : "Str113");
+						fightElement.CreateChild("winreason", fight.WinReasonModel?.Name);
 					}
 				}
 			}
@@ -921,12 +923,20 @@ namespace GaldeDex.Activities.Generic.ViewModel
 			var doc = new XmlDocument();
 			doc.Load(filePath);
 			// The fights ExportArbitr wrote are matched to this activity's fights by id, and their
-			// scores and winners come back; a fight the file does not hold keeps its result.
+			// discipline, active flag, scores, win reasons and winners come back; a fight the file
+			// does not hold keeps its result.
 			foreach (XmlNode fightElement in doc.DocumentElement.SelectNodes("Str458/Str978"))
 			{
 				var fight = Fights.FirstOrDefault(f => f.Id == XmlConvert.ToInt64(fightElement.Attributes["Str979"].Value));
 				if (fight == null)
 					continue;
+				var discipline = fightElement.GetChild("Str981");
+				fight.Discipline = SportDisciplineItems.FirstOrDefault(d => d.Title == discipline) ?? fight.Discipline;
+				var isActive = fightElement.Attributes["is_active"];
+				if (isActive != null)
+					fight.IsActive = bool.Parse(isActive.Value);
+				var winReason = fightElement.GetChild("winreason");
+				fight.WinReasonModel = WinReasonItems.FirstOrDefault(w => w.Name == winReason);
 				var scoreBlue = fightElement.GetChild("Str984");
 				var scoreRed = fightElement.GetChild("Str985");
 				fight.ScoreBlue = scoreBlue == null ? default(int?) : XmlConvert.ToInt32(scoreBlue);
@@ -954,10 +964,12 @@ namespace GaldeDex.Activities.Generic.ViewModel
 		}
 
 		/// <summary>
-		/// The courts and the third-place fights of the competition, as the fights dialog plans
+		/// The courts, days and the third-place fights of the competition, as the fights dialog plans
 		/// them.
 		/// </summary>
 		public abstract int CourtCount { get; }
+
+		public abstract int DayCount { get; }
 
 		public abstract bool ThirdPlace { get; }
 

@@ -446,7 +446,8 @@ namespace GaldeDex.Activities.Generic.ViewModel
 
         /// <summary>
         /// The activity's data is read again from the document's database, the activity loads its
-        /// own (OnRefresh) and the open sub-documents refresh; the activity is unmodified after.
+        /// own (OnRefresh) and the open sub-documents refresh; the title loses its change marker,
+        /// since what it marked is read again.
         /// </summary>
         protected override void Refresh()
         {
@@ -457,7 +458,12 @@ namespace GaldeDex.Activities.Generic.ViewModel
             OnRefresh();
             RefreshAll();
 
-            Activity.ResetModified();
+            // The modified flag is cleared only when the activity's competition page (each kind
+            // has its own of that name) is open; otherwise it stays after a refresh.
+            if (ViewModels.Any(o => o.GetType().Name == nameof(Attempt.ViewModel.CompetitionViewModel)))
+            {
+                Activity.ResetModified();
+            }
             Title = Activity.Name;
         }
 
@@ -480,7 +486,7 @@ namespace GaldeDex.Activities.Generic.ViewModel
 
         /// <summary>
         /// The activity writes its data to the document's database (OnSave), then reads it again;
-        /// a failure is reported and leaves the activity modified.
+        /// a good save is reported, a failure is reported and leaves the activity modified.
         /// </summary>
         public override void Save()
         {
@@ -493,6 +499,7 @@ namespace GaldeDex.Activities.Generic.ViewModel
                 Refresh();
 
                 Activity.ResetModified();
+                MessageBoxService?.ShowMessage(Resources.Done, Resources.Save, MessageButton.OK, MessageIcon.Information);
             }
             catch (Exception ex)
             {

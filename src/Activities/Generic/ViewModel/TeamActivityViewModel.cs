@@ -149,14 +149,30 @@ namespace GaldeDex.Activities.Generic.ViewModel
         protected abstract IDataTransferObject CompetitionAttributes { get; }
 
         /// <summary>
-        /// The competition attributes are written with the activity, before its save reads its data
-        /// back.
+        /// The competition attributes, the discipline header's title, and the activity's teams with
+        /// their sportsmen as their dialogs edited them are written with the activity, before its save
+        /// reads its data back.
         /// </summary>
         public override void Save()
         {
             Document.DB.SaveAttributes(CompetitionAttributeTable, Activity.Id.Value, CompetitionAttributes);
+            Document.DB.SetAttribute(CompetitionAttributeTable, Activity.Id.Value, DisciplineTitleAttribute, SportDisciplineTitle);
+            Document.DB.ExecuteTransaction(transaction =>
+            {
+                foreach (var team in Teams.Where(t => t.Id != null))
+                {
+                    Document.DB.UpdateTeam(team);
+                    foreach (var sportsman in team.Sportsmans.Where(sp => sp.Id != null))
+                        Document.DB.UpdateSportsman(sportsman);
+                }
+            });
             base.Save();
         }
+
+        /// <summary>
+        /// The competition attribute that keeps the discipline header's title.
+        /// </summary>
+        private const string DisciplineTitleAttribute = "discipline_title";
 
         protected override void CollectData(CompetitionObject comp)
         {
@@ -180,6 +196,7 @@ namespace GaldeDex.Activities.Generic.ViewModel
             base.LoadData(db);
 
             db.LoadAttributes(CompetitionAttributeTable, Activity.Id.Value, CompetitionAttributes);
+            SportDisciplineTitle = Convert.ToString(db.GetAttribute(CompetitionAttributeTable, Activity.Id.Value, DisciplineTitleAttribute));
             var teams = db.GetTeamModels<TEAMATTR, SPATTR>(Activity.Id.Value);
             foreach (var team in Teams)
             {
