@@ -362,25 +362,46 @@ namespace GaldeDex.Data
         }
 
         /// <summary>
+        /// The owner's value of one attribute of the table; null when it has none or the metadata
+        /// does not describe the attribute.
+        /// </summary>
+        internal object GetAttribute(string tableName, long owner, string attributeName) {
+            object value = null;
+            this.WithAttribute(tableName, owner, attributeName, attribute => value = attribute.GetValue());
+            return value == DBNull.Value ? null : value;
+        }
+
+        internal void SetAttribute(string tableName, long owner, string attributeName, object value) {
+            this.WithAttribute(tableName, owner, attributeName, attribute => attribute.SetValue(value));
+        }
+
+        /// <summary>
         /// Each [DataField] of the model that the metadata describes in the table, as its
-        /// DBAttribute for the owner, with the property's type; the connection stays open
-        /// for them and is left as it was. A null model has none.
+        /// DBAttribute for the owner, with the property's type. A null model has none.
         /// </summary>
         private void ForEachAttribute(string tableName, long owner, IDataTransferObject model, Action<DBAttribute, Type> action) {
             if(model == null)
                 return;
+            foreach(var f in DataFields(model.GetType()))
+                this.WithAttribute(tableName, owner, f.Column, attribute => action(attribute, Nullable.GetUnderlyingType(f.Property.PropertyType) ?? f.Property.PropertyType));
+        }
+
+        /// <summary>
+        /// The attribute of the table as its DBAttribute for the owner, when the metadata describes
+        /// it; the connection stays open for it and is left as it was.
+        /// </summary>
+        private void WithAttribute(string tableName, long owner, string attributeName, Action<DBAttribute> action) {
             ConnectionState state;
             this.QuietOpen(out state);
             try {
                 if(this._tablesMetadata.ContainsKey(tableName) == false)
                     this.RefreshMetadata();
-                foreach(var f in DataFields(model.GetType()))
-                    using(var attribute = this.CreateDBAttribute(tableName, f.Column)) {
-                        if(attribute == null)
-                            continue;
-                        attribute.SetOwner(owner);
-                        action(attribute, Nullable.GetUnderlyingType(f.Property.PropertyType) ?? f.Property.PropertyType);
-                    }
+                using(var attribute = this.CreateDBAttribute(tableName, attributeName)) {
+                    if(attribute == null)
+                        return;
+                    attribute.SetOwner(owner);
+                    action(attribute);
+                }
             }
             finally {
                 this.QuietClose(state);
@@ -684,6 +705,17 @@ namespace GaldeDex.Data
 
         internal void UpdateOrInsertActivity(IActivityModel model) {
             model.Id = UpdateOrInsert("Activity", model, model.Id);
+        }
+
+        /// <summary>
+        /// Writes a team read from the database back to its row.
+        /// </summary>
+        internal void UpdateTeam(ITeamModel model) {
+            UpdateOrInsert("Team", model, model.Id.Value);
+        }
+
+        internal void UpdateSportsman(ISportsmanModel model) {
+            UpdateOrInsert("Sportsman", model, model.Id.Value);
         }
 
         /// <summary>

@@ -75,6 +75,8 @@ namespace GaldeDex.Activities.ViewModel
 
 		public override int CourtCount { get { return Attributes.CourtCount; } }
 
+		public override int DayCount { get { return Attributes.DayCount; } }
+
 		public override bool ThirdPlace { get { return Attributes.ThirdPlace; } }
 
 		public override DataObjects.NumberingType NumberingType { get { return Attributes.NumberingType; } }
