@@ -11,6 +11,10 @@ using GaldeDex.Model;
 using GaldeDex.Services;
 using GaldeDex.ViewModel;
 
+// An opened competition file is read in the program's one shared temp folder, which the next
+// opening empties: test classes run one after another.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace GaldeDex.Tests
 {
     /// <summary>
