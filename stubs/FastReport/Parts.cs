@@ -31,19 +31,12 @@ namespace FastReport.Utils
         }
     }
 
-    /// <summary>Settings of the report designer; no designer is ever opened, so DesignerLoaded is only raised by OnDesignerLoaded.</summary>
+    /// <summary>Settings of the report designer; no designer is ever opened, so DesignerLoaded is never raised.</summary>
     public class DesignerSettings
     {
         public event EventHandler DesignerLoaded;
 
         public DesignerForm DesignerForm { get; set; } = new DesignerForm();
-
-        public void OnDesignerLoaded(object sender, EventArgs e)
-        {
-            EventHandler handler = DesignerLoaded;
-            if (handler != null)
-                handler(sender, e);
-        }
     }
 
     /// <summary>The designer window's parts the program reaches: its standard tool bar and the report being designed.</summary>
@@ -77,13 +70,6 @@ namespace FastReport.Utils
                 throw new ArgumentNullException(nameof(connectionType));
             lock (_connections)
                 _connections.Add(new KeyValuePair<Type, string>(connectionType, text));
-        }
-
-        /// <summary>The registered connection kinds, in order.</summary>
-        public static IList<Type> GetConnections()
-        {
-            lock (_connections)
-                return _connections.ConvertAll(c => c.Key);
         }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for FastReport's Report: a report renderer is not rebuilt; it keeps the template path, the registered data and the parameters, and Prepare/Show do nothing visible.
+// Stand-in for FastReport's Report: a report renderer is not rebuilt; it keeps the template path and the registered data, reads no parameters, and Prepare/Show do nothing visible.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -8,18 +8,15 @@ using FastReport.Preview;
 
 namespace FastReport
 {
-    /// <summary>A report: template path, data sources by name and parameter values by name.</summary>
+    /// <summary>A report: template path and data sources by name.</summary>
     public class Report : IDisposable
     {
         private readonly Dictionary<string, object> _data = new Dictionary<string, object>();
-        private readonly Dictionary<string, object> _parameters = new Dictionary<string, object>();
 
         /// <summary>Path of the loaded template (.frx).</summary>
         public string FileName { get; set; }
 
         public PreviewControl Preview { get; set; }
-
-        public bool IsDisposed { get; private set; }
 
         /// <summary>Loads a template: keeps its path; a missing file throws FileNotFoundException.</summary>
         public void Load(string fileName)
@@ -62,33 +59,16 @@ namespace FastReport
             Keep(data, name);
         }
 
-        /// <summary>The data registered under name, or null.</summary>
-        public object GetDataSource(string name)
-        {
-            object data;
-            return name != null && _data.TryGetValue(name, out data) ? data : null;
-        }
-
-        /// <summary>The value of the named parameter, or null when it is not set.</summary>
+        /// <summary>The template's parameters are not read: none has a value.</summary>
         public object GetParameterValue(string complexName)
         {
-            object value;
-            return complexName != null && _parameters.TryGetValue(complexName, out value) ? value : null;
-        }
-
-        public void SetParameterValue(string complexName, object value)
-        {
-            if (complexName == null)
-                throw new ArgumentNullException(nameof(complexName));
-            _parameters[complexName] = value;
+            return null;
         }
 
         public void Dispose()
         {
             _data.Clear();
-            _parameters.Clear();
             Preview = null;
-            IsDisposed = true;
         }
 
         private void Keep(object data, string name)
