@@ -10,24 +10,22 @@ namespace DevExpress.Mvvm
     }
 
     /// <summary>
-    /// Runs an action; CanExecuteChanged fires on RaiseCanExecuteChanged and, unless
-    /// useCommandManager is false, whenever WPF's CommandManager requeries.
+    /// Runs an action; CanExecuteChanged fires on RaiseCanExecuteChanged and whenever WPF's
+    /// CommandManager requeries.
     /// </summary>
     public class DelegateCommand<T> : IDelegateCommand
     {
         private readonly Action<T> execute;
         private readonly Func<T, bool> canExecute;
-        private readonly bool useCommandManager;
         private EventHandler canExecuteChanged;
 
         public DelegateCommand(Action<T> executeMethod)
-            : this(executeMethod, null, null) { }
+            : this(executeMethod, null) { }
 
-        public DelegateCommand(Action<T> executeMethod, Func<T, bool> canExecuteMethod, bool? useCommandManager = null)
+        public DelegateCommand(Action<T> executeMethod, Func<T, bool> canExecuteMethod)
         {
             execute = executeMethod ?? throw new ArgumentNullException(nameof(executeMethod));
             canExecute = canExecuteMethod;
-            this.useCommandManager = useCommandManager ?? true;
         }
 
         public event EventHandler CanExecuteChanged
@@ -35,12 +33,12 @@ namespace DevExpress.Mvvm
             add
             {
                 canExecuteChanged += value;
-                if (useCommandManager) Requery(value, true);
+                Requery(value, true);
             }
             remove
             {
                 canExecuteChanged -= value;
-                if (useCommandManager) Requery(value, false);
+                Requery(value, false);
             }
         }
 
@@ -86,10 +84,10 @@ namespace DevExpress.Mvvm
     public class DelegateCommand : DelegateCommand<object>
     {
         public DelegateCommand(Action executeMethod)
-            : this(executeMethod, null, null) { }
+            : this(executeMethod, null) { }
 
-        public DelegateCommand(Action executeMethod, Func<bool> canExecuteMethod, bool? useCommandManager = null)
-            : base(_ => executeMethod(), canExecuteMethod == null ? (Func<object, bool>)null : _ => canExecuteMethod(), useCommandManager)
+        public DelegateCommand(Action executeMethod, Func<bool> canExecuteMethod)
+            : base(_ => executeMethod(), canExecuteMethod == null ? (Func<object, bool>)null : _ => canExecuteMethod())
         {
             if (executeMethod == null) throw new ArgumentNullException(nameof(executeMethod));
         }

@@ -7,7 +7,7 @@ namespace DevExpress.Mvvm
 {
     // The values are those of System.Windows' MessageBoxButton, MessageBoxImage and
     // MessageBoxResult, so each converts to and from its twin by a cast.
-    public enum MessageButton { OK = 0, OKCancel = 1, YesNoCancel = 3, YesNo = 4 }
+    public enum MessageButton { OK = 0, YesNoCancel = 3, YesNo = 4 }
 
     public enum MessageIcon { None = 0, Error = 16, Question = 32, Warning = 48, Information = 64 }
 

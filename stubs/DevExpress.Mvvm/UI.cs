@@ -104,17 +104,14 @@ namespace DevExpress.Mvvm.UI
     }
 
     /// <summary>
-    /// Shows each view model in a new window owned by the view's window. The window's content and
-    /// DataContext are the view model (a DataTemplate for its type draws it); an IDocumentContent
-    /// gives the title, is asked on closing (OnClose) unless its owner closes it by force, and is
-    /// told when closed (OnDestroy).
+    /// Shows each view model in a new window (CreateWindow makes it) owned by the view's window. The
+    /// window's content and DataContext are the view model (a DataTemplate for its type draws it); an
+    /// IDocumentContent gives the title, is asked on closing (OnClose) unless the program closes it
+    /// through its owner, and is told when closed (OnDestroy).
     /// </summary>
-    public class WindowService : ServiceBase, IWindowService
+    public abstract class WindowService : ServiceBase, IWindowService
     {
-        protected virtual IWindowSurrogate CreateWindow(object view)
-        {
-            return new SurrogateWindow();
-        }
+        protected abstract IWindowSurrogate CreateWindow(object view);
 
         public void Show(object viewModel, object parameter, object parentViewModel)
         {
@@ -137,7 +134,7 @@ namespace DevExpress.Mvvm.UI
             surrogate.Show();
         }
 
-        /// <summary>Closes the window that shows the document; a forced close does not ask it.</summary>
+        /// <summary>Closes the window that shows the document without asking it.</summary>
         private sealed class WindowDocumentOwner : IDocumentOwner
         {
             private readonly IWindowSurrogate surrogate;
@@ -146,7 +143,7 @@ namespace DevExpress.Mvvm.UI
 
             public bool Forced { get; private set; }
 
-            public void Close(IDocumentContent documentContent, bool force = true) { Forced = force; surrogate.Close(); }
+            public void Close(IDocumentContent documentContent) { Forced = true; surrogate.Close(); }
         }
     }
 }
@@ -161,11 +158,5 @@ namespace DevExpress.Mvvm.UI.Native
         void Close();
         event CancelEventHandler Closing;
         event EventHandler Closed;
-    }
-
-    /// <summary>The plain window WindowService creates by default.</summary>
-    public class SurrogateWindow : Window, IWindowSurrogate
-    {
-        public Window RealWindow => this;
     }
 }

@@ -24,7 +24,7 @@ namespace DevExpress.Mvvm
     /// <summary>Whoever shows a document; content asks it to close the document.</summary>
     public interface IDocumentOwner
     {
-        void Close(IDocumentContent documentContent, bool force = true);
+        void Close(IDocumentContent documentContent);
     }
 
     public interface IDocumentContent

@@ -36,7 +36,7 @@ namespace FastReport.Utils
     {
         public event EventHandler DesignerLoaded;
 
-        public DesignerForm DesignerForm { get; set; } = new DesignerForm();
+        public DesignerForm DesignerForm { get; } = new DesignerForm();
     }
 
     /// <summary>The designer window's parts the program reaches: its standard tool bar and the report being designed.</summary>
@@ -44,7 +44,7 @@ namespace FastReport.Utils
     {
         public DesignerToolBar StandardBar { get; } = new DesignerToolBar();
 
-        public Report ActiveReport { get; set; }
+        public Report ActiveReport { get; }
     }
 
     /// <summary>A tool bar: a list of items and a way to run work on its thread (here: at once).</summary>
@@ -62,14 +62,14 @@ namespace FastReport.Utils
     /// <summary>Registry of the data-connection kinds report templates may use.</summary>
     public static class RegisteredObjects
     {
-        private static readonly List<KeyValuePair<Type, string>> _connections = new List<KeyValuePair<Type, string>>();
+        private static readonly List<Type> _connections = new List<Type>();
 
-        public static void AddConnection(Type connectionType, string text = "")
+        public static void AddConnection(Type connectionType)
         {
             if (connectionType == null)
                 throw new ArgumentNullException(nameof(connectionType));
             lock (_connections)
-                _connections.Add(new KeyValuePair<Type, string>(connectionType, text));
+                _connections.Add(connectionType);
         }
     }
 }

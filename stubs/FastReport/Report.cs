@@ -1,4 +1,4 @@
-// Stand-in for FastReport's Report: a report renderer is not rebuilt; it keeps the template path and the registered data, reads no parameters, and Prepare/Show do nothing visible.
+// Stand-in for FastReport's Report: a report renderer is not rebuilt; it checks the template exists, keeps the registered data, reads no parameters, and Prepare/Show do nothing visible.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -8,24 +8,20 @@ using FastReport.Preview;
 
 namespace FastReport
 {
-    /// <summary>A report: template path and data sources by name.</summary>
+    /// <summary>A report: data sources by name.</summary>
     public class Report : IDisposable
     {
         private readonly Dictionary<string, object> _data = new Dictionary<string, object>();
 
-        /// <summary>Path of the loaded template (.frx).</summary>
-        public string FileName { get; set; }
-
         public PreviewControl Preview { get; set; }
 
-        /// <summary>Loads a template: keeps its path; a missing file throws FileNotFoundException.</summary>
+        /// <summary>Loads a template (.frx): nothing is read from it; a missing file throws FileNotFoundException.</summary>
         public void Load(string fileName)
         {
             if (fileName == null)
                 throw new ArgumentNullException(nameof(fileName));
             if (!File.Exists(fileName))
                 throw new FileNotFoundException("Report file not found.", fileName);
-            FileName = fileName;
         }
 
         /// <summary>Nothing is rendered; reports success.</summary>

@@ -48,7 +48,7 @@ namespace Xceed.Wpf.DataGrid
             set { _width = value; Apply(); }
         }
 
-        public virtual bool ReadOnly
+        public bool ReadOnly
         {
             get { return _readOnly; }
             set { _readOnly = value; Apply(); }
