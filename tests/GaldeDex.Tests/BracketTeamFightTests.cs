@@ -168,21 +168,6 @@ namespace GaldeDex.Tests
         }
 
         [Fact]
-        public void TeamEditedInItsDialogIsInTheDatabaseAfterSave()
-        {
-            var activity = Open();
-            var original = activity.Teams.Single(t => t.Id == _id + 1);
-            var edited = ((GaldeDex.DataObjects.ICloneable<ITeamModel<TeamAttributeModel, SportsmanAttributeModel>>)original).Clone();
-            edited.Name = "Тигры";
-            _dialogs["editTeamDialog"].OnShow = viewModel => ((EditTeamViewModel)viewModel).ApplyCommand.Execute(null);
-
-            Assert.True(activity.EditTeam(edited, ref original, false));
-            activity.Save();
-
-            Assert.Equal("Тигры", _db.SelectScalar("SELECT [name] FROM [Team] WHERE [id] = ?", _id + 1));
-        }
-
-        [Fact]
         public void EditedSportsmanIsWrittenBackOnApply()
         {
             var original = new SportsmanModel<SportsmanAttributeModel> { Surname = "Иванов", Firstname = "Иван" };
@@ -198,7 +183,7 @@ namespace GaldeDex.Tests
         }
 
         [Fact]
-        public void TeamOpenedFromTheTeamsPageIsEditedOnACopyThatApplyWritesBack()
+        public void TeamOpenedFromTheTeamsPageIsEditedOnACopyWhichApplyAndSaveWrite()
         {
             var activity = Open();
             var team = activity.Teams.Single(t => t.Id == _id + 1);
@@ -208,8 +193,10 @@ namespace GaldeDex.Tests
             dialog.Team.Name = "Тигры";
             Assert.Equal("Команда 1", team.Name);
             dialog.ApplyCommand.Execute(null);
+            activity.Save();
 
             Assert.Equal("Тигры", team.Name);
+            Assert.Equal("Тигры", _db.SelectScalar("SELECT [name] FROM [Team] WHERE [id] = ?", _id + 1));
         }
 
         [Fact]
