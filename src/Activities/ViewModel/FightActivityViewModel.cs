@@ -28,7 +28,6 @@ namespace GaldeDex.Activities.ViewModel
 			// Two courts on four days, as the fights dialog starts, until the competition says
 			// otherwise.
 			Attributes = new CompetitionAttributeModel { CourtCount = 2, DayCount = 4 };
-			GridViewModel = new FightTeam.ViewModel.FightTeamGridViewModel { ParentViewModel = this };
 		}
 
 		#endregion
@@ -83,18 +82,6 @@ namespace GaldeDex.Activities.ViewModel
 		public override DataObjects.NumberingType NumberingType { get { return Attributes.NumberingType; } }
 
 		protected override GaldeDex.Data.IDataTransferObject CompetitionAttributes { get { return Attributes; } }
-
-		/// <summary>
-		/// The bracket of the discipline chosen in GridDiscipline, drawn as the team activity draws
-		/// its own.
-		/// </summary>
-		public FightTeam.ViewModel.FightTeamGridViewModel GridViewModel { get; private set; }
-
-		public IDisciplineModel GridDiscipline
-		{
-			get { return GetProperty(() => GridDiscipline); }
-			set { SetProperty(() => GridDiscipline, value, () => GridViewModel.Fights = Fights.Where(f => f.Discipline == value).ToList()); }
-		}
 
 		public bool IsTeamFight
 		{

@@ -27,7 +27,6 @@ namespace GaldeDex.Activities.ViewModel
 		private void Init()
 		{
 			Attributes = new CompetitionAttributeModel();
-			GridViewModel = new FightTeamGridViewModel { ParentViewModel = this };
 		}
 
 		#endregion
@@ -82,17 +81,6 @@ namespace GaldeDex.Activities.ViewModel
 		public override DataObjects.NumberingType NumberingType { get { return Attributes.NumberingType; } }
 
 		protected override GaldeDex.Data.IDataTransferObject CompetitionAttributes { get { return Attributes; } }
-
-		/// <summary>
-		/// The bracket of the discipline chosen in GridDiscipline.
-		/// </summary>
-		public FightTeamGridViewModel GridViewModel { get; private set; }
-
-		public IDisciplineModel GridDiscipline
-		{
-			get { return GetProperty(() => GridDiscipline); }
-			set { SetProperty(() => GridDiscipline, value, () => GridViewModel.Fights = Fights.Where(f => f.Discipline == value).ToList()); }
-		}
 
 		#endregion
 

@@ -37,6 +37,7 @@ namespace GaldeDex.Activities.Generic.ViewModel
 		private void Init()
 		{
 			Fights = new ObservableCollection<IFightModel>();
+			GridViewModel = new FightTeam.ViewModel.FightTeamGridViewModel { ParentViewModel = this as IFightActivityViewModel };
 		}
 
 		#endregion Constructors
@@ -979,6 +980,17 @@ namespace GaldeDex.Activities.Generic.ViewModel
 		public abstract DataObjects.NumberingType NumberingType { get; }
 
 		public abstract bool GetInvertColors();
+
+		/// <summary>
+		/// The bracket of the discipline chosen in GridDiscipline.
+		/// </summary>
+		public FightTeam.ViewModel.FightTeamGridViewModel GridViewModel { get; private set; }
+
+		public IDisciplineModel GridDiscipline
+		{
+			get { return GetProperty(() => GridDiscipline); }
+			set { SetProperty(() => GridDiscipline, value, () => GridViewModel.Fights = Fights.Where(f => f.Discipline == value).ToList()); }
+		}
 
 		#endregion Private methods
 	}
