@@ -118,15 +118,11 @@ namespace GaldeDex.Services
         }
 
         /// <summary>
-        /// The template is a workbook whose header row names, over each column of the request file,
-        /// the key that column holds (the context's header templates).
+        /// The template is the plan that distributes the participants over the mats; what applied it
+        /// after the import (OnApplyPlans) exists nowhere in the program, so it is not read.
         /// </summary>
         public bool ImportRequest(SQLiteDB db, IActivityModel activityModel, string filePath, string requestTemplateFilePath, IImportContext context)
         {
-            if (requestTemplateFilePath != null)
-                using (var template = GaldeDexOffice.Open(requestTemplateFilePath, out _))
-                    foreach (var cell in template.GetSheetAt(0).GetRow(2).Cells)
-                        ((ImportContext)context).HeaderTemplates[cell.ToString()] = cell.ColumnIndex;
             return CreateImportModel(activityModel.Type).ImportRequest(db, activityModel.Id.Value, new RequestModel(), filePath, context);
         }
 

@@ -262,24 +262,6 @@ namespace GaldeDex.Tests
             }
         }
 
-        /// <summary>
-        /// The request file's club column has a caption of its own; the template's header row names
-        /// its key.
-        /// </summary>
-        [Fact]
-        public void ARequestTemplateNamesTheKeysOfTheRequestFilesColumns()
-        {
-            var kerugi = Add(Kerugi);
-            _import.ImportDictionaries(_db, kerugi, Kerugi, KerugiDisciplines(_folder));
-            var captions = RequestHeader.Select(h => h == "team_name" ? "Клуб" : h).ToArray();
-            var file = Workbook("requests.rqe", new[] { "Заявка" }, new[] { "Кёруги" }, captions, Request("1", "Иванов", "MALE", Today.AddYears(-8)));
-            var template = Workbook("requests.rqt", new[] { "Заявка" }, new[] { "Кёруги" }, RequestHeader);
-
-            Assert.True(_import.ImportRequest(_db, Activity(kerugi), file, template, new ImportContext()));
-
-            Assert.Equal("Динамо", _db.SelectScalar("SELECT [name] FROM [Team]"));
-        }
-
         [Fact]
         public void AWorkbookTheImportRejectsGivesItsErrorAndWritesNothing()
         {
