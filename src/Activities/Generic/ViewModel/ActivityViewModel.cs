@@ -526,8 +526,9 @@ namespace GaldeDex.Activities.Generic.ViewModel
 		}
 
 		/// <summary>
-		/// Imports every "rqe" file found in the requests folder into the activity; a missing
-		/// folder leaves the list empty and nothing is imported.
+		/// Imports the requests a competition of the web service has there, then every "rqe" file
+		/// found in the requests folder into the activity; a missing folder leaves the list empty
+		/// and no file is imported.
 		/// </summary>
 		private void ImportSite()
 		{
