@@ -34,27 +34,12 @@ namespace GaldeDex.Activities.ViewModel
 
 		#region CompetitionViewModel
 
-		private ISubDocumentViewModel _competitionViewModel, _teamsViewModel, _fightsViewModel, _resultsViewModel;
+		private ISubDocumentViewModel _competitionViewModel, _resultsViewModel;
 
 		public ISubDocumentViewModel CompetitionViewModel
 		{
 			get { return Page(ref _competitionViewModel, () => new CompetitionViewModel()); }
 			set { _competitionViewModel = value; }
-		}
-
-		/// <summary>
-		/// The entrants with their sportsmen, as the team activity lists its teams.
-		/// </summary>
-		public ISubDocumentViewModel TeamsViewModel
-		{
-			get { return Page(ref _teamsViewModel, () => new FightTeam.ViewModel.TeamsViewModel()); }
-			set { _teamsViewModel = value; }
-		}
-
-		public ISubDocumentViewModel FightsViewModel
-		{
-			get { return Page(ref _fightsViewModel, () => new FightsViewModel()); }
-			set { _fightsViewModel = value; }
 		}
 
 		public ISubDocumentViewModel ResultsViewModel

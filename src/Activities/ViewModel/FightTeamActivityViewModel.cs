@@ -33,27 +33,12 @@ namespace GaldeDex.Activities.ViewModel
 
 		#region CompetitionViewModel
 
-		private ISubDocumentViewModel _competitionViewModel, _teamsViewModel, _fightsViewModel, _resultsViewModel;
+		private ISubDocumentViewModel _competitionViewModel, _resultsViewModel;
 
 		public ISubDocumentViewModel CompetitionViewModel
 		{
 			get { return Page(ref _competitionViewModel, () => new CompetitionViewModel()); }
 			set { _competitionViewModel = value; }
-		}
-
-		public ISubDocumentViewModel TeamsViewModel
-		{
-			get { return Page(ref _teamsViewModel, () => new TeamsViewModel()); }
-			set { _teamsViewModel = value; }
-		}
-
-		/// <summary>
-		/// The fights, as the single fight activity lists its own.
-		/// </summary>
-		public ISubDocumentViewModel FightsViewModel
-		{
-			get { return Page(ref _fightsViewModel, () => new Fight.ViewModel.FightsViewModel()); }
-			set { _fightsViewModel = value; }
 		}
 
 		public ISubDocumentViewModel ResultsViewModel

@@ -981,6 +981,23 @@ namespace GaldeDex.Activities.Generic.ViewModel
 
 		public abstract bool GetInvertColors();
 
+		private ISubDocumentViewModel _teamsViewModel, _fightsViewModel;
+
+		/// <summary>
+		/// The entrants with their sportsmen, and the fights: the same pages for single and team fights.
+		/// </summary>
+		public ISubDocumentViewModel TeamsViewModel
+		{
+			get { return Page(ref _teamsViewModel, () => new FightTeam.ViewModel.TeamsViewModel()); }
+			set { _teamsViewModel = value; }
+		}
+
+		public ISubDocumentViewModel FightsViewModel
+		{
+			get { return Page(ref _fightsViewModel, () => new Fight.ViewModel.FightsViewModel()); }
+			set { _fightsViewModel = value; }
+		}
+
 		/// <summary>
 		/// The bracket of the discipline chosen in GridDiscipline.
 		/// </summary>
