@@ -6,6 +6,8 @@ using System.IO;
 using System.Linq;
 using System.Windows.Input;
 using DevExpress.Mvvm;
+using GaldeDex.Activities.Attempt.Model;
+using GaldeDex.Activities.Attempt.ViewModel;
 using GaldeDex.Activities.Generic.Model;
 using GaldeDex.Activities.Generic.MVVM;
 using GaldeDex.Activities.Generic.ViewModel;
@@ -260,6 +262,32 @@ namespace GaldeDex.Tests
 
                 Assert.Equal(new[] { "Иванов" }, _db.SelectSportsmanForActivity(kerugi.Activity.Id.Value).Rows.Cast<DataRow>().Select(r => r["lastname"]));
             }
+        }
+
+        /// <summary>
+        /// The forms' draw gives each imported entry a lot and the competition's two attempts, the
+        /// second linked to the first; a score entered on the attempts page is written by the save.
+        /// </summary>
+        [Fact]
+        public void TheFormsDrawGivesEachImportedEntryItsAttemptsWhoseScoreTheSaveWrites()
+        {
+            var hyeong = Open<AttemptActivityViewModel>(HyeongWithItsDisciplines());
+            Import(hyeong.ImportFileCommand, Requests(Request("1", "Иванов", "MALE", Today.AddYears(-8)), Request("2", "Петров", "MALE", Today.AddYears(-8), team: "Спартак")));
+            hyeong.Attributes.AttemptCount = 2;
+            var entered = hyeong.Teams.SelectMany(t => t.TeamDisciplines).First().Discipline;
+            var sortition = (SortitionViewModel)hyeong.SortitionViewModel;
+            sortition.ClickSportDisciplineCommand.Execute(entered);
+
+            sortition.SortCommand.Execute(null);
+            // the attempts page's row of the first entry (the page itself needs WPF)
+            var entry = hyeong.Teams.SelectMany(t => t.TeamDisciplines).First();
+            new AttemptRow(entry, hyeong.Attempts.Where(a => a.TeamId == entry.TeamId && a.DisciplineId == entry.DisciplineId)).AttemptMatrix[0].Points = 7.5;
+            hyeong.Save();
+
+            Assert.Equal(new long[] { 1, 2 }, _db.Select("SELECT [lot] FROM [TeamDiscipline] ORDER BY [lot]").Rows.Cast<DataRow>().Select(r => Convert.ToInt64(r[0])));
+            Assert.Equal(new[] { "1 after ", "1 after ", "2 after 1", "2 after 1" }, _db.Select("SELECT a.[num] || ' after ' || COALESCE(p.[num], '') FROM [Attempt] a " +
+                "LEFT JOIN [Attempt] p ON p.[id] = a.[attempt_id] AND p.[team_id] = a.[team_id] ORDER BY 1").Rows.Cast<DataRow>().Select(r => r[0]));
+            Assert.Equal(1, Count("[Attempt] WHERE [num] = 1 AND [points] = 7.5 AND [is_done] = 1"));
         }
 
         [Fact]

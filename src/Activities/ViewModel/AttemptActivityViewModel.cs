@@ -29,6 +29,9 @@ namespace GaldeDex.Activities.ViewModel
 
 		private void Init()
 		{
+			// The attempts each entry makes, read and written with the activity.
+			Attributes = new CompetitionAttributeModel();
+			OnAttributesChanged(null);
 		}
 
 		#endregion
@@ -154,6 +157,34 @@ namespace GaldeDex.Activities.ViewModel
 			if (!result)
 				errorsAction(errorItems);
 			return result;
+		}
+
+		/// <summary>
+		/// An entry the draw gave a lot that has no attempts gets AttemptCount of them, numbered
+		/// from 1, each linked to the one before; the activity's save writes them.
+		/// </summary>
+		internal void CreateAttempts(IEnumerable<ITeamDisciplineModel> teamDisciplines)
+		{
+			foreach (var td in teamDisciplines.Where(td => td.Lot != null && !Attempts.Any(a => a.TeamId == td.TeamId && a.DisciplineId == td.DisciplineId)))
+			{
+				IAttemptModel prev = null;
+				for (var num = 1; num <= Attributes.AttemptCount; num++)
+				{
+					var attempt = new AttemptModel
+					{
+						ActivityId = Activity.Id,
+						DisciplineId = td.DisciplineId,
+						TeamId = td.TeamId,
+						Num = num,
+						Attempt = prev,
+						Discipline = SportDisciplineItems.FirstOrDefault(d => d.Id == td.DisciplineId),
+						TeamModel = Teams.FirstOrDefault(t => t.Id == td.TeamId),
+					};
+					attempt.Initialize();
+					Attempts.Add(attempt);
+					prev = attempt;
+				}
+			}
 		}
 
 		#endregion

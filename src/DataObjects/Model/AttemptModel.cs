@@ -102,11 +102,12 @@ namespace GaldeDex.DataObjects.Model
 			{ get; set; }
 
 		/// <summary>
-		/// The highest score of the attempt: the top of its discipline's range, none without one.
+		/// The highest score of the attempt: the top of its discipline's range, none without one
+		/// (0, as an imported discipline holds it).
 		/// </summary>
 		public Double? CoeffComplexity
 		{
-			get { return discipline?.ValueTo; }
+			get { return discipline?.ValueTo > 0 ? discipline.ValueTo : null; }
 		}
 
 		public IAttemptModel Attempt
@@ -284,6 +285,13 @@ namespace GaldeDex.DataObjects.Model
 			if( fieldName == "uid" )
 			{
 				return UID;
+			}
+
+			// An attempt linked to the one before it writes that one's id, which the one before has
+			// once written itself: the attempts are written in the order of their numbers.
+			if( fieldName == "attempt_id" && attempt != null )
+			{
+				return attempt.Id;
 			}
 
 			return _dtoFactory.GetFieldValue( this, fieldName );

@@ -272,6 +272,10 @@ namespace GaldeDex.Activities.Attempt.ViewModel
 
       DatabaseLayer.CommitTransaction(transaction);
 
+      // The entries drawn get their attempts.
+      ParentViewModel.CreateAttempts(
+        TeamDisciplines.Where(td => td.DisciplineId == ActiveSportDisciplineItem.Id));
+
       // Error flags are recomputed from the new lots after the commit.
       RefreshLotErrors();
     }
@@ -299,6 +303,8 @@ namespace GaldeDex.Activities.Attempt.ViewModel
           DatabaseLayer.UpdateTeamDisciplines(
             transaction,
             teamDisciplines);
+
+          ParentViewModel.CreateAttempts(teamDisciplines);
         }
 
         // This call stays inside the deferral scope, so its refresh request is merged into the
