@@ -160,7 +160,7 @@ namespace GaldeDex.Tests
                 _db.Select("SELECT [sex_id] || ' ' || [caption] FROM [weight_cat] ORDER BY 1").Rows.Cast<DataRow>().Select(r => r[0]));
             Assert.Equal(new[] { "0-27kg", "0-27kg", "21-24kg", "21-24kg", "29-0kg", "29-0kg" },
                 _db.Select("SELECT sd.[description] FROM [sport_discipline] sd INNER JOIN [weight_cat] wc ON wc.[weightcat_id] = sd.[weightcat_id] AND wc.[sex_id] = sd.[sex_id] ORDER BY 1").Rows.Cast<DataRow>().Select(r => r[0]));
-            Assert.Equal(new[] { "KO", "PTF" }, _db.Select("SELECT [code] FROM [win_reason] ORDER BY [code]").Rows.Cast<DataRow>().Select(r => r[0]));
+            Assert.Equal(new[] { "KO Нокаут", "PTF По очкам" }, kerugi.WinReasonItems.Select(w => w.ShortName + " " + w.Name).OrderBy(n => n));
         }
 
         /// <summary>

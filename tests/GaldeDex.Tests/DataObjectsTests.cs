@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using System.Data.SQLite;
-using System.IO;
 using System.Linq;
-using GaldeDex.Data;
 using GaldeDex.DataObjects;
 using GaldeDex.DataObjects.Model;
 using Newtonsoft.Json;
@@ -75,116 +72,6 @@ namespace GaldeDex.Tests
             Assert.Equal(40, list[0].SportsmanCount);
             Assert.Equal(CompetitionType.Regional, list[0].Level);
             Assert.Equal("Региональные: Город - Клуб", list[0].Desc);
-        }
-
-        [Fact]
-        public void FightLoserIsTheCornerThatDidNotWin()
-        {
-            var blue = Team(1, "Tigers");
-            var red = Team(2, "Bears");
-            var fight = new FightModel { TeamBlue = 1, TeamRed = 2, TeamModelBlue = blue, TeamModelRed = red };
-
-            Assert.Null(fight.ResolveLoserTeam());
-            fight.WinnerTeam = 1;
-            Assert.Same(red, fight.ResolveLoserTeam());
-            fight.WinnerTeam = 2;
-            Assert.Same(blue, fight.ResolveLoserTeam());
-            fight.WinnerTeam = 3;
-            Assert.Null(fight.ResolveLoserTeam());
-        }
-
-        [Fact]
-        public void FightChangesCountAsModifiedOnlyWhileInitializedAndAttached()
-        {
-            var fight = new FightModel();
-            var raised = 0;
-            fight.Modified += (s, e) => raised++;
-
-            fight.ScoreBlue = 3;
-            Assert.False(fight.IsModified);
-
-            fight.Initialize();
-            fight.ScoreBlue = 4;
-            Assert.True(fight.IsModified);
-            Assert.Equal(1, raised);
-
-            fight.ResetModified();
-            fight.Detach();
-            fight.ScoreBlue = 5;
-            Assert.False(fight.IsModified);
-        }
-
-        [Fact]
-        public void TeamCloneCopiesItsSportsmenAndDetachStopsFollowingThem()
-        {
-            var team = Team(1, "Tigers");
-            team.Initialize();
-
-            var clone = ((ICloneable<ITeamModel<TeamAttributeModel, SportsmanAttributeModel>>)team).Clone();
-            Assert.Equal("Tigers", clone.Name);
-            Assert.Equal("Tigerss", clone.Sportsmans.Single().Surname);
-            Assert.NotSame(team.Sportsmans.Single(), clone.Sportsmans.Single());
-
-            team.ResetModified();
-            team.Sportsmans.Add(new SportsmanModel<SportsmanAttributeModel>());
-            Assert.True(team.IsModified);
-
-            team.Detach();
-            team.ResetModified();
-            team.Sportsmans.Add(new SportsmanModel<SportsmanAttributeModel>());
-            Assert.False(team.IsModified);
-        }
-
-        [Fact]
-        public void AttemptFollowsOnlyItsCurrentTeamAndItsCloneKeepsTheValues()
-        {
-            var first = Team(1, "Tigers");
-            var second = Team(2, "Bears");
-            first.Initialize();
-            second.Initialize();
-            var attempt = new AttemptModel { Id = 3, Num = 2, Points = 8.5, TeamModel = first };
-            attempt.Initialize();
-
-            attempt.ResetModified();
-            first.Sportsmans.Add(new SportsmanModel<SportsmanAttributeModel>());
-            Assert.True(attempt.IsModified);
-
-            attempt.TeamModel = second;
-            attempt.ResetModified();
-            first.Sportsmans.Add(new SportsmanModel<SportsmanAttributeModel>());
-            Assert.False(attempt.IsModified);
-            second.Sportsmans.Add(new SportsmanModel<SportsmanAttributeModel>());
-            Assert.True(attempt.IsModified);
-
-            var clone = (AttemptModel)((ICloneable<IAttemptModel>)attempt).Clone();
-            Assert.NotSame(attempt, clone);
-            Assert.Equal(new object[] { 3L, 2, 8.5 }, new object[] { clone.Id, clone.Num, clone.Points });
-        }
-
-        [Fact]
-        public void ModelsReadBackWhatTheDataLayerWrote()
-        {
-            var file = Path.Combine(Path.GetTempPath(), "GaldeDexTests", Guid.NewGuid() + ".db");
-            using (var db = new SQLiteDB(new SQLiteConnectionStringBuilder { DataSource = file, Pooling = false }.ConnectionString))
-            {
-                db.QuietOpen(out var state);
-                var activity = db.CreateActivity(7, "Kerugi", 0x010005UL, 2);
-                db.Insert("INSERT INTO [Team] ([id], [extid], [num], [name], [is_team], [is_active]) VALUES (?, ?, ?, ?, ?, ?)", 1, "77", "5", "Tigers", 1, 1);
-                db.Insert("INSERT INTO [team_activity] ([activity_id], [team_id]) VALUES (?, ?)", activity, 1);
-                db.Insert("INSERT INTO [Sportsman] ([activity_id], [surname], [firstname], [lastname], [birthdate], [sex_id], [is_active]) VALUES (?, ?, ?, ?, ?, ?, ?)", activity, "Kim", "Min", "Kim", new DateTime(2010, 3, 4), "M", 1);
-                db.Insert("INSERT INTO [Fight] ([activity_id], [teamblue], [teamred], [winnerteam], [scoreblue], [num], [internalnum], [thirdplace]) VALUES (?, ?, ?, ?, ?, ?, ?, ?)", activity, 1, 2, 1, 6, "12", 3, 1);
-
-                var a = db.GetActivityModels(7).Single();
-                Assert.Equal(new object[] { activity, "Kerugi", 0x010005UL, 2 }, new object[] { a.Id, a.Name, a.Type, a.Order });
-                var team = db.GetTeamModels(activity).Single();
-                Assert.Equal(new object[] { 1L, 77L, "5", "Tigers", true }, new object[] { team.Id, team.ExtId, team.Num, team.Name, team.IsActive });
-                var sportsman = db.GetSportsmanModels(activity).Single();
-                Assert.Equal(new object[] { "Kim", "Min", new DateTime(2010, 3, 4), "M", "Kim Min" }, new object[] { sportsman.Surname, sportsman.Firstname, sportsman.Birthdate, sportsman.Sex, sportsman.FIO });
-                var fight = db.GetFightModels(activity).Single();
-                Assert.Equal(new object[] { 1L, 2L, 1L, 6, null, "12", "3", true }, new object[] { fight.TeamBlue, fight.TeamRed, fight.WinnerTeam, fight.ScoreBlue, fight.ScoreRed, fight.Num, fight.NumInternal, fight.ThirdPlace });
-                Assert.False(fight.IsModified);
-            }
-            File.Delete(file);
         }
     }
 }

@@ -355,8 +355,8 @@ namespace GaldeDex.Tests
             Assert.Equal(new[] { "Попова", "Смирнова" }, results.Results.Select(r => r.TeamModel.Name));
             Assert.Equal(new[] { "1", "2" }, results.Results.Select(r => r.Place));
             Assert.Equal(new[] { 11, 7 }, results.Results.Select(r => r.Points));
-            // the teams (regions) of the entrants' sportsmen
-            Assert.Equal(new[] { "Тверь", "Москва" }, results.CommandResults.Select(c => c.Title));
+            // by team: each entrant is a team of its own
+            Assert.Equal(new[] { "Попова", "Смирнова" }, results.CommandResults.Select(c => c.Title));
             Assert.Equal(new[] { 11, 7 }, results.CommandResults.Select(c => c.PointsF));
         }
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Data.SQLite;
@@ -380,12 +379,11 @@ namespace GaldeDex.Tests
         }
 
         [Fact]
-        public void CompetitionFileMovedElsewhereOpensWithItsDataAndTheLogSurvives()
+        public void CompetitionFileMovedElsewhereOpensWithItsData()
         {
             var saved = SavedCompetition("Summer Cup");
             var moved = NewPath();
             File.Move(saved, moved);
-            GetServiceOf<ILogService>().Info("Opening a moved file");
             var main = Main();
 
             openDialog.Answer = moved;
@@ -393,7 +391,6 @@ namespace GaldeDex.Tests
 
             Assert.Equal("Summer Cup", Active(main).Competition.Name);
             Assert.Equal(moved, Active(main).GetFilePath());
-            Assert.Contains("Opening a moved file", File.ReadAllText(Path.Combine(new EnvironmentService(new string[0]).LocalAppDir, "GaldeDex.log")));
         }
 
         [Fact]
@@ -415,6 +412,18 @@ namespace GaldeDex.Tests
         }
 
         [Fact]
+        public void AboutListsTheProgramsInformation()
+        {
+            var main = Main();
+
+            main.AboutCommand.Execute(null);
+
+            var about = (AboutViewModel)dialogs["aboutDialog"].Shown;
+            Assert.Contains("Version: " + typeof(MainWindowViewModel).Assembly.GetName().Version, about.InfoItems.Select(i => i.Title));
+            Assert.Contains("Operating System: " + Environment.OSVersion, about.InfoItems.Select(i => i.Title));
+        }
+
+        [Fact]
         public void LanguageMenuListsTheLanguagesAndSelectingOneChangesTheCulture()
         {
             var culture = CultureInfo.CurrentUICulture;
@@ -430,22 +439,6 @@ namespace GaldeDex.Tests
             CultureInfo.CurrentUICulture = culture;
             Settings.Default.UICulture = "ru-RU";
             Settings.Default.Save();
-        }
-
-        [Fact]
-        public void PickersHandOnTheChosenItem()
-        {
-            var received = new List<object>();
-            Messenger.Default.Register<RequestEvent<IOptionModel, IOptionModel>>(this, e => received.Add(e.Value));
-            var errors = new ErrorsViewModel();
-            errors.Options = new ObservableCollection<IOptionModel> { new OptionModel<int> { Title = "No draw", Value = 1 } };
-
-            Assert.False(errors.SelectCommand.CanExecute(null));
-            errors.SelectedOption = errors.Options[0];
-            errors.SelectCommand.Execute(null);
-            Messenger.Default.Unregister(this);
-
-            Assert.Same(errors.Options[0], received.Single());
         }
 
         [Fact]

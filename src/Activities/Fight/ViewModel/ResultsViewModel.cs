@@ -402,12 +402,12 @@ namespace GaldeDex.Activities.Fight.ViewModel
                 Results.Add(r);
             });
 
-            foreach (var command in ranks.GroupBy(r => ((ITeamModel<TeamAttributeModel, SportsmanAttributeModel>)r.TeamModel).Sportsmans.Select(sp => sp.Region).FirstOrDefault()).OrderByDescending(g => g.Sum(r => r.Points)))
+            foreach (var command in ranks.GroupBy(r => r.TeamModel).OrderByDescending(g => g.Sum(r => r.Points)))
             {
                 CommandResults.Add(new CommandItemModel
                 {
                     Num = CommandResults.Count + 1,
-                    Title = command.Key,
+                    Title = command.Key.Name,
                     PointsAll = command.Sum(r => r.Points),
                     PointsM = command.Where(r => r.Discipline.Sex == Data.SexConvert.Man).Sum(r => r.Points),
                     PointsF = command.Where(r => r.Discipline.Sex == Data.SexConvert.Woman).Sum(r => r.Points)

@@ -430,7 +430,11 @@ namespace GaldeDex.Activities.Generic.ViewModel
             ImportFileDialogService.Filter = string.Empty;
             ImportFileDialogService.Title = Resources.ImportInitialData;
             if (ImportFileDialogService.ShowDialog())
+            {
                 GetService<IImportService>(ImportService.ServiceName).ImportDictionaries(Document.DB, Activity.Id.Value, Activity.Type, ImportFileDialogService.GetFullFileName());
+                // The lists are read again, as after a request import: the imported win reasons are the activity's.
+                Refresh();
+            }
         }
 
         public override void OnDestroy()

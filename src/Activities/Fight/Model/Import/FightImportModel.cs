@@ -327,6 +327,8 @@ namespace GaldeDex.Activities.Fight.Model.Import
         if (IsCancellationPending)
           break;
         db.Insert(commandWinReasonInsert, (string)row[0], (string)row[1]);
+        // The reason is also the importing activity's, as its imported disciplines are (ImportTeamDiscipline).
+        db.Insert("INSERT INTO [WinReason] ([activity_id], [name], [shortname]) VALUES (?, ?, ?)", activity_id, (string)row[1], (string)row[0]);
       }
     }
     /// <summary>
