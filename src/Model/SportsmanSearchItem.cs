@@ -12,10 +12,13 @@ namespace GaldeDex.Model
         public SportsmanSearchItem(ITeamModel<TeamAttributeModel, SportsmanAttributeModel> team, ISportsmanModel sportsman)
         {
             Team = team;
+            Sportsman = sportsman;
             Title = sportsman.FIO;
         }
 
         public ITeamModel<TeamAttributeModel, SportsmanAttributeModel> Team { get; private set; }
+
+        public ISportsmanModel Sportsman { get; private set; }
 
         public override bool IsMatching(IsMatchingDelegate match, string inputValue, out int weight)
         {

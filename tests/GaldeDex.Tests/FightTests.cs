@@ -401,17 +401,20 @@ namespace GaldeDex.Tests
         [Fact]
         public void SportsmanPickedInTheSearchOpensHisEntrysEditDialog()
         {
+            // the last entry's second sportsman
+            _db.Insert("INSERT INTO [Sportsman] ([id], [activity_id], [surname], [firstname], [birthdate]) VALUES (7, ?, 'Волкова', 'Вера', '2015-04-01')", _activityId);
+            _db.Insert("INSERT INTO [sportsman_team] ([team_id], [sportsman_id]) VALUES (6, 7)");
             var activity = Open();
 
             activity.SearchCommand.Execute(null);
             var search = (SearchViewModel)_dialogs["searchDialog"].Shown;
-            Assert.Equal(6, search.SearchItems.Count);
-            Assert.Equal(" Анна", search.SearchItems[5].Title);
-            search.SelectedSearchItem = search.SearchItems[5];
+            Assert.Equal(7, search.SearchItems.Count);
+            Assert.Equal(" Вера", search.SearchItems[6].Title);
+            search.SelectedSearchItem = search.SearchItems[6];
             search.SelectCommand.Execute(null);
 
             var dialog = (Activities.Fight.ViewModel.EditSportsmanViewModel)_dialogs["editSportsmanDialog"].Shown;
-            Assert.Equal("Попова", dialog.Model.Surname);
+            Assert.Equal("Волкова", dialog.Model.Surname);
             Assert.NotSame(activity.Teams.Single(t => t.Id == 6), dialog.Team);
         }
 

@@ -80,15 +80,16 @@ namespace GaldeDex.Activities.ViewModel
 		#region EditTeam
 
 		/// <summary>
-		/// Shows the entry's copy in the sportsman dialog, whose Apply writes it back to the
-		/// original and marks the activity changed.
+		/// Shows the entry's copy in the sportsman dialog, on the sportsman given or else the
+		/// entry's first; Apply writes it back to the original and marks the activity changed.
 		/// </summary>
 		public bool EditTeam(ITeamModel<DataObjects.Model.TeamAttributeModel, DataObjects.Model.SportsmanAttributeModel> team,
 							 ref ITeamModel<DataObjects.Model.TeamAttributeModel, DataObjects.Model.SportsmanAttributeModel> original,
-							 bool readOnly, Action<ITeamModel<DataObjects.Model.TeamAttributeModel, DataObjects.Model.SportsmanAttributeModel>> beginAssign = null)
+							 bool readOnly, Action<ITeamModel<DataObjects.Model.TeamAttributeModel, DataObjects.Model.SportsmanAttributeModel>> beginAssign = null,
+							 ISportsmanModel<DataObjects.Model.SportsmanAttributeModel> sportsman = null)
 		{
 			beginAssign?.Invoke(team);
-			var viewModel = new EditSportsmanViewModel { Team = team, ReadOnly = readOnly };
+			var viewModel = new EditSportsmanViewModel { Model = sportsman, Team = team, ReadOnly = readOnly };
 			ShowDialog(viewModel, original, "editSportsmanDialog");
 			if (viewModel.IsModified)
 				RaiseModified();

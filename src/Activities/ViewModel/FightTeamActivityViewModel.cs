@@ -73,10 +73,12 @@ namespace GaldeDex.Activities.ViewModel
 
 		/// <summary>
 		/// Shows the team in the team dialog; Apply there writes it back to the original.
+		/// The team dialog shows all its sportsmen, so the sportsman given is not used.
 		/// </summary>
 		public bool EditTeam(ITeamModel<DataObjects.Model.TeamAttributeModel, DataObjects.Model.SportsmanAttributeModel> team,
 							 ref ITeamModel<DataObjects.Model.TeamAttributeModel, DataObjects.Model.SportsmanAttributeModel> original,
-							 bool readOnly, Action<ITeamModel<DataObjects.Model.TeamAttributeModel, DataObjects.Model.SportsmanAttributeModel>> beginAssign = null)
+							 bool readOnly, Action<ITeamModel<DataObjects.Model.TeamAttributeModel, DataObjects.Model.SportsmanAttributeModel>> beginAssign = null,
+							 ISportsmanModel<DataObjects.Model.SportsmanAttributeModel> sportsman = null)
 		{
 			beginAssign?.Invoke(team);
 			var viewModel = new EditTeamViewModel { Team = team, ReadOnly = readOnly };

@@ -73,11 +73,13 @@ namespace GaldeDex.Activities.Fight.ViewModel
         }
 
         /// <summary>
-        /// The sportsman of the entry.
+        /// The sportsman of the entry the dialog shows: the one set, or else the entry's first. It
+        /// is set before Team, whose change subscribes to that sportsman's edits.
         /// </summary>
         public ISportsmanModel<SportsmanAttributeModel> Model
         {
-            get { return Team?.Sportsmans.FirstOrDefault(); }
+            get { return GetValue(() => Model) ?? Team?.Sportsmans.FirstOrDefault(); }
+            set { SetValue(value, () => Model); }
         }
 
         private void OnActiveAgeItemModelChanged(IAgeModel oldActiveAgeItemModel)

@@ -12,8 +12,9 @@ namespace GaldeDex.Activities.Generic.MVVM
         /// <summary>
         /// The original team is passed by reference so the method can replace it; beginAssign, if
         /// given, runs before values are copied.
+        /// The sportsman, if given, is the team's sportsman that the dialog shows.
         /// </summary>
-        bool EditTeam(ITeamModel<TeamAttributeModel, SportsmanAttributeModel> team, ref ITeamModel<TeamAttributeModel, SportsmanAttributeModel> original, bool readOnly, Action<ITeamModel<TeamAttributeModel, SportsmanAttributeModel>> beginAssign = null);
+        bool EditTeam(ITeamModel<TeamAttributeModel, SportsmanAttributeModel> team, ref ITeamModel<TeamAttributeModel, SportsmanAttributeModel> original, bool readOnly, Action<ITeamModel<TeamAttributeModel, SportsmanAttributeModel>> beginAssign = null, ISportsmanModel<SportsmanAttributeModel> sportsman = null);
         void EditFight(IFightModel fight, IFightModel original);
     }
 }

@@ -531,16 +531,18 @@ namespace GaldeDex.Activities.Generic.ViewModel
             Messenger.Default.Register<RequestEvent<ISearchItem, ISearchItem>>(vm, e =>
             {
                 if (e.Sender == vm)
-                    EditSearched(((SportsmanSearchItem)e.Value).Team);
+                    EditSearched(((SportsmanSearchItem)e.Value).Team, ((SportsmanSearchItem)e.Value).Sportsman);
             });
             vm.Initialize();
             GetService<IWindowService>("searchDialog").Show(vm);
         }
 
-        private void EditSearched(ITeamModel<TeamAttributeModel, SportsmanAttributeModel> original)
+        private void EditSearched(ITeamModel<TeamAttributeModel, SportsmanAttributeModel> original, ISportsmanModel sportsman)
         {
             var team = ((ICloneable<ITeamModel<TeamAttributeModel, SportsmanAttributeModel>>)original).Clone();
-            (this as IFightActivityViewModel)?.EditTeam(team, ref original, false);
+            // The sportsman dialog shows the copy of the sportsman picked.
+            var picked = team.Sportsmans.ElementAtOrDefault(original.Sportsmans.IndexOf((ISportsmanModel<SportsmanAttributeModel>)sportsman));
+            (this as IFightActivityViewModel)?.EditTeam(team, ref original, false, null, picked);
             (this as IAttemptActivityViewModel)?.EditTeam(team, ref original, false);
         }
 
