@@ -338,6 +338,7 @@ namespace GaldeDex.Tests
         readonly string _folder = Path.Combine(Path.GetTempPath(), "GaldeDexTests", Guid.NewGuid().ToString("N"));
         readonly DocumentViewModel _document;
         readonly Dialog _ages = new Dialog();
+        readonly Dialog _disciplines = new Dialog();
         readonly OpenDialog _openFile = new OpenDialog();
         readonly SQLiteDB _db;
         readonly long _activityId;
@@ -365,10 +366,13 @@ namespace GaldeDex.Tests
         /// document is its parent, and its view's services are the test's.
         /// </summary>
         FightActivityViewModel Open() => Competitions.Open<FightActivityViewModel>(_document, _activityId,
-            new Dictionary<string, Dialog> { ["AgeDirectoryDialogService"] = _ages }, ("MessageBoxService", new Answers()), ("ImportFileDialogService", _openFile));
+            new Dictionary<string, Dialog> { ["AgeDirectoryDialogService"] = _ages, ["SportDisciplineDirectoryDialogService"] = _disciplines }, ("MessageBoxService", new Answers()), ("ImportFileDialogService", _openFile));
 
+        /// <summary>
+        /// The discipline is changed in the dialog opened again on the activity's discipline.
+        /// </summary>
         [Fact]
-        public void AgesAreAddedAndChangedInTheDirectoryDialog()
+        public void AgesAndDisciplinesAreAddedAndChangedInTheDirectoryDialogs()
         {
             var activity = Open();
             activity.Directories[0].ItemCommand.Execute(null);
@@ -385,6 +389,17 @@ namespace GaldeDex.Tests
             ages.SelectedItem.Name = "Кадеты";
             ages.ApplyCommand.Execute(null);
             Assert.Equal("Кадеты", _db.SelectScalar("SELECT [name] FROM [Age] WHERE [activity_id] = ?", _activityId));
+
+            activity.Directories[1].ItemCommand.Execute(null);
+            var added = (SportDisciplineDirectoryViewModel)_disciplines.Shown;
+            added.AddCommand.Execute(null);
+            added.SelectedItem.Name = "до 30кг";
+            added.ApplyCommand.Execute(null);
+            activity.Directories[1].ItemCommand.Execute(null);
+            var disciplines = (SportDisciplineDirectoryViewModel)_disciplines.Shown;
+            disciplines.Items.Single().Name = "до 32кг";
+            disciplines.ApplyCommand.Execute(null);
+            Assert.Equal("до 32кг", _db.SelectScalar("SELECT [name] FROM [Discipline] WHERE [activity_id] = ?", _activityId));
         }
 
         /// <summary>

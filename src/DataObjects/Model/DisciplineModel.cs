@@ -85,8 +85,8 @@ namespace GaldeDex.DataObjects.Model
         [DataField("sex_id")]
         public String Sex
         {
-            get;
-            set;
+            get { return GetProperty(() => Sex); }
+            set { SetProperty(() => Sex, value); }
         }
 
         [DataField("agecat_id")]
@@ -101,32 +101,32 @@ namespace GaldeDex.DataObjects.Model
         [DataField("valuefrom")]
         public Int32? ValueFrom
         {
-            get;
-            set;
+            get { return GetProperty(() => ValueFrom); }
+            set { SetProperty(() => ValueFrom, value); }
         }
 
         [DataField("valueto")]
         [DataMember]
         public Int32? ValueTo
         {
-            get;
-            set;
+            get { return GetProperty(() => ValueTo); }
+            set { SetProperty(() => ValueTo, value); }
         }
 
         [DataMember]
         [DataField("name")]
         public String Name
         {
-            get;
-            set;
+            get { return GetProperty(() => Name); }
+            set { SetProperty(() => Name, value); }
         }
 
         [DataField("desc")]
         [DataMember]
         public String Desc
         {
-            get;
-            set;
+            get { return GetProperty(() => Desc); }
+            set { SetProperty(() => Desc, value); }
         }
 
         public IAgeModel AgeModel
