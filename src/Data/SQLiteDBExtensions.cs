@@ -34,14 +34,15 @@ namespace GaldeDex.Data {
         /// <summary>
         /// Throws when the insert affects other than one row; otherwise returns the new row id. The
         /// activity takes the database's age category, which the requests it imports name; a
-        /// database without one gets a date-related one first.
+        /// database without one gets a date-related one first. isTeam marks a team activity.
         /// </summary>
-        internal static long CreateActivity(this SQLiteDB db, long competitionId, object title, UInt64 type, int orderby) {
+        internal static long CreateActivity(this SQLiteDB db, long competitionId, object title, UInt64 type, int orderby, bool isTeam = false) {
             db.CreateCommand(@"INSERT INTO [agecat] ([is_date_related]) SELECT 1 WHERE NOT EXISTS (SELECT * FROM [agecat])").ExecuteNonQuery();
-            if(db.CreateCommand(@"INSERT INTO [Activity] ([competition_id], [name], [type], [orderby], [agecat_id]) VALUES (@competitionId, @title, @type, @orderby, (SELECT MIN([agecat_id]) FROM [agecat]))",
+            if(db.CreateCommand(@"INSERT INTO [Activity] ([competition_id], [name], [type], [is_team], [orderby], [agecat_id]) VALUES (@competitionId, @title, @type, @isTeam, @orderby, (SELECT MIN([agecat_id]) FROM [agecat]))",
                 new SQLiteParameter("@competitionId", competitionId),
                 new SQLiteParameter("@title", title),
                 new SQLiteParameter("@type", type),
+                new SQLiteParameter("@isTeam", isTeam),
                 new SQLiteParameter("@orderby", orderby))
                 .ExecuteNonQuery() != 1)
                 throw new Exception();

@@ -331,7 +331,11 @@ namespace GaldeDex.ViewModel
 				using (var transaction = document.DB.BeginTransaction())
 				{
 					foreach (var item in e.Value)
-						document.DB.CreateActivity(document.Competition.Id.Value, item.Name, supported.First(a => a.Title == item.Name).Value, e.Value.IndexOf(item));
+					{
+						// The catalogue's activity of the ticked program says whether it is a team one ("team.kerugi").
+						var type = supported.First(a => a.Title == item.Name).Value;
+						document.DB.CreateActivity(document.Competition.Id.Value, item.Name, type, e.Value.IndexOf(item), ((GaldeDex.Data.Model.ActivityString)type).ActivityItem.Name.StartsWith("team."));
+					}
 					transaction.Commit();
 				}
 				document.LoadActivities(new InvokeWithAnimationEventArgs());

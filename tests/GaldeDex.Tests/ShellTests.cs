@@ -177,11 +177,11 @@ namespace GaldeDex.Tests
             main.NewCompetitionCommand.Execute(null);
             var picker = (ActivitiesViewModel)dialogs["activitiesDialog"].Shown;
             Assert.Equal(Settings.Default.Programs.Cast<string>(), picker.Activities.Select(a => a.Name));
-            foreach (var item in picker.Activities.Where(a => a.Name == "taekwondo.hyeong" || a.Name == "taekwondo.kerugi"))
+            foreach (var item in picker.Activities.Where(a => a.Name == "taekwondo.hyeong" || a.Name == "taekwondo.kerugi" || a.Name == "taekwondo.team.kerugi"))
                 item.IsSelected = true;
             picker.SelectCommand.Execute(null);
             var document = Active(main);
-            Assert.Equal(new[] { "taekwondo.kerugi", "taekwondo.hyeong" }, document.Activities.Select(a => a.Activity.Name));
+            Assert.Equal(new[] { "taekwondo.kerugi", "taekwondo.hyeong", "taekwondo.team.kerugi" }, document.Activities.Select(a => a.Activity.Name));
             Assert.IsType<Activities.ViewModel.FightActivityViewModel>(document.Activities[0]);
             Assert.IsType<Activities.ViewModel.AttemptActivityViewModel>(document.Activities[1]);
             saveDialog.Answer = NewPath();
@@ -191,7 +191,8 @@ namespace GaldeDex.Tests
             openDialog.Answer = saveDialog.Answer;
             main.OpenFileCommand.Execute(null);
             var reopened = Active(main);
-            Assert.Equal(new[] { "taekwondo.kerugi", "taekwondo.hyeong" }, reopened.Activities.Select(a => a.Activity.Name));
+            Assert.Equal(new[] { "taekwondo.kerugi", "taekwondo.hyeong", "taekwondo.team.kerugi" }, reopened.Activities.Select(a => a.Activity.Name));
+            Assert.Equal(new[] { false, false, true }, reopened.Activities.Select(a => a.Activity.IsTeam));
             Assert.Same(reopened.Activities[0], reopened.CurrentActivity);
 
             var changed = new List<string>();
