@@ -46,7 +46,10 @@ CREATE TABLE [exported_item] ([id] INTEGER PRIMARY KEY, [activity_id] INTEGER, [
 CREATE TABLE [ImportHistory] ([id] INTEGER PRIMARY KEY, [file] TEXT, [activity_unid] TEXT);
 
 -- per-activity views read by SQLiteDBExtensions
-CREATE VIEW [v_sportsman_by_activity] AS SELECT s.*, s.[trainer1] || COALESCE(' ' || s.[trainer2], '') || COALESCE(' ' || s.[trainer3], '') AS [trainer] FROM [Sportsman] s;
+-- an activity's sportsmen: those of its teams, and those the web service's import writes with the activity;
+-- its [activity_id] comes first, so it is the one read by that name (the sportsman's own follows as [activity_id:1])
+CREATE VIEW [v_sportsman_by_activity] AS SELECT a.[activity_id], s.*, s.[trainer1] || COALESCE(' ' || s.[trainer2], '') || COALESCE(' ' || s.[trainer3], '') AS [trainer] FROM [Sportsman] s
+    INNER JOIN (SELECT st.[sportsman_id], ta.[activity_id] FROM [sportsman_team] st INNER JOIN [team_activity] ta ON ta.[team_id] = st.[team_id] UNION SELECT [id], [activity_id] FROM [Sportsman]) a ON a.[sportsman_id] = s.[id];
 CREATE VIEW [v_team_by_activity] AS SELECT t.[id], t.[extid], t.[num] AS [number], t.[name], t.[is_team], t.[is_active], ta.[activity_id] FROM [Team] t INNER JOIN [team_activity] ta ON ta.[team_id] = t.[id];
 CREATE VIEW [v_team_discipline_by_activity] AS SELECT td.*, d.[activity_id] FROM [TeamDiscipline] td INNER JOIN [Discipline] d ON d.[id] = td.[discipline_id];
 CREATE VIEW [v_fight_by_activity] AS SELECT f.* FROM [Fight] f;

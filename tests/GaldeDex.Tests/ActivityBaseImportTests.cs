@@ -187,6 +187,7 @@ namespace GaldeDex.Tests
             Assert.Equal(new[] { "Динамо: ИВАНОВ, ПЕТРОВ / 1", "Спартак: СИДОРОВА / 1" }, Teams(kerugi.Teams));
             Assert.Equal(new[] { "Динамо: ИВАНОВ, ПЕТРОВ / 1", "Спартак: СИДОРОВА / 1" }, Teams(team.Teams));
             Assert.Equal(new[] { "Динамо: ИВАНОВ / 1", "Спартак: СИДОРОВА / 1" }, Teams(hyeong.Teams));
+            Assert.Equal(new[] { "ИВАНОВ", "СИДОРОВА" }, _db.GetSportsmanModels(hyeong.Activity.Id.Value).Select(s => s.Lastname).OrderBy(n => n));
             Assert.Equal(new[] { "0-27kg", "21-24kg" }, kerugi.SportDisciplineItems.Select(d => d.Name).OrderBy(n => n));
             Assert.Equal(3, Count("[Sportsman]"));
             Assert.Equal(3, Count("[ImportHistory] WHERE [file] = ?", Path.GetFileName(file)));
