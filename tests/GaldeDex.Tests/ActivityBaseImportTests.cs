@@ -189,6 +189,7 @@ namespace GaldeDex.Tests
             Assert.Equal(new[] { "Динамо: ИВАНОВ, ПЕТРОВ / 1", "Спартак: СИДОРОВА / 1" }, Teams(kerugi.Teams));
             Assert.Equal(new[] { "Динамо: ИВАНОВ, ПЕТРОВ / 1", "Спартак: СИДОРОВА / 1" }, Teams(team.Teams));
             Assert.Equal(new[] { "Динамо: ИВАНОВ / 1", "Спартак: СИДОРОВА / 1" }, Teams(hyeong.Teams));
+            Assert.Equal(new[] { "ИВАНОВ", "СИДОРОВА" }, _db.GetSportsmanModels(hyeong.Activity.Id.Value).Select(s => s.Lastname).OrderBy(n => n));
             Assert.Equal(new[] { "0-27kg", "21-24kg" }, kerugi.SportDisciplineItems.Select(d => d.Name).OrderBy(n => n));
             Assert.Equal(3, Count("[Sportsman]"));
             Assert.Equal(3, Count("[ImportHistory] WHERE [file] = ?", Path.GetFileName(file)));
@@ -366,6 +367,7 @@ namespace GaldeDex.Tests
         readonly string _folder = Path.Combine(Path.GetTempPath(), "GaldeDexTests", Guid.NewGuid().ToString("N"));
         readonly DocumentViewModel _document;
         readonly Dialog _ages = new Dialog();
+        readonly Dialog _disciplines = new Dialog();
         readonly OpenDialog _openFile = new OpenDialog();
         readonly SQLiteDB _db;
         readonly long _activityId;
@@ -393,10 +395,13 @@ namespace GaldeDex.Tests
         /// document is its parent, and its view's services are the test's.
         /// </summary>
         FightActivityViewModel Open() => Competitions.Open<FightActivityViewModel>(_document, _activityId,
-            new Dictionary<string, Dialog> { ["AgeDirectoryDialogService"] = _ages }, ("MessageBoxService", new Answers()), ("ImportFileDialogService", _openFile));
+            new Dictionary<string, Dialog> { ["AgeDirectoryDialogService"] = _ages, ["SportDisciplineDirectoryDialogService"] = _disciplines }, ("MessageBoxService", new Answers()), ("ImportFileDialogService", _openFile));
 
+        /// <summary>
+        /// The discipline is changed in the dialog opened again on the activity's discipline.
+        /// </summary>
         [Fact]
-        public void AgesAreAddedAndChangedInTheDirectoryDialog()
+        public void AgesAndDisciplinesAreAddedAndChangedInTheDirectoryDialogs()
         {
             var activity = Open();
             activity.Directories[0].ItemCommand.Execute(null);
@@ -413,6 +418,17 @@ namespace GaldeDex.Tests
             ages.SelectedItem.Name = "Кадеты";
             ages.ApplyCommand.Execute(null);
             Assert.Equal("Кадеты", _db.SelectScalar("SELECT [name] FROM [Age] WHERE [activity_id] = ?", _activityId));
+
+            activity.Directories[1].ItemCommand.Execute(null);
+            var added = (SportDisciplineDirectoryViewModel)_disciplines.Shown;
+            added.AddCommand.Execute(null);
+            added.SelectedItem.Name = "до 30кг";
+            added.ApplyCommand.Execute(null);
+            activity.Directories[1].ItemCommand.Execute(null);
+            var disciplines = (SportDisciplineDirectoryViewModel)_disciplines.Shown;
+            disciplines.Items.Single().Name = "до 32кг";
+            disciplines.ApplyCommand.Execute(null);
+            Assert.Equal("до 32кг", _db.SelectScalar("SELECT [name] FROM [Discipline] WHERE [activity_id] = ?", _activityId));
         }
 
         /// <summary>
