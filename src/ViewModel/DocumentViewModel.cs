@@ -150,11 +150,20 @@ namespace GaldeDex.ViewModel
                 {
                     // The handler is removed from the old collection before the swap. Otherwise a
                     // replaced collection would keep marking this document as modified.
+                    // Each activity's edits mark the document modified the same way.
                     if(_activities != null)
+                    {
                         _activities.CollectionChanged -= Activities_CollectionChanged;
+                        foreach(var activity in _activities)
+                            activity.Modified -= Activity_Modified;
+                    }
                     _activities = value;
                     if(_activities != null)
+                    {
                         _activities.CollectionChanged += Activities_CollectionChanged;
+                        foreach(var activity in _activities)
+                            activity.Modified += Activity_Modified;
+                    }
                     OnPropertyChanged(() => Activities);
                 }
             }

@@ -41,7 +41,7 @@ namespace GaldeDex.Tests
         const ulong TeamKerugi = 0x10006;
 
         readonly DocumentViewModel _document;
-        readonly Dictionary<string, Dialog> _dialogs = new[] { "editTeamDialog", "editFightDialog", "editFightsDialog" }.ToDictionary(n => n, n => new Dialog());
+        readonly Dictionary<string, Dialog> _dialogs = new[] { "editTeamDialog", "editSportsmanDialog", "editFightDialog", "editFightsDialog" }.ToDictionary(n => n, n => new Dialog());
         readonly SQLiteDB _db;
         readonly long _activityId;
         // every test has its own activity, and its rows take ids from _id + 1
@@ -170,16 +170,21 @@ namespace GaldeDex.Tests
         [Fact]
         public void EditedSportsmanIsWrittenBackOnApply()
         {
-            var original = new SportsmanModel<SportsmanAttributeModel> { Surname = "Иванов", Firstname = "Иван" };
-            var edited = ((GaldeDex.DataObjects.ICloneable<ISportsmanModel<SportsmanAttributeModel>>)original).Clone();
-            edited.Surname = "Петров";
-            var dialog = new EditSportsmanViewModel { Sportsman = edited };
-            ((ISupportParameter)dialog).Parameter = original;
+            _db.Insert("INSERT INTO [Sportsman] ([id], [surname], [firstname]) VALUES (?, 'Иванов', 'Иван')", _id + 1);
+            _db.Insert("INSERT INTO [sportsman_team] ([team_id], [sportsman_id]) VALUES (?, ?)", _id + 1, _id + 1);
+            var activity = Open();
+            var original = activity.Teams.Single(t => t.Id == _id + 1).Sportsmans.Single();
+            _dialogs["editSportsmanDialog"].OnShow = shown =>
+            {
+                var dialog = (EditSportsmanViewModel)shown;
+                dialog.Sportsman.Surname = "Петров";
+                dialog.ApplyCommand.Execute(null);
+            };
 
-            dialog.ApplyCommand.Execute(null);
+            ((TeamsViewModel)activity.TeamsViewModel).EditSportsmanCommand.Execute(original);
 
             Assert.Equal("Петров", original.Surname);
-            Assert.Equal("Петров Иван", dialog.Title);
+            Assert.EndsWith("*", (string)activity.Title);
         }
 
         [Fact]

@@ -73,6 +73,7 @@ namespace GaldeDex.Tests
             ServiceContainer.Default.RegisterService(SessionService.ServiceName, sessionService);
             ServiceContainer.Default.RegisterService(WebService.ServiceName, new WebService(sessionService));
             ServiceContainer.Default.RegisterService(new FeedbackService(sessionService));
+            ServiceContainer.Default.RegisterService(ImportService.ServiceName, new ImportService());
             ServiceContainer.Default.RegisterService(new ActivityService());
         }
 
@@ -204,6 +205,56 @@ namespace GaldeDex.Tests
             reopened.SaveToDataBase();
             Assert.Equal(0L, Column(reopened, "SELECT [orderby] FROM [Activity] WHERE [name] = 'taekwondo.hyeong'"));
             main.CloseFileCommand.Execute(null);
+        }
+
+        /// <summary>
+        /// A sportsman imported into kerugi and the team fight is one row: his name edited on
+        /// kerugi's teams page enables File → Save, which writes it, and the team fight, saved
+        /// after kerugi, does not write its unedited copy back.
+        /// </summary>
+        [Fact]
+        public void ActivityEditIsSavedFromTheFileMenuOverTheSameSportsmanInAnotherActivity()
+        {
+            var main = Main();
+            main.NewCompetitionCommand.Execute(null);
+            var picker = (ActivitiesViewModel)dialogs["activitiesDialog"].Shown;
+            foreach (var item in picker.Activities.Where(a => a.Name == "taekwondo.kerugi" || a.Name == "taekwondo.team.kerugi"))
+                item.IsSelected = true;
+            picker.SelectCommand.Execute(null);
+            var document = Active(main);
+            var requests = ActivityBaseImportTests.Requests(folder, "requests.rqe", ActivityBaseImportTests.Request("1", "Егоров", "MALE", DateTime.Today.AddYears(-8)));
+            var editSportsman = new GaldeDex.Tests.Dialog();
+            foreach (var activity in document.Activities.Cast<Activities.Generic.ViewModel.ActivityViewModel>())
+            {
+                var services = ((ISupportServices)activity).ServiceContainer;
+                services.RegisterService("MessageBoxService", new ActivityBaseTests.Answers());
+                services.RegisterService("ImportFileDialogService", openDialog);
+                services.RegisterService("editSportsmanDialog", editSportsman);
+                openDialog.Answer = ActivityBaseImportTests.KerugiDisciplines(folder);
+                ActivityBaseImportTests.ReferenceData(activity).Execute(null);
+                openDialog.Answer = requests;
+                activity.ImportFileCommand.Execute(null);
+            }
+            saveDialog.Answer = NewPath();
+            main.SaveFileCommand.Execute(null);
+            Assert.False(main.SaveFileCommand.CanExecute(null));
+
+            var kerugi = (Activities.ViewModel.FightActivityViewModel)document.Activities[0];
+            editSportsman.OnShow = shown =>
+            {
+                var dialog = (Activities.FightTeam.ViewModel.EditSportsmanViewModel)shown;
+                dialog.Sportsman.Firstname = "Гордей";
+                dialog.ApplyCommand.Execute(null);
+            };
+            ((Activities.FightTeam.ViewModel.TeamsViewModel)kerugi.TeamsViewModel).EditSportsmanCommand.Execute(kerugi.Teams.Single().Sportsmans.Single());
+            Assert.True(main.SaveFileCommand.CanExecute(null));
+            main.SaveFileCommand.Execute(null);
+            main.CloseFileCommand.Execute(null);
+
+            openDialog.Answer = saveDialog.Answer;
+            main.OpenFileCommand.Execute(null);
+            Assert.False(main.SaveFileCommand.CanExecute(null));
+            Assert.Equal("Гордей", Column(Active(main), "SELECT [firstname] FROM [Sportsman]"));
         }
 
         [Fact]

@@ -327,6 +327,9 @@ namespace GaldeDex.DataObjects.Model
         void IAssignable<ISportsmanModel>.Assign(ISportsmanModel model)
         {
             this.AssignInternal(model);
+            // Carries the source's modified state over, as a team's Assign does, so an edited copy
+            // marks the sportsman to be written.
+            this.SetModified(model.IsModified);
         }
 
         object System.ICloneable.Clone()

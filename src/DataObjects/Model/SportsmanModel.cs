@@ -89,6 +89,8 @@ namespace GaldeDex.DataObjects.Model
 			// A change of the Attributes property itself is not reported; edits inside the
 			// attributes arrive through Attributes_Modified.
 			if (e.PropertyName == md.AttributesPropertyName) return;
+			// The model's own modified and initialized states are no change.
+			if (e.PropertyName == nameof(IsModified) || e.PropertyName == nameof(IsInitialized)) return;
 
 			OnModified();
 		}

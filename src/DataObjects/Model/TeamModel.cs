@@ -269,6 +269,8 @@ namespace GaldeDex.DataObjects.Model
             // Replacing the whole Attributes object is not reported here; changes inside it arrive
             // through Attributes_Modified instead.
             if (e.PropertyName == t.AttributesPropertyName) return;
+            // The model's own modified and initialized states are no change.
+            if (e.PropertyName == nameof(IsModified) || e.PropertyName == nameof(IsInitialized)) return;
 
             OnModified();
         }

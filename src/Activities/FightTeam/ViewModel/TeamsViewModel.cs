@@ -13,7 +13,7 @@ namespace GaldeDex.Activities.FightTeam.ViewModel
     /// <summary>
     /// The teams page of a fight activity: its entrants with their sportsmen. An entrant is edited
     /// in the activity's own dialog, a sportsman in the sportsman dialog; both edit a copy that
-    /// Apply writes back.
+    /// Apply writes back, and an applied dialog marks the activity modified.
     /// </summary>
     public sealed class TeamsViewModel : SubDocumentViewModel, ISubDocumentViewModel<FightActivityViewModelBase<TeamAttributeModel, SportsmanAttributeModel>>
     {
@@ -50,6 +50,8 @@ namespace GaldeDex.Activities.FightTeam.ViewModel
             ((ISupportParameter)viewModel).Parameter = sportsman;
             viewModel.Initialize();
             GetService<IWindowService>("editSportsmanDialog").Show(viewModel);
+            if (viewModel.IsModified)
+                RaiseModified();
         }
 
         public override void ClearCollections()

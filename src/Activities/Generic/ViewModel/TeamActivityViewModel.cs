@@ -89,7 +89,7 @@ namespace GaldeDex.Activities.Generic.ViewModel
 
         /// <summary>
         /// A page is made when its view first asks for it: it becomes a page of this activity,
-        /// which then refreshes it with the others.
+        /// which then refreshes it with the others; an edit on the page marks the activity modified.
         /// </summary>
         protected ISubDocumentViewModel Page(ref ISubDocumentViewModel page, Func<ISubDocumentViewModel> create)
         {
@@ -98,6 +98,7 @@ namespace GaldeDex.Activities.Generic.ViewModel
                 page = create();
                 GaldeDex.MVVM.ViewModelExtensions.SetParentViewModel((DevExpress.Mvvm.ISupportParentViewModel)page, this);
                 page.Initialize();
+                page.Modified += (sender, e) => RaiseModified();
                 ViewModels.Add(page);
                 page.Refresh();
             }
@@ -151,7 +152,8 @@ namespace GaldeDex.Activities.Generic.ViewModel
         /// <summary>
         /// The competition attributes, the discipline header's title, and the activity's teams with
         /// their sportsmen as their dialogs edited them are written with the activity, before its save
-        /// reads its data back.
+        /// reads its data back. Only the edited teams and sportsmen are written: a sportsman in two
+        /// activities is one row, which the other activity's unedited copy must not write back.
         /// </summary>
         public override void Save()
         {
@@ -161,8 +163,9 @@ namespace GaldeDex.Activities.Generic.ViewModel
             {
                 foreach (var team in Teams.Where(t => t.Id != null))
                 {
-                    Document.DB.UpdateTeam(team);
-                    foreach (var sportsman in team.Sportsmans.Where(sp => sp.Id != null))
+                    if (team.IsModified)
+                        Document.DB.UpdateTeam(team);
+                    foreach (var sportsman in team.Sportsmans.Where(sp => sp.Id != null && sp.IsModified))
                         Document.DB.UpdateSportsman(sportsman);
                 }
             });
