@@ -17,6 +17,14 @@ namespace GaldeDex.MVVM
         }
 
         /// <summary>
+        /// A dialog is shown modally: its caller reads what Apply did once it is closed.
+        /// </summary>
+        void IWindowSurrogate.Show()
+        {
+            ShowDialog();
+        }
+
+        /// <summary>
         /// Hides the window's icon, keeping it to show again.
         /// </summary>
         public bool ShowIcon
