@@ -318,6 +318,69 @@ namespace GaldeDex.Tests
 
             Assert.Throws<ArgumentOutOfRangeException>(() => _import.ImportRequest(_db, model, Requests(Request("1", "Иванов", "MALE", Today.AddYears(-8))), null, new ImportContext()));
         }
+
+        /// <summary>
+        /// Four boys' clubs and five girls' clubs: what the fights page's GenerateFights runs (the
+        /// page itself is WPF) draws them and makes the brackets, which the planner puts on the
+        /// courts, processing and a result carry on, and the save keeps.
+        /// </summary>
+        [Fact]
+        public void GeneratedFightsAreTheImportedEntriesBracketsWhichArePlannedProcessedRankedAndSaved()
+        {
+            var id = Add(Kerugi);
+            var dialogs = new[] { "editFightsDialog", "editFightDialog", "WinReasonDirectoryDialogService" }.ToDictionary(n => n, n => new Dialog());
+            FightActivityViewModel Open() => Competitions.Open<FightActivityViewModel>(_document, id, dialogs, ("MessageBoxService", new ActivityBaseTests.Answers()), ("ImportFileDialogService", _openFile));
+            int Place(FightActivityViewModel activity, long? team) => activity.Teams.Single(t => t.Id == team).TeamDisciplines.Single().PlaceFrom;
+            var kerugi = Open();
+            Import(ReferenceData(kerugi), KerugiDisciplines(_folder));
+            Import(kerugi.ImportFileCommand, Requests(new[] { "Динамо", "Спартак", "Зенит", "Торпедо", "Ротор", "Сокол", "Факел", "Енисей", "Урал" }
+                .Select((club, i) => i < 4 ? Request((i + 1).ToString(), "Иванов", "MALE", Today.AddYears(-9), team: club) : Request((i + 1).ToString(), "Петрова", "FEMALE", Today.AddYears(-9), "21–24кг", club)).ToArray()));
+            kerugi.Directories[2].ItemCommand.Execute(null);
+            var reasons = (WinReasonDirectoryViewModel)dialogs["WinReasonDirectoryDialogService"].Shown;
+            reasons.AddCommand.Execute(null);
+            reasons.SelectedItem.Name = "По очкам";
+            reasons.ApplyCommand.Execute(null);
+            kerugi.Attributes.ThirdPlace = true;
+            kerugi.Attributes.CourtCount = 4;
+
+            Assert.True(Activities.Fight.ViewModel.FightCreationHandler.CreateFightsFromBrackets(kerugi));
+            kerugi.EditFights();
+            var planner = (EditFightsViewModel)dialogs["editFightsDialog"].Shown;
+            Assert.Equal(new[] { true, true, false, false }, planner.CourtItems.Select(c => c.IsEnabled));
+            var disciplines = new[] { "0-27kg", "21-24kg" }.Select(name => kerugi.DisciplineItems.Single(d => d.Title == name)).ToList();
+            foreach (var court in planner.CourtItems.Take(2))
+            {
+                planner.SelectedCourtItem = court;
+                planner.SelectedDisciplineItem = disciplines[court.Court];
+                planner.AddCommand.Execute(null);
+            }
+            kerugi.Tools[2].ItemCommand.Execute(null);
+
+            // the boys' semifinals, bronze fight and final; the girls' fight of lots 1 and 2, the
+            // byes of lots 3 to 5 which processing decided, their semifinals, bronze fight and final
+            var boys = disciplines[0].Fights;
+            var girls = disciplines[1].Fights;
+            Assert.Equal(new[] { "2 1 0", "2 1 0", "1 1 0 third", "1 1 0" }, boys.Select(f => $"{f.Denominator} {f.Day} {f.Court}{(f.ThirdPlace ? " third" : "")}"));
+            Assert.Same(boys[1], boys[3].FightModelRed);
+            Assert.Equal(new[] { 4, 4, 4, 4, 2, 2, 1, 1 }, girls.Select(f => f.Denominator));
+            Assert.Equal(new[] { false, true, true, true }, girls.Take(4).Select(f => f.IsDone && !f.IsActive && f.Court == 1));
+            var semifinal = girls[5];
+            kerugi.EditFight(semifinal, semifinal);
+            var dialog = (EditFightViewModel)dialogs["editFightDialog"].Shown;
+            dialog.ChangeBlueScoreCommand.Execute("5");
+            dialog.ChangeRedScoreCommand.Execute("2");
+            dialog.SetWinnerCommand.Execute(kerugi.WinReasonItems.Single());
+            Assert.Same(semifinal.TeamModelBlue, girls[7].TeamModelRed);
+            Assert.Same(semifinal.TeamModelRed, girls[6].TeamModelRed);
+            Assert.Equal(3, Place(kerugi, semifinal.TeamRed));
+            kerugi.Save();
+
+            var reopened = Open();
+            Assert.Equal(12, reopened.Fights.Count);
+            var final = reopened.Fights.Single(f => f.Id == girls[7].Id);
+            Assert.Equal(new[] { semifinal.Id, semifinal.TeamModelBlue.Id }, new[] { final.FightModelRed.Id, final.TeamModelRed.Id });
+            Assert.Equal(3, Place(reopened, semifinal.TeamRed));
+        }
     }
 
     /// <summary>

@@ -982,22 +982,26 @@ namespace GaldeDex.DataObjects.Model
 		}
 
 		/// <summary>
-		/// Only Num is watched on the feeding bout, because NameBlue shows it as "#Num" until a
-		/// team is known.
+		/// Num is watched on the feeding bout, because NameBlue shows it as "#Num" until a
+		/// team is known, and Id, which FightBlue follows.
 		/// </summary>
 		private void FightModelBlue_PropertyChanged(object sender, PropertyChangedEventArgs e)
 		{
 			if (e.PropertyName == NumPropertyNameInternal)
 				UpdateInfoBlue();
+			if (e.PropertyName == IdPropertyNameInternal)
+				FightBlue = _fightModelBlue.Id;
 		}
 
 		/// <summary>
-		/// Only Num is watched on the red feeding bout, for the same "#Num" display.
+		/// Num is watched on the red feeding bout, for the same "#Num" display, and Id for FightRed.
 		/// </summary>
 		private void FightModelRed_PropertyChanged(object sender, PropertyChangedEventArgs e)
 		{
 			if (e.PropertyName == NumPropertyNameInternal)
 				UpdateInfoRed();
+			if (e.PropertyName == IdPropertyNameInternal)
+				FightRed = _fightModelRed.Id;
 		}
 
 		/// <summary>

@@ -232,7 +232,8 @@ namespace GaldeDex.Activities.Fight.ViewModel
         /// </returns>
         private bool CanEditFight()
         {
-            return ActiveFight != null;
+            // With no fight selected the button makes the fights, which have no court or day yet.
+            return true;
         }
 
         /// <summary>
@@ -306,6 +307,10 @@ namespace GaldeDex.Activities.Fight.ViewModel
         /// </summary>
         private void EditFight()
         {
+            // With no active fight the disciplines that have none get their fights first, when the
+            // user agrees.
+            if (ActiveFight == null && MessageBoxService.ShowMessage(Resources.FormatAreYouSureYouWantToGenerateFights, Resources.GenerateFights, MessageButton.YesNo, MessageIcon.Question) == MessageResult.Yes)
+                FightCreationHandler.CreateFightsFromBrackets(ParentViewModel);
             // The disciplines' fights are planned on courts and days in the fights dialog; the
             // selection goes back to the first visible fight.
             ParentViewModel.EditFights();

@@ -223,6 +223,9 @@ namespace GaldeDex.Activities.Generic.ViewModel
 
             // CourtCount is set last: it builds the courts.
             CourtCount = ParentViewModel.CourtCount;
+            // The built courts take the selected (first) day pair's courts as enabled: a day count
+            // the dialog already had selects no day pair again.
+            OnSelectedDayItemChanged();
         }
 
         /// <summary>

@@ -608,7 +608,7 @@ namespace GaldeDex.Activities.Generic.ViewModel
 		/// <summary>
 		/// Each discipline item holds the fights of its discipline, in the order of Fights.
 		/// </summary>
-		private void RefreshDisciplineItems()
+		internal void RefreshDisciplineItems()
 		{
 			DisciplineItems = new ObservableCollection<DisciplineItemViewModel>(SportDisciplineItems.Select(d =>
 			{
