@@ -525,6 +525,10 @@ namespace GaldeDex.ViewModel
                 DB.UpdateOrInsertActivity(item.Activity);
                 item.Save();
             }
+            // Each activity reads back what the others wrote, so none keeps a stale copy of a
+            // shared sportsman.
+            foreach(var item in Activities)
+                item.RefreshCommand.Execute(null);
         }
 
         /// <summary>

@@ -275,6 +275,7 @@ namespace GaldeDex.Tests
             var hyeong = Open<AttemptActivityViewModel>(HyeongWithItsDisciplines());
             Import(hyeong.ImportFileCommand, Requests(Request("1", "Иванов", "MALE", Today.AddYears(-8)), Request("2", "Петров", "MALE", Today.AddYears(-8), team: "Спартак")));
             hyeong.Attributes.AttemptCount = 2;
+            Assert.EndsWith("*", (string)hyeong.Title);
             var entered = hyeong.Teams.SelectMany(t => t.TeamDisciplines).First().Discipline;
             var sortition = (SortitionViewModel)hyeong.SortitionViewModel;
             sortition.ClickSportDisciplineCommand.Execute(entered);
@@ -373,6 +374,7 @@ namespace GaldeDex.Tests
             kerugi.Attributes.CourtCount = 4;
 
             Assert.True(Activities.Fight.ViewModel.FightCreationHandler.CreateFightsFromBrackets(kerugi));
+            kerugi.Save();
             kerugi.EditFights();
             var planner = (EditFightsViewModel)dialogs["editFightsDialog"].Shown;
             Assert.Equal(new[] { true, true, false, false }, planner.CourtItems.Select(c => c.IsEnabled));
@@ -383,6 +385,7 @@ namespace GaldeDex.Tests
                 planner.SelectedDisciplineItem = disciplines[court.Court];
                 planner.AddCommand.Execute(null);
             }
+            Assert.EndsWith("*", (string)kerugi.Title);
             kerugi.Tools[2].ItemCommand.Execute(null);
 
             // the boys' semifinals, bronze fight and final; the girls' fight of lots 1 and 2, the
@@ -409,6 +412,17 @@ namespace GaldeDex.Tests
             var final = reopened.Fights.Single(f => f.Id == girls[7].Id);
             Assert.Equal(new[] { semifinal.Id, semifinal.TeamModelBlue.Id }, new[] { final.FightModelRed.Id, final.TeamModelRed.Id });
             Assert.Equal(3, Place(reopened, semifinal.TeamRed));
+
+            // the boys' fights removed from their court and made again take numbers no other fight has
+            reopened.EditFights();
+            planner = (EditFightsViewModel)dialogs["editFightsDialog"].Shown;
+            planner.SelectedCourtItem = planner.CourtItems[0];
+            planner.SelectedDisciplineItem = reopened.DisciplineItems.Single(d => d.Title == "0-27kg");
+            planner.AddCommand.Execute(null);
+            planner.RemoveCommand.Execute(null);
+            Assert.Equal(8, reopened.Fights.Count);
+            Assert.True(Activities.Fight.ViewModel.FightCreationHandler.CreateFightsFromBrackets(reopened));
+            Assert.Equal(12, reopened.Fights.Select(f => f.Num).Distinct().Count());
         }
     }
 
@@ -492,6 +506,13 @@ namespace GaldeDex.Tests
             disciplines.Items.Single().Name = "до 32кг";
             disciplines.ApplyCommand.Execute(null);
             Assert.Equal("до 32кг", _db.SelectScalar("SELECT [name] FROM [Discipline] WHERE [activity_id] = ?", _activityId));
+
+            // requests imported after the discipline added by hand
+            _openFile.Answer = ActivityBaseImportTests.KerugiDisciplines(_folder);
+            ActivityBaseImportTests.ReferenceData(activity).Execute(null);
+            _openFile.Answer = ActivityBaseImportTests.Requests(_folder, "requests.rqe", ActivityBaseImportTests.Request("1", "Иванов", "MALE", DateTime.Today.AddYears(-8)));
+            activity.ImportFileCommand.Execute(null);
+            Assert.Equal(new[] { "Динамо: ИВАНОВ / 1" }, ActivityBaseImportTests.Teams(activity.Teams));
         }
 
         /// <summary>

@@ -192,6 +192,7 @@ namespace GaldeDex.Tests
             // the first discipline misses lots, the second repeats one
             sortition.CheckSortitionCommand.Execute(null);
             Assert.Equal(new[] { "Личный", "Парный" }, ((ErrorsViewModel)_errors.Shown).Options.Select(o => o.Title));
+            Assert.DoesNotContain("*", (string)activity.Title);
 
             sortition.SortAllCommand.Execute(null);
             _errors.Shown = null;

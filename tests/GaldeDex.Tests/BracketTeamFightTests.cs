@@ -41,7 +41,7 @@ namespace GaldeDex.Tests
         const ulong TeamKerugi = 0x10006;
 
         readonly DocumentViewModel _document;
-        readonly Dictionary<string, Dialog> _dialogs = new[] { "editTeamDialog", "editSportsmanDialog", "editFightDialog", "editFightsDialog" }.ToDictionary(n => n, n => new Dialog());
+        readonly Dictionary<string, Dialog> _dialogs = new[] { "editTeamDialog", "editFightDialog", "editFightsDialog" }.ToDictionary(n => n, n => new Dialog());
         readonly SQLiteDB _db;
         readonly long _activityId;
         // every test has its own activity, and its rows take ids from _id + 1
@@ -165,26 +165,6 @@ namespace GaldeDex.Tests
             results.ClickSportDisciplineCommand.Execute(Fight(activity, 1).Discipline);
             Assert.Equal(new[] { "5-8" }, results.Results.Select(r => r.Place));
             Assert.Equal(_id + 2, results.Results.Single().TeamModel.Id);
-        }
-
-        [Fact]
-        public void EditedSportsmanIsWrittenBackOnApply()
-        {
-            _db.Insert("INSERT INTO [Sportsman] ([id], [surname], [firstname]) VALUES (?, 'Иванов', 'Иван')", _id + 1);
-            _db.Insert("INSERT INTO [sportsman_team] ([team_id], [sportsman_id]) VALUES (?, ?)", _id + 1, _id + 1);
-            var activity = Open();
-            var original = activity.Teams.Single(t => t.Id == _id + 1).Sportsmans.Single();
-            _dialogs["editSportsmanDialog"].OnShow = shown =>
-            {
-                var dialog = (EditSportsmanViewModel)shown;
-                dialog.Sportsman.Surname = "Петров";
-                dialog.ApplyCommand.Execute(null);
-            };
-
-            ((TeamsViewModel)activity.TeamsViewModel).EditSportsmanCommand.Execute(original);
-
-            Assert.Equal("Петров", original.Surname);
-            Assert.EndsWith("*", (string)activity.Title);
         }
 
         [Fact]

@@ -424,6 +424,7 @@ namespace GaldeDex.Tests
             var activity = Open();
             Assert.Equal(2, activity.Attributes.CourtCount);
             activity.Attributes.CourtCount = 3;
+            Assert.EndsWith("*", (string)activity.Title);
             activity.Attributes.NumberingType = DataObjects.NumberingType.CourtNumber;
             activity.Save();
 

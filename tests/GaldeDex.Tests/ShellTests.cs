@@ -208,9 +208,9 @@ namespace GaldeDex.Tests
         }
 
         /// <summary>
-        /// A sportsman imported into kerugi and the team fight is one row: his name edited on
-        /// kerugi's teams page enables File → Save, which writes it, and the team fight, saved
-        /// after kerugi, does not write its unedited copy back.
+        /// A sportsman imported into kerugi and the team fight is one row: an edit on either
+        /// activity's teams page enables File → Save, which writes it and leaves both activities
+        /// holding it, so later edits in the other and a team's name edited alone lose none.
         /// </summary>
         [Fact]
         public void ActivityEditIsSavedFromTheFileMenuOverTheSameSportsmanInAnotherActivity()
@@ -240,21 +240,36 @@ namespace GaldeDex.Tests
             Assert.False(main.SaveFileCommand.CanExecute(null));
 
             var kerugi = (Activities.ViewModel.FightActivityViewModel)document.Activities[0];
-            editSportsman.OnShow = shown =>
+            var teamKerugi = (Activities.ViewModel.FightTeamActivityViewModel)document.Activities[1];
+            void Edit(Activities.Generic.ViewModel.FightActivityViewModelBase<DataObjects.Model.TeamAttributeModel, DataObjects.Model.SportsmanAttributeModel> activity, Action<DataObjects.Model.ISportsmanModel> edit)
             {
-                var dialog = (Activities.FightTeam.ViewModel.EditSportsmanViewModel)shown;
-                dialog.Sportsman.Firstname = "Гордей";
-                dialog.ApplyCommand.Execute(null);
-            };
-            ((Activities.FightTeam.ViewModel.TeamsViewModel)kerugi.TeamsViewModel).EditSportsmanCommand.Execute(kerugi.Teams.Single().Sportsmans.Single());
-            Assert.True(main.SaveFileCommand.CanExecute(null));
-            main.SaveFileCommand.Execute(null);
+                editSportsman.OnShow = shown =>
+                {
+                    var dialog = (Activities.FightTeam.ViewModel.EditSportsmanViewModel)shown;
+                    edit(dialog.Sportsman);
+                    dialog.ApplyCommand.Execute(null);
+                };
+                ((Activities.FightTeam.ViewModel.TeamsViewModel)activity.TeamsViewModel).EditSportsmanCommand.Execute(activity.Teams.Single().Sportsmans.Single());
+                Assert.EndsWith("*", (string)activity.Title);
+                Assert.True(main.SaveFileCommand.CanExecute(null));
+                main.SaveFileCommand.Execute(null);
+            }
+            Edit(kerugi, s => s.Firstname = "Гордей");
+            kerugi.RefreshCommand.Execute(null);
+            Assert.False(main.SaveFileCommand.CanExecute(null));
+            Edit(teamKerugi, s => s.Surname = "Ильич");
+            // only the team's name edited in team kerugi writes none of its sportsmen over kerugi's edit
+            var editTeam = new GaldeDex.Tests.Dialog { OnShow = shown => { var dialog = (Activities.FightTeam.ViewModel.EditTeamViewModel)shown; dialog.Team.Name = "Тигры"; dialog.ApplyCommand.Execute(null); } };
+            ((ISupportServices)teamKerugi).ServiceContainer.RegisterService("editTeamDialog", editTeam);
+            ((Activities.FightTeam.ViewModel.TeamsViewModel)teamKerugi.TeamsViewModel).EditTeamCommand.Execute(teamKerugi.Teams.Single());
+            Edit(kerugi, s => s.Club = "Олимп");
             main.CloseFileCommand.Execute(null);
 
             openDialog.Answer = saveDialog.Answer;
             main.OpenFileCommand.Execute(null);
             Assert.False(main.SaveFileCommand.CanExecute(null));
-            Assert.Equal("Гордей", Column(Active(main), "SELECT [firstname] FROM [Sportsman]"));
+            Assert.Equal("Гордей Ильич Олимп", Column(Active(main), "SELECT COALESCE([firstname], '-') || ' ' || COALESCE([surname], '-') || ' ' || COALESCE([club], '-') FROM [Sportsman]"));
+            Assert.Equal("Тигры", Column(Active(main), "SELECT t.[name] FROM [Team] t INNER JOIN [team_activity] ta ON ta.[team_id] = t.[id] WHERE ta.[activity_id] = " + teamKerugi.Activity.Id));
         }
 
         [Fact]

@@ -161,20 +161,14 @@ namespace GaldeDex.DataObjects.Model
         private bool _hasThirdPlace;
 
         /// <summary>
-        /// The draw's check: 100 when the discipline's lots are missing or repeated, else 0.
+        /// The draw's check: 100 when the discipline's lots are missing or repeated, else 0. It is
+        /// set at run time and, being no edit, notifies nothing.
         /// </summary>
         public int Error
         {
-            get { return _error; }
-            set
-            {
-                if (_error == value)
-                    return;
-                _error = value;
-                OnPropertyChanged("Error");
-            }
+            get;
+            set;
         }
-        private int _error;
 
         public bool IsDetached
         {

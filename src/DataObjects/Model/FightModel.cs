@@ -351,9 +351,10 @@ namespace GaldeDex.DataObjects.Model
 				if (_day == value)
 					return;
 
+				var oldDay = _day;
 				_day = value;
 
-				RaisePropertyChanged("Day");
+				RaisePropertyChanged("Day", oldDay, _day);
 			}
 		}
 
@@ -370,9 +371,10 @@ namespace GaldeDex.DataObjects.Model
 				if (_court == value)
 					return;
 
+				var oldCourt = _court;
 				_court = value;
 
-				RaisePropertyChanged("Court");
+				RaisePropertyChanged("Court", oldCourt, _court);
 			}
 		}
 

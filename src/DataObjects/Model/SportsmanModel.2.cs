@@ -55,176 +55,176 @@ namespace GaldeDex.DataObjects.Model
         [DataMember]
         public long? ExtId
         {
-            get;
-            set;
+            get { return GetProperty(() => ExtId); }
+            set { SetProperty(() => ExtId, value); }
         }
 
         [DataMember]
         [DataField("surname")]
         public string Surname
         {
-            get;
-            set;
+            get { return GetProperty(() => Surname); }
+            set { SetProperty(() => Surname, value); }
         }
 
         [DataMember]
         [DataField("firstname")]
         public string Firstname
         {
-            get;
-            set;
+            get { return GetProperty(() => Firstname); }
+            set { SetProperty(() => Firstname, value); }
         }
 
         [DataField("lastname")]
         [DataMember]
         public string Lastname
         {
-            get;
-            set;
+            get { return GetProperty(() => Lastname); }
+            set { SetProperty(() => Lastname, value); }
         }
 
         [DataMember]
         [DataField("birthdate")]
         public DateTime? Birthdate
         {
-            get;
-            set;
+            get { return GetProperty(() => Birthdate); }
+            set { SetProperty(() => Birthdate, value); }
         }
 
         [DataField("sex_id")]
         [DataMember]
         public string Sex
         {
-            get;
-            set;
+            get { return GetProperty(() => Sex); }
+            set { SetProperty(() => Sex, value); }
         }
 
         [DataMember]
         [DataField("sportqualif")]
         public string SportQualif
         {
-            get;
-            set;
+            get { return GetProperty(() => SportQualif); }
+            set { SetProperty(() => SportQualif, value); }
         }
 
         [DataMember]
         [DataField("techqualif")]
         public string TechQualif
         {
-            get;
-            set;
+            get { return GetProperty(() => TechQualif); }
+            set { SetProperty(() => TechQualif, value); }
         }
 
         [DataMember]
         [DataField("country")]
         public string Country
         {
-            get;
-            set;
+            get { return GetProperty(() => Country); }
+            set { SetProperty(() => Country, value); }
         }
 
         [DataMember]
         [DataField("fedokrug")]
         public string FedOkrug
         {
-            get;
-            set;
+            get { return GetProperty(() => FedOkrug); }
+            set { SetProperty(() => FedOkrug, value); }
         }
 
         [DataField("region")]
         [DataMember]
         public string Region
         {
-            get;
-            set;
+            get { return GetProperty(() => Region); }
+            set { SetProperty(() => Region, value); }
         }
 
         [DataMember]
         [DataField("location")]
         public string Location
         {
-            get;
-            set;
+            get { return GetProperty(() => Location); }
+            set { SetProperty(() => Location, value); }
         }
 
         [DataField("club")]
         [DataMember]
         public string Club
         {
-            get;
-            set;
+            get { return GetProperty(() => Club); }
+            set { SetProperty(() => Club, value); }
         }
 
         [DataField("department")]
         [DataMember]
         public string Department
         {
-            get;
-            set;
+            get { return GetProperty(() => Department); }
+            set { SetProperty(() => Department, value); }
         }
 
         [DataMember]
         [DataField("trainer1")]
         public string Trainer1
         {
-            get;
-            set;
+            get { return GetProperty(() => Trainer1); }
+            set { SetProperty(() => Trainer1, value); }
         }
 
         [DataMember]
         [DataField("trainer2")]
         public string Trainer2
         {
-            get;
-            set;
+            get { return GetProperty(() => Trainer2); }
+            set { SetProperty(() => Trainer2, value); }
         }
 
         [DataField("trainer3")]
         [DataMember]
         public string Trainer3
         {
-            get;
-            set;
+            get { return GetProperty(() => Trainer3); }
+            set { SetProperty(() => Trainer3, value); }
         }
 
         [DataMember]
         [DataField("firsttrainer")]
         public string FirstTrainer
         {
-            get;
-            set;
+            get { return GetProperty(() => FirstTrainer); }
+            set { SetProperty(() => FirstTrainer, value); }
         }
 
         [DataField("verifystate")]
         [DataMember]
         public long? VerifyState
         {
-            get;
-            set;
+            get { return GetProperty(() => VerifyState); }
+            set { SetProperty(() => VerifyState, value); }
         }
 
         [DataField("note")]
         [DataMember]
         public string Note
         {
-            get;
-            set;
+            get { return GetProperty(() => Note); }
+            set { SetProperty(() => Note, value); }
         }
 
         [DataMember]
         [DataField("info")]
         public string Info
         {
-            get;
-            set;
+            get { return GetProperty(() => Info); }
+            set { SetProperty(() => Info, value); }
         }
 
         [DataMember]
         [DataField("is_active")]
         public bool IsActive
         {
-            get;
-            set;
+            get { return GetProperty(() => IsActive); }
+            set { SetProperty(() => IsActive, value); }
         }
 
         /// <summary>
@@ -327,9 +327,8 @@ namespace GaldeDex.DataObjects.Model
         void IAssignable<ISportsmanModel>.Assign(ISportsmanModel model)
         {
             this.AssignInternal(model);
-            // Carries the source's modified state over, as a team's Assign does, so an edited copy
-            // marks the sportsman to be written.
-            this.SetModified(model.IsModified);
+            // An edited copy marks the sportsman to be written, as a team's Assign does.
+            this.SetModified(this.IsModified || model.IsModified);
         }
 
         object System.ICloneable.Clone()

@@ -141,6 +141,8 @@ namespace GaldeDex.DataObjects.Model
 			result.SexModel = SexModel;
 			result.Attributes.Assign(Attributes);
             result.Initialize();
+			// Initialize builds the copy's FIO, which is no edit: the copy is as modified as this.
+			result.SetModified(IsModified);
 
 			return result;
 		}

@@ -270,7 +270,7 @@ namespace GaldeDex.DataObjects.Model
             // through Attributes_Modified instead.
             if (e.PropertyName == t.AttributesPropertyName) return;
             // The model's own modified and initialized states are no change.
-            if (e.PropertyName == nameof(IsModified) || e.PropertyName == nameof(IsInitialized)) return;
+            if (e.PropertyName == nameof(IsModified) || e.PropertyName == nameof(IsInitialized) || e.PropertyName == nameof(SupressModified)) return;
 
             OnModified();
         }

@@ -40,7 +40,11 @@ namespace GaldeDex.Activities.Attempt.Model
         /// </summary>
         [System.Runtime.Serialization.DataMember]
         [DataField("attempt_count")]
-        public int AttemptCount { get; set; }
+        public int AttemptCount
+        {
+            get { return GetProperty(() => AttemptCount); }
+            set { SetProperty(() => AttemptCount, value, OnModified); }
+        }
 
         public string AttemptCountPropertyName => AttemptCountPropertyNameInternal;
 

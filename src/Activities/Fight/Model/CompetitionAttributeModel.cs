@@ -43,46 +43,86 @@ namespace GaldeDex.Activities.Fight.Model
 
       [DataMember]
       [DataField("courts")]
-      public int CourtCount { get; set; }
+      public int CourtCount
+      {
+         get { return GetProperty(() => CourtCount); }
+         set { SetProperty(() => CourtCount, value, OnModified); }
+      }
 
       [DataMember]
       [DataField("days")]
-      public int DayCount { get; set; }
+      public int DayCount
+      {
+         get { return GetProperty(() => DayCount); }
+         set { SetProperty(() => DayCount, value, OnModified); }
+      }
 
       /// <summary>
       /// Null means the value is not set. Assign copies null through unchanged.
       /// </summary>
       [DataField("fight_break")]
       [DataMember]
-      public int? FightBreak { get; set; }
+      public int? FightBreak
+      {
+         get { return GetProperty(() => FightBreak); }
+         set { SetProperty(() => FightBreak, value, OnModified); }
+      }
 
       [DataField("invert_colors")]
       [DataMember]
-      public bool InvertColors { get; set; }
+      public bool InvertColors
+      {
+         get { return GetProperty(() => InvertColors); }
+         set { SetProperty(() => InvertColors, value, OnModified); }
+      }
 
       [DataMember]
       [DataField("numbering_type")]
-      public NumberingType NumberingType { get; set; }
+      public NumberingType NumberingType
+      {
+         get { return GetProperty(() => NumberingType); }
+         set { SetProperty(() => NumberingType, value, OnModified); }
+      }
 
       [DataField("round_break")]
       [DataMember]
-      public int? RoundBreak { get; set; }
+      public int? RoundBreak
+      {
+         get { return GetProperty(() => RoundBreak); }
+         set { SetProperty(() => RoundBreak, value, OnModified); }
+      }
 
       [DataField("rounds")]
       [DataMember]
-      public int? RoundCount { get; set; }
+      public int? RoundCount
+      {
+         get { return GetProperty(() => RoundCount); }
+         set { SetProperty(() => RoundCount, value, OnModified); }
+      }
 
       [DataMember]
       [DataField("round_duration")]
-      public int? RoundDuration { get; set; }
+      public int? RoundDuration
+      {
+         get { return GetProperty(() => RoundDuration); }
+         set { SetProperty(() => RoundDuration, value, OnModified); }
+      }
 
       [DataMember]
       [DataField("show_tech_qualif")]
-      public bool ShowTechQualif { get; set; }
+      public bool ShowTechQualif
+      {
+         get { return GetProperty(() => ShowTechQualif); }
+         set { SetProperty(() => ShowTechQualif, value, OnModified); }
+      }
 
       [DataField("thirdplace")]
       [DataMember]
-      public bool ThirdPlace { get; set; }
+      public bool ThirdPlace
+      {
+         get { return GetProperty(() => ThirdPlace); }
+         set { SetProperty(() => ThirdPlace, value, OnModified); }
+      }
 
       #endregion
 
@@ -145,9 +185,8 @@ namespace GaldeDex.Activities.Fight.Model
          RoundDuration = model.RoundDuration;
          ShowTechQualif = model.ShowTechQualif;
          ThirdPlace = model.ThirdPlace;
-         // Only court count, day count and colour inversion raise a change notification here. The
-         // other seven values are copied without one, so listeners bound to them see no update
-         // from Assign.
+         // Each changed value notifies and marks the model modified; court count, day count and
+         // colour inversion are raised once more.
          OnPropertyChanged(CourtCountPropertyNameInternal);
          OnPropertyChanged(DayCountPropertyNameInternal);
          OnPropertyChanged(InvertColorsPropertyNameInternal);

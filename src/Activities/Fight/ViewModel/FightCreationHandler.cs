@@ -67,7 +67,8 @@ namespace GaldeDex.Activities.Fight.ViewModel
                 }
             }
 
-            var num = viewModel.Fights.Count;
+            // Numbered on from the highest number present, which a removal leaves above the count.
+            var num = viewModel.Fights.Select(f => int.TryParse(f.Num, out var n) ? n : 0).DefaultIfEmpty().Max();
             foreach (var fight in fights)
             {
                 fight.Num = fight.NumInternal = (++num).ToString();

@@ -247,7 +247,7 @@ namespace GaldeDex.Activities.Generic.Model
                 new SQLiteParameter("@team_id"), new SQLiteParameter("@activity_id", activity_id), new SQLiteParameter("@sport_discipline_ext_id")))
             using (var insert = db.CreateCommand("INSERT INTO [TeamDiscipline] ([team_id], [discipline_id]) VALUES (@team_id, @discipline_id)",
                 new SQLiteParameter("@team_id"), new SQLiteParameter("@discipline_id"), new SQLiteParameter("@sport_discipline_ext_id")))
-                ImportTeamDiscipline(db, db.Select("SELECT [id], CAST([extid] AS INTEGER) AS [ext_id] FROM [Discipline] WHERE [activity_id] = ?", activity_id),
+                ImportTeamDiscipline(db, db.Select("SELECT [id], CAST([extid] AS INTEGER) AS [ext_id] FROM [Discipline] WHERE [activity_id] = ? AND [extid] IS NOT NULL", activity_id),
                     ref importedRows, ref affected, select, insert, team_id, sport_discipline_id);
         }
 

@@ -114,12 +114,16 @@ namespace GaldeDex.Activities.Generic.ViewModel
             var teamDisciplines = Document.DB.GetTeamDisciplineModels(Activity.Id.Value);
             foreach (var team in Teams)
             {
+                // What is read is no edit of the team.
+                team.SupressModified = true;
                 team.TeamDisciplines.Assign(teamDisciplines.Where(td => td.TeamId == team.Id));
                 foreach (var td in team.TeamDisciplines)
                 {
                     td.TeamModel = team;
                     td.Discipline = SportDisciplineItems.FirstOrDefault(d => d.Id == td.DisciplineId);
                 }
+                team.SupressModified = false;
+                team.ResetModified();
             }
         }
 
