@@ -526,8 +526,8 @@ namespace GaldeDex.ViewModel
                 item.Save();
             }
             // Each activity reads back what the others wrote, so none keeps a stale copy of a
-            // shared sportsman.
-            foreach(var item in Activities)
+            // shared sportsman; the last one saved read it back after every write.
+            foreach(var item in Activities.Take(Activities.Count - 1))
                 item.RefreshCommand.Execute(null);
         }
 
