@@ -122,6 +122,10 @@ namespace GaldeDex.Tests
         public void TeamFightResultsEnteredRankTheTeamsAndAreSavedWithTheirPlacesAndPoints()
         {
             var activity = Open();
+            Assert.False(((string)activity.Title).EndsWith("*"));
+            // the Competition tab's court count alone marks the activity
+            activity.Attributes.CourtCount = 2;
+            Assert.EndsWith("*", (string)activity.Title);
             var points = activity.Activity.ActivityString.ActivityItem.Points;
             points.Clear();
             points.Add(new ActivityPoint { Place = 1, Value = 10 });
@@ -145,6 +149,7 @@ namespace GaldeDex.Tests
             Assert.Equal(1, Entry(reopened, 3).PlaceFrom);
             Assert.Equal(new[] { 3, 3 }, new[] { Entry(reopened, 7).PlaceFrom, Entry(reopened, 7).PlaceTo });
             Assert.Same(Fight(reopened, 2).TeamModelBlue, Fight(reopened, 7).WinnerTeamModel);
+            Assert.Equal(2, reopened.Attributes.CourtCount);
         }
 
         [Fact]

@@ -116,10 +116,10 @@ namespace GaldeDex.Tests
 
         static DocumentViewModel Active(MainWindowViewModel main) => (DocumentViewModel)main.DockManagerViewModel.ActiveDocument;
 
-        static object Column(DocumentViewModel document, string sql)
+        static object Column(DocumentViewModel document, string sql, params object[] values)
         {
             using (var db = document.DB.OpenConnection())
-                return db.ExecuteScalar(sql);
+                return db.SelectScalar(sql, values);
         }
 
         /// <summary>
@@ -269,7 +269,7 @@ namespace GaldeDex.Tests
             main.OpenFileCommand.Execute(null);
             Assert.False(main.SaveFileCommand.CanExecute(null));
             Assert.Equal("Гордей Ильич Олимп", Column(Active(main), "SELECT COALESCE([firstname], '-') || ' ' || COALESCE([surname], '-') || ' ' || COALESCE([club], '-') FROM [Sportsman]"));
-            Assert.Equal("Тигры", Column(Active(main), "SELECT t.[name] FROM [Team] t INNER JOIN [team_activity] ta ON ta.[team_id] = t.[id] WHERE ta.[activity_id] = " + teamKerugi.Activity.Id));
+            Assert.Equal("Тигры", Column(Active(main), "SELECT t.[name] FROM [Team] t INNER JOIN [team_activity] ta ON ta.[team_id] = t.[id] WHERE ta.[activity_id] = ?", teamKerugi.Activity.Id));
         }
 
         [Fact]

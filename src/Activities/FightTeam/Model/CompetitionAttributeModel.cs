@@ -76,16 +76,16 @@ namespace GaldeDex.Activities.FightTeam.Model
 		[GaldeDex.Data.DataField("courts")]
 		public int CourtCount
 		{
-			get;
-			set;
+			get { return GetProperty(() => CourtCount); }
+			set { SetProperty(() => CourtCount, value, OnModified); }
 		}
 
 		[System.Runtime.Serialization.DataMember]
 		[GaldeDex.Data.DataField("days")]
 		public int DayCount
 		{
-			get;
-			set;
+			get { return GetProperty(() => DayCount); }
+			set { SetProperty(() => DayCount, value, OnModified); }
 		}
 
 		/// <summary>
@@ -95,56 +95,56 @@ namespace GaldeDex.Activities.FightTeam.Model
 		[System.Runtime.Serialization.DataMember]
 		public int? FightBreak
 		{
-			get;
-			set;
+			get { return GetProperty(() => FightBreak); }
+			set { SetProperty(() => FightBreak, value, OnModified); }
 		}
 
 		[System.Runtime.Serialization.DataMember]
 		[GaldeDex.Data.DataField("invert_colors")]
 		public bool InvertColors
 		{
-			get;
-			set;
+			get { return GetProperty(() => InvertColors); }
+			set { SetProperty(() => InvertColors, value, OnModified); }
 		}
 
 		[GaldeDex.Data.DataField("numbering_type")]
 		[System.Runtime.Serialization.DataMember]
 		public GaldeDex.DataObjects.NumberingType NumberingType
 		{
-			get;
-			set;
+			get { return GetProperty(() => NumberingType); }
+			set { SetProperty(() => NumberingType, value, OnModified); }
 		}
 
 		[GaldeDex.Data.DataField("round_break")]
 		[System.Runtime.Serialization.DataMember]
 		public int? RoundBreak
 		{
-			get;
-			set;
+			get { return GetProperty(() => RoundBreak); }
+			set { SetProperty(() => RoundBreak, value, OnModified); }
 		}
 
 		[System.Runtime.Serialization.DataMember]
 		[GaldeDex.Data.DataField("rounds")]
 		public int? RoundCount
 		{
-			get;
-			set;
+			get { return GetProperty(() => RoundCount); }
+			set { SetProperty(() => RoundCount, value, OnModified); }
 		}
 
 		[GaldeDex.Data.DataField("round_duration")]
 		[System.Runtime.Serialization.DataMember]
 		public int? RoundDuration
 		{
-			get;
-			set;
+			get { return GetProperty(() => RoundDuration); }
+			set { SetProperty(() => RoundDuration, value, OnModified); }
 		}
 
 		[System.Runtime.Serialization.DataMember]
 		[GaldeDex.Data.DataField("thirdplace")]
 		public bool ThirdPlace
 		{
-			get;
-			set;
+			get { return GetProperty(() => ThirdPlace); }
+			set { SetProperty(() => ThirdPlace, value, OnModified); }
 		}
 
 		/// <summary>
