@@ -187,6 +187,8 @@ namespace GaldeDex.Activities.Fight.Model.Import
       for (int i = sheet.FirstRowNum; i <= sheet.LastRowNum; i++)
       {
         var row = sheet.GetRow(i);
+        if (row == null || row.GetCell(0) == null || row.GetCell(1) == null)
+          continue;
         string code = row.GetCell(0).StringCellValue;
         string desc = row.GetCell(1).StringCellValue;
 
@@ -377,12 +379,11 @@ namespace GaldeDex.Activities.Fight.Model.Import
             else
             {
               // Unknown countries are created on the fly with a new GUID id. The code is the first
-              // three letters of the upper-cased caption, so a caption shorter than three
-              // characters throws.
+              // three letters of the upper-cased caption, or the whole caption when it is shorter.
               db.Query("INSERT INTO country (country_id, caption, code) VALUES(?,?,?)",
                 country_id = Guid.NewGuid().ToString(),
                 resolvedFields["rcvf"].ToUpper(),
-                resolvedFields["rcvf"].ToUpper().Substring(0, 3));
+                resolvedFields["rcvf"].ToUpper().Substring(0, Math.Min(3, resolvedFields["rcvf"].Length)));
             }
 
             requestModel.Sportsman.country_id = country_id;
