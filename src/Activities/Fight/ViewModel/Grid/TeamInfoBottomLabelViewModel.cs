@@ -68,7 +68,15 @@ namespace GaldeDex.Activities.Fight.ViewModel.Grid
 
         private void OnTeamModelChanged(ITeamModel oldTeamModel)
         {
+            if (TeamModel != null)
+            {
+                TeamModel.PropertyChanged -= LinkedTeamModel_PropertyChanged;
+            }
             UpdateBottomInfo();
+            if (TeamModel != null)
+            {
+                TeamModel.PropertyChanged += LinkedTeamModel_PropertyChanged;
+            }
         }
 
         protected override void InternalInitialize()
