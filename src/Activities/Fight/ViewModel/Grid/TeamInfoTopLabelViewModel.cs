@@ -27,12 +27,12 @@ namespace GaldeDex.Activities.Fight.ViewModel.Grid
         {
         }
         /// <summary>
-        /// A swap is allowed only after a press on this label and while IsPreview is true, so a
-        /// drag that MouseMove has flagged as in progress blocks it.
+        /// A swap is allowed only after a press on this label and while IsPreview is false, so only
+        /// a drag that MouseMove has flagged as in progress allows it.
         /// </summary>
         private bool CanSwap
         {
-            get { return DragStart.HasValue && IsPreview; }
+            get { return DragStart.HasValue && !IsPreview; }
         }
 
         private Point? DragStart { get; set; }
@@ -102,14 +102,19 @@ namespace GaldeDex.Activities.Fight.ViewModel.Grid
         protected override void MouseLeftButtonUp(MouseButtonEventArgs e)
         {
             base.MouseLeftButtonUp(e);
-            if (!CanSwap) return;
+            if (!CanSwap)
+            {
+                Mouse.Capture(null);
+                DragStart = null;
+                return;
+            }
             HitTestResult hitTestResult = VisualTreeHelper.HitTest(View as Visual, Mouse.GetPosition(View as IInputElement));
             if (ParentViewModel != null)
             {
                 List<ShapeViewModel> hitResultsList = new();
-                // Stop at the first Canvas so the hit test does not walk past the bracket surface;
-                // other visuals are skipped but their children are still searched.
-                HitTestFilterCallback filterCallback = new HitTestFilterCallback(target => { return target is Canvas ? HitTestFilterBehavior.Stop : HitTestFilterBehavior.ContinueSkipSelf; });
+                // Shapes are tested; other visuals, canvases included, are skipped but their children
+                // are still searched.
+                HitTestFilterCallback filterCallback = new HitTestFilterCallback(target => { return target is Shape ? HitTestFilterBehavior.Continue : HitTestFilterBehavior.ContinueSkipSelf; });
 
                 HitTestResultCallback resultCallback = new HitTestResultCallback((HitTestResult result) =>
                 {
@@ -168,9 +173,8 @@ namespace GaldeDex.Activities.Fight.ViewModel.Grid
                             void actionUpdateParent(IFightModel fight, ITeamModel team)
                             {
                                 // The dragged-onto team takes the slot code for the source label's
-                                // discipline, because otherCategory and labelCategory come from
-                                // the same label.
-                                team.ListingCode = otherCategory switch
+                                // discipline, given by currentCategory.
+                                team.ListingCode = currentCategory switch
                                 {
                                     GaldeDexEnums.ActivityDisciplineEnum.KYORUKI => fight.CodeTeam3,
                                     GaldeDexEnums.ActivityDisciplineEnum.POOMSE => fight.CodeTeam4,
