@@ -42,7 +42,19 @@ namespace GaldeDex.Activities.FightTeam.ViewModel.Grid
         /// Holds the team whose PropertyChanged this label is subscribed to, so the handler can be
         /// detached when the team changes.
         /// </summary>
-        private ITeamModel TeamModel { get; set; } = null;
+        private ITeamModel TeamModel
+        {
+            get => this.teamModel;
+            set
+            {
+                var oldTeamModel = this.teamModel;
+                this.teamModel = value;
+                if (!ReferenceEquals(oldTeamModel, value))
+                    this.OnTeamModelChanged(oldTeamModel);
+            }
+        }
+
+        private ITeamModel teamModel = null;
 
         private void Fight_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
@@ -62,6 +74,8 @@ namespace GaldeDex.Activities.FightTeam.ViewModel.Grid
 
             if (this.Fight != null)
                 this.Fight.PropertyChanged += this.Fight_PropertyChanged;
+
+            this.UpdateBottomInfo();
         }
 
         private void OnTeamModelChanged(ITeamModel oldTeamModel)
