@@ -140,8 +140,8 @@ namespace GaldeDex.Activities.FightTeam.ViewModel.Grid
                 PointHitTestParameters hitTestParams = new PointHitTestParameters(e.GetPosition(this));
                 var hitResultsList = new List<ShapeViewModel>();
                 // The filter adds elements whose view model is a shape other than this label's own
-                // cell and belongs to a FightTeam grid in the fight-teams editor. At the first
-                // element that fails, it stops descending into that element's children.
+                // cell and belongs to a FightTeam grid in the fight-teams editor. An element that
+                // fails is skipped itself, but its children are still tested.
                 VisualTreeHelper.HitTest(this.Root, (target) =>
                 {
                     if (target is FrameworkElement el && el.DataContext is ShapeViewModel s
@@ -153,7 +153,7 @@ namespace GaldeDex.Activities.FightTeam.ViewModel.Grid
                         hitResultsList.Add(s);
                         return HitTestFilterBehavior.Continue;
                     }
-                    return HitTestFilterBehavior.Stop;
+                    return HitTestFilterBehavior.ContinueSkipSelf;
                 }, (result) => HitTestResultBehavior.Continue, hitTestParams);
 
                 // The first collected shape decides the target. Its parent must be a fight grid
@@ -188,9 +188,10 @@ namespace GaldeDex.Activities.FightTeam.ViewModel.Grid
                             || fight.Fight.Team1Gender == fight.Fight.Team2Gender
                             && (string.IsNullOrWhiteSpace(this.Text) || this.Text.Equals(valueTop))))
                     {
-                        // Swaps with the target's top label and returns, so DragStart is kept.
-                        // Every other outcome of the move clears it.
+                        // Swaps with the target's top label and ends the drag.
+                        // Every other outcome of the move clears it as well.
                         this.Swap(this, (TeamInfoTopLabelViewModel)fight.LeftTopLabel);
+                        this.DragStart = null;
 
                         return;
                     }
@@ -318,9 +319,9 @@ namespace GaldeDex.Activities.FightTeam.ViewModel.Grid
             if (this.RootParent is RootViewModel rootModel)
             {
                 var fight = this.Fight;
-                // Team1 is passed as the current team and Team2 as the winner. Both slots must be
-                // filled.
-                if (fight.Team1 is ITeamModel currentTeam && fight.Team2 is ITeamModel winnerTeam)
+                // The clicked label's team is passed as the winner and the other as the current
+                // team. Both slots must be filled.
+                if (this.Index == 0 && fight.Team1 is ITeamModel currentTeam && fight.Team2 is ITeamModel winnerTeam)
                 {
                     this.FightTeamMatch(fight, currentTeam, winnerTeam, actionUpdateParent);
 
