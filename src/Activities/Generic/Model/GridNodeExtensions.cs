@@ -104,6 +104,7 @@ namespace GaldeDex.Activities.Generic.Model
             while (stack.Count > 0)
             {
                 var prevNode = stack.Pop();
+                if (prevNode == null) continue;
                 stack.Push(prevNode.Lo);
                 stack.Push(prevNode.Hi);
             }
@@ -141,6 +142,9 @@ namespace GaldeDex.Activities.Generic.Model
 
                 node.X = x;
                 node.Y = y;
+                // A node deeper than the first rows gets rows down to the one two below it.
+                while (dt.Rows.Count <= node.Y + 1)
+                    dt.Rows.Add(dt.NewRow());
 
                 var cell = dt.Rows[node.Y - 1][node.X - 1];
 
