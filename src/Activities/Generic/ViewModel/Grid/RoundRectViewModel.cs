@@ -45,6 +45,10 @@ namespace GaldeDex.Activities.Generic.ViewModel.Grid
         protected override void OnFightChanged(IFightModel oldFight)
         {
             base.OnFightChanged(oldFight);
+            if (oldFight != null)
+                oldFight.PropertyChanged -= Fight_PropertyChanged;
+            if (Fight != null)
+                Fight.PropertyChanged += Fight_PropertyChanged;
         }
 
         /// <summary>
