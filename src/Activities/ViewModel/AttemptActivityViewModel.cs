@@ -31,7 +31,6 @@ namespace GaldeDex.Activities.ViewModel
 		{
 			// The attempts each entry makes, read and written with the activity.
 			Attributes = new CompetitionAttributeModel();
-			OnAttributesChanged(null);
 		}
 
 		#endregion
@@ -74,7 +73,11 @@ namespace GaldeDex.Activities.ViewModel
 
 		#region Attributes
 
-		public CompetitionAttributeModel Attributes { get; set; }
+		public CompetitionAttributeModel Attributes
+		{
+			get { return GetProperty(() => Attributes); }
+			set { SetProperty(() => Attributes, value, OnAttributesChanged); }
+		}
 
 		protected override GaldeDex.Data.IDataTransferObject CompetitionAttributes { get { return Attributes; } }
 
