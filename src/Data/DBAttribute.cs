@@ -221,27 +221,32 @@ WHERE owner = @owner AND lookup_id = @lookup_id";
         internal static void SetValues(this IDataTransferObject sender, SQLiteCommand command)
         {
             if(command == null)throw new ArgumentNullException(nameof(command));
-            // Each ExecuteScalar runs the same command again, so every property is set from a
-            // separate execution of it.
-            sender.InvokeSetProperties(new
+            // The command runs once, and each property is set from the column of the same name
+            // in the first row.
+            using (var reader = command.ExecuteReader())
             {
-                FighterNo1 = command.ExecuteScalar() as string,
-                FighterNo2 = command.ExecuteScalar() as string,
-                Arbiters = command.ExecuteScalar(),
-                TimerType = command.ExecuteScalar(),
-                FightTime = command.ExecuteScalar(),
-                FightTimeBreak = command.ExecuteScalar(),
-                LastWarning = command.ExecuteScalar() as string,
-                WarningLevel = command.ExecuteScalar() as string,
-                ScorePoints1 = command.ExecuteScalar(),
-                ScorePoints2 = command.ExecuteScalar(),
-                AdditionalPoints1 = command.ExecuteScalar(),
-                AdditionalPoints2 = command.ExecuteScalar(),
-                IsAltStatusMode = command.ExecuteScalar(),
-                TimerStatus = command.ExecuteScalar(),
-                FightStage = command.ExecuteScalar(),
-                FightDuration = command.ExecuteScalar(),
-            });
+                var hasRow = reader.Read();
+                Func<string, object> get = name => hasRow ? reader[name] : null;
+                sender.InvokeSetProperties(new
+                {
+                    FighterNo1 = get("FighterNo1") as string,
+                    FighterNo2 = get("FighterNo2") as string,
+                    Arbiters = get("Arbiters"),
+                    TimerType = get("TimerType"),
+                    FightTime = get("FightTime"),
+                    FightTimeBreak = get("FightTimeBreak"),
+                    LastWarning = get("LastWarning") as string,
+                    WarningLevel = get("WarningLevel") as string,
+                    ScorePoints1 = get("ScorePoints1"),
+                    ScorePoints2 = get("ScorePoints2"),
+                    AdditionalPoints1 = get("AdditionalPoints1"),
+                    AdditionalPoints2 = get("AdditionalPoints2"),
+                    IsAltStatusMode = get("IsAltStatusMode"),
+                    TimerStatus = get("TimerStatus"),
+                    FightStage = get("FightStage"),
+                    FightDuration = get("FightDuration"),
+                });
+            }
         }
     }
 }
