@@ -176,16 +176,24 @@ namespace GaldeDex.Data
         }
 
         /// <summary>
-        /// Evaluates a WPF property path against the object; always returns true, with failures
-        /// surfacing as exceptions.
+        /// Evaluates a WPF property path against the object; returns false when the path cannot
+        /// be resolved.
         /// </summary>
         public bool TryGetPropertyValue(IDataTransferObject dataTransferObject, string propertyPath, out object value)
         {
-            var path = new PropertyPath(propertyPath);
-            using (var dispose = path.SetContext(dataTransferObject))
+            try
             {
-                value = path.GetValue();
-                return true;
+                var path = new PropertyPath(propertyPath);
+                using (var dispose = path.SetContext(dataTransferObject))
+                {
+                    value = path.GetValue();
+                    return true;
+                }
+            }
+            catch (Exception)
+            {
+                value = null;
+                return false;
             }
         }
     }
