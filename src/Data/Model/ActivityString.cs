@@ -126,10 +126,10 @@ namespace GaldeDex.Data.Model
                 if (i < s.Length)
                 {
                     // The rest is joined back, so discipline names may contain dots; the match is
-                    // case-sensitive.
+                    // case-insensitive.
                     string activityName = string.Join(".", s.Skip(i).ToArray());
                     this._activity = !this._sport.Activities.IsNullOrEmpty<IActivityItem>()
-                        ? this._sport.Activities.Find((sa) => { return sa.Name == activityName; })
+                        ? this._sport.Activities.Find((sa) => { return string.Equals(sa.Name, activityName, DefaultComparison); })
                         : null;
                 }
             }
@@ -209,7 +209,7 @@ namespace GaldeDex.Data.Model
             GaldeDex.Services.IActivityService activityService
                 = ServiceContainer.Default.GetService<GaldeDex.Services.IActivityService>();
             return string.Format("{0}.{1}{2}"
-                , activityService.GetSportIdPath(activityStringSegment.ID)
+                , activityService.GetSportIdPath(this._sport.ID)
                 , s, activityStringSegment.Name);
         }
 
@@ -228,18 +228,20 @@ namespace GaldeDex.Data.Model
 
         public bool Equals(ActivityString obj)
         {
-            // A null argument throws NullReferenceException here. An object built from an unknown
-            // id has a null Value and also throws on this line.
+            // A null argument is never equal. An object built from an unknown
+            // id may have a null Value, which is compared as text as well.
+            if (ReferenceEquals(obj, null))
+                return false;
             if (this.ID == 0)
-                return this.Value.Equals(obj.Value, DefaultComparison);
+                return string.Equals(this.Value, obj.Value, DefaultComparison);
             return this.ID == obj.ID;
         }
 
         public static bool Equals(ActivityString first, ActivityString second)
         {
-            // Because == calls this method, comparing a null left operand with == throws.
-            if (!(first is ActivityString))
-                throw new ArgumentNullException("first");
+            // Because == calls this method, a null left operand is handled here.
+            if (ReferenceEquals(first, null))
+                return ReferenceEquals(second, null);
             return first.Equals(second);
         }
 
