@@ -201,6 +201,8 @@ namespace GaldeDex.Tests
             var third = new FightModel { Round = 3, Denominator = 1, IsActive = true, ThirdPlace = true };
             var grid = new FightTeamGridViewModel { Fights = new List<IFightModel> { third, first, semi1, second, final, semi2 } };
 
+            // a red side that waits for a fight shows that fight's number
+            Assert.Equal("#" + first.Num, semi1.NameRed);
             Assert.Same(final, ((FightGridNode)grid.FightViewModel).Fight);
             Assert.Equal(6, grid.FightViewModel.Count);
             Assert.Equal(new[] { 3, 7 }, grid.FightViewModel.NodeArray[2].Select(n => n.YIndex));

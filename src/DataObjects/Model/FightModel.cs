@@ -586,7 +586,7 @@ namespace GaldeDex.DataObjects.Model
 					return;
 
 				// While this flag is set, FightModel_PropertyChanged ignores this object's own
-				// notifications. It is cleared at the end of the setter.
+				// notifications. It is cleared before the setter rebuilds the display strings.
 				_isChangingFightModelBlue = true;
 
 				IFightModel oldFightModelBlue = _fightModelBlue;
@@ -597,6 +597,9 @@ namespace GaldeDex.DataObjects.Model
 				RaisePropertyChanged("FightModelBlue", oldFightModelBlue, _fightModelBlue);
 
 				_isChangingFightModelBlue = false;
+
+				UpdateInfoBlue();
+				UpdateInfoRed();
 			}
 		}
 
@@ -980,7 +983,7 @@ namespace GaldeDex.DataObjects.Model
 				UpdateInfoRed();
 
 			if (e.PropertyName == FightModelRedPropertyNameInternal)
-				UpdateInfoWinner();
+				UpdateInfoRed();
 		}
 
 		/// <summary>
