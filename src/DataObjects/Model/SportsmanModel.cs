@@ -76,7 +76,13 @@ namespace GaldeDex.DataObjects.Model
 		{
 			if (oldAttributes != null)
 			{
+				oldAttributes.Modified -= Attributes_Modified;
 				oldAttributes.Detach();
+			}
+			if (Attributes != null && !IsDetached)
+			{
+				Attributes.Modified -= Attributes_Modified;
+				Attributes.Modified += Attributes_Modified;
 			}
 		}
 
@@ -117,6 +123,7 @@ namespace GaldeDex.DataObjects.Model
 			base.InternalInitialize();
 
 			PropertyChanged += SportsmanModel_PropertyChanged;
+			Attributes.Modified -= Attributes_Modified;
 			Attributes.Modified += Attributes_Modified;
 			Attributes.Initialize();
 		}
