@@ -133,6 +133,7 @@ namespace GaldeDex.DataObjects.Model
             foreach (var td in TeamDisciplines)
             {
                 td.Modified -= TeamDiscipline_Modified;
+                td.PropertyChanged -= TeamDiscipline_PropertyChanged;
                 td.Detach();
             }
 
@@ -147,10 +148,13 @@ namespace GaldeDex.DataObjects.Model
 
             foreach (var sp in Sportsmans) sp.Modified += Sportsman_Modified;
             Sportsmans.CollectionChanged += Sportsmans_CollectionChanged;
-            // Only Modified is hooked here; PropertyChanged on existing disciplines is hooked only
-            // when they arrive through a collection change.
+            // Modified and PropertyChanged are hooked here on existing disciplines; later ones are
+            // hooked when they arrive through a collection change.
             foreach (var td in TeamDisciplines)
+            {
                 td.Modified += TeamDiscipline_Modified;
+                td.PropertyChanged += TeamDiscipline_PropertyChanged;
+            }
             TeamDisciplines.CollectionChanged += TeamDisciplines_CollectionChanged;
             UpdateDisciplineTitle();
         }
