@@ -34,9 +34,9 @@ namespace GaldeDex.Helpers
                 Ok = Ok && IsPhone(phone);
                 // An all-digit value becomes +7 plus its last ten digits, e.g. "89161234567" gives
                 // "+79161234567".
-                phone = Regex.IsMatch(phone, @"^\d\d*$") ? $"+7{phone.Substring(phone.Length - 10)}" : phone;
+                phone = Regex.IsMatch(phone, @"^\d{10}\d*$") ? $"+7{phone.Substring(phone.Length - 10)}" : phone;
 
-                return Ok && Regex.IsMatch(phone, @"^\+[0-7\s\(\).-]*\d+$", RegexOptions.IgnoreCase);
+                return Ok && Regex.IsMatch(phone, @"^\+[0-9\s\(\).-]*\d+$", RegexOptions.IgnoreCase);
             }
             catch { throw; }
         }

@@ -52,6 +52,8 @@ namespace GaldeDex.Tests
             Assert.Equal(born.ToString(), r["Born"]);
             Assert.Equal(true.ToString(), r["Active"]);
             Assert.Equal(84.ToString(), r["Total"]);
+            // a report reads the row's values, where a short number stays as it is
+            Assert.Equal(new object[] { "Kim", "42" }, r.GetValues(new[] { "Name", "Weight" }));
             Assert.Null(r["Missing"]);
             Assert.Equal(new[] { "Team" }, book.Sheets[1].Columns);
         }
