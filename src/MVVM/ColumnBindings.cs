@@ -14,6 +14,12 @@ namespace GaldeDex.MVVM {
     public static class ColumnBindings {
         ///См. Регистрация присоединяемого свойства в WPF 
         /// http://www.wpf-tutorial.com/dependency-properties/attached-properties/
+        private static readonly DependencyProperty HandlerProperty =
+            DependencyProperty.RegisterAttached(
+            "Handler",
+            typeof(NotifyCollectionChangedEventHandler),
+            typeof(ColumnBindings),
+            new PropertyMetadata(null));
         public static readonly DependencyProperty SourceProperty =
             DependencyProperty.RegisterAttached(
             "Source",
@@ -24,9 +30,14 @@ namespace GaldeDex.MVVM {
         ///Внутренняя функция для изменения коллекции
         ///</summary>
         private static void SourceChanged(DependencyObject d, DependencyPropertyChangedEventArgs e) {
-            // newCollection must not be null, because the foreach below would throw.
+            // newCollection may be null, in which case the grid is left without columns.
             try {
                 ObservableCollection<ColumnBase> newCollection = (ObservableCollection<ColumnBase>)d.GetValue(SourceProperty);
+                ObservableCollection<ColumnBase> oldCollection = e.OldValue as ObservableCollection<ColumnBase>;
+                NotifyCollectionChangedEventHandler oldHandler = (NotifyCollectionChangedEventHandler)d.GetValue(HandlerProperty);
+                if (oldCollection != null && oldHandler != null)
+                    oldCollection.CollectionChanged -= oldHandler;
+                d.ClearValue(HandlerProperty);
                 // The search starts at d itself, so it also works when the property is set
                 // directly on the grid.
                 DependencyObject parent = d;
@@ -40,12 +51,16 @@ namespace GaldeDex.MVVM {
                 // Clearing first leaves the grid holding exactly the columns of the new
                 // collection, in its order.
                 grid.Columns.Clear();
-                foreach (ColumnBase column in newCollection)
-                    grid.Columns.Add(column);
-                // From here on, edits to the collection are copied to grid.Columns as they happen.
-                newCollection.CollectionChanged += delegate(object s, NotifyCollectionChangedEventArgs arg) {
-                    OnCollectionChanged(newCollection, grid.Columns, arg);
-                };
+                if (newCollection != null) {
+                    foreach (ColumnBase column in newCollection)
+                        grid.Columns.Add(column);
+                    // From here on, edits to the collection are copied to grid.Columns as they happen.
+                    NotifyCollectionChangedEventHandler handler = delegate(object s, NotifyCollectionChangedEventArgs arg) {
+                        OnCollectionChanged(newCollection, grid.Columns, arg);
+                    };
+                    newCollection.CollectionChanged += handler;
+                    d.SetValue(HandlerProperty, handler);
+                }
             }
             catch (Exception) {
                 throw;
@@ -66,21 +81,24 @@ namespace GaldeDex.MVVM {
                         foreach (object o in e.OldItems)
                             destination.Remove((ColumnBase)o);
                         break;
-                    // Replaced columns are removed and the new ones appended, so they land at the
-                    // end of destination rather than at the replaced index.
+                    // Replaced columns are removed and the new ones inserted at the replaced index.
                     case NotifyCollectionChangedAction.Replace:
                         foreach (object o in e.OldItems)
                             destination.Remove((ColumnBase)o);
                         foreach (object o in e.NewItems)
-                            destination.Add((ColumnBase)o);
+                            destination.Insert(e.NewStartingIndex + e.NewItems.IndexOf(o), (ColumnBase)o);
                         break;
-                    // A moved column is removed and appended, so destination puts it last instead
-                    // of at its new index. The order of the two collections can then differ.
+                    // A moved column is removed and inserted again at its new index.
                     case NotifyCollectionChangedAction.Move:
                         foreach (object o in e.OldItems)
                             destination.Remove((ColumnBase)o);
                         foreach (object o in e.NewItems)
-                            destination.Add((ColumnBase)o);
+                            destination.Insert(e.NewStartingIndex + e.NewItems.IndexOf(o), (ColumnBase)o);
+                        break;
+                    case NotifyCollectionChangedAction.Reset:
+                        destination.Clear();
+                        foreach (ColumnBase column in source)
+                            destination.Add(column);
                         break;
                 }
             }
