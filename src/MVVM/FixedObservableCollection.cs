@@ -22,8 +22,8 @@ namespace GaldeDex.MVVM {
         }
 
         void Init() {
-            // Set in every constructor, so bulk clearing is on unless a caller turns it off.
-            RangeActionsSupported = true;
+            // Set in every constructor, so bulk clearing is off unless a caller turns it on.
+            RangeActionsSupported = false;
         }
 
         public bool RangeActionsSupported {
