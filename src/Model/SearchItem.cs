@@ -46,6 +46,7 @@ namespace GaldeDex.Model
         public void Initialize()
         {
             InternalInitialize();
+            IsInitialized = true;
         }
         protected abstract void InternalInitialize();
     }
