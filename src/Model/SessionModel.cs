@@ -78,11 +78,13 @@ namespace GaldeDex.Model
         }
 
         /// <summary>
-        /// Only Expires and User are announced here; Data and IsExpiredOrEmpty raise no change
-        /// notification from this model, so bindings to them are not refreshed by a set or a Clear.
+        /// Data, Expires, IsExpiredOrEmpty and User are announced here, so bindings to them are
+        /// refreshed by a set or a Clear.
         /// </summary>
         void OnDataChanged(object oldData)
         {
+            RaisePropertyChanged(DataPropertyNameInternal);
+            RaisePropertyChanged(IsExpiredOrEmptyPropertyNameInternal);
             RaisePropertyChanged(ExpiresPropertyNameInternal);
             RaisePropertyChanged(UserPropertyNameInternal);
         }
