@@ -26,9 +26,4 @@ namespace GaldeDex.Activities.Generic.Model
         /// </summary>
         DirectionMask = Left | Right
     };
-
-    public interface IGridNode
-    {
-        int Index { get; }
-    }
 }

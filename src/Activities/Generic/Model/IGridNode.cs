@@ -1,0 +1,7 @@
+namespace GaldeDex.Activities.Generic.Model
+{
+    public interface IGridNode
+    {
+        int Index { get; }
+    }
+}
