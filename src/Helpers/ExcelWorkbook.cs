@@ -151,7 +151,7 @@ namespace GaldeDex.Helpers
             {
                 try
                 {
-                    return cols.Where(col => Data.ContainsKey(col)).Select(x => asu(x)).ToArray();
+                    return cols.Where(col => Data.ContainsKey(col)).Select(x => GetValue(x)).ToArray();
                 }
                 catch { throw; }
             }
@@ -160,7 +160,7 @@ namespace GaldeDex.Helpers
             /// Returns the value normalised to +7 form when it passes IsValidPhone, otherwise its
             /// own text. A null value stays null.
             /// </summary>
-            private string asu(string x)
+            private string GetValue(string x)
             {
                 try
                 {

@@ -328,10 +328,10 @@ namespace GaldeDex.Activities.Generic.ViewModel.Grid
                 if (Round == 2)
                 {
                     var vm = Fight as FightModel;
-                    var vm3 = this.OwnerCanvas;
+                    var ownerCanvas = this.OwnerCanvas;
                     // A team with ID -1 shows only in a stand-alone bracket or in the extra round
                     // of a fight with a third place; a null Team1 always hides.
-                    var t = vm.TeamModelBlue != null && (vm.TeamModelBlue.Id != -1 || (vm.TeamModelBlue.Id == -1 && (vm3.ViewMode == BracketViewMode.StandAlone || (vm.Round == vm.TotalRounds + 1 && (vm.ThirdPlace || !vm.Discipline.HasThirdPlace)))));
+                    var t = vm.TeamModelBlue != null && (vm.TeamModelBlue.Id != -1 || (vm.TeamModelBlue.Id == -1 && (ownerCanvas.ViewMode == BracketViewMode.StandAlone || (vm.Round == vm.TotalRounds + 1 && (vm.ThirdPlace || !vm.Discipline.HasThirdPlace)))));
 
                     if (t)
                     {
@@ -502,12 +502,12 @@ namespace GaldeDex.Activities.Generic.ViewModel.Grid
         private void UpdateReportNumRoundLabelVisibility(IShape label)
         {
             var vm = Fight as FightModel;
-            var vm3 = this.OwnerCanvas;
+            var ownerCanvas = this.OwnerCanvas;
 
 
-            if (Round == ((FightModel)Fight).TotalRounds + 1 || vm3.ViewMode == BracketViewMode.StandAlone)
+            if (Round == ((FightModel)Fight).TotalRounds + 1 || ownerCanvas.ViewMode == BracketViewMode.StandAlone)
             {
-                if (vm3.ViewMode == BracketViewMode.Report || vm3.ViewMode == BracketViewMode.Statistics)
+                if (ownerCanvas.ViewMode == BracketViewMode.Report || ownerCanvas.ViewMode == BracketViewMode.Statistics)
                 {
                     label.Visibility = Visibility.Visible;
                 }
@@ -565,14 +565,14 @@ namespace GaldeDex.Activities.Generic.ViewModel.Grid
         private void UpdateNumRoundLabelVisibility(IShape label)
         {
             var vm = Fight as FightModel;
-            var vm3 = this.OwnerCanvas;
+            var ownerCanvas = this.OwnerCanvas;
 
 
             // The extra round or a stand-alone bracket shows round counts; Report and Statistics
             // views show them without checking result labels.
-            if (Round == ((FightModel)Fight).TotalRounds + 1 || vm3.ViewMode == BracketViewMode.StandAlone)
+            if (Round == ((FightModel)Fight).TotalRounds + 1 || ownerCanvas.ViewMode == BracketViewMode.StandAlone)
             {
-                if (vm3.ViewMode == BracketViewMode.Report || vm3.ViewMode == BracketViewMode.Statistics)
+                if (ownerCanvas.ViewMode == BracketViewMode.Report || ownerCanvas.ViewMode == BracketViewMode.Statistics)
                 {
                     label.Visibility = Visibility.Visible;
                 }
