@@ -93,11 +93,11 @@ namespace GaldeDex.Services
         }
 
         /// <summary>
-        /// Name of the sport with that id, or of the sport holding an activity with that id.
+        /// Name of the sport with that id.
         /// </summary>
         public string GetSportIdPath(ulong id)
         {
-            var sport = GetSportItem(id) ?? _model.Sports.FirstOrDefault(s => s.Activities != null && s.Activities.Any(a => a.ID == id));
+            var sport = GetSportItem(id);
             return sport == null ? null : sport.Name;
         }
     }
