@@ -6,6 +6,7 @@ using System.Net;
 using System.Text;
 using System.Windows;
 using Ionic.Zip;
+using Newtonsoft.Json.Linq;
 
 namespace GaldeDex {
 
@@ -55,7 +56,7 @@ namespace GaldeDex {
                 return !string.IsNullOrEmpty(response);
             }
             catch (UriFormatException ex) { response = ex.Message; throw; } // Some case : for start only with http://
-            catch (SystemException ex) { response = ex.Message; throw; }
+            catch (SystemException ex) { response = ex.Message; if (throwOnError) throw; }
             catch (Exception ex) {
                 response = ex.Message;
                 if (throwOnError) throw;
@@ -80,9 +81,7 @@ namespace GaldeDex {
                         if (res.StatusCode == HttpStatusCode.Moved || res.StatusCode == HttpStatusCode.Redirect || res.StatusCode == HttpStatusCode.TemporaryRedirect) {
                             var location = res.Headers["Location"];
                             if (location == null) break;
-                            // The Location header is appended to the current URL instead of being
-                            // resolved against it, so absolute redirects produce a malformed URL.
-                            url = string.Concat(url, '/', res.Headers["Location"].TrimStart('/'));
+                            url = new Uri(new Uri(url), location).AbsoluteUri;
                             continue;
                         }
 
@@ -110,7 +109,6 @@ namespace GaldeDex {
             for (var i = 0; i < postData.Length; i++)
                 sb.Append(Convert.ToChar(postData[i]));
 
-            // throwOnError is not honoured by the overload called here: failures always throw.
             return POST(url, parameters, sb.ToString().GetBytes(), userAgent, throwOnError, out string response);
         }
 
@@ -118,28 +116,36 @@ namespace GaldeDex {
         /// <exception cref="UriFormatException"/>
         internal static bool POST(string url, IDictionary<string, string> parameters, byte[] postData, string userAgent, bool throwOnError, out string response) {
 
-            var req = (HttpWebRequest)WebRequest.Create(new Uri(url));
-            req.Method = "POST";
-            req.UserAgent = userAgent;
-            req.ContentType = "application/x-www-form-urlencoded";
-            req.KeepAlive = true;
-            req.Timeout = 600000;
-
-            using (var writer = req.GetRequestStream()) {
-                writer.Write(postData, 0, postData.Length);
-                writer.Close();
-            }
-
             response = null;
-            using (var resp = (HttpWebResponse)req.GetResponse()) {
-                using (var stream = resp.GetResponseStream()) {
-                    using (var sr = new StreamReader(stream)) {
-                        response = sr.ReadToEnd();
+            try {
+
+                var req = (HttpWebRequest)WebRequest.Create(new Uri(url));
+                req.Method = "POST";
+                req.UserAgent = userAgent;
+                req.ContentType = "application/x-www-form-urlencoded";
+                req.KeepAlive = true;
+                req.Timeout = 600000;
+
+                using (var writer = req.GetRequestStream()) {
+                    writer.Write(postData, 0, postData.Length);
+                    writer.Close();
+                }
+
+                using (var resp = (HttpWebResponse)req.GetResponse()) {
+                    using (var stream = resp.GetResponseStream()) {
+                        using (var sr = new StreamReader(stream)) {
+                            response = sr.ReadToEnd();
+                        }
                     }
                 }
-            }
 
-            return !string.IsNullOrEmpty(response);
+                return !string.IsNullOrEmpty(response);
+            }
+            catch (Exception ex) {
+                response = ex.Message;
+                if (throwOnError) throw;
+            }
+            return false;
         }
 
         internal static bool POST(string url, IDictionary<string, string> parameters, string userAgent, bool throwOnError, Action<StreamWriter> onWrite, Action<StreamReader> onRead, string contentType = "application/x-www-form-urlencoded") {
@@ -167,7 +173,7 @@ namespace GaldeDex {
                         if (resp.StatusCode == HttpStatusCode.Moved || resp.StatusCode == HttpStatusCode.Redirect || resp.StatusCode == HttpStatusCode.TemporaryRedirect) {
                             var location = resp.Headers[HttpResponseHeader.Location];
                             if(location == null) break;
-                            url = string.Concat(url, '/', location.TrimStart('/'));
+                            url = new Uri(new Uri(url), location).AbsoluteUri;
                             continue;
                         }
 
@@ -199,9 +205,8 @@ namespace GaldeDex {
                 // The contentType argument is ignored; the body is always sent as UTF-8 XML.
                 req.ContentType = "text/xml; charset=utf-8";
 
-                // The response is not automatically decompressed, so onRead sees raw bytes if the
-                // server compresses.
-                req.Headers.Add("Accept-Encoding", "gzip, deflate");
+                // Compressed replies are decompressed before onRead sees them.
+                req.AutomaticDecompression = DecompressionMethods.GZip | DecompressionMethods.Deflate;
 
                 using (Stream writer = req.GetRequestStream()) {
                     writer.Write(postData, 0, postData.Length);
@@ -232,7 +237,7 @@ namespace GaldeDex {
 
                 req.ContentType = "application/x-www-form-urlencoded";
 
-                req.Headers.Add("Accept-Encoding", "gzip, deflate,sdch");
+                req.AutomaticDecompression = DecompressionMethods.GZip | DecompressionMethods.Deflate;
 
                 using (Stream writer = req.GetRequestStream()) {
                     using (var reader = new StreamReader(filePath)) {
@@ -256,57 +261,78 @@ namespace GaldeDex {
 
         internal static bool POST(string url, IDictionary<string, string> parameters, string userAgent, bool throwOnError, out string response)
         {
-            response = null;        
-               
-            // Set process-wide; it turns off Expect: 100-continue for every later request.
-            ServicePointManager.Expect100Continue = false;
-            var request = (HttpWebRequest)WebRequest.Create(url);
-            
-            // Set Method to POST so we can Post FormValues and not the QueryString
-            request.Method = "POST";
+            response = null;
 
-            request.ContentType = "application/x-www-form-urlencoded";
-            request.UserAgent = userAgent;
-            
-            string any_requete = String.Empty; 
+            try
+            {
+                // Set process-wide; it turns off Expect: 100-continue for every later request.
+                ServicePointManager.Expect100Continue = false;
+                var request = (HttpWebRequest)WebRequest.Create(url);
 
-            foreach (var _entry in parameters)
-                any_requete += "&" + _entry.Key + "=" + UrlEncode(_entry.Value);
+                // Set Method to POST so we can Post FormValues and not the QueryString
+                request.Method = "POST";
 
-            // response briefly holds the encoded form body and is overwritten by the reply.
-            response = any_requete;
-             
-            var postData = new UTF8Encoding().GetBytes(response);
-            
-            using (var writer = request.GetRequestStream())
-                writer.Write(postData, 0, postData.Length);
+                request.ContentType = "application/x-www-form-urlencoded";
+                request.UserAgent = userAgent;
 
-            using (var resp = (HttpWebResponse)request.GetResponse())
-                using (var stream = resp.GetResponseStream())
-                    using (var sr = new StreamReader(stream)) 
-                        response = sr.ReadToEnd();
+                string any_requete = String.Empty; 
 
-            return !string.IsNullOrEmpty(response);
+                foreach (var _entry in parameters)
+                    any_requete += "&" + _entry.Key + "=" + UrlEncode(_entry.Value);
+
+                // response briefly holds the encoded form body and is overwritten by the reply.
+                response = any_requete;
+
+                var postData = new UTF8Encoding().GetBytes(response);
+
+                using (var writer = request.GetRequestStream())
+                    writer.Write(postData, 0, postData.Length);
+
+                using (var resp = (HttpWebResponse)request.GetResponse())
+                    using (var stream = resp.GetResponseStream())
+                        using (var sr = new StreamReader(stream)) 
+                            response = sr.ReadToEnd();
+
+                return !string.IsNullOrEmpty(response);
+            }
+            catch (Exception ex)
+            {
+                response = ex.Message;
+                if (throwOnError)
+                    throw;
+            }
+            return false;
         }
 
         internal static bool POST(string url, byte[] postData, IDictionary<string, string> parameters, string userAgent, bool throwOnError, out string response)
         {
             response = null;
 
-            var req = (HttpWebRequest)WebRequest.Create(new Uri(url));
-            req.Method = "POST";
+            try
+            {
+                var req = (HttpWebRequest)WebRequest.Create(new Uri(url));
+                req.Method = "POST";
+                req.UserAgent = userAgent;
 
-            req.ContentType = "application/json";
+                req.ContentType = "application/json";
 
-            using (var requestStream = req.GetRequestStream())
-                requestStream.Write(postData, 0, postData.Length);
+                using (var requestStream = req.GetRequestStream())
+                    requestStream.Write(postData, 0, postData.Length);
 
-            using (var resp = (HttpWebResponse)req.GetResponse())
-                using (var stream = resp.GetResponseStream())
-                    using (var sr = new StreamReader(stream))
-                        response = sr.ReadToEnd();
+                using (var resp = (HttpWebResponse)req.GetResponse())
+                    using (var stream = resp.GetResponseStream())
+                        using (var sr = new StreamReader(stream))
+                            response = sr.ReadToEnd();
 
-            return !string.IsNullOrEmpty(response);
+                return !string.IsNullOrEmpty(response);
+            }
+            catch (Exception ex)
+            {
+                response = ex.Message;
+                if (throwOnError)
+                    throw;
+            }
+            return false;
         }
 
         /// <param name="filePath">Fichier à envoyer (ie: C:\devs\TextFile.txt)</param>
@@ -325,9 +351,8 @@ namespace GaldeDex {
                     if (string.IsNullOrEmpty(json_field)) return null;
 
                     long result;
-                    // The whole reply must parse as a long. json_field only decides whether to
-                    // parse at all.
-                    bool convert_success = Int64.TryParse(sb.ToString(), out result);
+                    // The reply is a JSON object; json_field names the element that holds the token.
+                    bool convert_success = Int64.TryParse((string)JObject.Parse(sb.ToString())[json_field], out result);
                     return convert_success ? (long?)result : null;
                 }
             }

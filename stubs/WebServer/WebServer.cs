@@ -53,6 +53,9 @@ namespace GaldeDex.Stubs
         /// <summary>The feedback posted, one form each.</summary>
         public IReadOnlyList<Dictionary<string, string>> Feedback => feedback;
 
+        /// <summary>The user agent of the last request.</summary>
+        public string UserAgent { get; private set; }
+
         public void Dispose()
         {
             listener.Close();
@@ -79,6 +82,7 @@ namespace GaldeDex.Stubs
             request.InputStream.CopyTo(raw);
             var body = Encoding.UTF8.GetString(raw.ToArray());
             var post = request.HttpMethod == "POST";
+            UserAgent = request.UserAgent;
             byte[] answer = null;
 
             if (post && path == "/api/login")
@@ -97,7 +101,7 @@ namespace GaldeDex.Stubs
             else if (post && path == "/api/grids")
             {
                 grids.Add(raw.ToArray());
-                answer = Text(grids.Count.ToString());
+                answer = Text(new JsonObject { ["id"] = grids.Count }.ToJsonString());
             }
             else if (!post && path == "/api/version")
                 answer = Text(Version);

@@ -145,11 +145,23 @@ namespace GaldeDex.Tests
             comp.AssignTeams(new ITeamModel[] { team });
 
             var id = web.PutData(comp);
+            Assert.Equal(WebService.UserAgent, server.UserAgent);
 
             Get.CompetitionObject got = null;
             web.GetData(id.Value, c => got = c);
             Assert.Equal("Cup", got.Name);
             Assert.Equal(new[] { "Kim", "Lee" }, got.Requests.Single().Sportsmans.Select(s => s.Surname));
+        }
+
+        [Fact]
+        public void RequestsAskedNotToThrowAnswerFalseOnAFailure()
+        {
+            var url = server.Url + "api/missing";
+
+            Assert.False(Request.GET(url, null, WebService.UserAgent, false, out string _));
+            Assert.False(Request.POST(url, new Dictionary<string, string>(), new byte[0], WebService.UserAgent, false));
+            Assert.False(Request.POST(url, new Dictionary<string, string>(), WebService.UserAgent, false, out _));
+            Assert.False(Request.POST(url, new byte[0], null, WebService.UserAgent, false, out _));
         }
 
         [Fact]
