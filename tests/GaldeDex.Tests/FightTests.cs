@@ -341,6 +341,24 @@ namespace GaldeDex.Tests
         }
 
         [Fact]
+        public void OnASingleCourtTheFightsDialogPlansADisciplineAndRemovesItsFights()
+        {
+            var activity = Open();
+            activity.Attributes.CourtCount = 1;
+            activity.Attributes.DayCount = 2;
+            activity.EditFights();
+            var dialog = (EditFightsViewModel)_dialogs["editFightsDialog"].Shown;
+
+            dialog.SelectedCourtItem = dialog.CourtItems.Single();
+            dialog.SelectedDisciplineItem = activity.DisciplineItems.Single(d => d.Title == "до 30кг");
+            dialog.AddCommand.Execute(null);
+            dialog.RemoveCommand.Execute(null);
+
+            Assert.Empty(dialog.CourtItems.Single().DisciplineItems);
+            Assert.Equal(new long?[] { 5 }, activity.Fights.Select(f => f.Id));
+        }
+
+        [Fact]
         public void ResultsOfTheWomensDisciplinesListTheirRankingInPlaceOrder()
         {
             var activity = Open();

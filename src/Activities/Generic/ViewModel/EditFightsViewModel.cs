@@ -267,10 +267,10 @@ namespace GaldeDex.Activities.Generic.ViewModel
                 SelectedCourtItem.DisciplineItems.Clear();
 
             // A neighbouring court is re-enabled: the last court enables the one before it, and
-            // any other court enables the one after it.
-            if (SelectedCourtItem.Court == CourtCount - 1)
+            // any other court enables the one after it. A single court has no neighbour.
+            if (SelectedCourtItem.Court == CourtCount - 1 && SelectedCourtItem.Court > 0)
                 CourtItems[SelectedCourtItem.Court - 1].IsEnabled = true;
-            else
+            else if (SelectedCourtItem.Court < CourtCount - 1)
                 CourtItems[SelectedCourtItem.Court + 1].IsEnabled = true;
 
             // With no selection, CanRemove returns false until a court is picked again.
@@ -280,7 +280,7 @@ namespace GaldeDex.Activities.Generic.ViewModel
         private void EnableNextCourt(int i)
         {
             // This only acts on an enabled court. It disables that court and enables the next one,
-            // or the previous one when it is the last court.
+            // or the previous one when it is the last court and not the only one.
             if (!CourtItems[i].IsEnabled)
                 return;
 
@@ -288,7 +288,7 @@ namespace GaldeDex.Activities.Generic.ViewModel
 
             if (i != CourtCount - 1)
                 CourtItems[i + 1].IsEnabled = true;
-            else
+            else if (i > 0)
                 CourtItems[i - 1].IsEnabled = true;
         }
 
