@@ -320,13 +320,16 @@ namespace GaldeDex.Model
 		}
 		public void SaveAs( String filePath )
 		{
+			String previous = null;
 			try
 			{
 				FilePath = filePath;
-				// The old archive is deleted so the zip is rebuilt only from the temp folder's
-				// files.
-				if( File.Exists( FilePath ) == true ) File.Delete( FilePath );
+				// The old archive is moved aside so the zip is rebuilt only from the temp folder's
+				// files; it is put back when the save fails.
+				if( File.Exists( FilePath ) == true ) File.Move( FilePath, previous = FilePath + ".old", true );
 				SaveProject( );
+				if( previous != null ) File.Delete( previous );
+				previous = null;
 				this.IsNew = false;
 				if( _saved != null )
 				{
@@ -336,6 +339,7 @@ namespace GaldeDex.Model
 			}
 			catch
 			{
+				if( previous != null ) File.Move( previous, FilePath, true );
 				throw;
 			}
 		}

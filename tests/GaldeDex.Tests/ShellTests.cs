@@ -292,6 +292,13 @@ namespace GaldeDex.Tests
             openDialog.Answer = saveDialog.Answer;
             main.OpenFileCommand.Execute(null);
             Assert.Equal("Spring Cup", Active(main).Competition.Name);
+
+            // a save over the first file that fails leaves that file as it was
+            var kept = File.ReadAllBytes(first);
+            Active(main).DB.Query("DROP TABLE [Meta]");
+            saveDialog.Answer = first;
+            Assert.ThrowsAny<Exception>(() => main.SaveFileAsCommand.Execute(null));
+            Assert.Equal(kept, File.ReadAllBytes(first));
         }
 
         [Fact]
