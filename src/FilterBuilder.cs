@@ -32,12 +32,11 @@ namespace GaldeDex {
         }
 
         /// <summary>
-        /// The format string is the field name and the value's type name joined by an underscore,
-        /// used as the pattern with field as {0} and value as {1}.
+        /// Writes the field equal to the value, with field as {0} and value as {1}.
         /// </summary>
         private static void Format(StringBuilder b, string field, object value) {
             // String : '{0}'
-            b.AppendFormat(string.Join("_", new[] { field, value.GetType().Name }), field, value);
+            b.AppendFormat(value is string ? "{0} = '{1}'" : "{0} = {1}", field, value);
         }
 
         private static bool IsNull(object value) {

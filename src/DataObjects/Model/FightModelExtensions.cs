@@ -11,9 +11,9 @@ namespace GaldeDex.DataObjects.Model
 	{
 		internal static bool CanBeProcessed(this IFightModel fightModel)
 		{
-			// True only when both side scores are above 1 and differ; any null model or null score
-			// gives false.
-			return fightModel?.ScoreRed > 1 && fightModel?.ScoreBlue > 1 && fightModel?.ScoreRed != fightModel?.ScoreBlue;
+			// True only when both side scores are set, zero included, and differ; any null model or
+			// null score gives false.
+			return fightModel?.ScoreRed >= 0 && fightModel?.ScoreBlue >= 0 && fightModel?.ScoreRed != fightModel?.ScoreBlue;
 		}
 
 		internal static bool CanProcess(this IFightModel fightModel)

@@ -93,7 +93,7 @@ namespace GaldeDex.Activities.Attempt.ViewModel
                 try
                 {
                     var old = GetValue<IAgeModel>();
-                    // Assigning the same reference is a no-op, so columns are not rebuilt.
+                    // Assigning the same reference is a no-op, so the lists are not refreshed.
                     if (old == value)
                         return;
 
@@ -592,9 +592,12 @@ namespace GaldeDex.Activities.Attempt.ViewModel
             catch { throw; }
         }
 
+        /// <summary>
+        /// Both discipline lists are filtered by the age; the attempts shown stay as they are.
+        /// </summary>
         private void OnActiveAgeItemModelChanged(IAgeModel oldAgeItemModel)
         {
-            try { ResetColumns(); }
+            try { SportDisciplineItemsViewM?.Refresh(); SportDisciplineItemsViewF?.Refresh(); }
             catch { throw; }
         }
 

@@ -325,6 +325,10 @@ namespace GaldeDex.Activities.Fight.ViewModel
         /// </summary>
         protected override void InternalInitialize()
         {
+            // The filter reads the active court and day, so they are made before it is set.
+            ActiveCourt = new OptionModel<int> { Value = CourtsProxy.Data };
+            ActiveDay = new OptionModel<int> { Value = DaysProxy.Data };
+
             FightsView = new ListCollectionView(ParentViewModel.Fights);
             FightsView.Filter = new Predicate<object>(OnFilterFights);
             
@@ -333,9 +337,6 @@ namespace GaldeDex.Activities.Fight.ViewModel
 
             BuildCourtItems();
             BuildDayItems();
-
-            ActiveCourt = new OptionModel<int> { Value = CourtsProxy.Data };
-            ActiveDay = new OptionModel<int> { Value = DaysProxy.Data };
 
             // default active court = minimum court range
             if (ParentViewModel.Fights != null && ParentViewModel.Fights.Count > 0 && ParentViewModel.Fights.Any(f => f.Day == ActiveDay.Value && f.Court == ActiveCourt.Value) == false)

@@ -270,9 +270,8 @@ namespace GaldeDex.Activities.Fight.Model.Import
             db.SelectScalar("SELECT weightcat_id FROM weight_cat WHERE agecat_id =? AND sex_id = ? AND code = ?", agecat_id, s, g));
         };
 
-      // The counter only sets how many bands are made: 49 iterations. Starting from max 25, the
-      // first band is 26-50 and the last is 1226-1250.
-      for (int i = 252; i <= 300; i++)
+      // Bands of 25 kg, from 26-50 to 226-250, below the open-ended band from 252.
+      for (int i = max + 25; i < 252; i += 25)
       {
         min = max + 1;
         max += 25;

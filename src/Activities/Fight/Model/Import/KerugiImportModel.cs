@@ -167,8 +167,8 @@ namespace GaldeDex.Activities.Fight.Model.Import
 
     /// <summary>
     /// Builds a weight category of each sex of the age category, and its discipline, from each
-    /// piece of the title description's comma-separated weight list, e.g. "до 24кг". Any exception
-    /// is swallowed, so a malformed title imports nothing without a message.
+    /// piece of the title description's comma-separated weight list, e.g. "до 24кг". An exception
+    /// reaches the caller.
     /// </summary>
     protected override void ImportSportDisciplines(SQLiteDB db, DataTable dt, long agecat_id, SQLiteCommand commandSportDisciplineInsert)
     {
@@ -265,6 +265,7 @@ namespace GaldeDex.Activities.Fight.Model.Import
       }
       catch (Exception ex)
       {
+        throw;
       }
     }
   }
